@@ -416,9 +416,9 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         {
             List<DesignProperty> props = base.GetComparisonProperties(beingExpanded);
 
-            // When DynamicWidth is a constant, Width mirrors it, so Width is dropped from
+            // When DynamicWidth is a valid constant, Width mirrors it, so Width is dropped from
             // comparison to avoid reporting the same difference twice.
-            if (_dynamicWidth.IsConstantExpression())
+            if (_dynamicWidth.IsValidExpression && _dynamicWidth.IsConstantExpression())
             {
                 RemoveProperty(props, "Width", typeof(DesignRSize));
             }
