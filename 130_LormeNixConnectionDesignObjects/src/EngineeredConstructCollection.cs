@@ -42,9 +42,9 @@ namespace LormeNix.ConnectionDesign.Objects
 
         public bool IsSynchronized
         {
-            // These report synchronized, yet nothing here locks; SyncRoot is this instance, so
-            // callers that lock on it share one stable lock.
-            get { return true; }
+            // Nothing here locks; SyncRoot is this instance, so callers that lock on it share one
+            // stable lock.
+            get { return false; }
         }
 
         public object SyncRoot
