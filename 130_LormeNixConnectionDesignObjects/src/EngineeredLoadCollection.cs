@@ -115,11 +115,11 @@ namespace LormeNix.ConnectionDesign.Objects
         #region ICollection Members
 
         /// <summary>
-        /// Reports true and SyncRoot returns this instance, so callers that lock on SyncRoot share one lock.
+        /// Reports false, as nothing here locks; SyncRoot returns this instance, so callers that lock on SyncRoot share one lock.
         /// </summary>
         public bool IsSynchronized
         {
-            get { return true; }
+            get { return false; }
         }
 
         public object SyncRoot
