@@ -87,11 +87,10 @@ namespace LormeNix.Defaults
 		/// </summary>
 		public virtual void Initialize()
 		{
-			// _calculateConnectorZeroUplift is not reset here, so calling Initialize on a used
-			// object leaves that flag as it was.
 			_connectionType	= ExternalConnectionType.None;
 			_autoDesign		= false;
 			_useNonStockHangers = false;
+			_calculateConnectorZeroUplift = false;
 			_designOverStressed	= false;
 			_blockReducedHeel	= false;
 			_allowNail			= false;
