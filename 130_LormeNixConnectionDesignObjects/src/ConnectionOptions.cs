@@ -277,9 +277,16 @@ namespace LormeNix.ConnectionDesign.Objects
         ///Clone this member 
         public object Clone()
         {
-            // MemberwiseClone leaves the clone holding the same hanger and hold-down collection
-            // objects as the original.
-            object clone = MemberwiseClone();
+            // Copy the fields, then give the copy its own hanger and hold-down collections.
+            FactoryFitProduct clone = (FactoryFitProduct)MemberwiseClone();
+            if (_hangerFactoryFitEntityTypeCollection != null)
+            {
+                clone._hangerFactoryFitEntityTypeCollection = (FactoryFitEntityTypeCollection)_hangerFactoryFitEntityTypeCollection.Clone();
+            }
+            if (_holdDownFactoryFitEntityTypeCollection != null)
+            {
+                clone._holdDownFactoryFitEntityTypeCollection = (FactoryFitEntityTypeCollection)_holdDownFactoryFitEntityTypeCollection.Clone();
+            }
             return clone;
         } //Clone
     } // FactoryFitProduct
