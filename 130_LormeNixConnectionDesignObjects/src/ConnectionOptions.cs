@@ -88,8 +88,12 @@ namespace LormeNix.ConnectionDesign.Objects
         ///Clone this member 
         public object Clone()
         {
-            // MemberwiseClone keeps the same excluded-connector list object as the original.
-            object clone = MemberwiseClone();
+            // The clone gets its own excluded-connector list, as Copy does.
+            FactoryFitEntityType clone = (FactoryFitEntityType)MemberwiseClone();
+            if (_excludedConnectors != null)
+            {
+                clone._excludedConnectors = new List<Guid>(_excludedConnectors);
+            }
             return clone;
         } //Clone
     } // FactoryFitEntityType
