@@ -107,8 +107,8 @@ namespace LormeNix.Geometry
 		/// </summary>
 		public bool IsSynchronized
 		{
-			// Reports true although no locking is done anywhere in this class.
-			get{ return true; }
+			// False, as no locking is done anywhere in this class.
+			get{ return false; }
 		}
 
 		#endregion Properties
