@@ -379,9 +379,9 @@ namespace LormeNix.Reporting.DesignerModel
             {
                 string currentName = xmlReportItem.GetAttribute(@"Name");
 
-                // An existing name is kept only when it is free both in the namespace and in this
-                // batch.
-                if (!ContainsName(currentName, isDataRegion) && !usedNames.Contains(currentName))
+                // An existing name is kept only when it is not empty and is free both in the
+                // namespace and in this batch.
+                if (!string.IsNullOrEmpty(currentName) && !ContainsName(currentName, isDataRegion) && !usedNames.Contains(currentName))
                 {
                     requiresRename = false;
                     usedNames.Add(currentName);
