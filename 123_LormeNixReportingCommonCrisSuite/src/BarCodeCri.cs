@@ -950,7 +950,7 @@ namespace LormeNix.Reporting.CommonCris.Suite
                             case _quietZoneThicknessPropertyName:
                                 _quietZoneThickness =
                                     Convert.ToInt32(CustomReportItemHelper.GetCustomPropertyValue(node,
-                                                                                                  _quietZoneThicknessPropertyName)
+                                                                                                  _quietZoneThicknessDefaultOld)
                                         );
                                 break;
                             case _positionModePropertyName:
