@@ -792,9 +792,9 @@ namespace Daldaren.Geometry
             if (loops > 1 && Math.Abs(_sweepAngle/incAngle - loops) > Daldaren.Shared.Units.ToleranceDistance)
                 loops--;
 
-            // If the whole sweep is shorter than minSegLength, loops is 0 and the increment
-            // becomes infinite; ToSegmentsUsingAngleIncrement then yields only the start point.
-            incAngle = (float) _sweepAngle/loops;
+            // If the whole sweep is shorter than minSegLength, loops is 0 and one segment spans
+            // the whole sweep.
+            incAngle = (float) _sweepAngle/Math.Max(loops, 1);
             return incAngle;
         }
 
@@ -837,25 +837,26 @@ namespace Daldaren.Geometry
         {
             bool valid;
             // The angle from the start is shifted by whole turns so that it has the same sign as
-            // the sweep, then checked to lie between 0 and the sweep, widened by ToleranceAngle.
+            // the sweep (an angle within ToleranceAngle before the start is kept), then checked to
+            // lie between 0 and the sweep, widened by ToleranceAngle.
             var angleToPoint = Math.Atan2(dy, dx) - _startAngle;
 
             if (_sweepAngle > 0)
             {
-                if (angleToPoint < 0.0)
+                if (angleToPoint < -Units.ToleranceAngle)
                 {
                     angleToPoint += 2 * System.Math.PI;
-                    if (angleToPoint < 0.0)
+                    if (angleToPoint < -Units.ToleranceAngle)
                         angleToPoint += 2 * System.Math.PI;
                 }
                 valid = (-Units.ToleranceAngle <= angleToPoint && angleToPoint <= _sweepAngle + Units.ToleranceAngle);
             }
             else
             {
-                if (angleToPoint > 0.0)
+                if (angleToPoint > Units.ToleranceAngle)
                 {
                     angleToPoint -= 2 * System.Math.PI;
-                    if (angleToPoint > 0.0)
+                    if (angleToPoint > Units.ToleranceAngle)
                         angleToPoint -= 2 * System.Math.PI;
                 }
                 valid = (_sweepAngle - Units.ToleranceAngle <= angleToPoint && angleToPoint <= 0.0 + Units.ToleranceAngle);
