@@ -208,7 +208,8 @@ namespace Daldaren.Geometry
 			{
 				return new FPoint[] { };
 			}
-			if (distance > _radius + circle.Radius + Units.ToleranceDistance)
+			if (distance > _radius + circle.Radius + Units.ToleranceDistance ||
+				distance < Math.Abs(_radius - circle.Radius) - Units.ToleranceDistance)
 			{
 				return new FPoint[] { };
 			}
