@@ -19,8 +19,8 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
         #region Constructors
 
         /// <summary>
-        /// The DAC is built from the data context present at construction; this class does not
-        /// rebuild it when the context changes.
+        /// The DAC is built from the data context present at construction, and rebuilt before each
+        /// query so that a context assigned later is used.
         /// </summary>
         public RelatedGroupDataBC()
         {
@@ -68,6 +68,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
         {
             // A null project group passes null to the DAC; a group with a null DatabaseId throws
             // on .Value.
+            ResetDAC();
             return _dac.GetRelatedGroupOnlyDataForProjectGroup(projectGroup?.DatabaseId.Value);
         }
         private void ResetDAC()
