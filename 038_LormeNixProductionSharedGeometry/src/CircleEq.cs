@@ -175,8 +175,7 @@ namespace LormeNix.ProductionShared.Geometry
     }
 
     /// <summary>
-    /// Concentric circles return nothing. When one circle lies inside the other, the square root
-    /// has a negative argument and both returned points are NaN.
+    /// Concentric circles return nothing, and so does a circle lying inside the other.
     /// </summary>
     public FPoint[] Intersect(CircleEq circle, out bool isTangent)
     {
@@ -189,7 +188,8 @@ namespace LormeNix.ProductionShared.Geometry
       if (centerDist <= Tolerance.Distance)
         return new FPoint[0];
 
-      if (centerDist > _radius + circle.Radius + Tolerance.Distance)
+      if (centerDist > _radius + circle.Radius + Tolerance.Distance ||
+          centerDist < Math.Abs(_radius - circle.Radius) - Tolerance.Distance)
         return new FPoint[0];
 
       // This catches external tangency only.
