@@ -709,7 +709,7 @@ namespace LormeNix.ProductionShared.Geometry
       }
 
       // Recompute to ensure arc endpoints are valid
-      angleInc = (float)_sweepAngle / nSeg;
+      angleInc = (float)_sweepAngle / Math.Max(nSeg, 1);
       return angleInc;
     }
 
@@ -768,10 +768,10 @@ namespace LormeNix.ProductionShared.Geometry
       double angle = Math.Atan2(dy, dx) - _startAngle;
       if (_sweepAngle > 0)
       {
-        if (angle < 0.0)
+        if (angle < -Tolerance.Angle)
         {
           angle += 2.0 * Math.PI;
-          if (angle < 0.0)
+          if (angle < -Tolerance.Angle)
             angle += 2.0 * Math.PI;
         }
 
@@ -779,10 +779,10 @@ namespace LormeNix.ProductionShared.Geometry
       }
       else
       {
-        if (angle > 0.0)
+        if (angle > Tolerance.Angle)
         {
           angle -= 2.0 * Math.PI;
-          if (angle > 0.0)
+          if (angle > Tolerance.Angle)
             angle -= 2.0 * Math.PI;
         }
 
