@@ -55,7 +55,7 @@ namespace LormeNix.Libraries.DataAccess
         /// The parameter names are formatted into the SQL text, so the values are still bound as
         /// parameters and not written into the query string.
         /// </summary>
-        private static readonly string GetValueSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0} AND TrussLibraryFieldsID = {1}", ComponentFilesIdParam, TrussLibraryFieldsIdParam);
+        private static readonly string GetValueSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0} AND TrussLibraryFieldsID = {1} AND BlocksID = {2}", ComponentFilesIdParam, TrussLibraryFieldsIdParam, BlocksIdParam);
 
         private static readonly string GetTrussSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0} AND BlocksID = {1}", ComponentFilesIdParam, BlocksIdParam);
         #endregion
@@ -393,6 +393,8 @@ namespace LormeNix.Libraries.DataAccess
                 SetComponentIdParam(db, cmd, componentFileID);
                 AddFieldIDParam(cmd);
                 SetFieldIdParam(db, cmd, trussLibraryFieldID);
+                AddBlockIDParam(cmd);
+                SetBlockIdParam(db, cmd, blocksID);
 
                 using (TypedDataReader reader = new TypedDataReader(DACHelper.ExecuteReader(context, db, cmd), isStoredProc: false))
                 {
