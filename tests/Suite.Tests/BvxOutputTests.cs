@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using Daldaren.Interfaces;
 using LormeNix.PlugIn.BVXExporter;
 using LormeNix.Plugin.MaterialExportBase;
@@ -84,6 +85,22 @@ namespace Suite.Tests
 
             Assert.Equal("K", table.Rows[0]["MatchKey"]);
             Assert.Equal("K-1", table.Rows[1]["MatchKey"]);
+        }
+
+        [Fact]
+        public void A_rounded_rectangular_hole_is_milled_back_to_where_it_began()
+        {
+            var dataset = new DataSet();
+            DataTable table = ItemTable(dataset, "dtConsolidatedItemObject");
+            RectPrismObject holed = Member("S1");
+            holed.Features.Add(new RoundedRectangularHoleFeature { Width = 4f, Height = 2f, Radius = 0.5f, XLocation = 20f, YLocation = 1.75f });
+            table.Rows.Add(Guid.NewGuid(), Guid.Empty, "A", "1", "", holed);
+
+            var parts = BvxHelpers.GenerateBvxPartListForItemObjectCollection(dataset, new SchemeDef { FileVersion = "2.0" }, "Job");
+
+            var lines = parts[0].Operations.OfType<Contour>().Single().Parameters.OfType<ContourLine>().ToList();
+            Assert.Equal(lines[0].EndPointX, lines[lines.Count - 1].EndPointX);
+            Assert.Equal(lines[0].EndPointY, lines[lines.Count - 1].EndPointY);
         }
 
         [Fact]

@@ -15,6 +15,8 @@ using LormeNix.ConnectionDesign.XmlDatabase;
 using LormeNix.ConnectorSelectionEngine.Factory;
 using LormeNix.ConnectorSelectionEngine.Interfaces;
 using LormeNix.Foundation.Units;
+using LormeNix.Geometry;
+using LormeNix.Geometry.Utilities;
 using Xunit;
 using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 using DataAccessNA = LormeNix.ConnectionDesign.Data.NA.DataAccess;
@@ -273,6 +275,47 @@ namespace Suite.Tests
 
             Assert.Equal("LUS28", data.GetConnectionInfo(0).SelectedHanger);
             Assert.Equal("LUS28", data.Results[0].HangerName);
+        }
+
+        [Fact]
+        public void CancellingTheProductUsageScreenPutsBackAnEntityTypeCleared()
+        {
+            ProductTypeUsage usage = new ProductTypeUsage(Guid.NewGuid(), 1);
+            usage.HangerEntityTypeUsageCollection.Add(new EntityTypeUsage(Guid.NewGuid()));
+            ProductTypeUsageCollection usages = new ProductTypeUsageCollection { usage };
+            // The option screens keep a clone and copy it back when the dialog is cancelled.
+            ProductTypeUsageCollection saved = (ProductTypeUsageCollection)usages.Clone();
+
+            usages[0].HangerEntityTypeUsageCollection[0].IsSelected = false;
+            usages.Copy(saved);
+
+            Assert.True(usages[0].HangerEntityTypeUsageCollection[0].IsSelected);
+        }
+
+        [Fact]
+        public void AHangerTallerThanTheGirderTakesTheTimberGroupOfTheMemberOnIt()
+        {
+            // A 9 deep girder with a 3 deep member on it; an 11 high hanger reaches into that member.
+            ConstructElementCollection elements = new ConstructElementCollection { Element(ElementType.BottomChord, 0f, 9f), Element(ElementType.Ledger, 9f, 12f) };
+
+            Assert.Equal(2, elements.GetElementsConsideredForTimberGroup(5f, 11f).Count);
+        }
+
+        [Fact]
+        public void ContinuousDepthLeavesOutTheInvalidTypesOfEachCall()
+        {
+            ConstructElementCollection elements = new ConstructElementCollection { Element(ElementType.BottomChord, 0f, 9f), Element(ElementType.etScissor, 9f, 12f) };
+
+            Assert.Equal(12f, elements.ContinuousDepthAtX(5f, null, 0.01f), 3);
+            Assert.Equal(9f, elements.ContinuousDepthAtX(5f, new[] { ElementType.etScissor }, 0.01f), 3);
+        }
+
+        // A rectangular element of the given type, 10 long, from bottom to top.
+        private static ConstructElement Element(ElementType type, float bottom, float top)
+        {
+            Ring ring = new Ring();
+            RingUtils.AddVertices(ring, new Point3D(0f, bottom, 0f), new Point3D(10f, bottom, 0f), new Point3D(10f, top, 0f), new Point3D(0f, top, 0f));
+            return new ConstructElement { Type = type, Depth = top - bottom, Ring = ring };
         }
 
         private static IEnumerable<Control> Controls(Control parent)

@@ -1,9 +1,12 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Windows;
 using LormeNix.Configuration;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.InfrastructureAPI;
 using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
+using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Layout;
 using Xunit;
@@ -58,6 +61,40 @@ namespace Suite.Tests
             {
                 File.Delete(ini);
             }
+        }
+
+        // Job: move an item into a new parent. A size that the move changes shows its new text
+        // (what the property grid and the size's ToString give), not the one it had before.
+        [Fact]
+        public void ASizeAdjustedForANewParentShowsItsNewText()
+        {
+            var top = new DesignRSize(null, "100pt");
+            top.AdjustForNewParent(40, 400, 400);
+            Assert.Equal("60pt", top.Original);
+            Assert.Equal("60pt", top.ToString());
+        }
+
+        // Job: resize a rotated item. Stretched toward the parent's far side, the item stops at
+        // that side: here the bottom-right corner of a 30 degree item meets the right side.
+        [Fact]
+        public void RotatedStretchPastTheFarSideIsClippedThere()
+        {
+            Type helper = typeof(DesignReport).Assembly.GetType("LormeNix.Reporting.DesignerModel.Helpers.BoundsHelper");
+            object bounds = Activator.CreateInstance(helper, new Rect(0, 0, 100, 100), new Rect(10, 50, 20, 10), 30.0);
+
+            Assert.Equal(78.15, (double)helper.GetMethod("AdjustWidthDelta").Invoke(bounds, new object[] { 200.0 }), 2);
+        }
+
+        // Job: merge an inserted item. Its path below the source parent is kept under the
+        // target parent, also where a segment below the parent repeats the parent's last one.
+        [Fact]
+        public void MergedPathKeepsEverySegmentBelowTheParent()
+        {
+            MethodInfo merge = typeof(DesignReport).Assembly.GetType("LormeNix.Reporting.DesignerModel.Helpers.DocumentPathHelper").GetMethod("TryMergeDocumentPaths");
+            object[] args = { "Report.Groups[0].Groups[0].Label", "Report.Groups[0]", "Report.Groups[1]", null };
+
+            Assert.True((bool)merge.Invoke(null, args));
+            Assert.Equal("Report.Groups[1].Groups[0].Label", args[3]);
         }
     }
 }

@@ -30,6 +30,12 @@ namespace Suite.Tests
             public double SheathingThickness { get; set; }
         }
 
+        public class Marking
+        {
+            [DefaultValue(null)]
+            public string Text { get; set; }
+        }
+
         [RequiresAlmedexLicense(7)]
         public class LicensedPanel
         {
@@ -238,6 +244,27 @@ namespace Suite.Tests
             {
                 manager.Clear();
             }
+        }
+
+        [Fact]
+        public void NullDefault_CanBeResetOnlyOnceAValueIsSet()
+        {
+            var settings = DefaultDisplaySettings.Create<Marking>();
+            var text = Shown(settings, new Marking(), "Text");
+            Assert.False(text.CanResetValue(new Marking()));
+            Assert.True(text.CanResetValue(new Marking { Text = "Truss" }));
+        }
+
+        [Fact]
+        public void Manager_ClearedAfterTheSettingsChanged_NoLongerNarrowsTheComponent()
+        {
+            var panel = new Panel();
+            var manager = new DisplaySettingsManager { DisplaySettings = DefaultDisplaySettings.Create<Panel>(), SearchString = "width" };
+            manager.Add(panel);
+            manager.DisplaySettings = DefaultDisplaySettings.Create<Panel>();
+            manager.Clear();
+
+            Assert.Contains("Finish", TypeDescriptor.GetProperties(panel).Cast<PropertyDescriptor>().Select(p => p.Name));
         }
     }
 }

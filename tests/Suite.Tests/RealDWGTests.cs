@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Daldaren.DXFObject;
 using Daldaren.Geometry;
@@ -50,6 +51,18 @@ namespace Suite.Tests
             Assert.Equal(new[] { 0f, 4f, 4f }, lines.Skip(1).Select(l => l.Start.X));
             Assert.Equal(0f, lines[3].End.Y);
             Assert.Equal(3, host.ReadLayers().Single(l => l.Name == "Walls").Color);
+        }
+
+        // A circle saved through SaveEntities is in the drawing that is read back.
+        [Fact]
+        public void SavedCircleReadsBack()
+        {
+            RealDWGHost host = new RealDWGHost("circle.txt", true);
+            var circle = new Record { Type = AutoCADEntityType.ArcCenter, Layer = "0", Height = 2, FirstSeg = new[] { new FPoint(5, 5) } };
+
+            host.SaveEntities(new IAutoCADEntityRecord[] { circle }.ToList(), new List<IAutoCADEntityRecord>(), null);
+
+            Assert.IsType<DXFCircleRecord>(Assert.Single(host.ReadEntities(false).Records));
         }
     }
 }

@@ -1,17 +1,23 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlTypes;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using LormeNix.Foundation.Utilities.Factory;
 using LormeNix.Infrastructure.BC;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.Reporting.BusinessEntities.ImageLibrary;
+using LormeNix.Reporting.BusinessEntities.Output;
 using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
 using LormeNix.Reporting.BusinessEntities.Settings;
 using LormeNix.Reporting.BusinessLogic;
 using LormeNix.Reporting.BusinessManagers;
 using LormeNix.Reporting.BusinessManagers.Helpers;
+using LormeNix.Reporting.BusinessManagers.ImageLibrary;
+using LormeNix.Reporting.BusinessManagers.ReportDefinitions;
 using LormeNix.Reporting.BusinessManagers.Settings;
 using LormeNix.Reporting.DataAccess;
 using Xunit;
@@ -162,6 +168,50 @@ namespace Suite.Tests
                 OutputCommandLineHelper.RetrieveCommandLine("print \"%FilePath%\" in %Path% as %FileName%", file, "default"));
             Assert.Equal("default", OutputCommandLineHelper.RetrieveCommandLine(string.Empty, file, "default"));
             Assert.Equal("\"a b\"", OutputCommandLineHelper.QuoteFileSpecification(" \"a b "));
+        }
+
+        // Transfer ------------------------------------------------------------------------------
+
+        [Fact]
+        public void ATransferRenamesTheMappedStyleInEveryItemAndLeavesOtherPropertiesAlone()
+        {
+            const string item = "<Textbox><CustomProperties><CustomProperty><Name>LormeNixStyle</Name><Value>Heading</Value></CustomProperty>" +
+                "<CustomProperty><Name>Caption</Name><Value>Heading</Value></CustomProperty></CustomProperties></Textbox>";
+            var mapping = new DataTransferEntityMapping();
+            mapping.AddRelation(new StyleInstance("Heading", 0, true, ""), new StyleInstance("Title", 0, true, ""), TransferProviderType.System);
+
+            string template = ReportDefinitionManagerBC.UpdateTemplateReferences(null, "<Report>" + item + item + "</Report>", mapping, true);
+
+            Assert.Equal("<Report>" + (item + item).Replace("LormeNixStyle</Name><Value>Heading", "LormeNixStyle</Name><Value>Title") + "</Report>", template);
+        }
+
+        [Fact]
+        public void TransferredImageFoldersAreSavedParentFirst()
+        {
+            var parent = new SharedImageCategory(Guid.NewGuid(), "Parent", "", Guid.Empty, null, new SqlBinary(new byte[8]), true, true);
+            var child = new SharedImageCategory(Guid.NewGuid(), "Child", "", parent.Id, null, new SqlBinary(new byte[8]), true, true);
+            var logos = new SharedImageCategory(Guid.NewGuid(), "Logos", "", Guid.NewGuid(), null, new SqlBinary(new byte[8]), true, true);
+            var stamps = new SharedImageCategory(Guid.NewGuid(), "Stamps", "", Guid.NewGuid(), null, new SqlBinary(new byte[8]), true, true);
+            var changes = new[] { child, logos, stamps, parent }.Select(category => new TransferItemChange(null, category)).ToList();
+            var manager = (SharedImageCategoryManagerBC)FormatterServices.GetUninitializedObject(typeof(SharedImageCategoryManagerBC));
+
+            manager.SortDataTransferChanges(changes);
+
+            var order = changes.Select(change => change.NewEntity).ToList();
+            Assert.True(order.IndexOf(parent) < order.IndexOf(child));
+        }
+
+        // Test configuration --------------------------------------------------------------------
+
+        [Fact]
+        public void AFieldOverrideGivenTwiceIsReportedAsAnError()
+        {
+            var descriptor = new TestConfigurationDescriptor("Run", null, Path.GetTempPath(), false, false) { CommandString = "Sales" };
+            descriptor.AddFieldOverride("Quantity", "1", "Orders");
+            descriptor.AddFieldOverride("Quantity", "2", "Orders");
+
+            Assert.Null(TestManager.TestConfiguration.CreateFromDescriptor(descriptor, out string errors));
+            Assert.Contains("Quantity", errors);
         }
     }
 }

@@ -88,6 +88,18 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void BeamPocketWidthsOnAStyleWithoutFloorDimensionsDrawIt()
+        {
+            HeldSettings("Nib", "Raked Overhangs", "Right Vertical Dimension");
+            var item = new Item();
+            item.ApplySettings(new Dictionary<string, object> { ["Dim beam pocket width"] = true });
+
+            DiagramStyle style = ((FrameSettings)item.Output(StyleId).ImageSettings).DiagramStyles.Single(s => s.Id == StyleId);
+            Assert.True(style.StyleProperties.GetBoolPropertyValue("ShowBeamPocketWidths"));
+            Assert.Equal(DimensionSetType.CrossBrace, Assert.Single(style.DimensionSets).SetType);
+        }
+
+        [Fact]
         public void StyleWithoutTheSuppliersNibDimensionIsRefused()
         {
             HeldSettings("Raked Overhangs", "Right Vertical Dimension");

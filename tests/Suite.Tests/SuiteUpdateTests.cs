@@ -156,6 +156,18 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void WindowListsAFolderWhoseDatabaseIsOfflineAsNotUpdatable()
+        {
+            string older = Install("Older");
+            const string offline = "DBDefault=Data Source=127.0.0.1,1;Initial Catalog=Main;Connect Timeout=3";
+            File.WriteAllLines(Path.Combine(older, "Programs", "lormenix.ini"), new[] { "[Configurations]", "Plant=Plant", "[Configuration]", "Current=Plant", "[Plant]", offline, offline.Replace("DBDefault", "DBSecondary") });
+
+            RunUntilLogged(log => log.Contains("The status for this instance is"));
+
+            Assert.Contains("The status for this instance is: HasDirtyDatabase", LogText);
+        }
+
+        [Fact]
         public void SilentUpdateLeavesAFolderWithoutItsSettingsFileAsItWas()
         {
             string older = Install("Older");
