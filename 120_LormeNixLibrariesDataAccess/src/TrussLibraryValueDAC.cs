@@ -55,9 +55,9 @@ namespace LormeNix.Libraries.DataAccess
         /// The parameter names are formatted into the SQL text, so the values are still bound as
         /// parameters and not written into the query string.
         /// </summary>
-        private static readonly string GetValueSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0} AND TrussLibraryFieldsID = {1}", ComponentFilesIdParam, TrussLibraryFieldsIdParam);
+        private static readonly string GetValueSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0} AND TrussLibraryFieldsID = {1} AND BlocksID = {2}", ComponentFilesIdParam, TrussLibraryFieldsIdParam, BlocksIdParam);
 
-        private static readonly string GetTrussSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0}", ComponentFilesIdParam);
+        private static readonly string GetTrussSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0} AND BlocksID = {1}", ComponentFilesIdParam, BlocksIdParam);
         #endregion
 
         #region Constructor
@@ -112,12 +112,14 @@ namespace LormeNix.Libraries.DataAccess
             IList<TrussLibraryValue> result = null;
             Database db = DatabaseFactoryWrapper.CreateDatabase(context);
 
-            // Uses the plain SQL query filtered only by ComponentFilesID, so the command has just
-            // the one parameter.
+            // Uses the plain SQL query filtered by ComponentFilesID and BlocksID, so the command has
+            // those two parameters.
             using (DbCommand cmd = DACHelper.CreateCommand(db, GetTrussSqlQuery, isStoredProc: false))
             {
                 AddComponentIDParam(cmd);
                 SetComponentIdParam(db, cmd, componentFileID);
+                AddBlockIDParam(cmd);
+                SetBlockIdParam(db, cmd, blocksID);
 
                 using (TypedDataReader reader = new TypedDataReader(DACHelper.ExecuteReader(context, db, cmd), isStoredProc: false))
                 {
@@ -391,6 +393,8 @@ namespace LormeNix.Libraries.DataAccess
                 SetComponentIdParam(db, cmd, componentFileID);
                 AddFieldIDParam(cmd);
                 SetFieldIdParam(db, cmd, trussLibraryFieldID);
+                AddBlockIDParam(cmd);
+                SetBlockIdParam(db, cmd, blocksID);
 
                 using (TypedDataReader reader = new TypedDataReader(DACHelper.ExecuteReader(context, db, cmd), isStoredProc: false))
                 {

@@ -59,7 +59,7 @@ namespace LormeNix.ConnectionDesign.Objects
 
         public bool GetIsConnectorExcluded(Guid connectorId)
         {
-            return (_excludedConnectors != null && !_excludedConnectors.Contains(connectorId));
+            return (_excludedConnectors != null && _excludedConnectors.Contains(connectorId));
         } // IsConnectorExcluded
 
         /// <summary>
@@ -88,8 +88,12 @@ namespace LormeNix.ConnectionDesign.Objects
         ///Clone this member 
         public object Clone()
         {
-            // MemberwiseClone keeps the same excluded-connector list object as the original.
-            object clone = MemberwiseClone();
+            // The clone gets its own excluded-connector list, as Copy does.
+            FactoryFitEntityType clone = (FactoryFitEntityType)MemberwiseClone();
+            if (_excludedConnectors != null)
+            {
+                clone._excludedConnectors = new List<Guid>(_excludedConnectors);
+            }
             return clone;
         } //Clone
     } // FactoryFitEntityType
@@ -192,10 +196,10 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         public virtual object Clone()
         {
-            FactoryFitEntityTypeCollection clone = (FactoryFitEntityTypeCollection)this.MemberwiseClone();
-            for (int i = 0; i < clone.Count; ++i)
+            FactoryFitEntityTypeCollection clone = new FactoryFitEntityTypeCollection();
+            for (int i = 0; i < this.Count; ++i)
             {
-                clone[i] = (FactoryFitEntityType)this[i].Clone();
+                clone.Add((FactoryFitEntityType)this[i].Clone());
             }
 
             return clone;
@@ -277,9 +281,16 @@ namespace LormeNix.ConnectionDesign.Objects
         ///Clone this member 
         public object Clone()
         {
-            // MemberwiseClone leaves the clone holding the same hanger and hold-down collection
-            // objects as the original.
-            object clone = MemberwiseClone();
+            // Copy the fields, then give the copy its own hanger and hold-down collections.
+            FactoryFitProduct clone = (FactoryFitProduct)MemberwiseClone();
+            if (_hangerFactoryFitEntityTypeCollection != null)
+            {
+                clone._hangerFactoryFitEntityTypeCollection = (FactoryFitEntityTypeCollection)_hangerFactoryFitEntityTypeCollection.Clone();
+            }
+            if (_holdDownFactoryFitEntityTypeCollection != null)
+            {
+                clone._holdDownFactoryFitEntityTypeCollection = (FactoryFitEntityTypeCollection)_holdDownFactoryFitEntityTypeCollection.Clone();
+            }
             return clone;
         } //Clone
     } // FactoryFitProduct
@@ -400,10 +411,10 @@ namespace LormeNix.ConnectionDesign.Objects
         public virtual object Clone()
         {
             // Each product is replaced by its own MemberwiseClone inside a separate list.
-            FactoryFitProductCollection clone = (FactoryFitProductCollection)this.MemberwiseClone();
-            for (int i = 0; i < clone.Count; ++i)
+            FactoryFitProductCollection clone = new FactoryFitProductCollection();
+            for (int i = 0; i < this.Count; ++i)
             {
-                clone[i] = (FactoryFitProduct)this[i].Clone();
+                clone.Add((FactoryFitProduct)this[i].Clone());
             }
 
             return clone;
@@ -842,6 +853,7 @@ namespace LormeNix.ConnectionDesign.Objects
             _considerListId = Guid.Empty;
             _autoDesign = true;
             _useNonStockHangers = false;
+            _calculateConnectorZeroUplift = false;
             _designOverStressed = false;
             _blockReducedHeel = false;
             _allowNail = false;
