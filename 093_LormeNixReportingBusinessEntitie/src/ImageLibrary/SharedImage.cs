@@ -754,7 +754,7 @@ namespace LormeNix.Reporting.BusinessEntities.ImageLibrary
         /// </summary>
         /// <param name="stream">The stream to read from</param>
         /// <param name="buffer">The buffer to fill</param>
-        private static void ReadFully(Stream stream, byte[] buffer)
+        internal static void ReadFully(Stream stream, byte[] buffer)
         {
             int offset = 0;
             while (offset < buffer.Length)

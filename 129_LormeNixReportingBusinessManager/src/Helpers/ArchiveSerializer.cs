@@ -2024,7 +2024,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                                     using (Stream stream = part.GetStream(FileMode.Open, FileAccess.Read))
                                     {
                                         sharedImage.ImageBytes = new byte[stream.Length];
-                                        ReadFully(stream, sharedImage.ImageBytes);
+                                        SharedImage.ReadFully(stream, sharedImage.ImageBytes);
                                     }
                                 }
                                 // now attach the thumbnail too
@@ -2035,7 +2035,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                                     using (Stream stream = part.GetStream(FileMode.Open, FileAccess.Read))
                                     {
                                         sharedImage.ThumbnailBytes = new byte[stream.Length];
-                                        ReadFully(stream, sharedImage.ThumbnailBytes);
+                                        SharedImage.ReadFully(stream, sharedImage.ThumbnailBytes);
                                     }
                                 }
                             }
@@ -3712,19 +3712,6 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
             return new SqlBinary(new byte[8]);
         }
 
-        private static void ReadFully(Stream stream, byte[] buffer)
-        {
-            var offset = 0;
-            while (offset < buffer.Length)
-            {
-                var read = stream.Read(buffer, offset, buffer.Length - offset);
-                if (read == 0)
-                {
-                    break;
-                }
-                offset += read;
-            }
-        }
         #endregion
     }
 }
