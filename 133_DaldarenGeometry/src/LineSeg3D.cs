@@ -225,8 +225,8 @@ namespace Daldaren.Geometry
             vect.C = -vect.C;
             vect.Extend(fDist);
             LineSeg3D extended = new LineSeg3D(vect, this[1]);
-            this[0] = extended[0];
-            this[1] = extended[1];
+            this[0] = extended[1];
+            this[1] = extended[0];
             return this;
         }
 
@@ -375,9 +375,10 @@ namespace Daldaren.Geometry
             // c1 is the point's projection parameter: 0 at the start and 1 at the end. Clamping it
             // to [0,1] makes the nearest point an end whenever the projection falls outside the
             // segment.
-            float c1 = ((pntTest.X - this[0].X) * vXx +
+            float lenSq = this.LengthSq();
+            float c1 = lenSq == 0 ? 0 : ((pntTest.X - this[0].X) * vXx +
                         (pntTest.Y - this[0].Y) * vXy +
-                        (pntTest.Z - this[0].Z) * vXz) / this.LengthSq();
+                        (pntTest.Z - this[0].Z) * vXz) / lenSq;
             float param;
             // Example: ends (0,0,0) and (10,0,0), point (15,3,0): c1 = 150/100 = 1.5, clamped to
             // 1, nearest point (10,0,0), result 25 + 9 = 34.
