@@ -238,7 +238,7 @@ namespace Daldaren.Geometry
       if (circlePlane.IsHorizontal())
       {
         // The axis is aligned with the Z vector
-        secondAxis = Vector3D.UnitZ;
+        secondAxis = new Vector3D(0, 1, 0);
       }
       else if (circlePlane.IsVertical())
       {
