@@ -1138,7 +1138,7 @@ namespace Daldaren.Geometry
                 }
             }
             polyLine = new LineSeg(ptPolygon[0], ptPolygon[3]);
-            if (polyLine.IsParallel(segLine))
+            if (!polyLine.IsParallel(segLine))
             {
                 if (polyLine.Intersect(segLine, out ptIntersect, bNotTouch))
                 {
