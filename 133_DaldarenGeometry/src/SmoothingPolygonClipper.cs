@@ -304,6 +304,7 @@ namespace Daldaren.Geometry
             if (unions.Count == 1) {
                polygon = (PolygonN)unions[0];
                polygons.RemoveAt (i);
+               i = polygons.Count;
             }
          }
 
