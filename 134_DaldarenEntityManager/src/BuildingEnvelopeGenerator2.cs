@@ -241,7 +241,7 @@ namespace Daldaren.EntityManager
                 if (overhangIndexes.Count > 1)
                 {
                     // Filled by the union helper with positions within overhangIndexes, not list
-                    // indexes. It is not read afterwards here.
+                    // indexes. Only those positions are queued for removal below.
                     List<int> toRemoveThisMerge = new List<int>();
                     PolygonN unionPoly;
 
@@ -258,9 +258,9 @@ namespace Daldaren.EntityManager
 
                         // AddUnique keeps an index from being queued twice when groups share an
                         // entry. A double RemoveAt would shift and remove the wrong item.
-                        for (int i = overhangIndexes.Count - 1; i > 0; i--)
+                        for (int i = toRemoveThisMerge.Count - 1; i >= 0; i--)
                         {
-                            polyRemovalList.AddUnique(overhangIndexes[i]);
+                            polyRemovalList.AddUnique(overhangIndexes[toRemoveThisMerge[i]]);
                         }
                     }
 
@@ -1300,8 +1300,8 @@ namespace Daldaren.EntityManager
                     }
 
                     // Starts from the wall height at both ends. Rake break points past p0 can
-                    // raise it, and the scan stops at the first rake segment whose end is also
-                    // past p0.
+                    // raise it, and the scan stops at the first rake segment whose end is past
+                    // p1.
                     float obstructingEntityMaxHeight = Math.Max(obstructingWall.GetPoint3DAtX(p0_obstructionWall.X, true, true, true).Z, obstructingWall.GetPoint3DAtX(p1_obstructionWall.X, true, true, true).Z);
                     foreach (LineSeg topRakeSegment in obstructingWall.TopRakeSegments)
                     {
@@ -1313,7 +1313,7 @@ namespace Daldaren.EntityManager
                                 obstructingEntityMaxHeight = topRakePoint.Z;
                             }
 
-                            if (topRakeSegment.EndPoint.X.IsGreaterThan(p0_obstructionWall.X, Units.ToleranceDistance))
+                            if (topRakeSegment.EndPoint.X.IsGreaterThan(p1_obstructionWall.X, Units.ToleranceDistance))
                             {
                                 break;
                             }
@@ -2817,10 +2817,10 @@ namespace Daldaren.EntityManager
                     if (supporterPoly.Overlaps(slicePoly))
                     {
                         var points = new List<FPoint>();
-                        // The CleanUp result is discarded here, so supporterPoly itself is what
+                        // A collinear polygon is replaced by its cleaned form, which is what
                         // gets tested next.
                         if (supporterPoly.Collinear(Units.ToleranceDistance))
-                            supporterPoly.CleanUp(Units.ToleranceDistance);
+                            supporterPoly = supporterPoly.CleanUp(Units.ToleranceDistance);
                         if (!InvalidPolygon(supporterPoly))
                         {
                             foreach (PolygonN poly in PolygonN.GenericClip(supporterPoly, slicePoly))
