@@ -150,8 +150,10 @@ namespace Daldaren.EntityManager
 						}
 						else if (isRoof && hasBearingCoveringPlane)
 						{
-							bearingsCollection.AddRange(LoadCellHelper.GetBearingsBaseOnCoincidentPlane(iPlane, this.endsVerticalBearing));
-							LoadCellHelper.GetCellBoundaries(iPlane, holesInPlane, jobPortal, out problemsToBeAddedOrEdited, structureCheckSettings, bearingsCollection);
+							BearingsCollection planeBearings = new BearingsCollection();
+							planeBearings.AddRange(LoadCellHelper.GetBearingsBaseOnCoincidentPlane(iPlane, this.endsVerticalBearing));
+							bearingsCollection.AddRange(planeBearings);
+							LoadCellHelper.GetCellBoundaries(iPlane, holesInPlane, jobPortal, out problemsToBeAddedOrEdited, structureCheckSettings, planeBearings);
 						}
 					}
 				}
