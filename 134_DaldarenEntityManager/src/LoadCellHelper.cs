@@ -209,10 +209,10 @@ namespace Daldaren.EntityManager
 					FPoint interPoint = new FPoint();
 					if (ca.LineEquation.Intersect(boundaryCA.LineSegment, ref interPoint))
 					{
-						// This compares a squared distance against a limit that is later set from
+						// This compares a plain distance against a limit that is also set from
 						// plain distances. The limit is tested this way at both spots.
-						if ((!ca.StartConnected && ca.StartPoint.DistanceSq(interPoint) < bestExtendStart) ||
-							(!ca.EndConnected && ca.EndPoint.DistanceSq(interPoint) < bestExtendEnd))
+						if ((!ca.StartConnected && ca.StartPoint.Distance(interPoint) < bestExtendStart) ||
+							(!ca.EndConnected && ca.EndPoint.Distance(interPoint) < bestExtendEnd))
 						{
 							float distExtended = float.MaxValue;
 							LineSeg lineToAvoid = null;
@@ -436,7 +436,7 @@ namespace Daldaren.EntityManager
 			// A bridge is built only when exactly two candidates exist and both are blocking or
 			// rimboard lines. It runs from the nearer end of the first to the nearer end of the
 			// second, both measured from EndPoint.
-			if (currentCA.PossibleEndConnections.Count == 2 && IsBlockingOrRimboard(ca1.DefiningLineType) && IsBlockingOrRimboard(ca2.DefiningLineType))
+			if ((isAtStart ? currentCA.PossibleStartConnections.Count : currentCA.PossibleEndConnections.Count) == 2 && IsBlockingOrRimboard(ca1.DefiningLineType) && IsBlockingOrRimboard(ca2.DefiningLineType))
 			{
 				FPoint realUsePoint = ca1.StartPoint.DistanceSq(currentCA.EndPoint) <= ca1.EndPoint.DistanceSq(currentCA.EndPoint) ?
 					ca1.StartPoint : ca1.EndPoint;
