@@ -129,10 +129,10 @@ namespace Daldaren.EntityManager
                 if (consolidatedBearings.AsSupporter.Count <= 0 || consolidatedBearings.AsSupported.Count <= 0)
                     continue;
                 
-                // If MemberProblem is null, both lists are null and AddRange below throws, so this
-                // point requires every checked element to have a member problem.
-                List<IDistLoad> directlyAppliedAbstractDeckingLoads = iExposesDesignProblem.MemberProblem?.GetLoads().Where(x => x.LoadSource.Contains("AbstractDecking")).ToList()
-                    , directlyAppliedUserLoads = iExposesDesignProblem.MemberProblem?.GetUserLoads(false).Where(x => x.LoadSource.Contains("User Load")).ToList();
+                // If MemberProblem is null, both lists start empty, so the element is checked
+                // without directly applied loads.
+                List<IDistLoad> directlyAppliedAbstractDeckingLoads = iExposesDesignProblem.MemberProblem?.GetLoads().Where(x => x.LoadSource.Contains("AbstractDecking")).ToList() ?? new List<IDistLoad>()
+                    , directlyAppliedUserLoads = iExposesDesignProblem.MemberProblem?.GetUserLoads(false).Where(x => x.LoadSource.Contains("User Load")).ToList() ?? new List<IDistLoad>();
                 // Directly applied decking and user loads are counted as incoming load, next to
                 // the reactions from members this element supports.
                 directlyAppliedAbstractDeckingLoads.AddRange(directlyAppliedUserLoads);
@@ -336,6 +336,8 @@ namespace Daldaren.EntityManager
             {
                 SetLoadTransferCheck(jobPortal, false);
             }
+            dialog.Dispose();
+            bigBoldFont.Dispose();
         }
 
         /// <summary>
