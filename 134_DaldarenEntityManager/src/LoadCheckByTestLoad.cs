@@ -262,7 +262,7 @@ namespace Daldaren.EntityManager
                     // dialog's minAbsoluteMissingForError, and the crossed ratio limit is passed
                     // as its allowedTolerance.
                     DisplayLoadTransferDifferencesByTestLoad(earthedBearings, jobPortal, totalExpectedLoadIn, totalResultLoadOut,
-                        balancedRatio, maxAbsoluteDifferenceP, warningLimit.Value,
+                        balancedRatio, maxAbsoluteDifferenceP, warningLimit ?? (allowedTolerance <= 1f ? lowerRatioLimit : upperRatioLimit),
                         entitiesWithLoadIn, entitiesWithLoadInTransfer, entititesWithLoadOutByTestLoad,
                         entityErrors, lowerRatioLimit, upperRatioLimit);
                 }
@@ -654,6 +654,8 @@ namespace Daldaren.EntityManager
             {
                 SetLoadTransferCheck(jobPortal, false);
             }
+            lcd.Dispose();
+            bigBoldFont.Dispose();
         }
     }
 }
