@@ -105,7 +105,7 @@ namespace LormeNix.Admin.UI.Companies
             }
 
             // LockingInfo is created only for a local modifier. In every other case it stays null.
-            if (_modifier.IsLocal)
+            if (_modifier.IsLocal && _modifier.ConfigurationBlock != null)
             {
                 _lockingInfo = new AdminLockingInfo(AdminLockingInfo.CompanyProfileLockingId, _modifier.ConfigurationBlock.Organization);
             }
