@@ -579,6 +579,7 @@ namespace LormeNix.Admin.UI.Configuration
             // The first main-flow status is selected. If there is none, the selection is null.
             SelectedTransactionStatusBlockDetail = _mainStatuses.FirstOrDefault();
 
+            _numberingSystemsSource.Clear();
             foreach (TransactionStatusBlockDetail transactionStatusBlock in _transactionStatusBlockDetails)
             {
                 _numberingSystemsSource.Add(transactionStatusBlock.NumberingSystem);
@@ -684,6 +685,7 @@ namespace LormeNix.Admin.UI.Configuration
                 if (newIndex == 0)
                 {
                     selectedObject.IsInitialStatus = true;
+                    newStatus.IsInitialStatus = false;
                 }
             }
             else
@@ -693,6 +695,7 @@ namespace LormeNix.Admin.UI.Configuration
                 if (newIndex == 1)
                 {
                     newStatus.IsInitialStatus = true;
+                    selectedObject.IsInitialStatus = false;
                 }
             }
             
@@ -742,8 +745,8 @@ namespace LormeNix.Admin.UI.Configuration
                 {
                     if (MessageBoxEx.ShowWarningMessage(Resource.TransactionStatus_ExceptionToMainFlowWarning) == MessageBoxEx.ResultValue.Yes)
                     {
-                        UncheckExceptionCheckbox(status, _transactionStatusBlockDetails, _mainStatuses, _exceptionalStatuses);
                         status.IsException = false;
+                        UncheckExceptionCheckbox(status, _transactionStatusBlockDetails, _mainStatuses, _exceptionalStatuses);
                     }
                 }
                 else
@@ -763,7 +766,8 @@ namespace LormeNix.Admin.UI.Configuration
                     // the status stays in the main flow.
                     if (index == 0 && nextMainStatus != null)
                     {
-                        if (nextMainStatus.NumberingSystem.SchemeType != NumberingScheme.Blank)
+                        if (nextMainStatus.NumberingSystem != null
+                            && nextMainStatus.NumberingSystem.SchemeType != NumberingScheme.Blank)
                         {
                             status.IsException = false;
                             MessageBoxEx.ShowErrorMessage(nextMainStatus.TransactionStatus.StatusName + Resource.TransactionStatus_MainFlowToExceptionFail);
