@@ -59,9 +59,9 @@ namespace LormeNix.Admin.UI.Configuration
         /// </summary>
         public void SetFocusOnNameField(int rowIdx)
         {
-            // Uses DisplayIndex instead of a fixed position, so the lookup still finds the column
-            // after the user reorders columns.
-            int colIndex = DescriptionColumn.DisplayIndex;
+            // Uses the column's index in the Columns collection instead of a fixed position, so the
+            // lookup still finds the column after the user reorders columns.
+            int colIndex = lvwPaymentTerms.Columns.IndexOf(DescriptionColumn);
             DataGridCell nameCell = GetCell(rowIdx, colIndex);
             if (nameCell != null)
             {
@@ -77,8 +77,8 @@ namespace LormeNix.Admin.UI.Configuration
         #region "Public Methods"
 
         /// <summary>
-        /// Returns the cell at the given row and display column, or null when the row cannot be
-        /// generated.
+        /// Returns the cell at the given row and column (its index in Columns), or null when the
+        /// row cannot be generated.
         /// </summary>
         public DataGridCell GetCell(int rowIdx, int colIdx)
         {
