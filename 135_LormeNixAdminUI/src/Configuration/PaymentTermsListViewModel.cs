@@ -159,7 +159,7 @@ namespace LormeNix.Admin.UI.Configuration
             _paymentTermManagerBC = ManagerBCMapper.Instance.GetManagerBC<PaymentTermManagerBC, PaymentTerm>();
             _checkDefaultCommand = new DelegateCommand<PaymentTerm>(CheckDefault);
             // A single-facility installation is always treated as local, which also causes the
-            // locking info below to be created.
+            // locking info below to be created when a configuration block exists.
             if (!_modifier.IsLocal && _controller.IsSingleFacility)
             {
                 _modifier.IsLocal = true;
@@ -169,9 +169,9 @@ namespace LormeNix.Admin.UI.Configuration
             {
                 InitializeViewData();
             }
-            if (_modifier.IsLocal)
+            if (_modifier.IsLocal && null != _modifier.ConfigurationBlock)
             {
-                 // Locking info exists only in local mode; otherwise LockingInfo stays null.
+                 // Locking info exists only in local mode with a configuration block; otherwise LockingInfo stays null.
                  _lockingInfo = new AdminLockingInfo(AdminLockingInfo.PaymentTermsLockingId, _modifier.ConfigurationBlock.Organization);
             }
         }
