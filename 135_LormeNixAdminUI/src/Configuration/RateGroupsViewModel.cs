@@ -372,8 +372,11 @@ namespace LormeNix.Admin.UI.Configuration
             if (args != null && args.Data != null && args.Data != null && args.DedicatedSearchEnum == Mode.MasterDetail)
             {
                 RateGroup rateGroup = _operationsCostManagementService.GetRateGroup(((RateGroup)args.Data).Id);
-                _rateGroups.Add(rateGroup);
-                SelectedRateGroup = rateGroup;
+                if (_isDiscountView == _operationsCostManagementService.IsDiscount(rateGroup))
+                {
+                    _rateGroups.Add(rateGroup);
+                    SelectedRateGroup = rateGroup;
+                }
             }
         }
 
