@@ -531,6 +531,7 @@ namespace LormeNix.Admin.UI.Configuration
         {
             var item = selectedRestrictions[0] as ShippingRestriction;
             SelectedSalesDeliveryArea.ShippingRestrictions.Add(item.Clone() as ShippingRestriction);
+            HasChanges = true;
         }
 
         private bool CanAddAssignedSalesPerson()
