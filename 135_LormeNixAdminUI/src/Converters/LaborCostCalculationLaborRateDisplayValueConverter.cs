@@ -13,11 +13,11 @@ namespace LormeNix.Admin.UI.Converters
     {
         public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // A null calculation, or one of another type, throws on the next line.
+            // A null calculation, or one of another type, shows an empty value.
             LaborCostCalculation calculation = values[2] as LaborCostCalculation;
 
-            decimal? laborRate = calculation.LaborRate;
-            Constant constantLaborRate = calculation.ConstantLaborRate;
+            decimal? laborRate = calculation?.LaborRate;
+            Constant constantLaborRate = calculation?.ConstantLaborRate;
 
             // A numeric rate takes precedence over a constant rate.
             if (laborRate.HasValue)
