@@ -18,7 +18,8 @@ namespace LormeNix.Admin.UI.Converters
             LaborCostCalculationViewModel viewModel = values[0] as LaborCostCalculationViewModel;
 
             // Use a single return statement
-            return ((LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration.ComponentDataType)((ComponentDataType)values[1]) == ComponentDataType.FilterInt)
+            return (viewModel == null || !(values[1] is ComponentDataType)) ? (object)null
+                : ((LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration.ComponentDataType)((ComponentDataType)values[1]) == ComponentDataType.FilterInt)
                 ? viewModel.CalculationsConditionsAttributesView
                 : ((LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration.ComponentDataType)((ComponentDataType)values[1]) == ComponentDataType.Method)
                     ? viewModel.AvailableCalculations
