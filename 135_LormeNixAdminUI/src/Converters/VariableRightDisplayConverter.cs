@@ -44,7 +44,7 @@ namespace LormeNix.Admin.UI.Converters
                     // than the enum's display text.
                     if (dataType == typeof(ComponentPieceWallMemberType))
                     {
-                        return ApplicationModel.GetWallMemberTypeAlias((ComponentPieceWallMemberType)values[1]);
+                        return ApplicationModel.GetWallMemberTypeAlias((ComponentPieceWallMemberType)Enum.Parse(typeof(ComponentPieceWallMemberType), values[1].ToString()));
                     }
                     
                     // All other types go to the nullable enum display converter, with the resolved
