@@ -54,6 +54,7 @@ namespace LormeNix.Admin.UI.Converters
                             // The stored enum value is its number as text, for example "2". It is
                             // used only when that number is defined for the mapping's output enum.
                             if (int.TryParse(value, out int numericValue) &&
+                                conditionAttributeMappingDataType != null &&
                                 conditionAttributeMappingDataType.IsEnum &&
                                 Enum.IsDefined(conditionAttributeMappingDataType, numericValue))
                             {
@@ -93,7 +94,7 @@ namespace LormeNix.Admin.UI.Converters
                 else if (result == typeof(IMaterialModel))
                 {
                     var materialContainer = values[0] as IEnumerable<IMaterialModel>;
-                    var selectedGuid = new Guid(values[1].ToString());
+                    var selectedGuid = string.IsNullOrWhiteSpace(values[1].ToString()) ? Guid.Empty : new Guid(values[1].ToString());
                     if (materialContainer != null && selectedGuid != Guid.Empty)
                     {
                         return materialContainer.FirstOrDefault(m => m.Id == selectedGuid);
@@ -160,7 +161,7 @@ namespace LormeNix.Admin.UI.Converters
                     }
                     else if (result == typeof(IMaterialModel))
                     {
-                        results[1] = ((IMaterialModel)value).Id.ToString();
+                        results[1] = value == null ? string.Empty : ((IMaterialModel)value).Id.ToString();
                     }
                     else if (result == typeof(bool))
                     {
