@@ -709,9 +709,14 @@ namespace LormeNix.Admin.UI.Costing
                 {
                     // Schemes saved for the first time are added as clones to the stored list, so
                     // that later discards restore them instead of removing them.
-                    if (!_origLaborCostSchemeList.Any(x => x.Id == laborCostScheme.Id))
+                    LaborCostScheme origLaborCostScheme = _origLaborCostSchemeList.FirstOrDefault(x => x.Id == laborCostScheme.Id);
+                    if (origLaborCostScheme == null)
                     {
                         _origLaborCostSchemeList.Add(laborCostScheme.Clone() as LaborCostScheme);
+                    }
+                    else
+                    {
+                        _origLaborCostSchemeList[_origLaborCostSchemeList.IndexOf(origLaborCostScheme)] = laborCostScheme.Clone() as LaborCostScheme;
                     }
                 }
 
@@ -740,7 +745,6 @@ namespace LormeNix.Admin.UI.Costing
         private void InitializeLaborCostScheme(LaborCostScheme laborCostScheme)
         {
             SelectedLaborCostScheme = laborCostScheme;
-            CheckDoesSelectAllFacilities();
 
             // A brand-new scheme comes in through here and is added to the displayed list.
             if (!_laborCostSchemeList.Any(x => x.Id == _selectedLaborCostScheme.Id))
@@ -759,6 +763,8 @@ namespace LormeNix.Admin.UI.Costing
             {
                 _facilitiesWithoutCostingAndPricingBlockList.Add(facility);
             }
+
+            CheckDoesSelectAllFacilities();
 
             // Facility and category lists have been replaced, so whether delete is available is
             // checked again.
