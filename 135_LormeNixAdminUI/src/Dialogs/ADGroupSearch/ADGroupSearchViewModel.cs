@@ -116,13 +116,13 @@ namespace LormeNix.Admin.UI.Dialogs.ADGroupSearch
         public ICommand DeselectAllCommand { get { return _deselectAllCommand; } }
 
         /// <summary>
-        /// Replaces the passed selection list with every row of the current results, so it assumes
-        /// a search has already set the view.
+        /// Replaces the passed selection list with every row of the current results, and does
+        /// nothing until a search has set the view.
         /// </summary>
         public void SelectAll(object parameter)
         {
             var selection = parameter as IList;
-            if (selection == null)
+            if (selection == null || ADGroupView == null)
                 return;
             selection.Clear();
             foreach (object item in ADGroupView)
