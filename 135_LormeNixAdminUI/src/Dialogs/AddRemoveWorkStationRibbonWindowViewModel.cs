@@ -430,7 +430,7 @@ namespace LormeNix.Admin.UI.Dialogs
 
             if (selectLast)
             {
-                CurrentWorkStationsView.MoveCurrentToFirst();
+                CurrentWorkStationsView.MoveCurrentToLast();
             }
 
             UpdateCommands();
