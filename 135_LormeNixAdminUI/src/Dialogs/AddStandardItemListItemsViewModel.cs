@@ -292,13 +292,13 @@ namespace LormeNix.Admin.UI.Dialogs
             //determine if the category is an application
             if (category.CategoryModel is ApplicationCategoryModel)
 			{
-                applicationCategoryId = default(Guid?);
-                materialCategoryId = category.Id;
+                applicationCategoryId = category.Id;
+                materialCategoryId = default(Guid?);
 			}
 			else
 			{
-                applicationCategoryId = material.MaterialCategoriesId;
-                materialCategoryId = default(Guid?);
+                applicationCategoryId = default(Guid?);
+                materialCategoryId = material.MaterialCategoriesId;
 			}
 
             var newItem = FacilityItemListItemManagerBC.CreateLimitedUseItem(material.Id, applicationCategoryId, materialCategoryId);
@@ -342,6 +342,11 @@ namespace LormeNix.Admin.UI.Dialogs
 		        return _validMaterialsPerCategory[category.Id];
 	        }
 
+	        if (_currentBlock == null)
+	        {
+		        return new List<DisplayMaterial>();
+	        }
+
 			List<DisplayMaterial> models = MaterialApi.Definitions.GetMaterials(category, null, false)
 				.Where(material => MaterialListFilter(material, _currentBlock.Id))
 				.Select(material => DisplayMaterial.Create(material, GetPartCodeForMaterial(material))).ToList();
@@ -369,6 +374,11 @@ namespace LormeNix.Admin.UI.Dialogs
             if (_validMaterialsPerCategory[category.Id].Any())
             {
 	            return _validMaterialsPerCategory[category.Id];
+            }
+
+            if (_currentBlock == null)
+            {
+	            return new List<DisplayMaterial>();
             }
 
 			List<DisplayMaterial> models = GetApplicationCategoryMaterials(category)
