@@ -168,9 +168,10 @@ namespace LormeNix.Admin.UI.Dialogs.Companies {
         }
 
         private void BrowseAndAddFiles() {
-            var fileDialog = new System.Windows.Forms.OpenFileDialog { Multiselect = true };
-            System.Windows.Forms.DialogResult result = fileDialog.ShowDialog();
-            if (result == System.Windows.Forms.DialogResult.OK) { AddFilesToCurrentDirectory(fileDialog.FileNames); }
+            using (var fileDialog = new System.Windows.Forms.OpenFileDialog { Multiselect = true }) {
+                System.Windows.Forms.DialogResult result = fileDialog.ShowDialog();
+                if (result == System.Windows.Forms.DialogResult.OK) { AddFilesToCurrentDirectory(fileDialog.FileNames); }
+            }
         }
 
         private void AddFilesToCurrentDirectory(IEnumerable<string> filePaths) {
@@ -192,9 +193,8 @@ namespace LormeNix.Admin.UI.Dialogs.Companies {
             try { AddFileToDirectoryWithinTry(directoryPath, filePath); }
             catch (Exception ex) {
                 // A failed copy is retried through the client drive share only in ICA sessions. If
-                // SESSIONNAME is not set, this line throws inside the catch block and the original
-                // error message is not shown.
-                if (Environment.GetEnvironmentVariable("SESSIONNAME").StartsWith("ICA")) {
+                // SESSIONNAME is not set, the session is treated as not being an ICA session.
+                if ((Environment.GetEnvironmentVariable("SESSIONNAME") ?? string.Empty).StartsWith("ICA")) {
                     try {
                         // Builds a UNC path to the client's drive from the local path, e.g.
                         // "C:\Docs\a.txt" gives "\\client\C$\Docs\a.txt"; this assumes the path
@@ -299,10 +299,10 @@ namespace LormeNix.Admin.UI.Dialogs.Companies {
             catch (Exception ex) {
                 string message;
                 // DirectoryNotFoundException derives from IOException, so it is caught by the
-                // first branch. PathTooLongException also derives from IOException, so the second
-                // branch is never reached.
-                if (ex is IOException || ex is DirectoryNotFoundException) { message = AdministrationResource.CompanyProfile_AttachmentPath_PathIsInvalidOrCannotBeAccessed; }
-                else if (ex is PathTooLongException) { message = AdministrationResource.CompanyProfile_AttachmentPath_PathIsTooLong; }
+                // IOException branch. PathTooLongException also derives from IOException, so it is
+                // tested first.
+                if (ex is PathTooLongException) { message = AdministrationResource.CompanyProfile_AttachmentPath_PathIsTooLong; }
+                else if (ex is IOException || ex is DirectoryNotFoundException) { message = AdministrationResource.CompanyProfile_AttachmentPath_PathIsInvalidOrCannotBeAccessed; }
                 else if (ex is UnauthorizedAccessException) { message = AdministrationResource.CompanyProfile_AttachmentPath_UserDoesNotHavePermissionToAccess; }
                 else { message = AdministrationResource.CompanyProfile_AttachmentPath_GeneralError; }
                 CannotFindAttachmentPathMessage = string.Format(message, ex.Message);
