@@ -504,6 +504,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
         /// </summary>
         private void Cancel()
         {
+            _isSaveCanceled = false;
             OnRequestClose(false);
         }
 
