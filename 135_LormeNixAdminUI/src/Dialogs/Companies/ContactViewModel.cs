@@ -341,6 +341,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
 
                 Contact = _contactsView.CurrentItem as Contact;
                 InitializeData(Contact);
+                _newCommand.RaiseCanExecuteChanged();
             }
         }
 
@@ -444,6 +445,8 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
         {
             if (_hasModifyPermission)
             {
+                // the contacts list is not loaded yet
+                if (_contactsView == null) return false;
                 // if there's no contact (can create one)
                 if (_contactsView.Count == 0)
                 {
