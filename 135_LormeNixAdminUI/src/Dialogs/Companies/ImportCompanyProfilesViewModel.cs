@@ -277,6 +277,12 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
         Mouse.OverrideCursor = null;
         return;
       }
+      catch (UnauthorizedAccessException ex)
+      {
+        this.ImportResults = this.GenerateErrorForCSVFileException(ex.Message, this.ImportFilePathName);
+        Mouse.OverrideCursor = null;
+        return;
+      }
 
       // Parse the rows
       List<ICompanyImportData> companies = new List<ICompanyImportData>();
