@@ -187,6 +187,10 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
                 {
                     errorCompanies = string.Format("{0}\n{1}", errorCompanies, company.Item2);
                 }
+                else
+                {
+                    this._companyProfileBlockDetailsList[company.Item1] = company.Item3.Clone() as CompanyProfileBlockDetails;
+                }
             }
 
             if (!string.IsNullOrWhiteSpace(errorCompanies))
