@@ -45,9 +45,9 @@ namespace LormeNix.Admin.UI.Dialogs
                 var message = string.Empty;
                 if (_constant != null)
                 {
-                    // _constantUsages stays null when no manager is registered, so this would
-                    // throw; an empty list gives the not-in-use message.
-                    if (_constantUsages.Count > 0)
+                    // _constantUsages stays null when no manager is registered; like an empty
+                    // list, that gives the not-in-use message.
+                    if (_constantUsages != null && _constantUsages.Count > 0)
                     {
                         message = _constant.Name + Resource.Msg_Constant_In_Use;
                     }
