@@ -65,6 +65,11 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
         private readonly DelegateCommand<IList> _deleteCommand;
 
         /// <summary>
+        /// ItemOrder values held before each move since the last Apply, restored in reverse on Cancel.
+        /// </summary>
+        private readonly List<KeyValuePair<LaborCostSchemeCategory, int>> _movedItemOrders = new List<KeyValuePair<LaborCostSchemeCategory, int>>();
+
+        /// <summary>
         /// The manager class that holds all business logic
         /// </summary>
         private readonly LaborCostCategoryManagerBC _laborCostCategoryManagerBC;
@@ -296,6 +301,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
         private void OnApply(object parameter)
         {
             UpdateChanges();
+            _movedItemOrders.Clear();
             //Sort const scheme category collection before save
             _laborCostScheme.CostSchemeCategoriesCollection.Sort();
 
@@ -315,6 +321,11 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 
         private void OnCancel(object parameter)
         {
+            for (int i = _movedItemOrders.Count - 1; i >= 0; i--)
+            {
+                _movedItemOrders[i].Key.ItemOrder = _movedItemOrders[i].Value;
+            }
+
             base.OnRequestClose();
         }
 
@@ -506,9 +517,9 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
                 {
                     cat = currentSelectionList[i] as LaborCostCategory;
                     LaborCostSchemeCategory laborCostSchemeCat = new LaborCostSchemeCategory();
-                    // New items are appended at the end: ItemOrder equals the list count before
-                    // each add, e.g. 0,1,2 existing gives 3 and then 4.
-                    laborCostSchemeCat.ItemOrder = _currentLaborCostCategoriesList.Count;
+                    // New items are appended at the end: ItemOrder is one above the highest
+                    // existing order, e.g. 0,1,2 existing gives 3 and then 4.
+                    laborCostSchemeCat.ItemOrder = _currentLaborCostCategoriesList.Count == 0 ? 0 : _currentLaborCostCategoriesList.Max(c => c.ItemOrder) + 1;
                     laborCostSchemeCat.LaborCostCategory = cat;
                     _currentLaborCostCategoriesList.Add(laborCostSchemeCat);
                 }
@@ -587,6 +598,8 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
             if (isMovingCategories)
             {
                 catOrderSwappingPosition = currentCategory.ItemOrder;
+                _movedItemOrders.Add(new KeyValuePair<LaborCostSchemeCategory, int>(currentCategory, currentCategory.ItemOrder));
+                _movedItemOrders.Add(new KeyValuePair<LaborCostSchemeCategory, int>(otherMovedCategory, otherMovedCategory.ItemOrder));
                 // Swaps ItemOrder values with the neighbour rather than moving items in the list;
                 // the sort on the view then shows the new order.
                 currentCategory.ItemOrder = movedCatOrder;
