@@ -8,10 +8,10 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
     {
         public int Compare(ComponentDetailMapping x, ComponentDetailMapping y)
         {
-            // A null localized string for x sorts x after y; equal strings return 0.
+            // A null localized string for x sorts x before a non-null y; equal strings return 0.
             string xString = ComponentDetailMappingHelper.GetLocalizedString(x);
             string yString = ComponentDetailMappingHelper.GetLocalizedString(y);
-            int res = 1;
+            int res = yString == null ? 0 : -1;
 
             // Ordinal-culture rules aside, string.CompareTo treats a null y as smaller, so any
             // non-null x sorts after it.
