@@ -427,6 +427,8 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 			// ItemOrder is zero-based here: CanMoveUpCalculation allows moving up only above 0.
 			_laborCostCategoryService.MoveCalculationInCategory(_laborCostCategory, calculation, calculation.ItemOrder - 1);
 			_calculationsView.Refresh();
+			_moveUpCalculationCommand.RaiseCanExecuteChanged();
+			_moveDownCalculationCommand.RaiseCanExecuteChanged();
 		}
 
 		/// <summary>
@@ -454,6 +456,8 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 		{
 			_laborCostCategoryService.MoveCalculationInCategory(_laborCostCategory, calculation, calculation.ItemOrder + 1);
 			_calculationsView.Refresh();
+			_moveUpCalculationCommand.RaiseCanExecuteChanged();
+			_moveDownCalculationCommand.RaiseCanExecuteChanged();
 		}
 
 		/// <summary>
