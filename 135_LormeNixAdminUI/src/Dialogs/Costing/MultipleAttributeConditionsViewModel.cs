@@ -50,7 +50,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
                 if (_materialCategoriesView != value)
                 {
                     _materialCategoriesView = value;
-                    OnPropertyChanged("_materialCategoriesView");
+                    OnPropertyChanged("MaterialCategoriesView");
                 }
             }
         }
