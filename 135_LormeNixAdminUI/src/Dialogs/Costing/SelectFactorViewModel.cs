@@ -190,8 +190,9 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 			_valuesView = new CollectionView(_factorProvider.Values.OrderBy(c => c.Name));
 			_valuesView.Filter = ValuesViewFilter;
 
-			// The filter reads _selectedFormula, which is still null here because it is set only
-			// at the end of Initialize, so only active formulas are listed on the first load.
+			// The filter reads _selectedFormula, which is taken from the stored factor first so an
+			// inactive formula assigned to the calculation is still listed.
+			_selectedFormula = GetSelectedFactor(_laborCostCalculation) as Formula;
 			_formulasView = new ListCollectionView(_factorProvider.Formulas.Where(f =>
 				f.IsActive || (_selectedFormula != null && f.Id.Equals(_selectedFormula.Id))).ToList());
 			_formulasView.SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
@@ -265,7 +266,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 
 				case FactorType.Formula:
 					_formulasView.MoveCurrentToFirst();
-					SelectedFactor = (Formula)_formulasView.CurrentItem;
+					SelectedFormula = (Formula)_formulasView.CurrentItem;
 					break;
 
 				case FactorType.Matrix:
