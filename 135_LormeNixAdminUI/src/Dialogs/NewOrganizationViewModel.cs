@@ -555,7 +555,7 @@ namespace LormeNix.Admin.UI.Dialogs
                         ribbonButton = "FacilityOverview";
                         // The new facility's id is registered with security before its settings
                         // are copied, so it is known as a valid qualifier from the start.
-                        SecurityAPI.Instance.AddValidQualifier(organization.Id);
+                        SecurityAPI.Instance.AddValidQualifier(facility.Id);
 
                         // Feature suppression settings are read at the root organization and
                         // copied to the new facility, so it starts with the root's settings.
