@@ -333,7 +333,12 @@ namespace LormeNix.Admin.UI.Dialogs
         {
             // The mapper is keyed by functional area resource key, the same value used to filter
             // permissions above.
-            _keyHeadersMapper.TryGetValue((string)FunctionalAreas.CurrentItem, out PermissionSelectionListHeaders headers);
+            PermissionSelectionListHeaders headers = null;
+            string areaKey = (string)FunctionalAreas.CurrentItem;
+            if (areaKey == null || !_keyHeadersMapper.TryGetValue(areaKey, out headers) || headers == null)
+            {
+                headers = new PermissionSelectionListHeaders(Resource.PermissionSelectionListHeaders_Name, string.Empty, false);
+            }
             NameColumnHeader = headers.NameHeader;
             GroupNameColumnHeader = headers.GroupNameHeader;
             HideDynamicPermissionColumns = headers.HideSpecificDynamicColumns;
