@@ -273,11 +273,13 @@ namespace LormeNix.Admin.UI.Dialogs
 
             foreach (var businessObject in businessObjectList)
             {
-                // This lookup throws KeyNotFoundException if a level passed in was not kept by
-                // PrepareBusinessObjectTypeLists. That happens when ProductionFileDesign or
-                // ProductionFileAssemblyWorkOrder is suppressed but a later object still lists it
-                // as a source level.
-                var displayBusinessObjectName = _businessObjectNames[businessObject];
+                // A level passed in may not have been kept by PrepareBusinessObjectTypeLists. That
+                // happens when ProductionFileDesign or ProductionFileAssemblyWorkOrder is
+                // suppressed but a later object still lists it as a source level. Its name is then
+                // looked up directly.
+                var displayBusinessObjectName = _businessObjectNames.TryGetValue(businessObject, out string cachedName)
+                    ? cachedName
+                    : EnumToDisplayConverter.ToDisplayString(businessObject);
 
                 foreach (var trackingPointDefinition in ManagerBCMapper.Instance.GetManagerBC<TrackingPointManagerBC, ProjectManagement.BusinessEntities.TrackingPoints.TrackingPoint>().GetActiveTrackingPointDefinitionsForLevel(businessObject, _facility).Where(tp => tp.IsDateShown))
                 {
