@@ -89,7 +89,10 @@ namespace LormeNix.Admin.UI.Dialogs
 		{
 			foreach (Role role in this._rolesView)
 			{
-				this.SelectedItems.Add(role);
+				if (!this.SelectedItems.Contains(role))
+				{
+					this.SelectedItems.Add(role);
+				}
 			}
 		}
 
