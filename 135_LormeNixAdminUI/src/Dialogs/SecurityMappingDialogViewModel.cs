@@ -348,9 +348,9 @@ namespace LormeNix.Admin.UI.Dialogs
                 // convert the offending users to LormeNix authenticated users.
                 foreach (UserEmployeeTuple tuple in TupleList)
                 {
-                    // Only an exact empty string qualifies, so a name of blanks counts as invalid
-                    // in validation but is not converted here.
-                    if (tuple.ModifiedUser.UserName == string.Empty)
+                    // A null, empty or blank name qualifies, matching what validation counts as
+                    // invalid.
+                    if (string.IsNullOrWhiteSpace(tuple.ModifiedUser.UserName))
                     {
                         tuple.ModifiedUser.IsAssociatedWithDomain = false;
                         // Keeps the user's own application name so the account can still sign in
@@ -427,7 +427,8 @@ namespace LormeNix.Admin.UI.Dialogs
                         {
                             // A failed search counts as no match for that user and does not stop
                             // the loop.
-                            foreach (SearchResult result in search.FindAll())
+                            using (SearchResultCollection results = search.FindAll())
+                            foreach (SearchResult result in results)
                             {
                                 if (result.Properties.Contains("sAMAccountName"))
                                 {
