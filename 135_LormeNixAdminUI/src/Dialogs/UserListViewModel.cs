@@ -239,6 +239,13 @@ namespace LormeNix.Admin.UI.Dialogs
     /// </summary>
     private void UpdateUserList(object sender, RunWorkerCompletedEventArgs e)
       {
+      // A failed load is reported and leaves the list empty.
+      if (e.Error != null)
+        {
+        MessageBoxEx.ShowErrorMessage(e.Error.Message);
+        return;
+        }
+
       // The cast expects the List<UserEntry> set by ChangeUserList.
       foreach (UserEntry userEntry in (List<UserEntry>) e.Result)
         {
