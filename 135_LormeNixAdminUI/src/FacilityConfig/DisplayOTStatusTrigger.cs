@@ -17,14 +17,14 @@ namespace LormeNix.Admin.UI.FacilityConfig
         #region Constructors
 
         /// <summary>
-        /// Defaults the selection to the first status of the full list, before any production
+        /// Defaults the selection to the first status of the offered list, after any production
         /// filter is applied.
         /// </summary>
         public DisplayOTStatusTrigger(bool restrictStatusesToValidForProduction, IEnumerable<TransactionStatusIdValuePair> oTStatuses)
         {
             _oTStatuses = oTStatuses;
             _restrictStatusesToValidForProduction = restrictStatusesToValidForProduction;
-            OTStatus = _oTStatuses.FirstOrDefault();
+            OTStatus = OTStatuses.FirstOrDefault();
         }
 
         /// <summary>
