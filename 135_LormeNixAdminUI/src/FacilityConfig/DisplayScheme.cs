@@ -138,7 +138,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             }
             set
             {
-                value.Trim();
+                value = value.Trim();
 
                 if (_template.XML != value)
                 {
