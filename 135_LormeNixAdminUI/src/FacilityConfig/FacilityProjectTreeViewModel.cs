@@ -153,7 +153,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
             _projectConfigurationTree = new TreeListView();
 
-            _createNewProjectTreeDefinitionCommand = new DelegateCommand(CreateNewProjectTreeDefinition);
+            _createNewProjectTreeDefinitionCommand = new DelegateCommand(CreateNewProjectTreeDefinition, IsAddEnabled);
             _deleteProjectTreeDefinitionCommand = new DelegateCommand(DeleteProjectTreeDefinition, IsDeleteEnabled);
             _addNewProjectCategoryCommand = new DelegateCommand(AddNewProjectCategory, IsAddEnabled);
             _selectedCategoryChangedCommand = new DelegateCommand<ConfigurationCategory>(SelectedCategoryChanged);
@@ -544,11 +544,6 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
         private void TreeGridViewSelectionChanged(IProjectTreeDefinition selectedDefinition)
         {
-            _moveUpItemCommand.RaiseCanExecuteChanged();
-            _moveDownItemCommand.RaiseCanExecuteChanged();
-            _deleteProjectTreeDefinitionCommand.RaiseCanExecuteChanged();
-            _addNewProjectCategoryCommand.RaiseCanExecuteChanged();
-
             // Selecting a group clears the definition selection. Selecting a definition also
             // selects its parent group through ParentsId, so Add and Delete see a group either
             // way.
@@ -563,6 +558,12 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
                 _selectedGroup = _projectTreeGroups.FirstOrDefault(ptg => ptg.Id == _selectedRelationshipProjectTreeDefinition.ParentsId);
             }
+
+            _moveUpItemCommand.RaiseCanExecuteChanged();
+            _moveDownItemCommand.RaiseCanExecuteChanged();
+            _deleteProjectTreeDefinitionCommand.RaiseCanExecuteChanged();
+            _addNewProjectCategoryCommand.RaiseCanExecuteChanged();
+            _createNewProjectTreeDefinitionCommand.RaiseCanExecuteChanged();
         }
 
         private string CreateProjectTreeSettingsXml()
