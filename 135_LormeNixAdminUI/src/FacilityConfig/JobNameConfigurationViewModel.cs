@@ -207,7 +207,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
             // Must be created before selecting a category, because the selector resets this
             // collection.
-            _availableJobNameProperties = new EnhancedObservableCollection<JobNameProperty>();
+            _availableJobNameProperties = _availableJobNameProperties ?? new EnhancedObservableCollection<JobNameProperty>();
 
             if (_projectCategories != null && _projectCategories.Count > 0)
             {
