@@ -275,8 +275,9 @@ namespace LormeNix.Admin.UI.FacilityConfig
             EntityCache<Facility> cache = EntityCacheFactory.Instance.GetCache<Facility>();
 
             // Overwrites the working clone in place with the cached facility, keeping the same
-            // reference that GetModel returns. The displayed collections are not rebuilt here.
+            // reference that GetModel returns, then rebuilds the displayed collections from it.
             ManagerBCHelper.DeepCopy(cache.GetValue(this._facility.Id), this._facility, cache);
+            this.ConstructDataCollections(this._facility);
         }
 
         /// <summary>
@@ -354,8 +355,8 @@ namespace LormeNix.Admin.UI.FacilityConfig
             this.Facility.FacilityProductCategoryRateTypes.AddRange(FacilityProductCategoryTypes);
 
             this.Facility.FacilityMaterialCategoryRateTypes.Clear();
-            // Placeholder rows use Guid.Empty rather than null, so they also pass this filter and
-            // get saved.
+            // Placeholder rows are given Guid.Empty, which the rate type setters keep as null, so
+            // they do not pass this filter.
             this.Facility.FacilityMaterialCategoryRateTypes.AddRange(FacilityMaterialCategories.Where(item => item.DiscountRateTypesId != null || item.MarkupRateTypesId != null).ToList());
 
             this.Facility.FacilityMaterialRateTypes.Clear();
