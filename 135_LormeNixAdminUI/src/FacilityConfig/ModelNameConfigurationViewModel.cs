@@ -234,6 +234,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
       _projectCategories = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ProjectCategory, false).Where(x => x.ApplicationSelectionListItemType != ApplicationSelectionListItemType.Undefined).OrderBy(x => x.ItemOrder).ToList();
 
       AvailableModelNameProperties = new EnhancedObservableCollection<ModelNameProperty>();
+      OnPropertyChanged(() => AvailableModelNameProperties);
 
       // With no categories nothing is selected, and the list and delimiter bindings then read from
       // a null configuration.
