@@ -95,7 +95,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 
 			_newSchemeCommand = new DelegateCommand(() => CreateDisplayScheme(MgmtSchemeBC.CreateMgmtScheme(SchemeType.AccumulationGroup)));
 
-			_copySchemeCommand = new DelegateCommand(() => CreateDisplayScheme(MgmtSchemeBC.CopyMgmtScheme(_selectedScheme.Template)));
+			_copySchemeCommand = new DelegateCommand(() => CreateDisplayScheme(MgmtSchemeBC.CopyMgmtScheme(_selectedScheme.Template)), () => _selectedScheme != null);
 
 			_activateSchemeCommand = new DelegateCommand<DisplayScheme>(ActivateScheme);
 
@@ -341,6 +341,12 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 							{
 								var scheme = new MgmtScheme();
 								ManagerBCHelper.DeepCopy(_originalAccumulationGroupSchemes[j], scheme, cache);
+								var allIndex = _allAccumulationGroupSchemes.IndexOf(_accumulationGroupSchemes[i].Template);
+								if (allIndex >= 0)
+								{
+									_allAccumulationGroupSchemes[allIndex] = scheme;
+								}
+
 								_accumulationGroupSchemes[i].Template = scheme;
 								break;
 							}
@@ -349,6 +355,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 						break;
 					}
 				}
+
+				SchemeSelectionChanged();
 			}
 		}
 
@@ -607,6 +615,11 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 								break;
 							}
 						}
+
+						if (result.HasError)
+						{
+							break;
+						}
 					}
 
 					if (!result.HasError)
@@ -650,6 +663,10 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 				if (fs != null && fs.IsDefault != scheme.IsDefault)
 				{
 					result = UpdateFacilityScheme(fs, scheme.IsDefault);
+					if (result.HasError)
+					{
+						break;
+					}
 				}
 
 				if (scheme.IsDefault)
