@@ -343,7 +343,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
                         // Usage is found by searching the other template's XML text for the
                         // product id; the template being edited is skipped so its own products
                         // stay editable.
-                        if (productsTemplate.XML.IndexOf(assignableProduct.Id.ToString()) != -1)
+                        if (productsTemplate.XML != null && productsTemplate.XML.IndexOf(assignableProduct.Id.ToString()) != -1)
                         {
                             itemsToRemove.Add(assignableProduct);
                             break;
@@ -361,7 +361,10 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 
             _commonDialogService.ShowSelectionListsDialog(ApplicationSelectionListCategoryType.Products, assignableProducts);
 
-            PopulateRequestedProducts();
+            if (_productsTemplateBeingEdited != null)
+            {
+                PopulateRequestedProducts();
+            }
         }
 
         /// <summary>
