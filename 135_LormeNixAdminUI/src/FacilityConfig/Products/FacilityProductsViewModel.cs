@@ -103,7 +103,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 			_editProductsTemplateViewModel = editProductsTemplateViewModel;
 
             _newTemplateCommand = new DelegateCommand(() => CreateDisplayTemplate(MgmtSchemeBC.CreateMgmtScheme(SchemeType.Process)));
-			_copyTemplateCommand = new DelegateCommand(() => CreateDisplayTemplate(MgmtSchemeBC.CopyMgmtScheme(_selectedTemplate.Template)));
+			_copyTemplateCommand = new DelegateCommand(() => CreateDisplayTemplate(MgmtSchemeBC.CopyMgmtScheme(_selectedTemplate.Template)), () => _selectedTemplate != null);
 			_activateTemplateCommand = new DelegateCommand<DisplayScheme>(ActivateTemplate);
 			_displayAllTemplatesCommand = new DelegateCommand(DisplayAllTemplates);
 			_templateInUseCommand = new DelegateCommand<DisplayFacilityTemplate>(TemplateInUseChanged);
@@ -319,6 +319,14 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
                                 // sharing references with the baseline, so the baseline survives
                                 // further edits.
                                 ManagerBCHelper.DeepCopy(_originalProductsTemplates[j], template, cache);
+                                for (var k = 0; k < _allProductsTemplates.Count; k++)
+                                {
+                                    if (_allProductsTemplates[k].Id == _selectedTemplate.Id)
+                                    {
+                                        _allProductsTemplates[k] = template;
+                                        break;
+                                    }
+                                }
                                 _productTemplates[i].Template = template;
                                 break;
                             }
@@ -400,7 +408,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
                 }
                 else
                 {
-                    if(productTemplateIndex == 0)
+                    if(productTemplateIndex <= 0)
                         SelectedTemplate = _productTemplates.FirstOrDefault();
                     else if (_productTemplates.Count > productTemplateIndex-1)
                         SelectedTemplate = _productTemplates[productTemplateIndex-1];
@@ -595,8 +603,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 
 		        if (facilitySchemes != null)
 		        {
-		            // Deletes links for facilities now marked not in use; each result overwrites
-		            // the previous, so only the last delete's error stops the inserts below.
+		            // Deletes links for facilities now marked not in use; the first failing
+		            // delete stops the loop and the inserts below.
 		            foreach (var facilityScheme in facilitySchemes)
 		            {
 		                foreach (var displayFacility in this._selectedTemplateDisplayFacilities)
@@ -606,6 +614,11 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 		                        resultInfo = service.Delete(facilityScheme);
 		                        break;
 		                    }
+		                }
+
+		                if (resultInfo.HasError)
+		                {
+		                    break;
 		                }
 		            }
 
@@ -653,9 +666,12 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 				// Updated template whose default status is changing
 				if (facilityScheme != null && facilityScheme.IsDefault != template.IsDefault)
 				{
-					// An earlier error is overwritten by later updates in the same pass; only the
-					// result of the last update decides whether the loop stops.
+					// A failed update stops the loop at once.
 					ret = UpdateFacilityScheme(facilityScheme, template.IsDefault, service);
+					if (ret.HasError)
+					{
+						break;
+					}
 				}
 
                 // If the template is default for this facility then we need to make sure all other templates are set
