@@ -288,7 +288,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
         {
             base.PostDelete(resultInfo);
 
-            if (SelectedItemList != null)
+            if (SelectedItemList != null && !resultInfo.HasError)
             {
                 _itemLists.Remove(SelectedItemList);
 
