@@ -276,11 +276,11 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             {
                 if(SetObject(ref _selectedFormula, value))
                 {
-                    if (_selectedFacilityCalendar != null && _selectedFormula != null)
+                    if (_selectedFacilityCalendar != null)
                     {
-                        if(_selectedFormula.Id != _selectedFacilityCalendar.FormulaId)
+                        if(_selectedFormula?.Id != _selectedFacilityCalendar.FormulaId)
                         {
-                            _selectedFacilityCalendar.FormulaId = _selectedFormula.Id;
+                            _selectedFacilityCalendar.FormulaId = _selectedFormula?.Id;
                             HasChanges = true;
                         }
                     }
@@ -598,9 +598,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                             // not chosen, so a later save does not carry a stale value for a type
                             // that is no longer in use.
                             _selectedFacilityCalendar.DefaultFormulaValue = 0;
-                            // Clearing the formula this way writes nothing to the calendar's
-                            // FormulaId, because the SelectedFormula setter only copies non-null
-                            // formulas.
+                            // Clearing the formula this way also clears the calendar's
+                            // FormulaId through the SelectedFormula setter.
                             SelectedFormula = null;
                             OnPropertyChanged(() => SelectedFacilityCalendar);
                             OnPropertyChanged(() => SelectedFormula);
