@@ -61,9 +61,12 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         private void Copy()
         {
             _copyingCalendar = true;
-            // A true result from CancelChanges ends the copy, leaving _copyingCalendar set.
+            // A true result from CancelChanges ends the copy and clears _copyingCalendar.
             if (CancelChanges())
+            {
+                _copyingCalendar = false;
                 return;
+            }
 
             // Capture the source selections first: AddCalendar replaces the selected calendar,
             // facility calendar, triggers and formula with the new calendar's values.
@@ -300,9 +303,9 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 if (brokenRules.FirstOrDefault()?.MessageOrMessageID == LormeNix.Infrastructure.Resources.BrokenRuleKeys.ItemCannotBeDeleted)
                     result = MessageBoxEx.ShowQuestionMessage(string.Format(Resource.WorkStation_RemoveConfirmMsg, itemToRemove.Name), MessageBoxEx.MessageBoxExButton.YesNo);
 
-                // Removal happens only when no question was asked. Any answer from the confirm
-                // dialog, including Yes, keeps the workstation.
-                if (result == MessageBoxEx.ResultValue.None)
+                // Removal happens when no question was asked or when the user answers Yes to the
+                // confirm dialog. Any other answer keeps the workstation.
+                if (result == MessageBoxEx.ResultValue.None || result == MessageBoxEx.ResultValue.Yes)
                 {
                     _selectedFacilityCalendar.WorkStationCollection.Remove(itemToRemove);
 
@@ -382,15 +385,11 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             if (result != null && result.Value)
             {
                 // Only an accepted edit marks that the populate prompt should be shown on save.
-                // Cancelling clears that request.
+                // Cancelling leaves any earlier request in place.
                 _showPopulatePopupOnSave = true;
                 HasChanges = true;
                 _selectedCloneCalendar.WorkOrderTemplate = packet.BuildXML();
                 OnPropertyChanged(() => IsEditConditionsVisible);
-            }
-            else
-            {
-                _showPopulatePopupOnSave = false;
             }
         }
 
