@@ -59,7 +59,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         /// <summary>
         /// Runs the unit and scheduled-entry population for the selected calendar. Nothing is done
         /// when changes are cancelled or a new calendar is being created. Otherwise the work runs
-        /// only while resultValue stays Cancel.
+        /// unless the user declines the confirmation dialog.
         /// </summary>
         private void CreateAndCalculateSchedulingUnitsForExistingEntities(bool allowCancelChanges)
         {
@@ -78,9 +78,9 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                     return;
                 }
 
-                // Starts as Cancel so that, when no dialog is shown, the population below still
-                // runs.
+                // Starts as Cancel. When no dialog is shown, the population below still runs.
                 MessageBoxEx.ResultValue resultValue = MessageBoxEx.ResultValue.Cancel;
+                bool dialogShown = _displayDialog;
                 if (_displayDialog)
                 {
                     resultValue = _messageBoxService.ShowConfirmationMessage(Resource.ConfigureCalendar_UpdateCalendarWithExistingEntities);
@@ -89,9 +89,9 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                     _displayDialog = false;
                 }
 
-                // Any answer other than Cancel ends the method here. Population only continues on
-                // Cancel or when no dialog was shown.
-                if (resultValue != MessageBoxEx.ResultValue.Cancel)
+                // Any answer other than Yes ends the method here. Population continues on Yes or
+                // when no dialog was shown.
+                if (dialogShown && resultValue != MessageBoxEx.ResultValue.Yes)
                 {
                     return;
                 }
