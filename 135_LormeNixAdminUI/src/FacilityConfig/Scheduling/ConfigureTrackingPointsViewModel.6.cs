@@ -347,18 +347,13 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
     /// <param name="parentGroup">Parent group to calculate state</param>
     private bool? GetParentGroupActiveCheckState(TrackingPointDefinitionGroup parentGroup)
     {
-      //Set-level binary ops
-      int trueMask = 0;  // like ...00000000
-      // Each bit i stands for the i-th definition in the group, so a group of 3 gives 0b111 (7).
-      // Past 31 definitions the shift wraps and bits collide, so the tri-state result is only
-      // reliable for groups under 32 entries.
-      int enabledMask = 0;  // like ...00111111 (depends number of bits)
+      //Set-level counts
+      int trueCount = 0;  // number of definitions stored as true
+      // Counts are used so the tri-state result holds for groups of any size.
+      int enabledCount = parentGroup.TrackingPointDefinitions.Count;  // number of definitions in the group
 
       for (int i = 0; i < parentGroup.TrackingPointDefinitions.Count; i++)
       {
-        int trueID = 1 << i; //like ...0001, 0010, 0100, 1000, etc
-        enabledMask |= trueID;
-
         TrackingPointDefinition tpd = parentGroup.TrackingPointDefinitions[i];
         //Check to make sure tpd is in the list.  It could be a newly added (and disabled) tpd from a refresh
         if (_trackingPointActiveStateDictionary.ContainsKey(tpd.Id))
@@ -367,21 +362,21 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
           bool? state = _trackingPointActiveStateDictionary[tpd.Id];
           if (state != null && (bool)state)
           {
-            trueMask |= trueID;
+            trueCount++;
           }
         }
       }
 
       //Get the state of the set
       bool? isTrue = null; //default value is null.
-      // No definition stored as true gives false, every bit set gives true, and any mix gives null
-      // (indeterminate). An empty group leaves both masks at 0 and reports false. A definition
+      // No definition stored as true gives false, all true gives true, and any mix gives null
+      // (indeterminate). An empty group leaves both counts at 0 and reports false. A definition
       // missing from the dictionary counts as unchecked.
-      if ((trueMask & enabledMask) == 0)
+      if (trueCount == 0)
       {
         isTrue = false;
       }
-      else if ((trueMask & enabledMask) == enabledMask)
+      else if (trueCount == enabledCount)
       {
         isTrue = true; //true value means all are checked and there are no nulls.
       }
