@@ -57,9 +57,13 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         public bool DeleteSortScheme(SortScheme sortScheme)
         {
             bool isDeleted = true;
-            // Find returns null for an unknown id, and the link query just below dereferences the
-            // result before the null check further down.
+            // Find returns null for an unknown id; the link query below needs the entity, so that
+            // case returns at once.
             var sortEngineScheme = Get<SortEngineSchemeEF>(sortScheme.SchemeDbId);
+            if (sortEngineScheme == null)
+            {
+                return isDeleted;
+            }
 
             // Every facility link to the scheme is removed with it, so no facility keeps an active
             // flag for a deleted scheme.
@@ -118,17 +122,18 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         public bool InsertSortScheme(SortScheme sortScheme, Guid? organizationId)
         {
             Dictionary<Sort, EngineSortEF> newSorts = new Dictionary<Sort, EngineSortEF>();
+            SortEngineSchemeEF sortEngineScheme = new SortEngineSchemeEF() { SortEngineSchemeId = sortScheme.SchemeId, SortSchemeDataProviderId = sortScheme.SortProviderId, Name = sortScheme.Name, CategoryType = sortScheme.SchemeCategory.Id };
             if (organizationId.HasValue)
             {
                 FacilitySortEngineSchemeEF facilitySortEngineScheme = new FacilitySortEngineSchemeEF();
-                // For a new scheme SchemeDbId still holds the caller's value here, since the
-                // database id is only copied back after the save.
-                facilitySortEngineScheme.SortEngineSchemeDbId = sortScheme.SchemeDbId;
+                // The link is attached to the new scheme entity, so the save fills in the new
+                // scheme's database id.
+                facilitySortEngineScheme.SortEngineSchemeDbId = sortEngineScheme.SortEngineSchemeDbId;
                 facilitySortEngineScheme.FacilitiesId = organizationId.Value;
                 facilitySortEngineScheme.IsActive = sortScheme.IsActive;
+                sortEngineScheme.FacilitySortEngineSchemeEFs.Add(facilitySortEngineScheme);
                 _context.FacilitySortEngineSchemeEFs.Add(facilitySortEngineScheme);
             }
-            SortEngineSchemeEF sortEngineScheme = new SortEngineSchemeEF() { SortEngineSchemeId = sortScheme.SchemeId, SortSchemeDataProviderId = sortScheme.SortProviderId, Name = sortScheme.Name, CategoryType = sortScheme.SchemeCategory.Id };
 
             // Each sort's position in the list is written into Index, which GetSortEngineSort
             // stores as SortOrder; reloading orders by it to keep the sequence.
@@ -259,7 +264,17 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         {
             // The activity mapping is not used; a copy is stored as a new insert of the given
             // scheme.
+            ClearSortDbIds(sortScheme.Sorts);
             return this.InsertSortScheme(sortScheme, organizationId);
+        }
+
+        private void ClearSortDbIds(IEnumerable<Sort> sorts)
+        {
+            foreach (Sort sort in sorts)
+            {
+                sort.SortDBId = 0;
+                ClearSortDbIds(sort.ChildSorts);
+            }
         }
 
         private void PopulateSorts(IEnumerable<SortEngineSchemeSortEF> SortEngineSchemeSortEFs, ObservableCollection<Sort> sorts)
