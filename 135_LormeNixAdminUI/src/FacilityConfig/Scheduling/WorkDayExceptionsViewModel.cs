@@ -305,7 +305,10 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             if (date.HasValue && (date.Value.Year == BaseDate.Year))
             {
                 this.YearlyDaysOff.Add(date.Value.Date);
-                this.MonthlyDaysOff.Add(new ScheduledWorkDayException(date.Value.Date));
+                if (date.Value.Month == BaseDate.Month)
+                {
+                    this.MonthlyDaysOff.Add(new ScheduledWorkDayException(date.Value.Date));
+                }
                 SelectedDateForAdd = null;
 
                 // A date that was already stored counts as no change, so removing and then
@@ -321,7 +324,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         {
             // Creating a schedule discards pending edits. If CancelChanges returns true the new
             // schedule is not created.
-            if (!HasChanges || CancelChanges())
+            if (!HasChanges || !CancelChanges())
             {
                 _isNew = true;
                 _selectedWorkDaySchedule = new WorkDaySchedule();
