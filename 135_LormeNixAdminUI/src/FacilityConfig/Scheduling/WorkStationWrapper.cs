@@ -70,9 +70,14 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             {
                 // The cast means only WorkStationCapacityWrapper instances may be assigned; any
                 // other IWorkStationCapacity, or null, throws here once the value changes.
-                // Handlers on a replaced wrapper are never detached.
+                // Handlers on a replaced wrapper are detached.
+                var oldWrapper = _workStationCapacityWrapper as INotifyPropertyChanged;
                 if (Set(ref _workStationCapacityWrapper, value))
                 {
+                    if (oldWrapper != null)
+                    {
+                        oldWrapper.PropertyChanged -= workStationCapacityWrapper_PropertyChanged;
+                    }
                     ((WorkStationCapacityWrapper)value).PropertyChanged += workStationCapacityWrapper_PropertyChanged;
                     // Capacity reads through the new wrapper, so bindings must be told it changed.
                     OnPropertyChanged(() => Capacity);
