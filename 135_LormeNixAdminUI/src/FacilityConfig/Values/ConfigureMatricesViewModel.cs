@@ -871,6 +871,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
           {
             this.DeleteMatrix(indexOfDelete);
           }
+
+          this._isSuppressSavingDialog = false;
         }
         else if (this.Mode == Mode.AddNew)
         {
@@ -960,6 +962,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
         else
         {
           this.IsUseDefaultValues = false;
+          this._isConfiguringMatrix = false;
+          this.OnPropertyChanged(() => this.IsConfiguringMatrix);
 
           // The facility matrix is edited as a clone so discarding changes leaves the cached
           // instance untouched.
@@ -1233,6 +1237,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
       AxisDefinition preservedLayerDefinition = _selectedMatrix.LayerDefinition;
       AxisDataType preservedDataType = axisDef == null ? AxisDataType.None : axisDef.DataType;
       AxisSelectionType? preservedSelectionType = axisDef == null ? (AxisSelectionType?)null : axisDef.SelectionType;
+      Guid? preservedEntityGroupId = axisDef == null ? (Guid?)null : axisDef.EntityTypeGroupID;
 
       if (newOption.GetType() == typeof(AxisDataType))
       {
@@ -1281,6 +1286,10 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
       if (resetMatrix && !this.AcceptMatrixCellValuesReset())
       {
         this.RollBackAxesOptionChange(newOption.GetType() == typeof(AxisDataType), axisDef, preservedLayerDefinition, preservedDataType, preservedSelectionType);
+        if (entityGroupId != null)
+        {
+          axisDef.EntityTypeGroupID = preservedEntityGroupId;
+        }
 
         return;
       }
@@ -1423,9 +1432,10 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
                                          // Axis values on entity type axes must hold parseable
                                          // identifiers, since the comparer parses them as Guid
                                          // values.
-                                         return _etMgr.IsEntityTypeIDaSpecial(Guid.Parse(a.Value)) ? 1 :
-                                           (_etMgr.IsEntityTypeIDaSpecial(Guid.Parse(b.Value)) ? -1 :
-                                           a.SelectionTypeDisplayValue.CompareTo(b.SelectionTypeDisplayValue));
+                                         bool aSpecial = _etMgr.IsEntityTypeIDaSpecial(Guid.Parse(a.Value));
+                                         bool bSpecial = _etMgr.IsEntityTypeIDaSpecial(Guid.Parse(b.Value));
+                                         return aSpecial != bSpecial ? (aSpecial ? 1 : -1) :
+                                           a.SelectionTypeDisplayValue.CompareTo(b.SelectionTypeDisplayValue);
                                        });
 
       Array.ForEach(axisDef.AxisValues.ToArray(), (value) =>
