@@ -955,7 +955,10 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
                 // The formula and object type are pushed again after the switch because the
                 // setters only react to changes and may have skipped them.
-                this.SelectedFormula = this.Constant.Formula;
+                if (this.Constant != null)
+                {
+                    this.SelectedFormula = this.Constant.Formula;
+                }
                 this.NullableObjectType = this.Constant == null ? null : (ObjectType?)this.Constant.ObjectType;
                 this.ChangeToProperMode();
             }
@@ -1035,7 +1038,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
             var errorMessages = new List<BrokenRule>();
 
             // Display the save file dialog, which returns a file's path to be saved.
-            string defaultFilename = string.Format(CultureInfo.CurrentCulture, Resource.ConstantValuesDataExport_DefaultExportFilename, this._editingFacility.Name);
+            string defaultFilename = string.Format(CultureInfo.CurrentCulture, Resource.ConstantValuesDataExport_DefaultExportFilename, this._editingFacility != null ? this._editingFacility.Name : string.Empty);
             string selectedFileName = null;
             bool? saveFileDialogResult = this._commonDialogService.ShowSaveFileDialog(Resource.FileFilter_ExcelFiles, out selectedFileName, null, defaultFilename, Resource.ConstantValuesDataExport_SelectFileTitle);
 
