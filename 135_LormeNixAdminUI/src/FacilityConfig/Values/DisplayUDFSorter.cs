@@ -28,8 +28,13 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
                     return x.ConfigUDF.FieldSort.CompareTo(y.ConfigUDF.FieldSort);
                 }
 
-                // Unless both fields are active for the facility, names decide the order. So an
-                // inactive field's FieldSort never affects its position.
+                if (x.ConfigUDF.IsActiveForFacility != y.ConfigUDF.IsActiveForFacility)
+                {
+                    return x.ConfigUDF.IsActiveForFacility ? -1 : 1;
+                }
+
+                // Active fields sort ahead of inactive ones; among inactive fields, names decide the
+                // order. So an inactive field's FieldSort never affects its position.
                 return CompareWithNullOrEmptyString(x.UserDefinedField.FieldName, y.UserDefinedField.FieldName);
             }
 
