@@ -405,6 +405,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
             if (_configMatrixVM != null)
             {
                 _configMatrixVM.HasChanges = true;
+                int visibleRowCount = this.RowContainers.Count;
                 // Every layer gets the same row change so all layers keep the same rows; only the
                 // selected layer's rows are pushed to the grid.
                 foreach (var layerContainer in _configMatrixVM.LayerContainers)
@@ -429,7 +430,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
                             // The new row's cells must already exist in the dictionary under the
                             // row id, or the indexer throws; its order is the current count of
                             // visible rows.
-                            RowContainer rowContainer = new RowContainer(axisValue, cellValues[axisValue.Id], this.RowContainers.Count);
+                            RowContainer rowContainer = new RowContainer(axisValue, cellValues[axisValue.Id], visibleRowCount);
                             layerContainer.RowContainers.Add(rowContainer);
                         }
                     }
