@@ -1096,8 +1096,11 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 			{
 				udf.UserDefinedField.PropertyChanged -= OnUserDefinedFieldPropertyChanged;
 				udf.UserDefinedField.PropertyChanged += OnUserDefinedFieldPropertyChanged;
-				udf.ConfigUDF.PropertyChanged -= OnUserDefinedFieldPropertyChanged;
-				udf.ConfigUDF.PropertyChanged += OnUserDefinedFieldPropertyChanged;
+				if (udf.ConfigUDF != null)
+				{
+					udf.ConfigUDF.PropertyChanged -= OnUserDefinedFieldPropertyChanged;
+					udf.ConfigUDF.PropertyChanged += OnUserDefinedFieldPropertyChanged;
+				}
 			}
 		}
 
