@@ -30,7 +30,7 @@ namespace LormeNix.Admin.UI.Rules
             // an existing directory is accepted as is.
             if (!FileSystemLogger.Directory.Exists(path, "DoValidate"))
             {
-                const string pattern = @"^(?!^(PRN|AUX|CLOCK\$|NUL|CON|COM\d|LPT\d|\..*)(\..+)?$)[^\x00-\x1f\?*:\"";|/]+$";
+                const string pattern = @"^(?!^(PRN|AUX|CLOCK\$|NUL|CON|COM\d|LPT\d|\..*)(\..+)?$)[^\x00-\x1f\?*:\""<>;|/]+$";
                 // Reserved device names, names starting with a dot, control characters and
                 // ?*:"<>;| fail, as does any doubled backslash.
                 if (!Regex.IsMatch(path, pattern, RegexOptions.CultureInvariant) || path.Contains("\\\\"))
