@@ -20,7 +20,7 @@ namespace LormeNix.Admin.UI.Rules
             // edited, so a count of two means a real duplicate.
             foreach (Contact item in contactViewModel.CompanyProfile.Contacts)
             {
-                if (item != null && item.Alias.Equals(value))
+                if (item != null && item.Alias != null && item.Alias.Equals(value))
                 {
                     validCount++;
                     if (validCount > 1)
