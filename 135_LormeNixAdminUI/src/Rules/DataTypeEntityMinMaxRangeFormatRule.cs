@@ -304,7 +304,7 @@ namespace LormeNix.Admin.UI.Rules
                 FormattedMessageParameters = new string[] { 
                     valueString != null ? valueString.ToString() : value.ToString(), 
                     minString != null ? minString.ToString() : entity.MinRange, 
-                    maxString != null ? maxString.ToString() : entity.MinRange
+                    maxString != null ? maxString.ToString() : entity.MaxRange
                     
                 };
                 return new ValidationResult(false,
