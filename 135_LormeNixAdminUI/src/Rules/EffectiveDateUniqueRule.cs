@@ -18,7 +18,7 @@ namespace LormeNix.Admin.UI.Rules
 		{
 			var response = ValidationResult.ValidResult;
 			var rateGroupViewModel = Context.DataSource as RateGroupViewModel;
-			if (rateGroupViewModel != null && rateGroupViewModel.RateGroup != null && value.GetType() == typeof(DateTime))
+			if (rateGroupViewModel != null && rateGroupViewModel.RateGroup != null && value != null && value.GetType() == typeof(DateTime))
 			{
 				var newItem = (DateTime)value;
 				// The first match is taken to be the edited item itself; only a second match
