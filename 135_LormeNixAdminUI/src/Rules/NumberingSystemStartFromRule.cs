@@ -51,12 +51,17 @@ namespace LormeNix.Admin.UI.Rules
             if (numberingSystem.NumeringSystemSequenceType != NumberingSystemSequenceType.NonNumeric)
             {
                 // Non-alpha: no letters, at most 20 chars, above 0 and not above MaxNumber; other
-                // non-digits make Convert.ToDecimal throw.
+                // text that is not a number is rejected.
+                decimal parsedStartFrom;
                 if (startFrumChars.Count(c => char.IsLetter(c)) > 0)
                 {
                     return false;
                 }
                 else if (startFromLength > 20)
+                {
+                    return false;
+                }
+                else if (!decimal.TryParse(startFrom, NumberStyles.Number, CultureInfo.CurrentCulture, out parsedStartFrom))
                 {
                     return false;
                 }
