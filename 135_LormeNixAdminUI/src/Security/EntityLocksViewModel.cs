@@ -12,15 +12,21 @@ using System.Windows;
 namespace LormeNix.Admin.UI.Security
 {
   /// <summary>
-  /// Starts the shared lock monitor when created and stops it on cleanup; a second open view shares
-  /// the same monitor.
+  /// Starts the shared lock monitor when created and stops it when the last open view is cleaned up;
+  /// a second open view shares the same monitor.
   /// </summary>
   public class EntityLocksViewModel : EmptyViewModel, ICleanupable
   {
+    private static readonly object openViewsLock = new object();
+    private static int openViews;
 
     public EntityLocksViewModel() : base()
     {
-      EntityLocksMonitor.Instance.Start();
+      lock (openViewsLock)
+      {
+        openViews++;
+        EntityLocksMonitor.Instance.Start();
+      }
     }
 
     public IList<DisplayEntityLock> CurrentEntityLocks 
@@ -32,11 +38,21 @@ namespace LormeNix.Admin.UI.Security
     }
 
     /// <summary>
-    /// Stops the shared timer even if another view still shows the list.
+    /// Stops the shared timer once no other view still shows the list.
     /// </summary>
     public void Cleanup()
     {
-      EntityLocksMonitor.Instance.Stop();
+      lock (openViewsLock)
+      {
+        if (openViews > 0)
+        {
+          openViews--;
+        }
+        if (openViews == 0)
+        {
+          EntityLocksMonitor.Instance.Stop();
+        }
+      }
     }
   }
 }
