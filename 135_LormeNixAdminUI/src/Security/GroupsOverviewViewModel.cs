@@ -320,10 +320,10 @@ namespace LormeNix.Admin.UI.Security
             }
 
             // Diff of the loaded snapshot against the current list, based on User equality. A user
-            // removed and then re-added cancels out. Both sequences are lazy and are evaluated
-            // once the loops below run.
+            // removed and then re-added cancels out. The added users are taken as a list now; the
+            // removed users are evaluated once their loop runs.
             IEnumerable<User> removedUsers = _originalUsers.Except(Users);
-            IEnumerable<User> addedUsers = Users.Except(_originalUsers);
+            IEnumerable<User> addedUsers = Users.Except(_originalUsers).ToList();
 
             ApplicationGroupUsersManagerBC applicationGroupUsersManagerBC = ManagerBCMapper.Instance.GetManagerBC<ApplicationGroupUsersManagerBC, ApplicationGroupUsers>();
 
@@ -332,7 +332,7 @@ namespace LormeNix.Admin.UI.Security
             foreach (User user in addedUsers)
             {
                 // Users taken from the directory that have no record yet are created first. The
-                // email is sent even when the insert reports broken rules.
+                // email is sent only when the insert reports no broken rules.
                 if (userCache.GetValue(user.Id) == null)
                 {
                     returnResult = userManagerBC.Insert(user);
@@ -340,8 +340,10 @@ namespace LormeNix.Admin.UI.Security
                     {
                         brokenRules.AddRange(returnResult);
                     }
-
-                    SendNotificationEmail(user);
+                    else
+                    {
+                        SendNotificationEmail(user);
+                    }
                 }
 
                 // Link records reference user.UserId, not user.Id. The removal loop matches on the
@@ -351,6 +353,10 @@ namespace LormeNix.Admin.UI.Security
                 if (returnResult != null && returnResult.Count() > 0)
                 {
                     brokenRules.AddRange(returnResult);
+                }
+                else
+                {
+                    _originalUsers.Add(user);
                 }
             }
 
@@ -375,8 +381,8 @@ namespace LormeNix.Admin.UI.Security
 
 
 
-            // The snapshot advances only on a fully clean save. After any broken rule, the next
-            // save recomputes the same diff, including the inserts that already succeeded.
+            // The snapshot advances fully only on a clean save. Links inserted successfully are
+            // already in the snapshot, so a later save does not insert them again.
             if (!brokenRules.Any())
             {
                 _originalUsers.Clear();
@@ -456,12 +462,18 @@ namespace LormeNix.Admin.UI.Security
             if (MessageBoxEx.ShowDeleteConfirmationMessage(LormeNix.Infrastructure.Resources.Resource.UserGroup_Remove) == MessageBoxEx.ResultValue.Yes)
             {
                 ApplicationGroup group = _currentlyEditedGroup;
-                _applicationGroups.Remove(group);
 
                 ApplicationGroupManagerBC managerBC = ManagerBCMapper.Instance.GetManagerBC<ApplicationGroupManagerBC, ApplicationGroup>();
                 // The delete is written at once, without waiting for Save. Clearing HasChanges
                 // keeps a later selection change from prompting about the removed group's edits.
-                managerBC.Delete(group);
+                IEnumerable<BrokenRule> deleteResult = managerBC.Delete(group);
+                if (deleteResult != null && deleteResult.Any())
+                {
+                    MessageBoxEx.ShowErrorMessage(string.Join(Environment.NewLine, deleteResult));
+                    return;
+                }
+
+                _applicationGroups.Remove(group);
                 HasChanges = false;
             }
         }
