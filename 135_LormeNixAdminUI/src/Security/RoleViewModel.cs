@@ -518,10 +518,13 @@ namespace LormeNix.Admin.UI.Security
 
     private void InitializeRoleDetails(Infrastructure.Role role)
     {
-      // A type description provider for PermissionEntity is registered on every call and kept in
+      // A type description provider for PermissionEntity is registered on the first call and kept in
       // the field that Cleanup removes.
-      _permissionTypeDescriptionProvider = new PermissionTypeDescriptionProvider();
-      TypeDescriptor.AddProvider(_permissionTypeDescriptionProvider, typeof(PermissionEntity));
+      if (_permissionTypeDescriptionProvider == null)
+      {
+        _permissionTypeDescriptionProvider = new PermissionTypeDescriptionProvider();
+        TypeDescriptor.AddProvider(_permissionTypeDescriptionProvider, typeof(PermissionEntity));
+      }
       _entity = role;
       // A null role leaves the grid and indicators as they were.
       if (_entity != null)
@@ -734,15 +737,18 @@ namespace LormeNix.Admin.UI.Security
 
       if (toggle.HasValue)
       {
+        PermissionManagerBC pmbc = ManagerBCMapper.Instance.GetManagerBC<PermissionManagerBC, PermissionEntity>();
         foreach (PermissionSelectionDisplayModel permissionModel in PermissionPrivileges)
         {
           // Only the one privilege bit is set or cleared. The other bits on the row are kept.
-          permissionModel.Privilege = toggle.Value ? permissionModel.Privilege | privilege : permissionModel.Privilege & ~privilege;
+          Privilege validPrivileges = pmbc.Get(permissionModel.PermissionEntityId).ValidPrivileges;
+          permissionModel.Privilege = toggle.Value ? permissionModel.Privilege | (privilege & validPrivileges) : permissionModel.Privilege & ~privilege;
 
           // Update our entity collection, since there isn't any binding between that and the PermissionSelectionDisplayModel
           RolePermissionPrivilege rp = Entity.RolePermissions.First(r => r.PermissionEntityId == permissionModel.PermissionEntityId && r.DynamicEntityId == permissionModel.DynamicEntityId);
           rp.Privilege = permissionModel.Privilege;
         }
+        HasChanges = true;
       }
     }
 
