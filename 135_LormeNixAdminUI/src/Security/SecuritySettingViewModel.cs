@@ -343,6 +343,10 @@ namespace LormeNix.Admin.UI.Security
 
             if (!info.HasError)
             {
+                this._modifiedUsersToSave = null;
+                this._defaultPassword = null;
+                this._changePasswordsToUserNames = false;
+
                 // Compares the checkbox with the stored schedule; scheduling or clearing happens
                 // only when they differ. Changing only the minutes or the message while a schedule
                 // exists does nothing.
@@ -356,7 +360,16 @@ namespace LormeNix.Admin.UI.Security
                         // gives 14:10. The message is used as a format string with that time as
                         // {0}.
                         var localTime = DateTime.Now.AddMinutes(_maintenanceModeStartMinutes);
-                        LogonAPI.Instance.ScheduleMaintenanceMode(localTime, string.Format(MaintenanceModeNotificationMessage, localTime.ToShortTimeString()));
+                        string notificationMessage;
+                        try
+                        {
+                            notificationMessage = string.Format(MaintenanceModeNotificationMessage, localTime.ToShortTimeString());
+                        }
+                        catch (FormatException)
+                        {
+                            notificationMessage = MaintenanceModeNotificationMessage;
+                        }
+                        LogonAPI.Instance.ScheduleMaintenanceMode(localTime, notificationMessage);
                     }
                     else
                     {
