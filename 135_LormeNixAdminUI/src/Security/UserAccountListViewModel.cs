@@ -442,7 +442,7 @@ namespace LormeNix.Admin.UI.Security
                             mode = Mode.AddNew;
                         }
                     }
-                    else if (dbUser != null && (privilege & Privilege.Delete) == Privilege.Delete)
+                    else if (dbUser != null && (privilege & Privilege.RU) == Privilege.RU)
                     {
                         mode = Mode.Edit;
                     }
