@@ -96,7 +96,7 @@ namespace LormeNix.Admin.UI.Security
                 if (value != _selectedSourceUserDetail)
                 {
                     _selectedSourceUserDetail = value;
-                    OnPropertyChanged("CurrentUser");
+                    OnPropertyChanged("SelectedSourceUserDetail");
 
                     // Changing the source rebuilds the target list from all users and clears any
                     // assignments, so the source user can never also be a target.
@@ -110,7 +110,7 @@ namespace LormeNix.Admin.UI.Security
                     _removeAssignedUserCommand.RaiseCanExecuteChanged();
                     _removeAllAssignedUsersCommand.RaiseCanExecuteChanged();
                 }
-                OnPropertyChanged("CurrentUser");
+                OnPropertyChanged("SelectedSourceUserDetail");
             }
         }
         
@@ -141,7 +141,8 @@ namespace LormeNix.Admin.UI.Security
                     _selectionCategories &= ~UserSettingOptions.DataGridSettings;
                 else
                     _selectionCategories |= UserSettingOptions.DataGridSettings;
-                // Unlike the other category setters, this one does not recompute HasChanges.
+                // Like the other category setters, this one recomputes HasChanges.
+                HasChanges = AssignedUsers.Any() && _selectionCategories > UserSettingOptions.None;
                 OnPropertyChanged("DataGridSettingsChecked");
             }
         }
