@@ -505,15 +505,15 @@ namespace LormeNix.Admin.UI.Services
         }
 
         /// <summary>
-        /// This copies every trigger configuration returned by GetAllItems(null, Guid.Empty), not
-        /// just those filtered by the source facility. Each clone is inserted, post-processed, then
+        /// This copies the trigger configurations returned by GetAllItems(null, Guid.Empty) that
+        /// belong to the source facility. Each clone is inserted, post-processed, then
         /// updated. The post-save step needs the inserted row, and the update persists whatever
         /// that step changed.
         /// </summary>
         private void CopyPostSaveCostingBlockValues(Facility target, Facility source)
         {
             foreach (TriggerConfiguration trigger in ((IEnumerable)_tcmbc.GetAllItems(null, Guid.Empty))
-                .OfType<TriggerConfiguration>())
+                .OfType<TriggerConfiguration>().Where(t => t.FacilitiesId == source.Id).ToList())
             {
                 TriggerConfiguration clone = new TriggerConfiguration(trigger);
                 clone.FacilitiesId = target.Id;
