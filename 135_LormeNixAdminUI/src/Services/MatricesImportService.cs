@@ -117,8 +117,8 @@ namespace LormeNix.Admin.UI.Services
             return selectionValues;
         }
         /// <summary>
-        /// Keys are subgroup names exactly as stored, while SetValueForAxisValue looks them up
-        /// upper-cased. A name with lower-case letters will not be found. Two subgroups with the
+        /// Keys are subgroup names upper-cased to match the upper-cased lookup in
+        /// SetValueForAxisValue. Two subgroups with the
         /// same name throw on Add.
         /// </summary>
         private static Dictionary<string, string> GetEntityValuesKeyedByDisplayValue(AxisDefinition axisDefinition)
@@ -131,13 +131,13 @@ namespace LormeNix.Admin.UI.Services
             // Assumes an entity-type axis always has a group ID; .Value throws when it is null.
             var subGroups = manager.GetEntityTypeGroup(axisDefinition.EntityTypeGroupID.Value).SubGroups;
             foreach (var subGroup in subGroups)
-                result.Add(subGroup.Name, subGroup.ID.ToString("D"));
+                result.Add(subGroup.Name.ToUpper(), subGroup.ID.ToString("D"));
 
             return result;
         }
         /// <summary>
         /// Product-category keys are upper-cased here to match the upper-cased lookup in
-        /// SetValueForAxisValue. Entity-type names are added as returned by the manager.
+        /// SetValueForAxisValue. Entity-type names are upper-cased the same way.
         /// </summary>
         private static Dictionary<string, string> GetSelectionValuesKeyedByDisplayValue(AxisDefinition axisDefinition)
         {
@@ -164,7 +164,7 @@ namespace LormeNix.Admin.UI.Services
                 var axisValues = manager.GetDefinedEntityTypes(entityTypeUsageCategory).IDs;
                 foreach (var axisValue in axisValues)
                 {
-                    result.Add(manager.GetEntityTypeName(axisValue), axisValue.ToString("D"));
+                    result.Add(manager.GetEntityTypeName(axisValue).ToUpper(), axisValue.ToString("D"));
                 }
             }
 
