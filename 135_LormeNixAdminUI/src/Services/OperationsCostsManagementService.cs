@@ -624,10 +624,9 @@ namespace LormeNix.Admin.UI.Services
                 isDiscount ? applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Discount)
                 : applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Markup);
 
-            // The block is looked up by RateTypeConfigurationBlockElement, the same element
-            // CreateRateType uses, not the RateGroupConfigurationBlockElement used by
-            // CreateRateGroup.
-            ConfigurationBlock cfgBlock = ConfigurationBlockManagerBC.GetInOrganizationByType<RateTypeConfigurationBlockElement>(organization);
+            // The block is looked up by RateGroupConfigurationBlockElement, the same element
+            // CreateRateGroup uses.
+            ConfigurationBlock cfgBlock = ConfigurationBlockManagerBC.GetInOrganizationByType<RateGroupConfigurationBlockElement>(organization);
             if (cfgBlock != null)
             {
                 RateGroupManagerBC rateGroupManagerBC = ManagerBCMapper.Instance.GetManagerBC<RateGroupManagerBC, RateGroup>();
