@@ -133,9 +133,9 @@ namespace LormeNix.Admin.UI.Services
                 if (permission?.ValidFacilitiesIds != null)
                 {
                     // Returns facilitiesId itself when it is among the valid facilities, else
-                    // null; for a Guid list FirstOrDefault yields Guid.Empty, which Guid? keeps as
-                    // a value rather than null.
-                    qualifierId = permission.ValidFacilitiesIds.FirstOrDefault(qu => qu == facilitiesId);
+                    // null; each id is lifted to Guid? so that no match gives null rather than
+                    // Guid.Empty.
+                    qualifierId = permission.ValidFacilitiesIds.Where(qu => qu == facilitiesId).Select(qu => (Guid?)qu).FirstOrDefault();
                 }
             }
             return qualifierId;
