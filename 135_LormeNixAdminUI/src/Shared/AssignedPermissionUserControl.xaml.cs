@@ -67,13 +67,13 @@ namespace LormeNix.Admin.UI.Shared
 
         private void AssignedPermissionUserControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Only one of the two branches runs, so when one view model replaces another the old
-            // handler stays attached.
+            // Both checks run, so when one view model replaces another the new one is attached
+            // and the old handler is detached.
             if (e.NewValue is AssignedPermissionViewModel newViewModel)
             {
                 newViewModel.AssignedPermissionsChanged += BestFitColumns;
             }
-            else if (e.OldValue is AssignedPermissionViewModel oldViewModel)
+            if (e.OldValue is AssignedPermissionViewModel oldViewModel)
             {
                 oldViewModel.AssignedPermissionsChanged -= BestFitColumns;
             }
