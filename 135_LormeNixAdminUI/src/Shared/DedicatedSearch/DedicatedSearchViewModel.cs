@@ -255,15 +255,17 @@ namespace LormeNix.Admin.UI.Shared.DedicatedSearch
                     //Create
                     if (args.DedicatedSearchEnum == Mode.AddNew)
                     {
-                        // A created entity is appended as a new row. The row is added even if the
-                        // copy below skips it because the entity type differs, leaving a blank
-                        // row.
-                        DataRow row = ObjectSource.NewRow();
+                        // A created entity is appended as a new row only when its type is exactly
+                        // TEntity.
+                        if (typeof(TEntity) == data.GetType())
+                        {
+                            DataRow row = ObjectSource.NewRow();
 
-                        CopyValueFromObjectToDataRow(data, row);
+                            CopyValueFromObjectToDataRow(data, row);
 
-                        ObjectSource.Rows.Add(row);
-                        OnPropertyChanged("ObjectSource");
+                            ObjectSource.Rows.Add(row);
+                            OnPropertyChanged("ObjectSource");
+                        }
 
                     }
                         //Edit
