@@ -151,12 +151,13 @@ namespace LormeNix.Admin.UI.Shared
             {
                 try
                 {
-                    Drawing.Image logoImage = Drawing.Image.FromStream(new MemoryStream((byte[])logo));
-
-                    if (logoImage != null && logoImage.Width <= 100 && logoImage.Height <= 100)
-                        StretchTypeForLogo = Stretch.None;
-                    else
-                        StretchTypeForLogo = Stretch.Uniform;
+                    using (Drawing.Image logoImage = Drawing.Image.FromStream(new MemoryStream((byte[])logo)))
+                    {
+                        if (logoImage != null && logoImage.Width <= 100 && logoImage.Height <= 100)
+                            StretchTypeForLogo = Stretch.None;
+                        else
+                            StretchTypeForLogo = Stretch.Uniform;
+                    }
                 }
                 catch
                 {
