@@ -825,7 +825,7 @@ namespace LormeNix.Admin.UI.Shared
             // and no callback fires.
             if (retVal == false)
             {
-                note = SelectedItem.Note;
+                note = facilityItemListItem.Note;
             }
 
             // The item-changed callback fires only when the note text actually differs.
