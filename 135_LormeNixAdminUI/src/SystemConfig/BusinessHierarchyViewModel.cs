@@ -295,11 +295,11 @@ namespace LormeNix.Admin.UI.SystemConfig
             Organization org = View.SelectedOrganization;
             Block blockDefinition = View.SelectedBlockMetadata;
 
-            MessageBoxResult result = MessageBox.Show(CommonResource.ConfigurationBlock_Add_Confirmation_Msg, FusionResource.Application_Title,
-                MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No);
-
             if (org != null && blockDefinition != null)
             {
+                MessageBoxResult result = MessageBox.Show(CommonResource.ConfigurationBlock_Add_Confirmation_Msg, FusionResource.Application_Title,
+                    MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No);
+
                 if (result == MessageBoxResult.Yes)
                 {
                     IConfigurationBlock block = CreateConfigurationBlock(org, blockDefinition);
@@ -333,7 +333,7 @@ namespace LormeNix.Admin.UI.SystemConfig
             Organization org = View.SelectedOrganization;
             Block blockDefinition = View.SelectedBlockMetadata;
 
-            ConfigurationBlock block = GetConfigurationBlock(org, blockDefinition);
+            ConfigurationBlock block = blockDefinition != null ? GetConfigurationBlock(org, blockDefinition) : null;
 
             // Nothing happens when no block of the selected group exists on the organization.
             if (org != null && block != null)
