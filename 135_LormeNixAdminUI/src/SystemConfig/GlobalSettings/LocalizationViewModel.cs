@@ -604,7 +604,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
         }
 
         /// <summary>
-        /// Rebases every listed rate so the new default's currency becomes 1. Example: old rates
+        /// Rebases every rate, kept-apart countries included, so the new default's currency becomes 1. Example: old rates
         /// EUR 1, USD 1.10, GBP 0.85 with USD chosen give EUR 0.909..., USD 1, GBP 0.7727.... A
         /// null rate stays null; a zero default rate throws DivideByZeroException.
         /// </summary>
@@ -617,7 +617,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
 
             string defaultCurrencyCode = defaultCurrency.CurrencyCode;
 
-            foreach (Country country in _countries)
+            foreach (Country country in _countries.Cast<Country>().Concat(_uregisteredCountriesList))
             {
                 // Every country sharing the default's currency gets exactly 1, not its own rate
                 // divided, so they stay equal.
