@@ -283,6 +283,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                 // that same entry and selects the last remaining method, or null when the list is
                 // empty.
                 Methods.Remove(_methods.FirstOrDefault(m => m.Id == _method.Id));
+                Mode = Mode.View;
                 CachedMethod = Methods.LastOrDefault();
             }
             else
