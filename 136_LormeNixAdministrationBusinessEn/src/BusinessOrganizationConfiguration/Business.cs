@@ -86,10 +86,12 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
             _note = note;
             _fiscalDay = fiscalDay;
             _fiscalMonth = fiscalMonth;
-            // Throws ArgumentOutOfRangeException when fiscalMonth is not 1 to 12 or fiscalDay does
-            // not exist in that month of the current year; for example month 2 and day 29 works
-            // only in a leap year. The current year is taken when the object is built.
-            _fiscalYearStart = new DateTime(DateTime.Now.Year, _fiscalMonth, _fiscalDay);
+            // Throws ArgumentOutOfRangeException when fiscalMonth is not 1 to 12 or fiscalDay is
+            // 0; a day past the end of that month in the current year, such as month 2 and day 29
+            // outside a leap year, is taken as the last day of the month. The current year is
+            // taken when the object is built.
+            int year = DateTime.Now.Year;
+            _fiscalYearStart = new DateTime(year, _fiscalMonth, Math.Min((int)_fiscalDay, DateTime.DaysInMonth(year, _fiscalMonth)));
             _originalLogo = originalLogo;
             _active = active;
             // IsOperatingCompany and TimeStamp are set through base members, not fields of this
