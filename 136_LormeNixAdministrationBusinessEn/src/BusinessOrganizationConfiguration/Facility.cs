@@ -224,11 +224,11 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
             }
             set 
             {
-                // value.Id is read without a null check whenever Set reports a change, so a
-                // changed value must be a non-null country.
+                // Whenever Set reports a change the id follows the object; assigning null clears
+                // the id to Guid.Empty.
                 if (Set(ref _country, value, () => DefaultCountry))
                 {
-                    _countriesId = value.Id;
+                    _countriesId = value?.Id ?? Guid.Empty;
                 }
             }
         }
