@@ -42,9 +42,7 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
                 _conditionsLevel = conditionsLevel;
                 _skillsId = skillsId;
                 _jobTitle = jobTitle;
-                // The sendCustomerEmail argument is ignored here; the flag always starts false
-                // from this constructor.
-                _sendCustomerEmail = false;
+                _sendCustomerEmail = sendCustomerEmail;
             }
 		
 		#endregion
@@ -122,13 +120,12 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// <returns></returns>
 		public override ActionConfiguration Copy()
 		{
-			// The initializer assigns Conditions before ConditionsLevel. If the level differs from
-			// the new object's default, that assignment clears Conditions, so the copy can lose
-			// them. The trigger configuration database id and any base fields are not copied.
+			// The initializer assigns ConditionsLevel before Conditions, so clearing on a level
+			// change does not lose the copied conditions. The trigger configuration database id and any base fields are not copied.
 			var copy = new NotifyUsersAction
 				{
-                    Conditions = Conditions,
                     ConditionsLevel = ConditionsLevel,
+                    Conditions = Conditions,
 					EmployeesId = EmployeesId,
                     JobTitle = JobTitle,
                     SendCustomerEmail = SendCustomerEmail,
