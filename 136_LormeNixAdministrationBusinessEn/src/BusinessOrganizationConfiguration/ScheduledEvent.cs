@@ -68,9 +68,9 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
             _name = source.Name;
             _eventType = source.EventType;
             _facilitiesId = source.FacilitiesId;
-            // Copy throws if the source has no action configuration. The id and timestamp are not
+            // A source with no action configuration gives a copy with none. The id and timestamp are not
             // copied.
-            _actionConfiguration = source.ActionConfiguration.Copy();
+            _actionConfiguration = source.ActionConfiguration == null ? null : source.ActionConfiguration.Copy();
         }
 
         /// <summary>
