@@ -130,6 +130,7 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
             _name = source.Name;
             _executeOnSet = source.ExecuteOnSet;
             _executeOnChange = source.ExecuteOnChange;
+            _executeTriggers = source.ExecuteTriggers;
             // The lists are shared with the source, not copied. Edits to one trigger's lists show
             // in the other; use Clone for separate lists.
             _trackingPointTriggerIds = source.TrackingPointTriggerIds;
@@ -142,9 +143,9 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
             _facilitiesId = source.FacilitiesId;
 
             _actionType = source.ActionType;
-            // Copy throws if the source has no action configuration. ExecuteTriggers flags are not
-            // copied; only the two booleans are.
-            _actionConfiguration = source.ActionConfiguration.Copy();
+            // The action configuration is copied when the source has one. ExecuteTriggers flags are
+            // copied along with the two booleans.
+            _actionConfiguration = source.ActionConfiguration == null ? null : source.ActionConfiguration.Copy();
         }
 
         /// <summary>
