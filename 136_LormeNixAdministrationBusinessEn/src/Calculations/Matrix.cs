@@ -186,8 +186,9 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 					{
 						if (value != null)
 						{
-							// When a row axis already exists and a different one is given, the new
-							// one is added to the collection and the existing one stays in it.
+							// When a row axis already exists and a different one is given, the
+							// existing one is replaced by the new one in the collection.
+							_axisDefinitions.Remove(axisDefinition);
 							_axisDefinitions.Add(value);
 						}
 						else
@@ -226,7 +227,8 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 						if (value != null)
 						{
 							// When a column axis already exists and a different one is given, the
-							// new one is added to the collection and the existing one stays in it.
+							// existing one is replaced by the new one in the collection.
+							_axisDefinitions.Remove(axisDefinition);
 							_axisDefinitions.Add(value);
 						}
 						else
@@ -261,9 +263,10 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 				{
 					if (value != null)
 					{
-						// Only the local variable is reassigned here. The collection keeps the
-						// existing layer definition.
-						axisDefinition = value;
+						// The existing layer definition is replaced by the new one in the
+						// collection.
+						_axisDefinitions.Remove(axisDefinition);
+						_axisDefinitions.Add(value);
 					}
 					else
 					{
