@@ -330,15 +330,16 @@ namespace LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders
 
         public CompanyProfileNote AddDefaultNote()
         {
-            // Returns the note found before adding; when a note is created here the method still
-            // returns null, not the new note.
+            // Returns the note found before adding; when a note is created here the method
+            // returns the new note.
             var profileNote = GetDefaultNote();
 
             if (profileNote == null)
             {
                 // The new note carries this profile's Id, so Id must be set before a default note
                 // is added.
-                _notes.Add(new CompanyProfileNote(Id, null, NoteTypeId, false));
+                profileNote = new CompanyProfileNote(Id, null, NoteTypeId, false);
+                _notes.Add(profileNote);
             }
 
             return profileNote;
