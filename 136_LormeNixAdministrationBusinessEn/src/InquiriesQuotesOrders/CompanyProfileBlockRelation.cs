@@ -83,7 +83,8 @@ namespace LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders
 				Set<Guid>(ref _companyProfileId, value);
 				if (_companyProfile != null && _companyProfile.Id != value)
 				{
-					CompanyProfile = null;
+					_companyProfile = null;
+					OnPropertyChanged("CompanyProfile");
 				}
 			}
 		}
@@ -101,7 +102,8 @@ namespace LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders
 				Set<Guid>(ref _configurationBlockId, value);
 				if (_configurationBlock != null && _configurationBlockId != _configurationBlock.Id)
 				{
-					ConfigurationBlock = null;
+					_configurationBlock = null;
+					OnPropertyChanged("ConfigurationBlock");
 				}
 			}
 		}
