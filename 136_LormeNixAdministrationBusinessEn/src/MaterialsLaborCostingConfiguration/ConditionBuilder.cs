@@ -107,9 +107,8 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
                 if (_componentDetailOutputType != value)
                 {
                     _componentDetailOutputType = value;
-                    // The change is raised under the name "CalculationInputType", not under this
-                    // property's own name; bindings must listen for that name.
-                    OnPropertyChanged("CalculationInputType");
+                    // The change is raised under this property's own name.
+                    OnPropertyChanged("ComponentDetailOutputType");
                 }
             }
         }
