@@ -189,7 +189,8 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
                     }
                     else if (_componentData != null && value.Value != _componentData.Id)
                     {
-                        ComponentData = null;
+                        _componentData = null;
+                        OnPropertyChanged("ComponentData");
                     }
                     OnPropertyChanged("ComponentDataId");
                 }
@@ -249,7 +250,8 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
                     }
                     else if (_distribution != null && value.Value != _distribution.Id)
                     {
-                        Distribution = null;
+                        _distribution = null;
+                        OnPropertyChanged("Distribution");
                     }
                     OnPropertyChanged("DistributionId");
                 }
@@ -416,9 +418,8 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
                 if (_laborWorkType != value)
                 {
                     _laborWorkType = value;
-                    // A null value throws NullReferenceException here, after _laborWorkType has
-                    // already been set to null.
-                    LaborWorkTypeId = _laborWorkType.Id;
+                    // A null value sets LaborWorkTypeId to Guid.Empty.
+                    LaborWorkTypeId = _laborWorkType == null ? Guid.Empty : _laborWorkType.Id;
                     OnPropertyChanged("LaborWorkType");
                 }
             }
