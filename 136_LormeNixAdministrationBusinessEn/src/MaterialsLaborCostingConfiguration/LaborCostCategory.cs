@@ -193,6 +193,15 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 					}
 				}
 			}
+			foreach (ConditionBuilder cb in category._conditions) {
+				if (cb.VariableLeftType == ComponentDataType.LaborCostCalculation) {
+					Guid calculationId = idDictionary[cb.VariableLeftID];
+					cb.VariableLeft = category._laborCostCalculations.First(l => l.Id == calculationId);
+				}
+				if (cb.VariableLeftType == ComponentDataType.LaborCostCategory && cb.VariableLeftID == base.Id) {
+					cb.VariableLeft = category;
+				}
+			}
 			return category;
 		}
 	}
