@@ -70,9 +70,9 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 						_blockId = value.Id;
 					}
 					_block = value;
-					// The notification names "Block", not "ConfigurationBlock", so listeners bound
-					// to the property name receive no update.
-					OnPropertyChanged("Block");
+					// The notification names "ConfigurationBlock", so listeners bound
+					// to the property name receive the update.
+					OnPropertyChanged("ConfigurationBlock");
 				}
 			}
 		}
