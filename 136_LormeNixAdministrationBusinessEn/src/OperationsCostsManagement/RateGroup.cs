@@ -39,10 +39,10 @@ namespace LormeNix.Administration.BusinessEntities.OperationsCostsManagement
         }
 
         /// <summary>
-        /// Does not chain to the default constructor, so the effective date collection stays null
-        /// and the date-based properties would fail.
+        /// Chains to the default constructor, so the effective date collection is created
+        /// and the date-based properties work.
         /// </summary>
-        public RateGroup(Guid id)
+        public RateGroup(Guid id):this()
         {
             _id = id;
         }
