@@ -101,8 +101,22 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
         /// <summary>The hash function.</summary>
         public override int GetHashCode()
         {
-            // The hash comes from the base object and is not derived from the compared fields.
-            return base.GetHashCode();
+            // The hash is derived from the same fields that take part in equality.
+            unchecked
+            {
+                var hash = 17;
+                hash = hash * 31 + ChainedFacilityCalendarId.GetHashCode();
+                hash = hash * 31 + CloseGapWithChainedCalendar.GetHashCode();
+                hash = hash * 31 + CutOff.GetHashCode();
+                hash = hash * 31 + IsEnabled.GetHashCode();
+                hash = hash * 31 + Offset.GetHashCode();
+                hash = hash * 31 + StartingPoint.GetHashCode();
+                hash = hash * 31 + UseDeliveryRules.GetHashCode();
+                hash = hash * 31 + AreConditionsEnabled.GetHashCode();
+                hash = hash * 31 + ConditionsLimit.GetHashCode();
+                hash = hash * 31 + (Conditions == null ? 0 : Conditions.GetHashCode());
+                return hash;
+            }
         }
     }
 }
