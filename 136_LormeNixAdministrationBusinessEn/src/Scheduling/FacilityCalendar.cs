@@ -354,6 +354,10 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
             _productionCalendarMappingListId = source.ProductionCalendarMappingListId;
             _workDayScheduleId = source.WorkDayScheduleId;
             _hideEmptyWeekendDays = source.HideEmptyWeekendDays;
+            foreach (var mapping in source.ProductionCalendarMappings)
+            {
+                _productionCalendarMappings.Add(new FacilityCalendarMapping(Id, mapping.CalendarTypeSelectionListId, mapping.GroupTypeSelectionListId));
+            }
             // Each condition is rebuilt against the new Id so it belongs to the copy. The work
             // station and its conditions are carried over from source.
             foreach (var pair in source.AutoAssignmentConditions)
