@@ -129,7 +129,7 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
                     // If ReportingField has no value, set it to a reasonable alternative
                     if(String.IsNullOrWhiteSpace(_reportingField))
                     {
-                        var chars = value.Where(c => Char.IsLetterOrDigit(c) || c == '_');
+                        var chars = (value ?? String.Empty).Where(c => Char.IsLetterOrDigit(c) || c == '_');
                         ReportingField = new string(chars.ToArray());
                     }
 
