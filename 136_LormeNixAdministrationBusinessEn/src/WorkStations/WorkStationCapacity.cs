@@ -50,9 +50,9 @@ namespace LormeNix.Administration.BusinessEntities.WorkStations
                 {
                     _facilityCalendarId = value;
                 }
-                // The event is raised under the name "CalendarId", not "FacilityCalendarId", so
-                // listeners bound to this property's own name get no notice.
-                OnPropertyChanged("CalendarId");
+                // The event is raised under the property's own name, "FacilityCalendarId", so
+                // listeners bound to it get notice.
+                OnPropertyChanged("FacilityCalendarId");
             }
         }
 
