@@ -309,7 +309,7 @@ namespace LormeNix.Administration.BusinessLogic.BusinessOrganizationConfiguratio
             switch (customFunction)
             {
                 case CustomFunction.AutoGenerateFacilityId:
-                    VerifyParameters<Guid, String>(customFunction, parameters);
+                    VerifyParameters<Guid, List<String>>(customFunction, parameters);
                     retVal = AutoGenerateFacilityId((Guid)parameters[0], (List<String>)parameters[1]);
                     break;
                 case CustomFunction.IsFacilityIdUnique:
