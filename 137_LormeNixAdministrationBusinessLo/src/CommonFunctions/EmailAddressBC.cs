@@ -140,7 +140,7 @@ namespace LormeNix.Administration.BusinessLogic.CommonFunctions
         {
             for (var counter = 0; counter < emails.Count; counter++)
             {
-                if (email.Email != null && email.Email.ToUpper() == emails[counter].Email.ToUpper())
+                if (email.Email != null && emails[counter].Email != null && email.Email.ToUpper() == emails[counter].Email.ToUpper())
                 {
                     if (email.Id == emails[counter].Id)
                     {
