@@ -85,6 +85,7 @@ namespace LormeNix.Administration.BusinessLogic.CommonFunctions
                 return rule;
             }
 
+            AddDefaultStatus(phoneNumbers, phone);
             phoneNumbers.Add(phone);
             return null;
         }
@@ -222,7 +223,7 @@ namespace LormeNix.Administration.BusinessLogic.CommonFunctions
             // When a default phone moves to another type, its old type loses its default. The
             // first other number of the old type is promoted, unless that number is already the
             // default.
-            if (phone.IsDefault && targetPhone != null && phone.PhoneTypeId != targetPhone.PhoneTypeId)
+            if (targetPhone != null && targetPhone.IsDefault && phone.PhoneTypeId != targetPhone.PhoneTypeId)
             {
                 foreach (PhoneNumber cell in phoneNumbers)
                 {
