@@ -64,7 +64,9 @@ namespace LormeNix.Administration.BusinessLogic.OperationsCostsManagement
                         VerifyParameters<OrderTransaction, IEnumerable<Structure>>(customFunction, parameters);
                         // The order's DatabaseId must already have a value, which means the order
                         // has to be saved first; otherwise .Value throws.
-                        this.InsertDefaultVariableValues(((OrderTransaction)parameters[0]).DatabaseId.Value, (IEnumerable<Structure>)parameters[1]);
+                        IList<BrokenRule> insertBrokenRules = this.InsertDefaultVariableValues(((OrderTransaction)parameters[0]).DatabaseId.Value, (IEnumerable<Structure>)parameters[1]);
+                        if (insertBrokenRules != null && insertBrokenRules.Any())
+                            returnData = insertBrokenRules;
                     }
                     break;
             }
