@@ -20,7 +20,7 @@ namespace LormeNix.Administration.BusinessLogic.ProductServices
         {
             List<BrokenRule> brokenRules = new List<BrokenRule>();
 
-            var serviceDAC = DACMapper.Instance.GetDAC(DataContext, typeof(Service).Name) as FacilityServiceDAC;
+            var serviceDAC = DACMapper.Instance.GetDAC(DataContext, typeof(FacilityService).Name) as FacilityServiceDAC;
 
             // If the DAC lookup does not yield a FacilityServiceDAC, no rule is added and the
             // insert passes.
