@@ -586,6 +586,10 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
                         {
                             selectedReferenceItem.Id = Guid.NewGuid();
                             brokenRules = selectedReferenceItemBC.Insert(selectedReferenceItem, numberingSystem.GetType(), numberingSystem.Id);
+                            if (brokenRules != null && brokenRules.Count > 0)
+                            {
+                                break;
+                            }
                         }
                     }
                 }
