@@ -126,8 +126,8 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
                 OrderTransactionRequiredPropertyBC reqPropsBC =
                     BCMapper.Instance.GetBC(this.DataContext, typeof(OrderTransactionRequiredProperty).Name)
                         as OrderTransactionRequiredPropertyBC;
-                if (brokenRules == null || (brokenRules.Count == 0 &&
-                    transactionStatus.RequiredFields != null && transactionStatus.RequiredFields.Count > 0 && reqPropsBC != null))
+                if ((brokenRules == null || brokenRules.Count == 0) &&
+                    transactionStatus.RequiredFields != null && transactionStatus.RequiredFields.Count > 0 && reqPropsBC != null)
                 {
                     foreach (OrderTransactionRequiredProperty item in transactionStatus.RequiredFields)
                     {
