@@ -157,7 +157,11 @@ namespace LormeNix.Administration.BusinessLogic.TrackingPoints
             // This chain starts a new if rather than continuing the one above. A
             // DateDeliveryRequested id still ends with checkbox and date only, because it matches
             // no later branch.
-            if (productionTrackingPointId == ProductionTrackingPoint_DateDeliveryScheduled)
+            if (productionTrackingPointId == ProductionTrackingPoint_DateDeliveryScheduled ||
+                productionTrackingPointId == ProductionTrackingPoint_DateDeliveryRequired ||
+                productionTrackingPointId == ProductionTrackingPoint_DateInvoiceCreated ||
+                productionTrackingPointId == ProductionTrackingPoint_DateInvoiceSent ||
+                productionTrackingPointId == ProductionTrackingPoint_DateInvoicePaid)
             {
                 checkboxIsValid = true;
                 dateTimeIsValid = true;
