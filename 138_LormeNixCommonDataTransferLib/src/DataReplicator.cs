@@ -1100,7 +1100,10 @@ namespace LormeNix.Common.DataTransferLib
                         filter.SchemeSets.AddedItemsToInclude = false;
                         foreach (SchemeSetData schemeset in costingBlock.Schemesets)
                         {
-                            AutoSelectSchemeDependencies(schemeset, null, schemeset.Group, filter);
+                            if (schemeset.Group != null)
+                            {
+                                AutoSelectSchemeDependencies(schemeset, null, schemeset.Group, filter);
+                            }
                         }
                     }
                 }
