@@ -35,6 +35,8 @@ namespace LormeNix.Common.DataTransferLib
 		private const string SchemaVersionKey = "SchemaVersion";
 		private const string EncryptionSaltKey = "EncSalt";
 		private const string EncryptionHashKey = "EncHash";
+		private static readonly Dictionary<int, XmlSerializer> _serializerCache = new Dictionary<int, XmlSerializer>();
+		private static readonly object _serializerCacheLock = new object();
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ReplicaData"/> class.
@@ -130,11 +132,22 @@ namespace LormeNix.Common.DataTransferLib
 		
 		/// <summary>
 		/// Builds the serializer for ReplicaData. When data is given, its empty Org, Users or Sys
-		/// elements are left out of the output. The overrides depend on data, so a serializer built
-		/// for one instance should not be reused for another.
+		/// elements are left out of the output. The overrides depend on which containers of data
+		/// are empty, so one serializer is kept for each such combination.
 		/// </summary>
 		public static XmlSerializer CreateXmlSerializer(ReplicaData data = null)
 		{
+			var cacheKey = data == null ? -1 :
+				(data.Org.IsEmpty ? 1 : 0) | (data.Users.Count == 0 ? 2 : 0) | (data.Sys.IsEmpty ? 4 : 0);
+			lock (_serializerCacheLock)
+			{
+				XmlSerializer cached;
+				if (_serializerCache.TryGetValue(cacheKey, out cached))
+				{
+					return cached;
+				}
+			}
+
 			var overrides = new XmlAttributeOverrides();
 
 			// tell the compiler about the supported types that the managers have defined
@@ -172,6 +185,15 @@ namespace LormeNix.Common.DataTransferLib
 			}
 
 			var xser = new XmlSerializer(typeof(ReplicaData), overrides);
+			lock (_serializerCacheLock)
+			{
+				XmlSerializer cached;
+				if (_serializerCache.TryGetValue(cacheKey, out cached))
+				{
+					return cached;
+				}
+				_serializerCache[cacheKey] = xser;
+			}
 			return xser;
 		}
 
