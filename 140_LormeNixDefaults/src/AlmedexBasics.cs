@@ -92,6 +92,7 @@ namespace LormeNix.Defaults
             _nonCertified = false;            
             _designInderterminte = false;
             _connectorDesignIndeterminate = false;
+            _validationRequired = false;
             _isReviewed = false;
             _isDesignByOthers = false;
         }
@@ -307,6 +308,7 @@ namespace LormeNix.Defaults
             ConnectorDesignIndeterminate = from.ConnectorDesignIndeterminate;
             ValidationRequired = from.ValidationRequired;
             IsReviewed = from.IsReviewed;
+            IsDesignByOthers = from.IsDesignByOthers;
 
             // Each child object follows source nullness. When the source child is null, this side
             // is cleared. When only this side is null, it gets a clone of the source child. When
