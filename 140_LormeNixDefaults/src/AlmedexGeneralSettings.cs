@@ -66,6 +66,7 @@ namespace LormeNix.Defaults
             if (from == null || ReferenceEquals(this, from)) 
                 return;
             TrussApplicationType = from.TrussApplicationType;
+            IsUninhabitableAttic = from.IsUninhabitableAttic;
             InputMethod = from.InputMethod;
         }
         #endregion Methods
