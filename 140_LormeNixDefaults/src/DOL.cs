@@ -92,7 +92,16 @@ namespace LormeNix.Defaults
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (WoodWet + 0.0).GetHashCode();
+                hash = hash * 31 + (WoodDry + 0.0).GetHashCode();
+                hash = hash * 31 + (Nail + 0.0).GetHashCode();
+                hash = hash * 31 + (Plate + 0.0).GetHashCode();
+                hash = hash * 31 + UseLComb.GetHashCode();
+                return hash;
+            }
         }
 
         public double GetWoodDry()
