@@ -48,10 +48,10 @@ namespace LormeNix.Defaults
         {
             if (from == null || this == from)
                 return;
-            // Copy adds the source's items to the existing lists.
-            fDOL.AddRange(from.fDOL);
-            fPlateTeeth.AddRange(from.fPlateTeeth);
-            fPlateMetal.AddRange(from.fPlateMetal);
+            // Copy replaces the lists with new lists holding the source's items.
+            fDOL = new List<float>(from.fDOL);
+            fPlateTeeth = new List<float>(from.fPlateTeeth);
+            fPlateMetal = new List<float>(from.fPlateMetal);
         }
 
         public virtual object Clone()
