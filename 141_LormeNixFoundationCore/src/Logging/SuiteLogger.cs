@@ -121,12 +121,11 @@ namespace LormeNix.Foundation.Core.Logging
         // API Members ------------------------------------------------------------------------
         public string LogFolder { get { return _logFolder; } }
         /// <summary>
-        /// Not synchronized, so registering while another thread is writing a log can fail the
-        /// enumeration in WriteLog.
+        /// Synchronized with WriteLog, which enumerates a snapshot of the registered handlers.
         /// </summary>
         public void RegisterHandler<T>() where T : ILogHandler, new()  // we only allow one *instance* of each handler type
         {
-            if (!_logHandlers.OfType<T>().Any()) { _logHandlers.Add(new T()); }
+            lock (_logHandlers) { if (!_logHandlers.OfType<T>().Any()) { _logHandlers.Add(new T()); } }
         }
 
         public void WriteFatal(string message, IDictionary<string, object> extendedProperties = null) { WriteLog(LogLevel.Fatal, message, extendedProperties); }
@@ -141,7 +140,9 @@ namespace LormeNix.Foundation.Core.Logging
             // Don't even bother sending to handlers that basically do nothing when configured logging level is higher than whatever this log message is about.
             if ((LogLevel <= severity) && Enum.IsDefined(typeof(LogLevel), severity))
             {
-                foreach (var handler in _logHandlers)
+                ILogHandler[] handlers;
+                lock (_logHandlers) { handlers = _logHandlers.ToArray(); }
+                foreach (var handler in handlers)
                 {
                     try
                     {
