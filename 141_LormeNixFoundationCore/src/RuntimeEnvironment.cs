@@ -73,7 +73,10 @@ namespace LormeNix.Foundation.Core
             {
                 // A missing key makes OpenSubKey return null, and the resulting exception is
                 // caught below as false.
-                return Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Terminal Server").GetValue("TSAppCompat")?.ToString() == "1";
+                using (var key = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Terminal Server"))
+                {
+                    return key.GetValue("TSAppCompat")?.ToString() == "1";
+                }
             }
             catch (Exception)
             { } // ignored silently; a missing or unreadable key means no terminal server
