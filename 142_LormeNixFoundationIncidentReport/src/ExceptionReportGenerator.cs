@@ -419,9 +419,8 @@ namespace LormeNix.Foundation.IncidentReportClient
                     fileInfo.IsReadOnly = false;
                 }
                 iniFileInfo.CopyTo(path, true);
-                // The attachment points at the original ini file, not at the copy just made in the
-                // reports directory.
-                returnVal.Add(new Attachment() { FilePath = iniFileInfo.FullName, IsPreviewEnabled = true });
+                // The attachment points at the copy just made in the reports directory.
+                returnVal.Add(new Attachment() { FilePath = path, IsPreviewEnabled = true });
             }
 
             var logName = "LormeNixEvent.log";
@@ -649,8 +648,9 @@ namespace LormeNix.Foundation.IncidentReportClient
                     window.ShowDialog();
                 });
             }
-            catch
+            catch (Exception ex)
             {
+                SuiteLogger.Instance.WriteError(ExceptionHelper.GetExceptionDescription(ex));
             }
         }
     }
