@@ -46,6 +46,21 @@ namespace LormeNix.Foundation.UI.Behaviors
          typeof(CloseBehavior),
          new PropertyMetadata(false));
 
+      /// <summary>
+      /// Holds the action that detaches the current RequestClose subscription from its window.
+      /// </summary>
+      private static readonly DependencyProperty ReleaseRequestCloseProperty = DependencyProperty.RegisterAttached(
+         "ReleaseRequestClose",
+         typeof(Action),
+         typeof(CloseBehavior),
+         new PropertyMetadata(null));
+
+      private static void ReleaseRequestClose(DependencyObject obj)
+      {
+         (obj.GetValue(CloseBehavior.ReleaseRequestCloseProperty) as Action)?.Invoke();
+         obj.ClearValue(CloseBehavior.ReleaseRequestCloseProperty);
+      }
+
       public static Boolean GetIsEnabled(DependencyObject obj)
       {
          return (Boolean)obj.GetValue(CloseBehavior.IsEnabledProperty);
@@ -132,6 +147,7 @@ namespace LormeNix.Foundation.UI.Behaviors
          {
             window.Closed -= CloseBehavior.WindowClosed;
             window.Loaded -= CloseBehavior.SubscribeToRequestClose;
+            CloseBehavior.ReleaseRequestClose(window);
             // Returns IsClosing to its default of false.
             window.SetValue(CloseBehavior.IsClosingProperty, DependencyProperty.UnsetValue);
          }
@@ -153,8 +169,13 @@ namespace LormeNix.Foundation.UI.Behaviors
          // not followed.
          if (window.DataContext is ICloseableViewModel vm)
          {
+            // A released subscription no longer holds the window and does nothing.
+            CloseBehavior.ReleaseRequestClose(window);
+            window.SetValue(CloseBehavior.ReleaseRequestCloseProperty, new Action(() => window = null));
             vm.RequestClose += (s, e) =>
             {
+               if (window == null)
+                  return;
                if (e.DialogResult != null)
                {
                   // the task that spawned the window may be blocking the thread
@@ -226,6 +247,8 @@ namespace LormeNix.Foundation.UI.Behaviors
       private static void WindowClosed(Object sender, EventArgs e)
       {
          var window = sender as FrameworkElement;
+         if (window != null)
+            CloseBehavior.ReleaseRequestClose(window);
          // Runs after the window has closed, and only when its DataContext implements
          // ICleanupable.
          if (window?.DataContext is Interfaces.ICleanupable cleanupable)
