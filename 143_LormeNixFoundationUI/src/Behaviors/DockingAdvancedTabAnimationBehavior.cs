@@ -13,7 +13,7 @@ namespace LormeNix.Foundation.UI.Behaviors
          DependencyProperty.RegisterAttached("IsBlocked",
          typeof(bool),
          typeof(DockingAdvancedTabAnimationBehavior),
-         new FrameworkPropertyMetadata(false, OnIsBlockedPropertyValueChanged));
+         new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.Inherits, OnIsBlockedPropertyValueChanged));
 
       public static void SetIsBlocked(DockSite obj, bool value)
       {
