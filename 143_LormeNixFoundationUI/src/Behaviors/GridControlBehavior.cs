@@ -90,7 +90,7 @@ namespace LormeNix.Foundation.UI.Behaviors
                         // matches the instance added for the same target type.
                         grid.Sorting -= CustomColumnSort<DataGrid, DataGridSortingEventArgs>;
                     }
-                    else
+                    else if (e.OldValue == null)
                     {
                         grid.Sorting += CustomColumnSort<DataGrid, DataGridSortingEventArgs>;
                     }
@@ -102,7 +102,7 @@ namespace LormeNix.Foundation.UI.Behaviors
                     {
                         grid.CustomColumnSort -= CustomColumnSort<GridControl, CustomColumnSortEventArgs>;
                     }
-                    else
+                    else if (e.OldValue == null)
                     {
                         grid.CustomColumnSort += CustomColumnSort<GridControl, CustomColumnSortEventArgs>;
                     }
@@ -114,7 +114,7 @@ namespace LormeNix.Foundation.UI.Behaviors
                     {
                         view.CustomColumnSort -= CustomColumnSort<TreeListView, TreeListCustomColumnSortEventArgs>;
                     }
-                    else
+                    else if (e.OldValue == null)
                     {
                         view.CustomColumnSort += CustomColumnSort<TreeListView, TreeListCustomColumnSortEventArgs>;
                     }
@@ -254,11 +254,12 @@ namespace LormeNix.Foundation.UI.Behaviors
                 return;
             }
 
-            if (e.NewValue == null)
+            if (e.OldValue != null)
             {
                 grid.EndSorting -= (RoutedEventHandler) e.OldValue;
             }
-            else
+
+            if (e.NewValue != null)
             {
                 grid.EndSorting += (RoutedEventHandler) e.NewValue;
             }
@@ -411,6 +412,10 @@ namespace LormeNix.Foundation.UI.Behaviors
                 {
                     (sender as FrameworkElement).Loaded += BestFitColumns;
                 }
+            }
+            else if (sender is TableView || sender is TreeListView)
+            {
+                (sender as FrameworkElement).Loaded -= BestFitColumns;
             }
         }
 
