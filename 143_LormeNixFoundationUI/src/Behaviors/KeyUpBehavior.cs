@@ -104,9 +104,8 @@ namespace LormeNix.Foundation.UI.Behaviors
         /// <param name="parameter">The parameter.</param>
         private static void ExecuteCommand(ICommand command, object parameter)
         {
-            // The command runs only when a parameter is set. With a null parameter, key releases
-            // do nothing.
-            if (parameter != null)
+            // The command runs on every key release, with or without a parameter.
+            if (command != null)
             {
                 command.Execute(parameter);
             }
