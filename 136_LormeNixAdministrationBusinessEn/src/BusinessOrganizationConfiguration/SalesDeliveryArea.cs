@@ -127,10 +127,10 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
                     }
 
                     this._configurationBlock = value;
-                    // The id is kept in step with the block. The change is announced as "Block",
-                    // not as the property name.
+                    // The id is kept in step with the block. The change is announced under the
+                    // property name.
                     this._configurationBlockId = this._configurationBlock.Id;
-                    this.OnPropertyChangedWithNoChangeType("Block");
+                    this.OnPropertyChangedWithNoChangeType("ConfigurationBlock");
                 }
             }
         }
