@@ -36,10 +36,9 @@ namespace LormeNix.Administration.BusinessEntities.OperationsCostsManagement
     }
 
     /// <summary>
-    /// This overload leaves both child collections null, so GetAllTaxRateTypes, GetSimpleTaxRate
-    /// and the read-only views throw until the collections are assigned.
+    /// Chains to the default constructor, so both child collections are created.
     /// </summary>
-    public TaxRateGroup(Guid id) : base(id) { }
+    public TaxRateGroup(Guid id) : this() { _id = id; }
 
     public TaxRateGroup(Guid id, string name, bool isActive, bool isDefault, Guid blockId, System.Data.SqlTypes.SqlBinary timeStamp)
       : this()
