@@ -134,9 +134,13 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
                         // Each required field gets a fresh id so copied fields do not collide with
                         // the ones they came from.
                         item.Id = Guid.NewGuid();
-                        // Each insert overwrites the result, so only the last required field's
-                        // broken rules are returned.
+                        // The first required field that fails stops the loop, so its broken rules
+                        // are returned.
                         brokenRules = reqPropsBC.Insert(item, transactionStatus.GetType(), transactionStatus.Id);
+                        if (brokenRules != null && brokenRules.Count > 0)
+                        {
+                            break;
+                        }
                     }
                 }
             }
