@@ -1167,7 +1167,7 @@ namespace LormeNix.Common.DataTransferLib
                     if (schemesetFilter.Schemes.IsSelectAll)
                     {
                         SchemeSetData schemeset = costingBlock.Schemesets.FirstOrDefault(ss => ss.SettingsId == schemesetFilter.Id);
-                        if (schemeset != null)
+                        if (schemeset != null && schemeset.Group != null)
                         {
                             schemesetFilter.Schemes.SetIncludeItems(GatherSchemeDataIds(null, schemeset.Group));
                         }
