@@ -423,7 +423,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 					SelectedScheme = null;
 					_selectedSchemeDisplayFacilities.Clear();
 				}
-				else if (selectedIndex == 0)
+				else if (selectedIndex <= 0)
 				{
 					SelectedScheme = _accumulationGroupSchemes.FirstOrDefault();
 				}
