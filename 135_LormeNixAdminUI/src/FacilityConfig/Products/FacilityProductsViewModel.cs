@@ -334,6 +334,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
                         break;
                     }
                 }
+
+                TemplateSelectionChanged();
             }
 		}
 
