@@ -350,8 +350,8 @@ namespace LormeNix.Admin.UI.FacilityConfig
             {
                 resultInfo = new ResultInfo(ManagerBCMapper.Instance.GetManagerBC<MgmtSchemeManagerBC, LormeNix.Administration.BusinessEntities.Integration.MgmtScheme>().Delete(_selectedTemplate.Template));
 
-                // HasChanges is cleared even if the delete failed. PostDelete still removes the
-                // template from every local list.
+                // HasChanges is cleared even if the delete failed. PostDelete keeps a template whose
+                // delete failed in the local lists.
                 HasChanges = false;
             }
 
@@ -365,7 +365,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
         protected override void PostDelete(ResultInfo resultInfo)
         {
             _hasSelectedTemplateChanged = false;
-            if (_selectedTemplate != null)
+            if (_selectedTemplate != null && !resultInfo.HasError)
             {
                 #region Remove Importtemplate from _allFacilities
                 if (_allFacilities != null)

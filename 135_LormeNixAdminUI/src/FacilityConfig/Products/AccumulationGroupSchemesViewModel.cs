@@ -380,7 +380,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 		{
 			base.PostDelete(resultInfo);
 
-			if (_selectedScheme != null)
+			if (_selectedScheme != null && !resultInfo.HasError)
 			{
 				if (_allFacilities != null)
 				{

@@ -364,7 +364,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 		{
 			base.PostDelete(resultInfo);
 
-			if (_selectedTemplate != null)
+			if (_selectedTemplate != null && !resultInfo.HasError)
 			{
 				// Remove product Pattern from facilities if necessary,
 				// need to do this because the cache that we store facilities in needs to reflect the fact that the process pattern was deleted too when
