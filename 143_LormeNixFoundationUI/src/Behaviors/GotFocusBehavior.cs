@@ -36,38 +36,33 @@ namespace LormeNix.Foundation.UI.Behaviors
         // For TextBoxBase elements, use the GotFocus event.
         private static void HandleGotFocusForTextBoxBase(UIElement element, DependencyPropertyChangedEventArgs e)
         {
-            ICommand command = null;
-            object parameter = null;
-
             // If attaching the handler
             if (e.NewValue != null && e.OldValue == null)
             {
                 // A handler is attached only when the value goes from null to a command, so
                 // rebinding to a different command keeps a single handler.
-                element.GotFocus += (sender, args) =>
-                {
-                    // Command and parameter are read when focus arrives, not when the handler is
-                    // attached, so later binding changes are picked up.
-                    command = (ICommand) element.GetValue(GotFocusCommandProperty);
-                    parameter = element.GetValue(GotFocusCommandParameterProperty);
-
-                    // Call BeginInvoke on the Dispatcher to delay execution
-                    // of the action until after the ICommand 
-                    // binding is evaluated.
-                    element.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
-                };
+                element.GotFocus += OnElementGotFocus;
             }
                 // Else if removing the handler
             else if (e.NewValue == null && e.OldValue != null)
             {
-                element.LostFocus -= (sender, args) =>
-                {
-                    // Call BeginInvoke on the Dispatcher to delay execution
-                    // of the action until after the ICommand 
-                    // binding is evaluated.
-                    _dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
-                };
+                element.GotFocus -= OnElementGotFocus;
             }
+        }
+
+        private static void OnElementGotFocus(object sender, RoutedEventArgs args)
+        {
+            UIElement element = (UIElement) sender;
+
+            // Command and parameter are read when focus arrives, not when the handler is
+            // attached, so later binding changes are picked up.
+            ICommand command = (ICommand) element.GetValue(GotFocusCommandProperty);
+            object parameter = element.GetValue(GotFocusCommandParameterProperty);
+
+            // Call BeginInvoke on the Dispatcher to delay execution
+            // of the action until after the ICommand 
+            // binding is evaluated.
+            element.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
         }
 
         public static ICommand GetGotFocusCommand(DependencyObject target)
