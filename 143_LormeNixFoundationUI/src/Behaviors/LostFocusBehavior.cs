@@ -36,37 +36,31 @@ namespace LormeNix.Foundation.UI.Behaviors
         // For TextBoxBase elements, use the LostFocus event.
         private static void HandleLostFocusForTextBoxBase(UIElement element, DependencyPropertyChangedEventArgs e)
         {
-            ICommand command = null;
-            object parameter = null;
-
             // If attaching the handler
             if (e.NewValue != null && e.OldValue == null)
             {
                 // A handler is attached only when the value goes from null to a command. Command
                 // and parameter are read when focus is lost, so later binding changes are picked
                 // up.
-                element.LostFocus += (sender, args) =>
-                    {
-                        command = (ICommand) element.GetValue(LostFocusCommandProperty);
-                        parameter = element.GetValue(LostFocusCommandParameterProperty);
-
-                        // Call BeginInvoke on the Dispatcher to delay execution
-                        // of the action until after the ICommand 
-                        // binding is evaluated.
-                        element.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
-                    };
+                element.LostFocus += OnElementLostFocus;
             }
                 // Else if removing the handler
             else if (e.NewValue == null && e.OldValue != null)
             {
-                element.LostFocus -= (sender, args) =>
-                    {
-                        // Call BeginInvoke on the Dispatcher to delay execution
-                        // of the action until after the ICommand 
-                        // binding is evaluated.
-                        _dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
-                    };
+                element.LostFocus -= OnElementLostFocus;
             }
+        }
+
+        private static void OnElementLostFocus(object sender, RoutedEventArgs args)
+        {
+            UIElement element = (UIElement) sender;
+            ICommand command = (ICommand) element.GetValue(LostFocusCommandProperty);
+            object parameter = element.GetValue(LostFocusCommandParameterProperty);
+
+            // Call BeginInvoke on the Dispatcher to delay execution
+            // of the action until after the ICommand 
+            // binding is evaluated.
+            element.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
         }
 
         public static ICommand GetLostFocusCommand(DependencyObject target)
