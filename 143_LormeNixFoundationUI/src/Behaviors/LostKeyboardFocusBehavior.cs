@@ -44,34 +44,31 @@ namespace LormeNix.Foundation.UI.Behaviors
 
 		private static void HandleLostKeyboardFocusForTextBoxBase(UIElement element, DependencyPropertyChangedEventArgs e)
 		{
-			ICommand command = null;
-
-			object parameter = null;
-
 			if ((e.NewValue != null) && e.OldValue == null)
 			{
-				// Command and parameter are read when focus is lost, not when the handler is
-				// attached, so later rebinding of either value is picked up.
-				element.LostKeyboardFocus += (sender, args) =>
-				{
-					command = (ICommand)element.GetValue(LostKeyboardFocusBehavior.LostKeyboardFocusCommandProperty);
-
-					parameter = element.GetValue(LostKeyboardFocusBehavior.LostKeyboardFocusCommandParameterProperty);
-
-					// Queued rather than run inline, so the command executes after the focus
-					// change and any pending binding updates have finished.
-					element.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
-				};
+				element.LostKeyboardFocus += OnElementLostKeyboardFocus;
 			}
 			else if ((e.NewValue == null) && (e.OldValue != null))
 			{
 				//If all the commands are removed, remove the event handler
 				//that executes the command.
-				element.LostKeyboardFocus -= (sender, args) =>
-				{
-					_dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
-				};
+				element.LostKeyboardFocus -= OnElementLostKeyboardFocus;
 			}
+		}
+
+		private static void OnElementLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs args)
+		{
+			var element = (UIElement)sender;
+
+			// Command and parameter are read when focus is lost, not when the handler is
+			// attached, so later rebinding of either value is picked up.
+			ICommand command = (ICommand)element.GetValue(LostKeyboardFocusBehavior.LostKeyboardFocusCommandProperty);
+
+			object parameter = element.GetValue(LostKeyboardFocusBehavior.LostKeyboardFocusCommandParameterProperty);
+
+			// Queued rather than run inline, so the command executes after the focus
+			// change and any pending binding updates have finished.
+			element.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
 		}
 
 		// Attached getters and setters
