@@ -292,9 +292,9 @@ namespace LormeNix.Common.DataAccess.BusinessOrganizationConfiguration
 
         /// <summary>
         /// Returns the fiscal month and day placed in the current calendar year. Every row is read
-        /// and the last row with both values wins; null is returned if no row has both. A
-        /// combination that is invalid this year, such as month 2 and day 29 in a non-leap year,
-        /// makes the DateTime constructor throw.
+        /// and the last row with both values wins; null is returned if no row has both. A day past
+        /// the end of that month this year, such as month 2 and day 29 in a non-leap year, is
+        /// taken as the last day of the month.
         /// </summary>
         public DateTime? GetBusinessFiscalDateByFacilityId(Guid facilityId)
         {
@@ -314,7 +314,8 @@ namespace LormeNix.Common.DataAccess.BusinessOrganizationConfiguration
                             int? day = dataReader.GetNullableByte("FiscalDay");
                             if (month.HasValue && day.HasValue)
                             {
-                                fiscalDate = new DateTime(DateTime.Now.Year, month.Value, day.Value);
+                                int year = DateTime.Now.Year;
+                                fiscalDate = new DateTime(year, month.Value, Math.Min(day.Value, DateTime.DaysInMonth(year, month.Value)));
                             }
                         }
                     }
