@@ -88,7 +88,7 @@ namespace LormeNix.Admin.UI.Configuration
             }
 
             // Locking info exists only at local level; at global level LockingInfo stays null.
-            if (_modifier.IsLocal)
+            if (_modifier.IsLocal && _modifier.ConfigurationBlock != null)
             {
                 _lockingInfo = new AdminLockingInfo(AdminLockingInfo.NumberingSystemListLockingId, _modifier.ConfigurationBlock.Organization);
             }

@@ -100,7 +100,7 @@ namespace LormeNix.Admin.UI.Configuration
             }
 
             // Locking info exists only for a local modifier. Otherwise LockingInfo stays null.
-            if (_modifier.IsLocal)
+            if (_modifier.IsLocal && _modifier.ConfigurationBlock != null)
             {
                 _lockingInfo = new AdminLockingInfo(AdminLockingInfo.OrderTransactionStatusListLockingId, _modifier.ConfigurationBlock.Organization);
             }

@@ -147,7 +147,7 @@ namespace LormeNix.Admin.UI.Configuration
             // Locking info exists only in local mode. Otherwise LockingInfo stays null, and
             // callers of IAdminLockable must allow for that. Discount and Markup use separate lock
             // ids so the two screens lock independently.
-            if (_modifier.IsLocal)
+            if (_modifier.IsLocal && _modifier.ConfigurationBlock != null)
             {
                 _lockingInfo = _isDiscountView ? new AdminLockingInfo(AdminLockingInfo.DiscountRateGroupsLockingId, _modifier.ConfigurationBlock.Organization) : new AdminLockingInfo(AdminLockingInfo.MarkupRateGroupsLockingId, _modifier.ConfigurationBlock.Organization);
             }

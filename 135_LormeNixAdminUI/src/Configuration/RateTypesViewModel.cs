@@ -152,7 +152,7 @@ namespace LormeNix.Admin.UI.Configuration
 
             // Locking info exists only in local mode, otherwise LockingInfo is null. Discount and
             // Markup rate types each have their own lock id.
-            if (_modifier.IsLocal)
+            if (_modifier.IsLocal && _modifier.ConfigurationBlock != null)
             {
                 _lockingInfo = _isDiscountView ? new AdminLockingInfo(AdminLockingInfo.DiscountRateTypesLockingId, _modifier.ConfigurationBlock.Organization) : new AdminLockingInfo(AdminLockingInfo.MarkupRateTypesLockingId, _modifier.ConfigurationBlock.Organization);
             }

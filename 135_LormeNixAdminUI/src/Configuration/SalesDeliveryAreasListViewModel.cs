@@ -145,7 +145,7 @@ namespace LormeNix.Admin.UI.Configuration
             }
 
             // Locking info exists only for local editing and stays null otherwise.
-            if (Modifier.IsLocal)
+            if (Modifier.IsLocal && Modifier.ConfigurationBlock != null)
             {
                 _lockingInfo = new AdminLockingInfo(AdminLockingInfo.SalesDeliveryAreasLockingId, Modifier.ConfigurationBlock.Organization);
             }

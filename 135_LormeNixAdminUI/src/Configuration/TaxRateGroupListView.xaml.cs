@@ -109,7 +109,7 @@ namespace LormeNix.Admin.UI.Configuration
                 _modifier.IsLocal = true;
             }
 
-            if (_modifier.IsLocal)
+            if (_modifier.IsLocal && _modifier.ConfigurationBlock != null)
             {
                 // Locking info exists only at the local level. Otherwise it stays null, and so
                 // does LockingInfo.

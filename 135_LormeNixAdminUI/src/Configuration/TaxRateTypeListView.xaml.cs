@@ -98,7 +98,7 @@ namespace LormeNix.Admin.UI.Configuration
                 _modifier.IsLocal = true;
             }
 
-            if (_modifier.IsLocal)
+            if (_modifier.IsLocal && _modifier.ConfigurationBlock != null)
             {
                 // Locking info is created only at the local level. Otherwise LockingInfo is null.
                 _lockingInfo = new AdminLockingInfo(AdminLockingInfo.TaxRateTypeListLockingId, _modifier.ConfigurationBlock.Organization);
