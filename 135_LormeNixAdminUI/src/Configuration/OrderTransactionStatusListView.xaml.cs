@@ -48,9 +48,9 @@ namespace LormeNix.Admin.UI.Configuration
             // IndexOf returns -1 when the item is not in the view, and Items[-1] in GetRow would
             // then throw.
             int rowIndex = ((ListCollectionView)collectionViewSource).IndexOf(transactionStatusBlockDetail);
-            // DisplayIndex is used because cells are ordered by display position, which changes if
-            // columns are reordered.
-            int columnIndex = _statusNameColumn.DisplayIndex;
+            // The column's index in the Columns collection is used, as the cells follow it; the
+            // display position changes when the user reorders columns.
+            int columnIndex = _dgTransactionStatuses.Columns.IndexOf(_statusNameColumn);
             var cell = this.GetCell(rowIndex, columnIndex);
             if (cell != null)
             {
