@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlTypes;
 using LormeNix.Administration.BusinessLogic.CommonFunctions;
+using LormeNix.Administration.BusinessLogic.TrackingPoints;
 using LormeNix.Common.BusinessEntities.ContactInformation;
 using LormeNix.Infrastructure.Entity;
 using Xunit;
@@ -74,6 +75,38 @@ namespace Suite.Tests
 
             Assert.Same(bad, rule.Entity);
             Assert.Equal("Email", rule.PropertyName);
+        }
+
+        [Fact]
+        public void ABlankAddressInTheListDoesNotStopAnotherBeingAdded()
+        {
+            var emails = new EntityCollection<EmailAddress> { Email(null) };
+            var added = Email("a@x.com");
+
+            Assert.Null(EmailAddressBC.AddEmailAddress(emails, added));
+            Assert.Same(added, emails[1]);
+        }
+
+        // Tracking points ---------------------------------------------------------------------------
+
+        [Fact]
+        public void TheDeliveryRequiredAndInvoiceDatePointsTakeACheckboxAndADate()
+        {
+            foreach (Guid id in new[]
+            {
+                TrackingPointFacilityBC.ProductionTrackingPoint_DateDeliveryRequired,
+                TrackingPointFacilityBC.ProductionTrackingPoint_DateInvoiceCreated,
+                TrackingPointFacilityBC.ProductionTrackingPoint_DateInvoiceSent,
+                TrackingPointFacilityBC.ProductionTrackingPoint_DateInvoicePaid,
+            })
+            {
+                TrackingPointFacilityBC.GetValidOptionsForProductionTrackingPointId(id, out bool checkbox, out bool date, out bool list, out bool text);
+
+                Assert.True(checkbox);
+                Assert.True(date);
+                Assert.False(list);
+                Assert.False(text);
+            }
         }
     }
 }

@@ -9,6 +9,11 @@ namespace Suite.Tests
     {
         private static readonly LineSeg Segment = new LineSeg(new FPoint(0, 0), new FPoint(10, 0));
 
+        private static PolygonN Rectangle(float left, float right)
+        {
+            return new PolygonN(new FPoint(left, 0), new FPoint(right, 0), new FPoint(right, 10), new FPoint(left, 10));
+        }
+
         private static void AssertPoint(float x, float y, FPoint point)
         {
             Assert.Equal(x, point.X, 4);
@@ -57,6 +62,43 @@ namespace Suite.Tests
         {
             bool isTangent;
             Assert.Empty(new CircleEq(0, 0, 10).Intersect(new CircleEq(1, 0, 2), out isTangent));
+        }
+
+        [Fact]
+        public void ASegmentThatIsOnePointMeasuresToThatPoint()
+        {
+            var point = new LineSeg3D(new Point3D(1, 2, 3), new Point3D(1, 2, 3));
+
+            Assert.Equal(5f, point.Distance(new Point3D(4, 6, 3)), 4);
+        }
+
+        [Fact]
+        public void AnEllipseOnAFlatPlaneLiesAroundItsCentre()
+        {
+            // A square drawn as a four-sided ellipse of width 4 on the plane z = 2: its corners lie
+            // 2 / cos(45 degrees) from the centre, in the plane.
+            Polygon3DImmutable square = Polygon3DFactory.CreateEllipsePolygon(new Point3D(5, 5, 2), new Plane3D(0, 0, 1, -2), 4, 4, 4);
+
+            Assert.NotNull(square);
+            Assert.All(square.Vertices, corner =>
+            {
+                Assert.Equal(2f, corner.Z, 3);
+                Assert.Equal(2.828427f, corner.Distance(new Point3D(5, 5, 2)), 3);
+            });
+        }
+
+        [Fact]
+        public void PolygonsJoinedOnlyThroughAnotherMergeIntoOneOutline()
+        {
+            // The last square meets the first strip, which meets the second square; the second
+            // square only touches the outline once the strip has joined it.
+            var strip = Rectangle(8, 22);
+            var farSquare = Rectangle(20, 30);
+            var nearSquare = Rectangle(0, 10);
+
+            var merged = new SmoothingPolygonClipper(0.001f, false, false).MergePolygons(new[] { strip, farSquare, nearSquare });
+
+            Assert.Equal(300f, Assert.IsType<PolygonN>(Assert.Single(merged.ToArray())).Area(), 2);
         }
     }
 }

@@ -81,5 +81,34 @@ namespace Suite.Tests
             Assert.Equal("1,3", string.Join(",", quantities.GetGableStudPlies(3)));
             Assert.Equal("1,3", string.Join(",", quantities.GetOverhangPlies(3)));
         }
+
+        [Fact]
+        public void CopiedTrussDefaultsKeepTheDesignByOthersAndUninhabitableAtticFlags()
+        {
+            var basics = new Basics();
+            basics.Copy(new Basics { IsDesignByOthers = true });
+            Assert.True(basics.IsDesignByOthers);
+
+            var general = new GeneralSettings();
+            general.Copy(new GeneralSettings { IsUninhabitableAttic = true });
+            Assert.True(general.IsUninhabitableAttic);
+        }
+
+        [Fact]
+        public void TrussDefaultsResetAndDesignedAgainAskForNoValidation()
+        {
+            var basics = new Basics { ValidationRequired = true };
+            basics.Initialize();
+            basics.TrussStatus = TrussStatus.DSN_OK;
+            Assert.Equal(DesignStatus.Designed, basics.DesignStatus);
+        }
+
+        [Fact]
+        public void EqualLoadDurationFactorsAreOneKeyOfASet()
+        {
+            var snow = new DOL { WoodDry = 1.15, Plate = 1.15 };
+            var set = new System.Collections.Generic.HashSet<DOL> { snow, (DOL)snow.Clone() };
+            Assert.Single(set);
+        }
     }
 }
