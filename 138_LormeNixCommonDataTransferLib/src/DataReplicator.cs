@@ -1100,7 +1100,10 @@ namespace LormeNix.Common.DataTransferLib
                         filter.SchemeSets.AddedItemsToInclude = false;
                         foreach (SchemeSetData schemeset in costingBlock.Schemesets)
                         {
-                            AutoSelectSchemeDependencies(schemeset, null, schemeset.Group, filter);
+                            if (schemeset.Group != null)
+                            {
+                                AutoSelectSchemeDependencies(schemeset, null, schemeset.Group, filter);
+                            }
                         }
                     }
                 }
@@ -1164,7 +1167,7 @@ namespace LormeNix.Common.DataTransferLib
                     if (schemesetFilter.Schemes.IsSelectAll)
                     {
                         SchemeSetData schemeset = costingBlock.Schemesets.FirstOrDefault(ss => ss.SettingsId == schemesetFilter.Id);
-                        if (schemeset != null)
+                        if (schemeset != null && schemeset.Group != null)
                         {
                             schemesetFilter.Schemes.SetIncludeItems(GatherSchemeDataIds(null, schemeset.Group));
                         }

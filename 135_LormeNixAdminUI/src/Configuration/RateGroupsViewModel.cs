@@ -147,7 +147,7 @@ namespace LormeNix.Admin.UI.Configuration
             // Locking info exists only in local mode. Otherwise LockingInfo stays null, and
             // callers of IAdminLockable must allow for that. Discount and Markup use separate lock
             // ids so the two screens lock independently.
-            if (_modifier.IsLocal)
+            if (_modifier.IsLocal && _modifier.ConfigurationBlock != null)
             {
                 _lockingInfo = _isDiscountView ? new AdminLockingInfo(AdminLockingInfo.DiscountRateGroupsLockingId, _modifier.ConfigurationBlock.Organization) : new AdminLockingInfo(AdminLockingInfo.MarkupRateGroupsLockingId, _modifier.ConfigurationBlock.Organization);
             }
@@ -372,8 +372,11 @@ namespace LormeNix.Admin.UI.Configuration
             if (args != null && args.Data != null && args.Data != null && args.DedicatedSearchEnum == Mode.MasterDetail)
             {
                 RateGroup rateGroup = _operationsCostManagementService.GetRateGroup(((RateGroup)args.Data).Id);
-                _rateGroups.Add(rateGroup);
-                SelectedRateGroup = rateGroup;
+                if (_isDiscountView == _operationsCostManagementService.IsDiscount(rateGroup))
+                {
+                    _rateGroups.Add(rateGroup);
+                    SelectedRateGroup = rateGroup;
+                }
             }
         }
 

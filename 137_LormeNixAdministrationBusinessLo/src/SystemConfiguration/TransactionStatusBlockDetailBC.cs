@@ -126,17 +126,21 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
                 OrderTransactionRequiredPropertyBC reqPropsBC =
                     BCMapper.Instance.GetBC(this.DataContext, typeof(OrderTransactionRequiredProperty).Name)
                         as OrderTransactionRequiredPropertyBC;
-                if (brokenRules == null || (brokenRules.Count == 0 &&
-                    transactionStatus.RequiredFields != null && transactionStatus.RequiredFields.Count > 0 && reqPropsBC != null))
+                if ((brokenRules == null || brokenRules.Count == 0) &&
+                    transactionStatus.RequiredFields != null && transactionStatus.RequiredFields.Count > 0 && reqPropsBC != null)
                 {
                     foreach (OrderTransactionRequiredProperty item in transactionStatus.RequiredFields)
                     {
                         // Each required field gets a fresh id so copied fields do not collide with
                         // the ones they came from.
                         item.Id = Guid.NewGuid();
-                        // Each insert overwrites the result, so only the last required field's
-                        // broken rules are returned.
+                        // The first required field that fails stops the loop, so its broken rules
+                        // are returned.
                         brokenRules = reqPropsBC.Insert(item, transactionStatus.GetType(), transactionStatus.Id);
+                        if (brokenRules != null && brokenRules.Count > 0)
+                        {
+                            break;
+                        }
                     }
                 }
             }
