@@ -1044,6 +1044,32 @@ namespace LormeNix.PlugIn.Settings
             set { _schemeName = value; }
         }
 
+        /// <summary>
+        /// Quotes a string as an XPath literal so a scheme name holding quotes cannot end the
+        /// literal early. A null name is treated as empty.
+        /// </summary>
+        public static string ToXPathLiteral(string value)
+        {
+            if (value == null)
+            {
+                value = string.Empty;
+            }
+            // Single quotes are used when the value holds none, and double quotes when it holds
+            // single quotes but no double quotes.
+            if (value.IndexOf('\'') < 0)
+            {
+                return "'" + value + "'";
+            }
+            if (value.IndexOf('"') < 0)
+            {
+                return "\"" + value + "\"";
+            }
+            // Neither quote style fits, so the value is split at each single quote and rejoined
+            // with concat. Example: O'Neil "A" becomes concat('O',"'",'Neil "A"'), which an XPath
+            // 1.0 literal cannot hold in any other form.
+            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
+        }
+
         public string TrimSheathingWidthDisplay
         {
             get { return _trimSheathingWidthDisplay; }

@@ -22,6 +22,7 @@ using Daldaren.Utilities;
 using Daldaren.Shared.DisplayProperties;
 using LormeNix.Production.Output.ProductionItemObjects;
 using LormeNix.PlugIn.PanelExportShared.Forms;
+using LormeNix.PlugIn.Settings;
 
 using Daldaren.CMDCore.PlugIn.Session;
 using LormeNix.Infrastructure.Core;
@@ -41,7 +42,7 @@ namespace LormeNix.PlugIn.CDTGenerator
             XmlNode scheme = null;
             // Schemes are looked up by their SchemeName text. Reusing a matching node keeps an
             // edited scheme in its original place in the file instead of adding a duplicate.
-            scheme = dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(currentScheme.SchemeName)));
+            scheme = dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", SchemeDef.ToXPathLiteral(currentScheme.SchemeName)));
             if (scheme != null)
             {
                 // RemoveAll drops every child and attribute, so every value has to be written
@@ -240,7 +241,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                     // The node is found by the name shown in the combo box and removed from the
                     // document, and the file is saved straight away.
                     dom.DocumentElement.RemoveChild(
-                        dom.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(cmbSchemeList.Text))));
+                        dom.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", SchemeDef.ToXPathLiteral(cmbSchemeList.Text))));
                     dom.Save(frmFileLocation);
                     cmbSchemeList.Items.Remove(cmbSchemeList.SelectedItem);
                     loadSchemeList();

@@ -401,7 +401,7 @@ namespace LormeNix.PlugIn.CDTGenerator
         {
 
             // locate the scheme that was selected
-            XmlNode seek = dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(cmbSchemeList.Text)));
+            XmlNode seek = dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", SchemeDef.ToXPathLiteral(cmbSchemeList.Text)));
 
             // The fastener grid is emptied before loading, so rows from the previously shown
             // scheme are not kept alongside the new ones.
@@ -409,32 +409,6 @@ namespace LormeNix.PlugIn.CDTGenerator
             // Put it in the form
             loadScheme(seek);
 
-        }
-
-        /// <summary>
-        /// Quotes a string as an XPath literal so a scheme name holding quotes cannot end the
-        /// literal early. A null name is treated as empty.
-        /// </summary>
-        private static string ToXPathLiteral(string value)
-        {
-            if (value == null)
-            {
-                value = string.Empty;
-            }
-            // Single quotes are used when the value holds none, and double quotes when it holds
-            // single quotes but no double quotes.
-            if (value.IndexOf('\'') < 0)
-            {
-                return "'" + value + "'";
-            }
-            if (value.IndexOf('"') < 0)
-            {
-                return "\"" + value + "\"";
-            }
-            // Neither quote style fits, so the value is split at each single quote and rejoined
-            // with concat. Example: O'Neil "A" becomes concat('O',"'",'Neil "A"'), which an XPath
-            // 1.0 literal cannot hold in any other form.
-            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
     }
 }

@@ -233,32 +233,9 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
         private void loadSelectedScheme(string SelectedScheme)
         {
-            XmlNode _scheme = _dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(_cmbSchemeList.Text)));
+            XmlNode _scheme = _dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", SchemeDef.ToXPathLiteral(_cmbSchemeList.Text)));
 
             loadScheme(_scheme);
-        }
-
-        /// <summary>
-        /// Quotes a string as an XPath literal so a scheme name holding quotes cannot end the
-        /// literal early. A null name is treated as empty.
-        /// </summary>
-        private static string ToXPathLiteral(string value)
-        {
-            if (value == null)
-            {
-                value = string.Empty;
-            }
-            if (value.IndexOf('\'') < 0)
-            {
-                return "'" + value + "'";
-            }
-            if (value.IndexOf('"') < 0)
-            {
-                return "\"" + value + "\"";
-            }
-            // Neither quote style fits, so the value is split at each single quote and rejoined
-            // with concat.
-            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
 
         private void loadScheme(XmlNode scheme)
@@ -457,7 +434,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
         /// </summary>
         private void SaveScheme()
         {
-            XmlNode changeScheme = _dom.DocumentElement.SelectSingleNode(String.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(_currentScheme.SchemeName)));
+            XmlNode changeScheme = _dom.DocumentElement.SelectSingleNode(String.Format("descendant::Scheme[SchemeName={0}]", SchemeDef.ToXPathLiteral(_currentScheme.SchemeName)));
 
             if (changeScheme != null)
             {
@@ -500,7 +477,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 {
                     // The element is removed and the file saved at once. There is no way back from
                     // the dialog.
-                    _dom.DocumentElement.RemoveChild(_dom.SelectSingleNode(String.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(_cmbSchemeList.Text))));
+                    _dom.DocumentElement.RemoveChild(_dom.SelectSingleNode(String.Format("descendant::Scheme[SchemeName={0}]", SchemeDef.ToXPathLiteral(_cmbSchemeList.Text))));
                     _dom.Save(_frmFileLocation);
                     _cmbSchemeList.Items.Remove(_cmbSchemeList.SelectedItem);
 
