@@ -634,25 +634,36 @@ namespace LormeNix.ConnectionDesign.Data
         {
             // The loop stops at the first list that contains the database. An instance that is not
             // in any list is left untouched and is never closed here.
-            foreach (string databaseKey in _databaseListLookup.Keys)
+            // It runs from HangerDataManager's finalizer, on the finalizer thread, so the lookup is
+            // walked under the lock that guards its additions.
+            System.Threading.Monitor.Enter(_databaseListLock);
+
+            try
             {
-                List<XmlDatabaseCore> databaseList = _databaseListLookup[databaseKey];
-
-                if (databaseList != null && databaseList.Contains(xmlDatabase))
+                foreach (string databaseKey in _databaseListLookup.Keys)
                 {
-                    // This removes the last entry, not the given instance. That works because the
-                    // list holds repeated references, added by AddXmlDatabase and GetXmlDatabase,
-                    // and the count acts as a reference count. The database is closed only when
-                    // the count reaches zero.
-                    databaseList.RemoveAt(databaseList.Count - 1);
+                    List<XmlDatabaseCore> databaseList = _databaseListLookup[databaseKey];
 
-                    if (databaseList.Count == 0)
+                    if (databaseList != null && databaseList.Contains(xmlDatabase))
                     {
-                        xmlDatabase.CloseDatabase(false);
-                    }
+                        // This removes the last entry, not the given instance. That works because the
+                        // list holds repeated references, added by AddXmlDatabase and GetXmlDatabase,
+                        // and the count acts as a reference count. The database is closed only when
+                        // the count reaches zero.
+                        databaseList.RemoveAt(databaseList.Count - 1);
 
-                    break;
+                        if (databaseList.Count == 0)
+                        {
+                            xmlDatabase.CloseDatabase(false);
+                        }
+
+                        break;
+                    }
                 }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(_databaseListLock);
             }
         }
 
