@@ -108,7 +108,7 @@ namespace LormeNix.Foundation.UI.Behaviors
 				{
 					// ContainerFromIndex returns null for a virtualised row, so focus is not moved
 					// there.
-					var rowContainer = dataGrid.ItemContainerGenerator.ContainerFromIndex(nextIndex) as DataGridRow;
+					var rowContainer = dataGrid.ItemContainerGenerator.ContainerFromIndex(currentIndex) as DataGridRow;
 
 					if (null != rowContainer)
 					{
