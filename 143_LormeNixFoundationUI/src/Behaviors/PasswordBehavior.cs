@@ -164,7 +164,10 @@ namespace LormeNix.Foundation.UI.Behaviors
 				pb.PasswordChanged -= OnPasswordChanged;
 				pb.Password = (string)e.NewValue;
 				SetSecurePassword(d, pb.SecurePassword);
-				pb.PasswordChanged += OnPasswordChanged;
+				if (GetIsEnabled(pb))
+				{
+					pb.PasswordChanged += OnPasswordChanged;
+				}
 			}
 		}
 
@@ -303,6 +306,7 @@ namespace LormeNix.Foundation.UI.Behaviors
 					Child = stk
 				};
 				_root = border;
+				AddVisualChild(_root);
 			}
 
 			public void FadeIn(AdornerLayer layer)
