@@ -80,10 +80,11 @@ namespace LormeNix.Foundation.UI.Behaviors
             // A null new value means a clear, so the previously bound item is looked up and
             // deselected instead of selected.
             var doSelection = eventArgs.NewValue != null;
-            var item = eventArgs.NewValue ?? GetSelectedItem(tree);
-            // Skips the container search when the tree already shows this item, which also stops
-            // the round trip from Tree_SelectedItemChanged back into this handler.
-            if (item != tree.SelectedItem)
+            var item = eventArgs.NewValue ?? eventArgs.OldValue;
+            // Skips the container search when the tree already shows this item (or, for a clear,
+            // no longer shows it), which also stops the round trip from Tree_SelectedItemChanged
+            // back into this handler.
+            if (doSelection ? item != tree.SelectedItem : item != null && item == tree.SelectedItem)
             {
                 // Items that know their parent are found by walking the path from the root, which
                 // expands only that branch; other items fall back to an unbounded search of the
