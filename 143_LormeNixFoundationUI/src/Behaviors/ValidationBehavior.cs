@@ -91,6 +91,9 @@ namespace LormeNix.Foundation.UI.Behaviors
 
                         // Set the validator for ViewModels
                         SetValidatorForViewModel(frameworkElement);
+
+                        // set the validator when the control changes
+                        frameworkElement.DataContextChanged += SetValidatorForViewModel;
                     }
                     else
                     {
