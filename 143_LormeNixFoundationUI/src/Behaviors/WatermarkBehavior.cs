@@ -255,15 +255,15 @@ namespace LormeNix.Foundation.UI.Behaviors
             {
                 var richTextBox = ((RichTextBox)sender).Document;
                 var currentTextRange = new TextRange(richTextBox.ContentStart, richTextBox.ContentEnd);
-                currentText = currentTextRange.Text;
+                currentText = currentTextRange.Text.TrimEnd('\r', '\n');
             }
             else
             {
                 currentText = null;
             }
 
-            // Empty or null counts as no text; for RichTextBox the range text usually includes a
-            // trailing line break, so it rarely reads as empty.
+            // Empty or null counts as no text; for RichTextBox the trailing line breaks of the
+            // range text are dropped first.
             SetHasText((DependencyObject)sender, !string.IsNullOrEmpty(currentText));
         }
 
@@ -314,9 +314,13 @@ namespace LormeNix.Foundation.UI.Behaviors
         private void OnUnload(object sender, RoutedEventArgs e)
         {
             Unload();
-            // Unload drops the value-changed hooks and Detach drops the control event handlers and
-            // adorners.
-            Detach();
+            // Unload drops the value-changed hooks; the control event handlers stay so the
+            // watermark returns when the element loads again.
+            var adornerLayer = AdornerLayer.GetAdornerLayer(_element);
+            if (adornerLayer != null)
+            {
+                RemoveTextBlockAdorners(adornerLayer);
+            }
         }
 
         private void Unload()
