@@ -19,6 +19,7 @@ namespace LormeNix.Foundation.UI.Controls
     {
         private Color[] brushes;
         private Dictionary<string, string> names = new Dictionary<string, string>();
+        private UniformGrid filledTable;
         public static readonly DependencyProperty IsPressedProperty;
         public static readonly DependencyProperty SelectedBrushProperty;
         public static readonly DependencyProperty SelectedColorProperty;
@@ -235,8 +236,9 @@ namespace LormeNix.Foundation.UI.Controls
             // Template parts exist only after the template is applied, which is why this lookup
             // runs on Loaded.
             UniformGrid table = Template.FindName("PART_ColorTable", this) as UniformGrid;
-            if (table != null)
+            if (table != null && table != filledTable)
             {
+                filledTable = table;
                 CollectionView view = ArrangeColorTables();
                 // FindResource throws when no resource has this key.
                 Style elementStyle = FindResource("ColorElementStyleKey") as Style;
@@ -273,6 +275,7 @@ namespace LormeNix.Foundation.UI.Controls
             {
                 //处理点击区域的MouseLeftButtonDown事件 
                 //显示或隐藏弹出层
+                drop.MouseLeftButtonDown -= drop_MouseLeftButtonDown;
                 drop.MouseLeftButtonDown += drop_MouseLeftButtonDown;
             }
             //找到弹出控件
