@@ -163,7 +163,7 @@ namespace LormeNix.Foundation.UI.Controls
              this.Paragraph.Inlines.Count > 0)
          {
             // Any inline already present, or any non-blank text, means a card came before, so "; "
-            // goes between them. Removing a card leaves its divider in place.
+            // goes between them. Removing a card also removes one divider beside it.
             this.Paragraph.Inlines.Add(new Run("; "));
          }
 
@@ -182,6 +182,15 @@ namespace LormeNix.Foundation.UI.Controls
       public bool RemoveContact(object contact)
       {
          var cardToRemove = this.GetInlineContainingItem(contact);
+         if (cardToRemove != null)
+         {
+            var divider = (cardToRemove.PreviousInline as Run) ?? (cardToRemove.NextInline as Run);
+            if (divider != null)
+            {
+               this.Paragraph.Inlines.Remove(divider);
+            }
+         }
+
          // When no card matches, null is passed to Remove and the result is false.
          return this.Paragraph.Inlines.Remove(cardToRemove);
       }
