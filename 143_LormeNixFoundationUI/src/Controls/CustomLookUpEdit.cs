@@ -228,8 +228,9 @@ namespace LormeNix.Foundation.UI.Controls
             
             if (searchLookUpEditStyleSettings != null || this.IsLimitedToExistingValues)
 			{
-                // Adds a handler on every opening without removing it, so Tab and Enter in the
-                // popup may run more than once after repeated opens.
+                // Replaces any earlier handler on each opening, so Tab and Enter in the popup
+                // run once after repeated opens.
+                this.Popup.PreviewKeyDown -= this.LookUp_PreviewKeyDown;
                 this.Popup.PreviewKeyDown += this.LookUp_PreviewKeyDown;
 			}
 		}
