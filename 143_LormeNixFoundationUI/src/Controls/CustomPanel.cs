@@ -14,9 +14,12 @@ namespace LormeNix.Foundation.UI.Controls
 		{
 			Size desiredSize = new Size();
 			UIElementCollection children = InternalChildren;
-			// Measures no more than four children, so a fifth or sixth is arranged with whatever
-			// size it last measured.
-			int numberOfChildren = children.Count < 4 ? children.Count : 4;
+			// Measures no more than six children, the ones that get arranged.
+			int numberOfChildren = children.Count < 6 ? children.Count : 6;
+			double firstColumnWidth = 0;
+			double secondColumnWidth = 0;
+			double firstColumnHeight = 0;
+			double secondColumnHeight = 0;
 			if (numberOfChildren == 0)
 			{
 				return desiredSize;
@@ -26,9 +29,20 @@ namespace LormeNix.Foundation.UI.Controls
 				UIElement child = children[i];
 				child.Measure(availableSize);
 				Size childDesiredSize = child.DesiredSize;
-				desiredSize.Width = Math.Max(childDesiredSize.Width, desiredSize.Width);
-				// Heights add, as one stack; three children 20 high ask for 60.
-				desiredSize.Height += childDesiredSize.Height;
+				if (i < 3)
+				{
+					firstColumnWidth = Math.Max(childDesiredSize.Width, firstColumnWidth);
+					firstColumnHeight += childDesiredSize.Height;
+				}
+				else
+				{
+					secondColumnWidth = Math.Max(childDesiredSize.Width, secondColumnWidth);
+					secondColumnHeight += childDesiredSize.Height;
+				}
+				desiredSize.Width = firstColumnWidth + secondColumnWidth;
+				// Heights add within a column and the taller column counts; six children 20 high
+				// ask for 60.
+				desiredSize.Height = Math.Max(firstColumnHeight, secondColumnHeight);
 			}
 			return desiredSize;
 		}
