@@ -405,6 +405,7 @@ namespace LormeNix.Foundation.UI.Controls
 				Bitmap bitmap = MessageIcon.ToBitmap();
 				MemoryStream memoryStream = new MemoryStream();
 				bitmap.Save(memoryStream, ImageFormat.Png);
+				bitmap.Dispose();
 				MessageImage = new BitmapImage();
 				MessageImage.BeginInit();
 				// The stream must be rewound after Save, or BitmapImage starts reading at the end
