@@ -235,10 +235,9 @@ namespace LormeNix.Foundation.UI.Controls
     {
       // A null icon throws here. Every public entry point passes one of the SystemIcons values, so
       // this only matters for a direct constructor call.
-      var bitmap = icon.ToBitmap();
-
       var memory = new MemoryStream();
-      bitmap.Save(memory, ImageFormat.Png);
+      using(var bitmap = icon.ToBitmap())
+        bitmap.Save(memory, ImageFormat.Png);
       var bitmapImage = new BitmapImage();
       bitmapImage.BeginInit();
       // Saving leaves the stream positioned at its end. Rewinding is required so that the
