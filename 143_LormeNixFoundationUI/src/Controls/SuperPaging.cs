@@ -112,11 +112,13 @@ namespace LormeNix.Foundation.UI.Controls
 
         public bool CanMovePrevious() => CurrentPage > 1;
 
-        public bool CanMoveTo(int page) => page > 1 && page < TotalPage;
+        public bool CanMoveTo(int page) => page >= 1 && page <= TotalPage;
 
         #endregion
 
         #region Methods & Events
+
+        private bool suppressSelectionCommand;
 
         /// <summary>
         /// Starts on page 1 when there are pages and on 0 otherwise, then rebuilds the dropdown to
@@ -188,7 +190,7 @@ namespace LormeNix.Foundation.UI.Controls
 
                 UpdateButtonStatusLayout();
 
-                if (PageChangedCommand != null)
+                if (PageChangedCommand != null && !suppressSelectionCommand)
                 {
                     PageChangedCommand.Execute(CurrentPage);
                 }
@@ -199,9 +201,11 @@ namespace LormeNix.Foundation.UI.Controls
         {
             if (CanMovePrevious())
             {
+                suppressSelectionCommand = true;
                 CurrentPage = CurrentPage - 1;
 
                 UpdateButtonStatusLayout();
+                suppressSelectionCommand = false;
 
                 if (PageChangedCommand != null)
                 {
@@ -214,9 +218,11 @@ namespace LormeNix.Foundation.UI.Controls
         {
             if (CanMoveNext())
             {
+                suppressSelectionCommand = true;
                 CurrentPage = CurrentPage + 1;
 
                 UpdateButtonStatusLayout();
+                suppressSelectionCommand = false;
 
                 if (PageChangedCommand != null)
                 {
@@ -229,9 +235,11 @@ namespace LormeNix.Foundation.UI.Controls
         {
             if (CanMoveLast())
             {
+                suppressSelectionCommand = true;
                 CurrentPage = TotalPage;
 
                 UpdateButtonStatusLayout();
+                suppressSelectionCommand = false;
 
                 if (PageChangedCommand != null)
                 {
@@ -244,9 +252,11 @@ namespace LormeNix.Foundation.UI.Controls
         {
             if (CanMoveFirst())
             {
+                suppressSelectionCommand = true;
                 CurrentPage = 1;
 
                 UpdateButtonStatusLayout();
+                suppressSelectionCommand = false;
 
                 if (PageChangedCommand != null)
                 {
