@@ -184,7 +184,8 @@ namespace LormeNix.Foundation.UI.Dialogs
 			{
 				// UserPrincipal.Current can throw off-domain or without directory access; the
 				// empty catch below turns that into empty names.
-				var userPrincipal = UserPrincipal.Current;
+				using (var userPrincipal = UserPrincipal.Current)
+				using (var principalContext = userPrincipal != null ? userPrincipal.Context : null)
 				if (userPrincipal != null)
 				{
 					licensedUser = userPrincipal.DisplayName;
