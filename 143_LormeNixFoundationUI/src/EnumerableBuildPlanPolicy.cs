@@ -46,9 +46,12 @@ namespace LormeNix.Foundation.UI
             if (t.IsArray)
                 return t.GetElementType();
 
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(IEnumerable<>))
+                return t.GenericTypeArguments[0];
+
             // Yields null when no element type is found, and that null goes straight into
             // ResolveAll.
-            return (from i in t.GetInterfaces() where i.IsGenericType && t.GetGenericTypeDefinition() == typeof(IEnumerable<>) select i.GenericTypeArguments[0]).FirstOrDefault();
+            return (from i in t.GetInterfaces() where i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>) select i.GenericTypeArguments[0]).FirstOrDefault();
         }
     }
 }
