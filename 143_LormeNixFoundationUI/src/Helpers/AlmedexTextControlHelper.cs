@@ -101,6 +101,7 @@ namespace LormeNix.Foundation.UI.Helpers
 				if (bExpression != null)
 				{
 					Console.Write("{0}: OnLostFocus: Text has not changed.  Text property has a binding  --> force binding UpdateSource & UpdateTarget.\n", sourceElement.Name);
+					bExpression.UpdateSource();
 					if (!bExpression.HasError)
 					{
 						Console.Write("{0}: OnLostFocus: Text has not changed. Call to binding.UpdateSource generated no errors. Calling binding.UpdateTarget.\n", sourceElement.Name);
@@ -208,7 +209,7 @@ namespace LormeNix.Foundation.UI.Helpers
 			{
 				// The path is walked one segment at a time from DataItem. Dots at the ends or
 				// doubled dots are dropped, so an empty path yields the DataItem itself.
-				string[] properties = exp.ParentBinding.Path.Path.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+				string[] properties = (exp.ParentBinding.Path?.Path ?? string.Empty).Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
 				object dataItem = exp.DataItem;
 				// A null segment value stops the walk, and null is added for that binding.
 				for (int i = 0; i < properties.Length && dataItem != null; i++)
