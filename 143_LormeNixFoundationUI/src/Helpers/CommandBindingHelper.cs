@@ -15,14 +15,13 @@ namespace LormeNix.Foundation.UI.Helpers
         #region attached property CommandBindings
 
         /// <summary>
-        /// The default collection in the metadata is one instance shared by every element that
-        /// never sets its own, so adding to it affects all of them.
+        /// The metadata has no default collection; each element gets its own instance on first read.
         /// </summary>
         private static DependencyProperty CommandBindingsProperty = DependencyProperty.RegisterAttached(
             "CommandBindings",
             typeof(StaticCommandBindingsCollection),
             typeof(CommandBindingHelper),
-            new PropertyMetadata(new StaticCommandBindingsCollection()));
+            new PropertyMetadata(null));
 
 
         /// <summary>
@@ -33,12 +32,13 @@ namespace LormeNix.Foundation.UI.Helpers
         /// conventions so the XamlWriter can serialize this property using attached syntax.</remarks>
         public static StaticCommandBindingsCollection GetCommandBindings(DependencyObject dependencyObject)
         {
-            // Falls back to a fresh empty collection, so callers never get null; items added to
-            // that fallback are not stored on the element.
+            // Falls back to a fresh empty collection, so callers never get null; that collection
+            // is stored on the element so items added to it are kept.
             StaticCommandBindingsCollection value = dependencyObject.GetValue(CommandBindingsProperty) as StaticCommandBindingsCollection;
             if (value == null)
             {
-                return new StaticCommandBindingsCollection();
+                value = new StaticCommandBindingsCollection();
+                dependencyObject.SetValue(CommandBindingsProperty, value);
             }
             return value;
         }
