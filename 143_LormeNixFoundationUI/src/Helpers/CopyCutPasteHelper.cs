@@ -17,6 +17,11 @@ namespace LormeNix.Foundation.UI.Helpers
         const int WM_DRAWCLIPBOARD = 0x308;
         [DllImport("User32", SetLastError = true, CharSet = CharSet.Auto, ExactSpelling = true)]
         static extern Int32 SetClipboardViewer(IntPtr hWnd);
+        const int WM_CHANGECBCHAIN = 0x030D;
+        [DllImport("User32", CharSet = CharSet.Auto)]
+        static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+        private static IntPtr _nextClipboardViewer;
+        private static HwndSource _viewerSource;
         #endregion
 
         
@@ -112,17 +117,27 @@ namespace LormeNix.Foundation.UI.Helpers
 
             bool ICommand.CanExecute(object parameter)
             {
-                // CanExecuteChanged is raised on every query, so a listener that queries again on
-                // that event will recurse.
-                if (CanExecuteChanged != null)
+                // CanExecuteChanged is raised on every query, except for queries made while that
+                // event is being raised.
+                if (CanExecuteChanged != null && !_raisingCanExecuteChanged)
                 {
-                    CanExecuteChanged(this, new EventArgs());
+                    _raisingCanExecuteChanged = true;
+                    try
+                    {
+                        CanExecuteChanged(this, new EventArgs());
+                    }
+                    finally
+                    {
+                        _raisingCanExecuteChanged = false;
+                    }
                 }
                 DependencyObject container = parameter as DependencyObject;
                 return container != null && MouseHelper.GetIsDragContainer(container) && MouseHelper.GetSelectedControls(container) != null && MouseHelper.GetSelectedControls(container).Count > 0;
             }
 
             public event EventHandler CanExecuteChanged;
+
+            private bool _raisingCanExecuteChanged;
         }
 
         public static ICommand CopySelectedItemsToClipboardCommand { get { return _copySelectedItemsToClipboardCommand; } }
@@ -148,6 +163,21 @@ namespace LormeNix.Foundation.UI.Helpers
                     ClearCuttingIndicators();
                     _currentClipboardDataObject = null;
                 }
+                if (_nextClipboardViewer != IntPtr.Zero)
+                {
+                    SendMessage(_nextClipboardViewer, msg, wParam, lParam);
+                }
+            }
+            else if (msg == WM_CHANGECBCHAIN)
+            {
+                if (wParam == _nextClipboardViewer)
+                {
+                    _nextClipboardViewer = lParam;
+                }
+                else if (_nextClipboardViewer != IntPtr.Zero)
+                {
+                    SendMessage(_nextClipboardViewer, msg, wParam, lParam);
+                }
             }
             // Returns zero without setting handled, so the message still reaches the window's
             // normal processing.
@@ -162,8 +192,12 @@ namespace LormeNix.Foundation.UI.Helpers
                 // Assumes the main window already has a window handle; before that, source is null
                 // and this throws.
                 HwndSource source = PresentationSource.FromVisual(Application.Current.MainWindow) as HwndSource;
-                source.AddHook(MainWindowHookWndProc);
-                SetClipboardViewer(source.Handle);
+                if (source != _viewerSource)
+                {
+                    source.AddHook(MainWindowHookWndProc);
+                    _nextClipboardViewer = new IntPtr(SetClipboardViewer(source.Handle));
+                    _viewerSource = source;
+                }
             }
         }
 		
