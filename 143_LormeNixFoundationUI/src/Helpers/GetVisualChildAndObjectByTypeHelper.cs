@@ -32,7 +32,12 @@ namespace LormeNix.Foundation.UI.Helpers
 			int childCount = VisualTreeHelper.GetChildrenCount(parent);
 			for (int i = 0; i < childCount; i++)
 			{
-				Visual visualChild = (Visual)VisualTreeHelper.GetChild(parent, i);
+				Visual visualChild = VisualTreeHelper.GetChild(parent, i) as Visual;
+				if (visualChild == null)
+				{
+					continue;
+				}
+
 				child = visualChild as T;
 				if (child == null)
 				{
