@@ -25,7 +25,7 @@ namespace LormeNix.Foundation.UI.Helpers {
 		}
 
 		internal void SetCurrentDragPoint(Point value) {
-			if(value.X!=0.00&&value.Y!=0) {
+			if(value.X!=0.00||value.Y!=0) {
 				Canvas.SetLeft(_preivewElement,value.X-_startPoint.X);
 				Canvas.SetTop(_preivewElement,value.Y-_startPoint.Y);
 			} else {
