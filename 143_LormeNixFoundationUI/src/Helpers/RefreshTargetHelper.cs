@@ -30,7 +30,7 @@ namespace LormeNix.Foundation.UI.Helpers
             DependencyPropertyChangedEventArgs e
         )
         {
-            if(e.NewValue == null || !(e.NewValue is RefreshTargetOnErrorVRsContainer))
+            if(e.OldValue != e.NewValue)
             {
                 if(e.OldValue != null && e.OldValue is RefreshTargetOnErrorVRsContainer)
                 {
@@ -40,7 +40,7 @@ namespace LormeNix.Foundation.UI.Helpers
 
             if(e.NewValue != null && e.NewValue is RefreshTargetOnErrorVRsContainer)
             {
-                if(e.OldValue == null || !(e.OldValue is RefreshTargetOnErrorVRsContainer))
+                if(e.OldValue != e.NewValue)
                 {
                     ((RefreshTargetOnErrorVRsContainer) e.NewValue).AttachRules(dependencyObject);
                 }
