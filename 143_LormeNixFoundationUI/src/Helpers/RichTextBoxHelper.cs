@@ -97,7 +97,7 @@ namespace LormeNix.Foundation.UI.Helpers {
 
         public static bool IsFlowDocument(string xml)
         {
-            return Regex.IsMatch(xml, @"<FlowDocument\b[^>]*>(.*?)</FlowDocument>");
+            return Regex.IsMatch(xml, @"<FlowDocument\b[^>]*>(.*?)</FlowDocument>", RegexOptions.Singleline);
         }
 
         public static void DoUpdateSource(RichTextBox control)
@@ -277,7 +277,7 @@ namespace LormeNix.Foundation.UI.Helpers {
                 return System.Windows.Markup.XamlReader.Load(xmlReader) as FlowDocument;
             }
             catch {
-                return new FlowDocument();
+                return new FlowDocument(new Paragraph(new Run(value)));
             }
         }
 
