@@ -21,7 +21,7 @@ namespace LormeNix.Foundation.UI.Helpers
 		/// </summary>
 		private static DependencyProperty IsSelectedProperty = DependencyProperty.RegisterAttached("IsSelected", typeof(bool), typeof(SelectingManager), new PropertyMetadata(false, OnIsSelectedPropertyChanged));
 
-		private static readonly DependencyProperty SelectedControlsProperty = DependencyProperty.RegisterAttached("SelectedControls", typeof(List<FrameworkElement>), typeof(MouseHelper), new PropertyMetadata(new List<FrameworkElement>()));
+		private static readonly DependencyProperty SelectedControlsProperty = DependencyProperty.RegisterAttached("SelectedControls", typeof(List<FrameworkElement>), typeof(MouseHelper), new PropertyMetadata(null));
 
 		private static readonly DependencyProperty LastSingleSelectedControlProperty = DependencyProperty.RegisterAttached("LastSingleSelectedControl", typeof(FrameworkElement), typeof(MouseHelper));
 
@@ -160,7 +160,13 @@ namespace LormeNix.Foundation.UI.Helpers
 
 		internal static List<FrameworkElement> GetSelectedControls(DependencyObject dependencyObject)
 		{
-			return dependencyObject.GetValue(SelectedControlsProperty) as List<FrameworkElement>;
+			List<FrameworkElement> list = dependencyObject.GetValue(SelectedControlsProperty) as List<FrameworkElement>;
+			if (list == null)
+			{
+				list = new List<FrameworkElement>();
+				SetSelectedControls(dependencyObject, list);
+			}
+			return list;
 		}
 
 		private static void SetSelectedControls(DependencyObject dependencyObject, List<FrameworkElement> value)
@@ -323,8 +329,17 @@ namespace LormeNix.Foundation.UI.Helpers
 				// range is just itself.
 				SetLastSingleSelectedControlIfNull(GetContainer(frameworkElement), frameworkElement);
 				ClearSelections(GetSelectedControls(GetContainer(frameworkElement)));
-				// With defaultContainer the cast yields null and the walk selects nothing.
-				SelectChildren(GetContainer(frameworkElement) as FrameworkElement, frameworkElement, GetLastSingleSelectedControl(GetContainer(frameworkElement)));
+				// With defaultContainer the cast yields null, so there is no tree to walk and only
+				// this element is selected.
+				FrameworkElement container = GetContainer(frameworkElement) as FrameworkElement;
+				if (container == null)
+				{
+					SetSelectorIsSelected(frameworkElement, value: true);
+				}
+				else
+				{
+					SelectChildren(container, frameworkElement, GetLastSingleSelectedControl(GetContainer(frameworkElement)));
+				}
 			}
 			else if ((Keyboard.Modifiers & ModifierKeys.Control) != 0)
 			{
