@@ -28,7 +28,7 @@ namespace LormeNix.Foundation.UI.Regions
                 // Every change to Views only ever adds the first view; later views and removals
                 // are not reflected in the StatusBar.
                 var activeView = region.Views.FirstOrDefault();
-                if (!regionTarget.Items.Contains(activeView))
+                if (activeView != null && !regionTarget.Items.Contains(activeView))
                 {
                     regionTarget.Items.Add(activeView);
                 }
