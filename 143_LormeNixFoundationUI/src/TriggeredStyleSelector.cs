@@ -48,7 +48,9 @@ namespace LormeNix.Foundation.UI
 			{
 				if (checkValue is string)
 				{
-					checkValue = Convert.ChangeType(checkValue, value.GetType());
+					checkValue = value is Enum
+						? Enum.Parse(value.GetType(), (string)checkValue)
+						: Convert.ChangeType(checkValue, value.GetType());
 				}
 				
 				return Equals(value, checkValue);
