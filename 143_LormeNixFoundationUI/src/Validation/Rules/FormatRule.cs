@@ -26,7 +26,7 @@ namespace LormeNix.Foundation.UI.Validation.Rules
         }
 
         private const string UserNamePattern = "^[\\w-'\\.]{2,128}$";
-        private const string PasswordPattern = @"^.*(?=.*\d)(?=.*[a-z])(?=.*[A-Z])(?=.*[`~!@#\$%\^\&\*\(\)-_\=\+\[\{\]\}\\\|;:',<\.>/?]).*$";
+        private const string PasswordPattern = @"^.*(?=.*\d)(?=.*[a-z])(?=.*[A-Z])(?=.*[`~!@#\$%\^\&\*\(\)\-_\=\+\[\{\]\}\\\|;:',<\.>/?]).*$";
         private const string NamePattern = "^[0-9a-zA-Z-'\\.\\s]{2,50}$";
         private const string ZIPCodePattern = @"^(\d{5}-\d{4}|\d{5}|\d{9})$";
         private const string CreditCardNumberPattern = @"^((4\d{3})|(5[1-5]\d{2})|(6011))-?\d{4}-?\d{4}-?\d{4}|3[4,7][\d\s-]{15}$";
@@ -34,7 +34,7 @@ namespace LormeNix.Foundation.UI.Validation.Rules
         private const string URLPattern = @"^^(ht|f)tp(s?)\:\/\/[0-9a-zA-Z]([-.\w]*[0-9a-zA-Z])*(:(0-9)*)*(\/?)([a-zA-Z0-9\-\.\?\,\'\/\\\+&%\$#_=]*)?$";
         private const string IPAddressPattern = @"^(?:(?:25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(?:25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$";
         private const string AlphaTextPattern = @"^[A-Za-z]+$";
-        private const string NumericTextPattern = @"/[+-]?\d+(\.\d+)?$";
+        private const string NumericTextPattern = @"^[+-]?\d+(\.\d+)?$";
         private const string AlphaNumericTextPattern = @"^[A-Za-z0-9]+$";
         private const string AreaCodePattern = @"^(\d{0,5})?$";
         private const string CountryCodePattern = @"^(\d{0,5})?$";
@@ -262,7 +262,7 @@ namespace LormeNix.Foundation.UI.Validation.Rules
             // result of the switch stands.
             if (!string.IsNullOrEmpty(formatPattern))
             {
-                result = Regex.IsMatch(convertedValue, formatPattern);
+                result = Regex.IsMatch(convertedValue ?? string.Empty, formatPattern);
             }
 
             return !result ? new ValidationResult(false, Message) : ValidationResult.ValidResult;
