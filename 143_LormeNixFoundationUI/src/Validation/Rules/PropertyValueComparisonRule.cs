@@ -206,7 +206,7 @@ namespace LormeNix.Foundation.UI.Validation.Rules
 
             if (!string.IsNullOrEmpty(sValue))
             {
-                string[] pair = sValue.Trim().Split(new string[] { cultureInfo.NumberFormat.CurrencyDecimalSeparator }, StringSplitOptions.RemoveEmptyEntries);
+                string[] pair = sValue.Trim().Split(new string[] { cultureInfo.NumberFormat.CurrencyDecimalSeparator }, StringSplitOptions.None);
                 if (pair.Length > 1 && pair[1].Length > scale)
                 {
                     result = new ValidationResult(false, Message);
@@ -217,8 +217,8 @@ namespace LormeNix.Foundation.UI.Validation.Rules
         }
 
         /// <summary>
-        /// Counts the digits once the currency decimal and group separators are removed. With a
-        /// limit of 4, "12.345" becomes "12345", which is 5 digits, so it fails.
+        /// Counts the digits once the currency decimal and group separators and the negative sign
+        /// are removed. With a limit of 4, "12.345" becomes "12345", which is 5 digits, so it fails.
         /// </summary>
         private ValidationResult DoValidatePrecision(object value, CultureInfo cultureInfo, ValidationResult result)
         {
@@ -228,7 +228,7 @@ namespace LormeNix.Foundation.UI.Validation.Rules
             if (!string.IsNullOrEmpty(stringValue))
             {
                 stringValue = stringValue.Trim().Replace(cultureInfo.NumberFormat.CurrencyDecimalSeparator, string.Empty);
-                stringValue = stringValue.Replace(cultureInfo.NumberFormat.CurrencyGroupSeparator, string.Empty);
+                stringValue = stringValue.Replace(cultureInfo.NumberFormat.CurrencyGroupSeparator, string.Empty).Replace(cultureInfo.NumberFormat.NegativeSign, string.Empty);
 
                 if (stringValue.Length > length)
                 {
