@@ -6,8 +6,8 @@ using System.Windows.Controls;
 namespace LormeNix.Foundation.UI.Validation.Rules
 {
     /// <summary>
-    /// Expression is matched against the value as a string. Regex.IsMatch throws when the input or
-    /// the pattern is null.
+    /// Expression is matched against the value as a string; a null value reads as empty.
+    /// Regex.IsMatch throws when the pattern is null.
     /// </summary>
     [Serializable]
     public class RegExRule : RuleBase
@@ -29,7 +29,7 @@ namespace LormeNix.Foundation.UI.Validation.Rules
 
         public override ValidationResult DoValidate(object value, CultureInfo cultureInfo)
         {
-            if (!Regex.IsMatch(value as string, Expression))
+            if (!Regex.IsMatch(Convert.ToString(value, cultureInfo) ?? string.Empty, Expression))
             {
                 return new ValidationResult(false, Message);
             }
