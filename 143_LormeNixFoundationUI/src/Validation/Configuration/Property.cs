@@ -24,7 +24,7 @@ namespace LormeNix.Foundation.UI.Validation.Configuration
         #region Public Properties
         /// <summary>
         /// Either a literal symbol or "CurrentCurrencySymbol" / "CurrentPercentSymbol", which
-        /// RuleBase swaps for the culture's symbol on first use.
+        /// RuleBase reads as the symbol of the culture it validates with.
         /// </summary>
         [XmlAttribute]
         public string ExcludeSymbol

@@ -316,28 +316,27 @@ namespace LormeNix.Foundation.UI.Validation.Rules
                 var strVal = value as string;
                 if (strVal.Length > 1)
                 {
-                    // The placeholder names are overwritten on the shared Property with the symbol
-                    // of the first culture seen, so later calls with another culture keep that
-                    // first symbol.
-                    if (Group.Property.ExcludeSymbol.Equals("CurrentCurrencySymbol"))
+                    // The placeholder names are resolved per call with the symbol of the given
+                    // culture; the shared Property keeps the placeholder.
+                    var symbol = Group.Property.ExcludeSymbol;
+                    if (symbol.Equals("CurrentCurrencySymbol"))
                     {
-                        Group.Property.ExcludeSymbol = cultureInfo.NumberFormat.CurrencySymbol;
+                        symbol = cultureInfo.NumberFormat.CurrencySymbol;
                     }
-                    else if (Group.Property.ExcludeSymbol.Equals("CurrentPercentSymbol"))
+                    else if (symbol.Equals("CurrentPercentSymbol"))
                     {
-                        Group.Property.ExcludeSymbol = cultureInfo.NumberFormat.PercentSymbol;
+                        symbol = cultureInfo.NumberFormat.PercentSymbol;
                     }
 
-                    var index = strVal.IndexOf(Group.Property.ExcludeSymbol);
+                    var index = strVal.IndexOf(symbol);
                     if (index == 0)
                     {
-                        // Substring(1) and Length - 1 drop exactly one character, so this assumes
-                        // a one-character symbol.
-                        obj = strVal.Substring(1);
+                        // The whole symbol is dropped, whatever its length.
+                        obj = strVal.Substring(symbol.Length);
                     }
-                    else if (index == strVal.Length - 1)
+                    else if (index > 0 && index == strVal.Length - symbol.Length)
                     {
-                        obj = strVal.Substring(0, strVal.Length - 1);
+                        obj = strVal.Substring(0, index);
                     }
                 }
             }
