@@ -200,9 +200,8 @@ namespace LormeNix.Foundation.UI.Validation
           if (rule != null && !String.IsNullOrEmpty(rule.Name) && rule.Name.Equals(ruleName))
           {
             rules.RemoveAt(i);
-            // Only the last matching rule decides whether ClearInvalid runs, and it runs when that
-            // rule's IsValid is true.
-            hasInvalidRule = rule.IsValid;
+            // ClearInvalid runs when any removed matching rule has IsValid false.
+            hasInvalidRule = hasInvalidRule || !rule.IsValid;
           }
         }
 
