@@ -230,8 +230,8 @@ namespace LormeNix.Foundation.UI.Validation
                     if (contentControl != null && GetTargetProperty(contentControl) == null)
                     {
                         SetIsCell(contentControl, true);
-                        // Header.ToString() throws if the column has no header.
-                        SetLabelContent(contentControl, cell.Column.Header.ToString());
+                        // A column without a header gives a null label.
+                        SetLabelContent(contentControl, cell.Column.Header?.ToString());
                         SetRulesPath(contentControl, GetRulesPath(cell.Column));
                         SetTargetProperty(contentControl, GetTargetProperty(cell.Column));
                     }
@@ -601,9 +601,9 @@ namespace LormeNix.Foundation.UI.Validation
                 // cell.
                 if (bindingExp.HasError)
                 {
-                    // This loop casts every rule to RuleBase, so any other ValidationRule type in
-                    // that binding throws an InvalidCastException here.
-                    foreach (RuleBase rule in bindingExp.ParentBinding.ValidationRules)
+                    // Only RuleBase rules are passed on; other ValidationRule types in that
+                    // binding are skipped.
+                    foreach (RuleBase rule in bindingExp.ParentBinding.ValidationRules.OfType<RuleBase>())
                     {
                         UpdateErrors(rule, ValidationResult.ValidResult);
                     }
@@ -874,7 +874,7 @@ namespace LormeNix.Foundation.UI.Validation
                 if (ruleCollection != null)
                 {
                     // Only one manual error is kept per binding, in slot 0: an earlier InvalidRule
-                    // in that slot is removed before the new one is added at the end.
+                    // in that slot is removed before the new one is inserted there.
                     if (ruleCollection.Count > 0 && ruleCollection[0] is InvalidRule)
                     {
                         ruleCollection.RemoveAt(0);
@@ -882,7 +882,7 @@ namespace LormeNix.Foundation.UI.Validation
                     var invalidRule = RuleManager.Instance.CreateGenericInvalidRule();
                     invalidRule.MessageId = messageId;
                     invalidRule.Context = this;
-                    ruleCollection.Add(invalidRule);
+                    ruleCollection.Insert(0, invalidRule);
                     UpdateSource(bindingExpressionBase);
                 }
                 // True is returned once the binding is found, even if it had no rule collection
@@ -946,10 +946,10 @@ namespace LormeNix.Foundation.UI.Validation
                 }
                 bindingGroup.ValidationRules.Clear();
                 bindingGroup.ValidateWithoutUpdate();
+                return true;
             }
             
-            // Only the binding path returns true; the one-way path clears the error but still
-            // returns false.
+            // False is returned when neither a binding nor a one-way object matches the path.
             return false;
         }
 
@@ -1084,10 +1084,13 @@ namespace LormeNix.Foundation.UI.Validation
 
         public void RemoveAllErrors()
         {
-            // Returns early when the container shows no error, and then the sub-validators are not
-            // cleared either.
+            // When the container shows no error, only the sub-validators are cleared.
             if (!(Boolean)Container.GetValue(Validation.HasErrorProperty))
             {
+                foreach (var subValidator in SubValidators)
+                {
+                    subValidator.RemoveAllErrors();
+                }
                 return;
             }
             BindingGroup bindingGroup = ValidationHelper.GetBindingGroup(Container);
