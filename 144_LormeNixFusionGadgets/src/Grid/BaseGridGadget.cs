@@ -2503,9 +2503,8 @@ namespace LormeNix.Fusion.Gadgets.Grid
             }
             else
             {
-                // The dialog is always labelled with the project type name and a Multiple
-                // placeholder, whichever non-empty message is passed.
-                return this._projectsDialogService.ShowDeleteWarningDialog(ProjectResource.Project_TypeName, "<Multiple>");
+                // The dialog is labelled with the passed type name and a Multiple placeholder.
+                return this._projectsDialogService.ShowDeleteWarningDialog(message, "<Multiple>");
             }
         }
 
@@ -2532,12 +2531,12 @@ namespace LormeNix.Fusion.Gadgets.Grid
         protected void RecostSelectedItems()
         {
             Mouse.OverrideCursor = Cursors.Wait;
+            var lockedEntities = new List<EntityLock>();
             try
             {
                 var itemsToRecost = new List<BaseEntity>();
                 var orderTransactionsResult = new List<OrderTransaction>();
                 var lockedOrderTransactions = new List<string>();
-                var lockedEntities = new List<EntityLock>();
                 var archivedOrderTransactions = new List<string>();
                 var restrictedStructures = new List<Structure>();
                 var successfulInitializedLocks = true;
@@ -2708,13 +2707,6 @@ namespace LormeNix.Fusion.Gadgets.Grid
                         _priceService.RecalculateCost(orderTransactionsResult, itemsToRecost, Guid.Empty, _auditManager, false);
                         Save();
                     }
-
-                    // Unlock runs only on the normal path. If RecalculateCost or Save throws, the
-                    // finally block below refreshes but does not release these locks.
-                    foreach (EntityLock unlockEntities in lockedEntities)
-                    {
-                        LockHelper.UnlockEntity(unlockEntities);
-                    }
                 }
                 else
                 {
@@ -2724,6 +2716,12 @@ namespace LormeNix.Fusion.Gadgets.Grid
             finally
             {
                 Mouse.OverrideCursor = null;
+                // Locks are released on every path, including when RecalculateCost or Save throws.
+                foreach (EntityLock unlockEntities in lockedEntities)
+                {
+                    LockHelper.UnlockEntity(unlockEntities);
+                }
+
                 Refresh();
             }
         }
