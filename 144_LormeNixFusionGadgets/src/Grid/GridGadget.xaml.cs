@@ -424,7 +424,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
 		{
 			List<string> linesData = new List<string>();
 			// Columns are ordered by VisibleIndex so each copied cell lines up under its header.
-			var visibleColumns = gridControl.Columns.OrderBy(c => c.VisibleIndex);
+			var visibleColumns = gridControl.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex);
 
 			foreach (int handle in gridControl.GetSelectedRowHandles())
 			{
