@@ -308,7 +308,7 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
                     // Data is not reloaded while a conditional formatting manager dialog owned by
                     // the dashboard shell is open, so the grid columns it works on are not
                     // regenerated underneath it.
-                    if (!Application.Current.Windows.OfType<DXDialogWindow>().Any(x=> x.Owner.GetType() == typeof(DashboardShell) && x.DataContext is ConditionalFormattingManager.ManagerViewModel))
+                    if (!Application.Current.Windows.OfType<DXDialogWindow>().Any(x=> x.Owner?.GetType() == typeof(DashboardShell) && x.DataContext is ConditionalFormattingManager.ManagerViewModel))
                     {
                         if (DataSourceView != null)
                         {
@@ -367,7 +367,14 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         /// </summary>
         private async void GetProductionValues()
         {
-            await _productionIntegrationService.SendProductionGroupInfoRequest(_endpoint, DataSourceView, Settings);
+            try
+            {
+                await _productionIntegrationService.SendProductionGroupInfoRequest(_endpoint, DataSourceView, Settings);
+            }
+            catch (Exception)
+            {
+                // When the request fails, the grid keeps the production figures it already shows.
+            }
 
         }
 
@@ -515,6 +522,10 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         protected override void Close()
         {
             _view.PersistCustomizationControlsByEntity();
+            if (_endpoint.IsRunning)
+            {
+                _endpoint.StopAsync();
+            }
             base.Close();
         }
 
