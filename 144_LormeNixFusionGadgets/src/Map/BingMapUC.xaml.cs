@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -105,11 +106,11 @@ namespace LormeNix.Fusion.Gadgets.Map
 
             // Every change to the markers refits the view, so the view is refit once for each pin
             // added while the markers are regenerated.
-            _mapMarkers.CollectionChanged += (o, e) => SetMapView();
+            _mapMarkers.CollectionChanged += MapMarkersCollectionChanged;
             _map.Loaded += MapLoaded;
             // This runs on every layout pass. It replaces the text of the map's loading error
             // message, when one is present, with the localized invalid key text.
-            _map.LayoutUpdated += (o, e) => ReplaceErrorMessageTextBlock();
+            _map.LayoutUpdated += MapLayoutUpdated;
         }
 
         #endregion
@@ -159,9 +160,9 @@ namespace LormeNix.Fusion.Gadgets.Map
         /// </summary>
         public void Cleanup()
         {
-            _mapMarkers.CollectionChanged -= (o, e) => SetMapView();
+            _mapMarkers.CollectionChanged -= MapMarkersCollectionChanged;
             _map.Loaded -= MapLoaded;
-            _map.LayoutUpdated -= (o, e) => ReplaceErrorMessageTextBlock();
+            _map.LayoutUpdated -= MapLayoutUpdated;
             ((UserControl)_map.Parent).Content = null;
 
             try
@@ -174,6 +175,10 @@ namespace LormeNix.Fusion.Gadgets.Map
                 // Nothing
             }
         }
+
+        private void MapMarkersCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => SetMapView();
+
+        private void MapLayoutUpdated(object sender, EventArgs e) => ReplaceErrorMessageTextBlock();
 
         private void ReplaceErrorMessageTextBlock()
         {
@@ -251,6 +256,12 @@ namespace LormeNix.Fusion.Gadgets.Map
 
                     var aliasIndex = 0;
 
+                    // Aliased columns from an earlier build are removed before they are added again.
+                    foreach (var existing in MapQueryPacket.QueryProperties.Where(q => q.Alias is not null && q.Alias.StartsWith(typeof(BingMapUC).Name)).ToList())
+                    {
+                        MapQueryPacket.QueryProperties.Remove(existing);
+                    }
+
                     // Facility postal address and name are appended after the job site fields.
                     // Aliases run from BingMapUC0 upward in that order.
                     foreach (var property in propertyMetadataQuery.Concat(Metadata.GetBusinessObjectMetadata(Metadata.BusinessObjectFacility).Properties.Where(
@@ -261,6 +272,8 @@ namespace LormeNix.Fusion.Gadgets.Map
                             Alias = typeof(BingMapUC).Name + aliasIndex++
                         });
                     }
+
+                    var originalFilters = MapQueryPacket.QueryFilters.ToList();
 
                     if (SelectedItems is not null && SelectedItems.Any())
                     {
@@ -282,7 +295,10 @@ namespace LormeNix.Fusion.Gadgets.Map
                         MapQueryPacket.QueryFilters.Last().Operand = QueryFilterOperand.None;
                     }
 
-                    var query = MetadataParser.ParseXML(MapQueryPacket.BuildXML(), BusinessObjectContext, true, out var allData);
+                    var queryXml = MapQueryPacket.BuildXML();
+                    MapQueryPacket.QueryFilters.Clear();
+                    MapQueryPacket.QueryFilters.AddRange(originalFilters);
+                    var query = MetadataParser.ParseXML(queryXml, BusinessObjectContext, true, out var allData);
                     // The query runs and the pins are built inside the credentials callback,
                     // because the credentials become the key in each service request.
                     _map.CredentialsProvider.GetCredentials(x => GeneratePins(x, ManagerBCMapper.Instance.GetManagerBC<QueryManagerBC, Query>().ExecuteSearchAndProcessResults(query, allData)));
@@ -416,7 +432,7 @@ namespace LormeNix.Fusion.Gadgets.Map
                 {
                     // This builds Locations parameters such as "locality=...". They are joined
                     // with "&" further down.
-                    queryParameters.Add(_queryValues[x.Item1.ForeignPropertyMetadataId] + "=" + x.Item2);
+                    queryParameters.Add(_queryValues[x.Item1.ForeignPropertyMetadataId] + "=" + Uri.EscapeDataString(x.Item2));
                 }
             }
 
@@ -440,7 +456,7 @@ namespace LormeNix.Fusion.Gadgets.Map
             {
                 // Waypoint 0 is the facility address and waypoint 1 is the site as "lat,lon". The
                 // route runs from the facility to the site.
-                distance = GetDistance(credentials, [facilityAddress, $"{location.Latitude},{location.Longitude}"]);
+                distance = GetDistance(credentials, [facilityAddress, FormattableString.Invariant($"{location.Latitude},{location.Longitude}")]);
 
                 if (!double.IsNaN(distance))
                 {
@@ -461,7 +477,7 @@ namespace LormeNix.Fusion.Gadgets.Map
             if (!_geocodedLocations.TryGetValue(addressString, out var location))
             {
                 // see http://msdn.microsoft.com/en-us/library/bb982012.aspx for webservice details
-                var requestUrl = string.Format("http://dev.virtualearth.net/REST/v1/Locations?{0}&output=json&userIp=127.0.0.1&key={1}", addressString, credentials);
+                var requestUrl = string.Format("https://dev.virtualearth.net/REST/v1/Locations?{0}&output=json&userIp=127.0.0.1&key={1}", addressString, credentials);
 
                 if (TryMakeRequest<Services.BingJSON.Location>(requestUrl, out var locationResource))
                 {
@@ -489,10 +505,10 @@ namespace LormeNix.Fusion.Gadgets.Map
                 distance = double.NaN;
 
                 // see https://docs.microsoft.com/en-us/bingmaps/rest-services/routes/calculate-a-route for webservice details
-                var requestUrl = new StringBuilder("http://dev.virtualearth.net/REST/v1/Routes/Driving?");
+                var requestUrl = new StringBuilder("https://dev.virtualearth.net/REST/v1/Routes/Driving?");
                 for (int i = 0; i < addresses.Length; i++)
                 {
-                    requestUrl.AppendFormat("wp.{0}={1}&", i, addresses[i]);
+                    requestUrl.AppendFormat("wp.{0}={1}&", i, Uri.EscapeDataString(addresses[i]));
                 }
                 // The distance unit follows the current unit scheme: km when metric, otherwise mi.
                 requestUrl.AppendFormat("&output=json&du={0}&key={1}", UnitsAPI.Instance.CurrentUnitScheme.Metric ? "km" : "mi", credentials);
@@ -517,9 +533,9 @@ namespace LormeNix.Fusion.Gadgets.Map
             {
                 try
                 {
-                    // Escaping is needed because address values contain spaces and other
-                    // characters that are not valid in a URI.
-                    var request = WebRequest.Create(Uri.EscapeUriString(requestUrl)) as HttpWebRequest;
+                    // Values are escaped when the URL is built, because address values contain
+                    // spaces and other characters that are not valid in a URI.
+                    var request = WebRequest.Create(requestUrl) as HttpWebRequest;
 
                     using (var response = request.GetResponse() as HttpWebResponse)
                     {
