@@ -137,7 +137,7 @@ namespace LormeNix.Fusion.Gadgets.Services
                 // message is shown with an empty path.
                 if (resultsTable.Rows.Count == 1)
                 {
-                    path = (String)resultsTable.Rows[0][1];
+                    path = resultsTable.Rows[0][1] as String;
                     // When the record has no root path, the fallback order is the facility's
                     // shared root path, then the configured job path.
                     if (string.IsNullOrWhiteSpace(path))
@@ -329,6 +329,8 @@ namespace LormeNix.Fusion.Gadgets.Services
 
                         // Lock the entity, edit, audit, save... unlock
                         EntityLock entityLock = LockHelper.LockEntity(ot.Id, string.Empty, null, 1);
+                        try
+                        {
 
                         // Only an edit lock allows changes. Otherwise the lock owner's login is
                         // reported, and the entity is still passed to UnlockEntity below.
@@ -401,9 +403,18 @@ namespace LormeNix.Fusion.Gadgets.Services
                             errorMessages.Add(string.Format(ProjectManagementResource.OTRef_IsLocked_Message, ot.Reference, entityLock.LockOwnerLoginName));
                         }
 
-                        // The unlock is reached after every save, and also when the lock is not an
-                        // edit lock.
-                        LockHelper.UnlockEntity(entityLock);
+                        }
+                        catch (Exception exception)
+                        {
+                            ExceptionHelper.Instance.ProcessException(exception);
+                            errorMessages.Add(exception.Message);
+                        }
+                        finally
+                        {
+                            // The unlock is reached after every save, and also when the lock is not an
+                            // edit lock.
+                            LockHelper.UnlockEntity(entityLock);
+                        }
                     }
 
                     if (errorMessages.Any())
