@@ -70,10 +70,6 @@ namespace LormeNix.Infrastructure.LogonComponent
                   (Enum)LogonSessionBC.CustomFunction.LogonSession_CreateSession,
                   new object[] { _sessionId, _userId, _machineName, _ipAddress, _processId });
 
-               // Start timers.
-               _actionTimer = CreateTimer(_databaseWatchInterval * 1000, ActionTimerElapsed);
-               _idleTimer = CreateTimer(_idleMonitorInterval * 1000, IdleTimerElapsed);
-
                // Baseline for the first idle poll.
                _prevInputTicks = GetLastInputTicks();
                _lastInputTime = DateTime.UtcNow;
@@ -107,6 +103,10 @@ namespace LormeNix.Infrastructure.LogonComponent
                   _lormeNixQueue.ReceiveCompleted += OnLormeNixQueueReceiveCompleted;
                   _lormeNixQueue.BeginReceive();
                }
+
+               // Start timers.
+               _actionTimer = CreateTimer(_databaseWatchInterval * 1000, ActionTimerElapsed);
+               _idleTimer = CreateTimer(_idleMonitorInterval * 1000, IdleTimerElapsed);
 
                // Set before CheckMaintenanceMode so a kick scheduled from here can end the
                // session, because Stop only acts while active.
@@ -298,7 +298,16 @@ namespace LormeNix.Infrastructure.LogonComponent
       private void OnLormeNixQueueReceiveCompleted(object sender, ReceiveCompletedEventArgs e)
       {
          var queue = (MessageQueue)sender;
-         var message = queue.EndReceive(e.AsyncResult);
+         Message message;
+         lock (_lock)
+         {
+            // Stop disposes the queue under this lock and clears the field.
+            if (queue != _lormeNixQueue)
+            {
+               return;
+            }
+            message = queue.EndReceive(e.AsyncResult);
+         }
 
          // Only LogonNotification bodies are handled internally. Any other body goes to
          // MessageEvent.
@@ -316,7 +325,13 @@ namespace LormeNix.Infrastructure.LogonComponent
             MessageEvent?.Invoke(this, new MessageEventArgs(message.Body));
          }
          // Re-arms the receive so messages are taken one at a time.
-         queue.BeginReceive();
+         lock (_lock)
+         {
+            if (queue == _lormeNixQueue)
+            {
+               queue.BeginReceive();
+            }
+         }
       }
 
 
@@ -357,40 +372,49 @@ namespace LormeNix.Infrastructure.LogonComponent
 
 		private void CheckMaintenanceMode()
 		{
-			var securitySettings = SecuritySettingsManagerBC.GetSecuritySettingsForSystem();
-
-			if (!securitySettings.TimeToEnterMaintenanceMode.HasValue)
+			lock (_lock)
 			{
-				// Maintenance was unscheduled, so any pending kick is dropped.
-				DeleteTimer(ref _kickTimer);
-			}
-			else if (!securitySettings.TimeToEnterMaintenanceMode.Value.Equals(_previousKickTime))
-			{
-				DeleteTimer(ref _kickTimer);
-
-				var user = ManagerBCMapper.Instance.GetManagerBC<UserManagerBC, User>().Get(_userId);
-
-				var userMaintenancePriv = ManagerBCMapper.Instance.GetManagerBC<UserPermissionPrivilegeManagerBC, UserPermissionPrivilege>()
-                                                .GetByParent(user).FirstOrDefault(item => item.PermissionEntityId == InfrastructureSecurityRegistrar.SystemPermissionId);
-				// Users holding the system permission privilege are neither warned nor signed out.
-				if (userMaintenancePriv == null)
+				// An ended session schedules nothing.
+				if (!_isActive)
 				{
-					var timeToKick = securitySettings.TimeToEnterMaintenanceMode.Value - DateTime.UtcNow;
-					// Ensures a kick at least 5000 ms out. For example, maintenance 2 minutes away
-					// gives 120000 ms, while a time already past gives a negative span and falls
-					// back to 5000 ms. Kicked is not Idle, so OnSessionEvent calls Stop, which
-					// disposes this timer.
-					_kickTimer = CreateTimer(Math.Max(timeToKick.TotalMilliseconds, FinalKickTime), (sender, e) =>
-						Application.Current.Dispatcher.BeginInvoke(new Action(() => OnSessionEvent(SessionStatus.Kicked))));
+					return;
+				}
 
-					if (Environment.UserInteractive)
+				var securitySettings = SecuritySettingsManagerBC.GetSecuritySettingsForSystem();
+
+				if (!securitySettings.TimeToEnterMaintenanceMode.HasValue)
+				{
+					// Maintenance was unscheduled, so any pending kick is dropped.
+					DeleteTimer(ref _kickTimer);
+				}
+				else if (!securitySettings.TimeToEnterMaintenanceMode.Value.Equals(_previousKickTime))
+				{
+					DeleteTimer(ref _kickTimer);
+
+					var user = ManagerBCMapper.Instance.GetManagerBC<UserManagerBC, User>().Get(_userId);
+
+					var userMaintenancePriv = ManagerBCMapper.Instance.GetManagerBC<UserPermissionPrivilegeManagerBC, UserPermissionPrivilege>()
+                                                .GetByParent(user).FirstOrDefault(item => item.PermissionEntityId == InfrastructureSecurityRegistrar.SystemPermissionId);
+					// Users holding the system permission privilege are neither warned nor signed out.
+					if (userMaintenancePriv == null)
 					{
-						Application.Current.Dispatcher.BeginInvoke(new Action(() => MessageBoxEx.ShowWarningMessage(securitySettings.MaintenanceNotification, string.Empty, MessageBoxEx.MessageBoxExButton.OK)));
+						var timeToKick = securitySettings.TimeToEnterMaintenanceMode.Value - DateTime.UtcNow;
+						// Ensures a kick at least 5000 ms out. For example, maintenance 2 minutes away
+						// gives 120000 ms, while a time already past gives a negative span and falls
+						// back to 5000 ms. Kicked is not Idle, so OnSessionEvent calls Stop, which
+						// disposes this timer.
+						_kickTimer = CreateTimer(Math.Max(timeToKick.TotalMilliseconds, FinalKickTime), (sender, e) =>
+							Application.Current.Dispatcher.BeginInvoke(new Action(() => OnSessionEvent(SessionStatus.Kicked))));
+
+						if (Environment.UserInteractive)
+						{
+							Application.Current.Dispatcher.BeginInvoke(new Action(() => MessageBoxEx.ShowWarningMessage(securitySettings.MaintenanceNotification, string.Empty, MessageBoxEx.MessageBoxExButton.OK)));
+						}
 					}
 				}
-			}
 
-			_previousKickTime = securitySettings.TimeToEnterMaintenanceMode;
+				_previousKickTime = securitySettings.TimeToEnterMaintenanceMode;
+			}
 		}
 
       #endregion
