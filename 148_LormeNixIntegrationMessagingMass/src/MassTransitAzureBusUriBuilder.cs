@@ -12,7 +12,7 @@ namespace LormeNix.IntegrationMessaging.MassTransit
         public string NameSpace { get; set; }
 
         string _ConnectionStringToServer => $@"{_AZURE_BUS_PREFIX}{NameSpace}{_AZURE_BUS_SUFFIX}";
-        string _ConnectionStringToQueue => $@"{NameSpace}{DateTime.Now}";
+        string _ConnectionStringToQueue => $@"{_ConnectionStringToServer}/{TemporaryQueue}";
 
         public Uri GetUriToServer()
         {
