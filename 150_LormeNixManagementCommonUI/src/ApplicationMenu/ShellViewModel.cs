@@ -67,6 +67,7 @@ namespace LormeNix.Management.Common.UI.ApplicationMenu
 		private static readonly string _newFeaturesPage = "https://support.example/help/version-release-notes";
 		private readonly string _importInvoicePath;
 		private IEventAggregator _eventAggregator;
+		private static readonly System.Collections.Generic.HashSet<Type> _cloneHandlerTypes = new System.Collections.Generic.HashSet<Type>();
 
 		public ShellViewModel(IShellView shellView, ShellService shellService, IEventAggregator eventAggregator = null)
 		{
@@ -114,7 +115,10 @@ namespace LormeNix.Management.Common.UI.ApplicationMenu
 
 			// Registered for the shell view's type, so cloned ribbon items in every instance of
 			// that view get the data context of their source element.
-			EventManager.RegisterClassHandler(shellView.GetType(), ActiproSoftware.Windows.Controls.Ribbon.UI.CloneService.CloneCreatedEvent, new EventHandler<ActiproSoftware.Windows.DependencyObjectItemRoutedEventArgs>(CopyDataContext));
+			if (_cloneHandlerTypes.Add(shellView.GetType()))
+			{
+				EventManager.RegisterClassHandler(shellView.GetType(), ActiproSoftware.Windows.Controls.Ribbon.UI.CloneService.CloneCreatedEvent, new EventHandler<ActiproSoftware.Windows.DependencyObjectItemRoutedEventArgs>(CopyDataContext));
+			}
 
 			var importInvoiceFacility = ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>().GetActiveFacilities(false).FirstOrDefault();
 			// The import path is kept only when the first active facility has a non-blank invoice
