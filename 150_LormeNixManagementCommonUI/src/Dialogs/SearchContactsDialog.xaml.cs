@@ -23,6 +23,9 @@ namespace LormeNix.Management.Common.UI.Dialogs
             // Decides where a double-clicked contact goes; later explicit To or Cc adds switch it.
             this._autoAddToCc = autoAddToCc;
             EmailContacts = emailContacts;
+            Designer = designer;
+            Estimator = estimator;
+            SalesPerson = salesPerson;
             // Null lines become empty so the Trim calls in AddToLine and AddCcLine never see null.
             ToLine = toLine ?? string.Empty;
             CcLine = ccLine ?? string.Empty;
