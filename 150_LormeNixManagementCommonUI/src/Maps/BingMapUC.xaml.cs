@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Data;
 using System.Linq;
 using System.Text;
@@ -82,10 +83,7 @@ namespace LormeNix.Management.Common.UI.Maps
             _map.CredentialsProvider = _mappingService.CredentialsProvider;
 
             // Every add or clear of markers refits the view to all pins.
-            _mapMarkers.CollectionChanged += (o, e) =>
-            {
-                SetMapView();
-            };
+            _mapMarkers.CollectionChanged += MapMarkersCollectionChanged;
 
             //In case the map control is slow to load
             _map.Loaded += MapLoaded;
@@ -93,19 +91,26 @@ namespace LormeNix.Management.Common.UI.Maps
             // The map may recreate its loading error message during layout, so the text is
             // replaced after every layout pass. The licence error takes priority over a
             // communication error.
-            _map.LayoutUpdated += (o, e) => ReplaceErrorMessageTextBlock();
+            _map.LayoutUpdated += MapLayoutUpdated;
+        }
+
+        private void MapMarkersCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            SetMapView();
+        }
+
+        private void MapLayoutUpdated(object sender, EventArgs e)
+        {
+            ReplaceErrorMessageTextBlock();
         }
 
         #region Methods
         public void Cleanup()
         {
-            _mapMarkers.CollectionChanged -= (o, e) =>
-            {
-                SetMapView();
-            };
+            _mapMarkers.CollectionChanged -= MapMarkersCollectionChanged;
 
             _map.Loaded -= MapLoaded;
-            _map.LayoutUpdated -= (o, e) => ReplaceErrorMessageTextBlock();
+            _map.LayoutUpdated -= MapLayoutUpdated;
 
             (_map.Parent as UserControl).Content = null;
             try { _map.Dispose(); } catch { }
@@ -197,6 +202,9 @@ namespace LormeNix.Management.Common.UI.Maps
                         .Where(m => m.Id == Metadata.BusinessObjectStructure).Concat(relatedObjects.Where(m => m.Id == Metadata.BusinessObjectOrderTransaction))
                         .SelectMany(m => m.Properties.Where(p => _shippingFacilityPropertyIds.Contains(p.Id)));
 
+                    List<QueryProperty> originalProperties = MapQueryPacket.QueryProperties.ToList();
+                    List<IConditionFilter> originalFilters = MapQueryPacket.QueryFilters.ToList();
+
                     int index = 0;
 
                     //Move these properties into MapQueryPacket.
@@ -219,6 +227,13 @@ namespace LormeNix.Management.Common.UI.Maps
                     }
 
                     string sql = MetadataParser.ParseXML(MapQueryPacket.BuildXML(), BusinessObjectContext, true, out var allData);
+
+                    // The caller's packet is returned to its original columns and filters.
+                    MapQueryPacket.QueryProperties.Clear();
+                    foreach (QueryProperty originalProperty in originalProperties)
+                        MapQueryPacket.QueryProperties.Add(originalProperty);
+                    MapQueryPacket.QueryFilters.Clear();
+                    MapQueryPacket.QueryFilters.AddRange(originalFilters);
 
                     //Call Manager
                     _map.CredentialsProvider.GetCredentials(x => GeneratePins(x, ManagerBCMapper.Instance.GetManagerBC<QueryManagerBC, Query>().ExecuteSearchAndProcessResults(sql, allData)));
