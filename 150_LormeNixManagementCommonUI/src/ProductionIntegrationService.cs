@@ -235,11 +235,11 @@ namespace LormeNix.Management.Common.UI
 
             if (settings.QueryModel.BusinessObjectMetadataId == Metadata.BusinessObjectStructure)
             {
-                foreach (DataRow dr in dataTable.Rows)
+                foreach (DataRowView dr in dataTable.DefaultView)
                 {
-                    // Rows are read through the default view at the same index, so a sorted or
-                    // filtered view can map a row to a different record.
-                    var rowView = dataTable.DefaultView[dataTable.Rows.IndexOf(dr)];
+                    // Rows are read through the default view, so only rows the view shows are
+                    // processed, in the view's order.
+                    var rowView = dr;
                     // Structure queries carry the structure in the "ID" column. Every group of a
                     // queued or in-production structure is included.
                     var productionStatus = _groupManagerBC.GetProductionStatusByStructureId((long)rowView.Row["ID"]);
@@ -253,9 +253,9 @@ namespace LormeNix.Management.Common.UI
             }
             else if (settings.QueryModel.BusinessObjectMetadataId == Metadata.BusinessObjectProductionGroup)
             {
-                foreach (DataRow dr in dataTable.Rows)
+                foreach (DataRowView dr in dataTable.DefaultView)
                 {
-                    var rowView = dataTable.DefaultView[dataTable.Rows.IndexOf(dr)];
+                    var rowView = dr;
                     // Production group queries carry the group in the "GroupsID" column. Each
                     // group is checked on its own status.
                     var productionStatus = _groupManagerBC.GetProductionStatusByProductionGroupId((long)rowView.Row["GroupsID"]);
