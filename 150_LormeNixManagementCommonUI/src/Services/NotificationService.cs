@@ -475,7 +475,7 @@ namespace LormeNix.Management.Common.UI.Services
             }
 
             //Update the Statusbar
-            Prism.Regions.IRegionManager regionMgr = Prism.Regions.RegionManager.GetRegionManager(shellView as DependencyObject);
+            Prism.Regions.IRegionManager regionMgr = Prism.Regions.RegionManager.GetRegionManager(projectShell as DependencyObject);
             if (regionMgr != null)
             {
                 foreach (Prism.Regions.IRegion region in regionMgr.Regions)
