@@ -852,6 +852,7 @@ namespace LormeNix.Management.Common.UI.UserControls
             }
 
             _topContainerNode = new DisplayContainerNode(topContainerNode);
+            SelectedNode = null;
             UpdateAppCatNames(_topContainerNode);
             AddNodePropertyChangedHandlers(_topContainerNode.Children);
 
