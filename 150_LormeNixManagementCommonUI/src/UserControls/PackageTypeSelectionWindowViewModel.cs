@@ -40,10 +40,11 @@ namespace LormeNix.Management.Common.UI.UserControls
 
       private void OnOK()
       {
-         // Writes back by position: copy i is applied to ChildImportTemplateNodes[i].
+         // Writes back by position: copy i is applied to the i-th ImportGroupNode child.
+         List<ImportGroupNode> groupNodes = _packageGroupNode.ChildImportTemplateNodes.OfType<ImportGroupNode>().ToList();
          for (var index = 0; index < _packageTypeNodes.Count; index++)
          {
-            _packageGroupNode.ChildImportTemplateNodes[index].IsSelected = _packageTypeNodes[index].IsSelected;
+            groupNodes[index].IsSelected = _packageTypeNodes[index].IsSelected;
          }
          // Signals the owner to close with a positive result only after the selections are written
          // back.
