@@ -219,6 +219,7 @@ namespace LormeNix.Management.Common.UI.UserControls
                 if (productScheme != null)
                 {
                     ProductsPatternName = productScheme.Name;
+                    IsEnabled = true;
 
                     if (productScheme.XML != null)
                     {
