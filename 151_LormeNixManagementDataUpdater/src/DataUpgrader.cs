@@ -70,6 +70,7 @@ namespace LormeNix.Management.Data.Updater
             if (dataVersion == null || dataVersion.DBVersion.CompareTo(new SchemaVersion(version), true, true) < 0)
             {
                 SetDAC setDac = new SetDAC();
+                setDac.DataContext = context;
                 setDac.DeleteDuplicateSetsForUpdate();
             }
 
