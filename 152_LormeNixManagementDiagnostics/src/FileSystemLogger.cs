@@ -709,14 +709,14 @@ namespace LormeNix.Management.Diagnostics
 
                 try
                 {
-                    System.IO.File.WriteAllLines(path, contents);
+                    int lineCount = 0;
+                    System.IO.File.WriteAllLines(path, contents?.Select(line => { lineCount++; return line; }));
                     watch.Stop();
 
-                    // Count() walks the enumerable a second time after the write. A sequence that
-                    // can be read only once, or that changes between reads, can log a different
-                    // count from what was written.
+                    // Lines are counted while the write reads the sequence, so contents is read
+                    // only once and the count matches what was written.
                     Log.Debug("FileSystemLogger|File.WriteAllLines|Path:{0},Lines:{1},Elapsed:{2} ms,Caller:{3}",
-                        path, contents?.Count() ?? 0, watch.ElapsedMilliseconds, callerContext);
+                        path, lineCount, watch.ElapsedMilliseconds, callerContext);
                 }
                 catch (Exception exception)
                 {
@@ -760,13 +760,14 @@ namespace LormeNix.Management.Diagnostics
 
                 try
                 {
-                    System.IO.File.WriteAllLines(path, contents, encoding);
+                    int lineCount = 0;
+                    System.IO.File.WriteAllLines(path, contents?.Select(line => { lineCount++; return line; }), encoding);
                     watch.Stop();
 
-                    // Count() enumerates contents again after the write, as in the overload
+                    // Lines are counted while the write reads contents, as in the overload
                     // without an encoding.
                     Log.Debug("FileSystemLogger|File.WriteAllLines|Path:{0},Encoding:{1},Lines:{2},Elapsed:{3} ms,Caller:{4}",
-                        path, encoding?.WebName, contents?.Count() ?? 0, watch.ElapsedMilliseconds, callerContext);
+                        path, encoding?.WebName, lineCount, watch.ElapsedMilliseconds, callerContext);
                 }
                 catch (Exception exception)
                 {
