@@ -44,6 +44,8 @@ namespace LormeNix.Management.Diagnostics
                 // ensure thread safety
                 lock (_configLock)
                 {
+                    if (_isInitialized) { return; }
+
                     // try to load configuration and start logging
                     if (_config.LoadSettings(dataDirectory) && Log.Initialize(_config, diagnosticsEnabled, telemetryEnabled))
                     {
