@@ -1159,7 +1159,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 if (phoneType != null)
                 {
                     phoneNumbers.Add(CreateNewPhoneNumber(companyToImport.BusinessFaxNumber, newCompany.Id, phoneType,
-                        !newCompany.PhoneNumbers.Any()));
+                        !PhoneNumberBC.GetNonBlankPhoneNumbers(phoneNumbers).Any()));
                 }
             }
             CompanyProfileBC.SetPhoneNumbers(newCompany, PhoneNumberBC.GetNonBlankPhoneNumbers(phoneNumbers));
@@ -1550,7 +1550,8 @@ namespace LormeNix.Management.Integration.CompanyImport
                     Administration.Resources.Resource.ContactPhoneNumberType_Other);
                 if (phoneType != null)
                 {
-                    phoneNumbers.Add(CreateNewPhoneNumber(contactToImport.OtherPhoneNumber, primaryContact.Id, phoneType, true));
+                    phoneNumbers.Add(CreateNewPhoneNumber(contactToImport.OtherPhoneNumber, primaryContact.Id, phoneType,
+                        !PhoneNumberBC.GetNonBlankPhoneNumbers(phoneNumbers).Any()));
                 }
             }
             // Blank phone numbers are filtered out, so the empty defaults from
