@@ -4,12 +4,14 @@ namespace IWshRuntimeLibrary {
     
     
     /// <summary>
-    /// Embedded interop type matched to the COM interface by this GUID. Changing the GUID, member
-    /// order or dispatch ids breaks the match with the scripting runtime.
+    /// Embedded interop type matched to the COM interface by this GUID, and called through
+    /// IDispatch by dispatch id. Changing the GUID or dispatch ids breaks the match with the
+    /// scripting runtime.
     /// </summary>
     [TypeIdentifierAttribute()]
     [System.Reflection.DefaultMemberAttribute("FullName")]
     [GuidAttribute("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B")]
+    [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport()]
     public interface IWshShortcut {
         
