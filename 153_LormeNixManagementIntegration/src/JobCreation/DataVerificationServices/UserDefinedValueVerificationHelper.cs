@@ -20,7 +20,7 @@ namespace LormeNix.Management.Integration.JobCreation.DataVerificationServices
             // Text is excluded here, so a blank Text value never fails on this rule.
             if (udf.DataType != LormeNix.Common.BusinessEntities.DataType.Text && string.IsNullOrWhiteSpace(udvValue))
             {
-                if (udf.MinRange != null || udf.MaxRange != null)
+                if (!string.IsNullOrWhiteSpace(udf.MinRange) || !string.IsNullOrWhiteSpace(udf.MaxRange))
                 {
                     return valid = false;
                 }
@@ -114,7 +114,7 @@ namespace LormeNix.Management.Integration.JobCreation.DataVerificationServices
             DateTime dtValue;
             // The value has no time part, so a MaxRange that carries a time of day still admits
             // that whole date.
-            if (!DateTime.TryParseExact(strValue, "yyyy-MM-dd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out dtValue))
+            if (!DateTime.TryParseExact(strValue, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dtValue))
                 return false;
 
             if (!string.IsNullOrWhiteSpace(entity.MinRange))
