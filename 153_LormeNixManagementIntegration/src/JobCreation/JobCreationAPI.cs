@@ -403,14 +403,14 @@ namespace LormeNix.Management.Integration.JobCreation
 
             if (jobCreationResult.Any(r => r.HasErrors))
             {
-                // A new project is deleted with all its folders. Otherwise only the order
-                // transaction and its folders are removed.
+                // A new project is deleted with all its folders. Otherwise only an order
+                // transaction created in this call and its folders are removed.
                 if (isNewProject)
                 {
                     _projectManagerBC.Delete(project);
                     DeleteProjectFolders(project, orderTransaction, modelPaths, true);
                 }
-                else
+                else if (isNewOT)
                 {
                     _orderTransactionManagerBC.Delete(orderTransaction);
                     DeleteProjectFolders(project, orderTransaction, modelPaths, false);
@@ -667,7 +667,7 @@ namespace LormeNix.Management.Integration.JobCreation
             }
             else
             {
-                orderTransaction = _orderTransactionManagerBC.Get(Guid.Empty, orderTransactionData.TransactionId).Clone() as OrderTransaction;
+                orderTransaction = _orderTransactionManagerBC.Get(Guid.Empty, orderTransactionData.TransactionId)?.Clone() as OrderTransaction;
 
                 // An existing transaction is rejected if it is not found, if the project is new,
                 // or if it belongs to a different project.
