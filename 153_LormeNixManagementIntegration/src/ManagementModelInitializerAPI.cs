@@ -40,11 +40,14 @@ public sealed class ManagementModelInitializerAPI
     {
         get
         {
-            if (_instance == null)
+            lock (_lock)
             {
-                _instance = new ManagementModelInitializerAPI();
+                if (_instance == null)
+                {
+                    _instance = new ManagementModelInitializerAPI();
+                }
+                return _instance;
             }
-            return _instance;
         }
     }
 
@@ -104,29 +107,37 @@ public sealed class ManagementModelInitializerAPI
             ThemeManager.Instance.LoadDefault(true);
         }
 
-        if (ApplicationModel.UnityContainer == null)
+        lock (_lock)
         {
-            // Set only when the container is created here. A container supplied beforehand is
-            // never disposed by Cleanup.
-            _ownsContainer = true;
-            ApplicationModel.UnityContainer = new UnityContainer();
-            ApplicationModel.UnityContainer
-                .AddNewExtension<AuditingConfigurator>()
-                .AddNewExtension<IntegrationUnityConfigurator>()
-                .AddNewExtension<EditableGadgetsConfigurator>()
-                .RegisterTypeByName<IEditableBusinessPropertyLookupValuesProvider, TrackingPointLookupValuesProvider>()
-                .RegisterTypeByName<IEditableBusinessPropertyLookupValuesProvider, PersonnelLookupValuesProvider>()
-                .RegisterTypeByName<IEditableBusinessPropertyLookupValuesProvider, FlattenedTrackingPointLookUpValuesProvider>()
-                .RegisterInstance<ITrackingPointManagerBC>((ITrackingPointManagerBC)ManagerBCMapper.Instance.GetManagerBC<TrackingPointManagerBC, TrackingPoint>())
-                .RegisterType<ITrackingPointDynamicDataProvider, TrackingPointDynamicDataProvider>();
+            if (ApplicationModel.UnityContainer == null)
+            {
+                // Set only when the container is created here. A container supplied beforehand is
+                // never disposed by Cleanup.
+                _ownsContainer = true;
+                ApplicationModel.UnityContainer = new UnityContainer();
+                ApplicationModel.UnityContainer
+                    .AddNewExtension<AuditingConfigurator>()
+                    .AddNewExtension<IntegrationUnityConfigurator>()
+                    .AddNewExtension<EditableGadgetsConfigurator>()
+                    .RegisterTypeByName<IEditableBusinessPropertyLookupValuesProvider, TrackingPointLookupValuesProvider>()
+                    .RegisterTypeByName<IEditableBusinessPropertyLookupValuesProvider, PersonnelLookupValuesProvider>()
+                    .RegisterTypeByName<IEditableBusinessPropertyLookupValuesProvider, FlattenedTrackingPointLookUpValuesProvider>()
+                    .RegisterInstance<ITrackingPointManagerBC>((ITrackingPointManagerBC)ManagerBCMapper.Instance.GetManagerBC<TrackingPointManagerBC, TrackingPoint>())
+                    .RegisterType<ITrackingPointDynamicDataProvider, TrackingPointDynamicDataProvider>();
+            }
         }
     }
 
     public void Cleanup()
     {
-        if (_ownsContainer)
+        lock (_lock)
         {
-            ApplicationModel.UnityContainer.Dispose();
+            if (_ownsContainer)
+            {
+                ApplicationModel.UnityContainer.Dispose();
+                ApplicationModel.UnityContainer = null;
+                _ownsContainer = false;
+            }
         }
     }
 }
