@@ -190,12 +190,12 @@ namespace LormeNix.Management.Integration.Metadata
             // per tracking point, and any failure comes back through _errorMessage.
             if (businessObjectMetadataId == Metadata.BusinessObjectTrackingPoint || businessObjectMetadataId == Metadata.FlattenedTrackingPoint)
             {
-                EditTrackingPoint(userId, owner, item, newVal, isMobilePortal);
-                // _errorMessage is only ever assigned, never cleared, so an error from an earlier
-                // call can still be here. When EditTrackingPoint returns false without setting a
-                // message, this method reports success.
-                errorMessage = _errorMessage;
-                return String.IsNullOrWhiteSpace(errorMessage);
+                _errorMessage = null;
+                bool trackingPointResult = EditTrackingPoint(userId, owner, item, newVal, isMobilePortal);
+                // _errorMessage is cleared before each tracking point edit. The edit succeeds only
+                // when EditTrackingPoint returns true and sets no message.
+                errorMessage = _errorMessage ?? String.Empty;
+                return trackingPointResult && String.IsNullOrWhiteSpace(errorMessage);
             }
 
             Boolean isUserDefinedField = businessObjectMetadataId == Metadata.BusinessObjectUserDefinedField;
@@ -703,6 +703,10 @@ namespace LormeNix.Management.Integration.Metadata
                     if (null != property && property.Id == Metadata.TrackingPointBusinessPropertyUser)
                     {
                         Guid? personnelId = GetPersonnelIdFromName(userId, owner, item, newTextValue);
+                        if (!string.IsNullOrWhiteSpace(_errorMessage))
+                        {
+                            return false;
+                        }
                         result = ProcessTrackingPoint(userId, ownerDbId, ownerType.Value, configureTrackingPointId,
                             !string.IsNullOrWhiteSpace(newTextValue), item, null, personnelId, isMobilePortal, true);
                     }
@@ -980,6 +984,7 @@ namespace LormeNix.Management.Integration.Metadata
                     catch (Exception ex)
                     {
                         EventLogUtils.WriteLormeNixEntry(ex.ToString(), System.Diagnostics.EventLogEntryType.Error);
+                        _errorMessage = ex.Message;
                     }
                 }
             }
