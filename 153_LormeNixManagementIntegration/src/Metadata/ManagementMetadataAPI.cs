@@ -102,6 +102,7 @@ namespace LormeNix.Management.Integration.Metadata
             }
 
             var packet = GetAllSelectedBusinessAttributesPacket(new[] { businessObjectMetadataProperty }, businessObjectMetadataId);
+            xml = packet.BuildXML();
 
             var propertyValues = GetBusinessAttributesValues(packet, queriedObjectId, businessObjMetadata);
 
@@ -230,7 +231,7 @@ namespace LormeNix.Management.Integration.Metadata
                     nameof(searchId),
                     searchId));
 
-            var isQueryEditable = query.GadgetModel.IsEditable;
+            var isQueryEditable = query.GadgetModel?.IsEditable ?? false;
 
             // deserialize the XML string for the search criteria
             var packet = MetadataParser.GetPacketFromXML(query.QueryContent);
@@ -436,7 +437,7 @@ namespace LormeNix.Management.Integration.Metadata
             var isQueryEditable = false;
             if (query != null)
             {
-                isQueryEditable = query.GadgetModel.IsEditable;
+                isQueryEditable = query.GadgetModel?.IsEditable ?? false;
             }
             // deserialize the XML string for the search criteria
             string sQuery = query.QueryContent;
@@ -461,8 +462,9 @@ namespace LormeNix.Management.Integration.Metadata
                 }
                 // After the filter list is replaced, the operand of the last filter is cleared so
                 // that the built expression does not end with a dangling And/Or. If no replacement
-                // filters were supplied, Last() throws on the empty list.
-                packet.QueryFilters.Last().Operand = QueryFilterOperand.None;
+                // filters were supplied, there is no operand to clear.
+                if (packet.QueryFilters.Any())
+                    packet.QueryFilters.Last().Operand = QueryFilterOperand.None;
 
                 try
                 {
@@ -1162,11 +1164,11 @@ namespace LormeNix.Management.Integration.Metadata
 
                 var propertyMetadata = outputParameters.SelectedProperties.FirstOrDefault(p => MetadataParser.GetPropertyName(p) == column.ColumnName);
 
-                if (propertyMetadata != null && QueryPropertiesTemplateHelper.UseDateTimeDisplayTemplate(propertyMetadata))
+                if (propertyMetadata != null && QueryPropertiesTemplateHelper.UseDateTimeDisplayTemplate(propertyMetadata) && value is System.DateTime dateValue)
                 {
                     // Columns that use the date display template are reduced to the short date
                     // pattern "d" of the current culture.
-                    value = ((System.DateTime)value).ToString("d");
+                    value = dateValue.ToString("d");
                 }
 
                 propertyValues.Add(column.ColumnName, value);
