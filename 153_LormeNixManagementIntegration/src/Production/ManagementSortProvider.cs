@@ -732,7 +732,7 @@ namespace LormeNix.Management.Integration.Production
                         // The category map indexer throws for a product type that has no entry.
                         foreach (var component in itemBC.GetItems(orderTransaction, false).OfType<ComponentItem>().Where(i => _productCategoryMap[i.Component.ProductType] == requestContextId && !i.ParentItemsId.HasValue).ToArray())
                         {
-                            if (hasModelLevelNameKey)
+                            if (hasModelLevelNameKey && component.FramingModelReferences.Any())
                             {
                                 // With the model level key selected, one sortable is made per
                                 // level name, holding the sum of that level's reference
