@@ -92,9 +92,9 @@ namespace LormeNix.Management.Integration.Production
                         // in the list.
                         scheduledEventManagerBc.RealizeScheduledEvent(scheduleEventInfo);
 
-                        // FacilitiesId is read with .Value, so a Run event with no facility throws
-                        // here and stops the remaining events in the list.
-                        RunReport(scheduleEventInfo.ReportAction.OutputSchemesId, scheduleEventInfo.FacilitiesId.Value);
+                        // A Run event with no facility is passed as an empty id, so its report is
+                        // skipped and the remaining events in the list still run.
+                        RunReport(scheduleEventInfo.ReportAction.OutputSchemesId, scheduleEventInfo.FacilitiesId.GetValueOrDefault());
                     }
                 }
                 else if(eventType == EventType.ClearValues)
