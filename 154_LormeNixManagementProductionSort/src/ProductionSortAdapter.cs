@@ -423,7 +423,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     IList<LormeNix.Infrastructure.SoftLocking.Entity.EntityLock> entityLockList;
 
                     // Locks must be released on every path, including the early return below. An
-                    // exception thrown between acquiring and releasing skips the release.
+                    // exception thrown after acquiring still reaches the release.
                     entityLockList = ValidateContextAndLockStructureAndProductionGroups(contextParts, out lockAcquired);
                     if (!lockAcquired)
                     {
@@ -431,6 +431,8 @@ namespace LormeNix.Management.ProductionSortAdapter
                         return result;
                     }
 
+                    try
+                    {
                     // acquire the list of items to sort; add them in the list of items
                     IEnumerable<IProductionItem> items = AddItemsToSortList(contextParts.Where(dc => dc.ContextType != DataContextType.ProductionGroupIDCollection), itemsToExclude, false, _sendToSortCommandConfigSettings.SeparateTrussRunsOption);
 
@@ -479,8 +481,11 @@ namespace LormeNix.Management.ProductionSortAdapter
                             }
                         }
                     }
-
-                    ReleaseStructureAndProductionGroupsLocks(entityLockList);
+                    }
+                    finally
+                    {
+                        ReleaseStructureAndProductionGroupsLocks(entityLockList);
+                    }
                 }
                 else
                 {
