@@ -586,6 +586,7 @@ namespace LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration
                     {
                         _currentSettings.OutputToDeviceOption = false;
                         OnPropertyChanged(() => OutputToDevice);
+                        OnPropertyChanged(() => AreSelectionsValid);
                     }
                 }
             }
@@ -653,6 +654,7 @@ namespace LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration
                         // so that setter does not run in turn.
                         _currentSettings.UseSingleSortOption = false;
                         OnPropertyChanged(() => UseSingleSort);
+                        OnPropertyChanged(() => AreSelectionsValid);
                     }
                 }
             }
