@@ -81,10 +81,10 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Facility
         internal ICollection<AreaDeliveryCostModel> DeliveryCostToAreasMapping { get; } = new List<AreaDeliveryCostModel>();
 
         /// <summary>
-        /// Has no setter, so it can only be read.
+        /// Has a private setter, so callers can only read it.
         /// </summary>
         [Column("ApplyDeliveryMarkup")]
-        public bool ApplyDeliveryMarkup { get; }
+        public bool ApplyDeliveryMarkup { get; private set; }
 
         [Column("UnassignedItemAlert")]
         public bool UnassignedItemAlert { get; set; }
