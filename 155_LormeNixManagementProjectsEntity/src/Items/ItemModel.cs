@@ -266,8 +266,8 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
 
         /// <summary>
         /// Piece and BulkSolidLumber report a length only when the material is a stock-length
-        /// material. ProcessAffectedPiece and Composite read the cached piece, which GetPiece
-        /// leaves null for them, so their length is null too. Any other type gets null.
+        /// material. ProcessAffectedPiece and Composite read the stock length of their first
+        /// piece. Any other type gets null.
         /// </summary>
         private float? GetLength()
         {
@@ -289,7 +289,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
                     break;
                 case ItemAndPieceType.ProcessAffectedPiece:
                 case ItemAndPieceType.Composite:
-                    length = this._piece.Value?.StockLength;
+                    length = this.Pieces?.FirstOrDefault()?.StockLength;
                     break;
             }
 
@@ -297,15 +297,15 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
         }
 
         /// <summary>
-        /// Component items read Component.ProductCategory directly, so a Component item with no
-        /// linked component throws here. Unlisted categories fall through to the misc label.
+        /// Component items read Component.ProductCategory; a Component item with no linked
+        /// component and unlisted categories fall through to the misc label.
         /// </summary>
         private string GetItemTypeString()
         {
             switch (this.ItemType)
             {
                 case ItemAndPieceType.Component:
-                    switch (Component.ProductCategory)
+                    switch (Component?.ProductCategory)
                     {
                         case ProductCategoryEnum.FloorTrusses:
                             return Resource.PricingDetails_ProductCategoryFloorTrusses;
@@ -339,9 +339,8 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
 
         #region IItemNavigationNode
         /// <summary>
-        /// Starts with this item's own pieces and then adds pieces from child linked items. Each
-        /// child's GetAllPieces already recurses, and the helper recurses again, so pieces from
-        /// grandchildren and deeper can appear more than once.
+        /// Starts with this item's own pieces and then adds pieces from child linked items,
+        /// recursing through grandchildren and deeper.
         /// </summary>
         public IEnumerable<PieceModel> GetAllPieces()
         {
@@ -374,7 +373,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
             {
                 foreach (var componentLink in item.ChildComponentLinkItems)
                 {
-                    pieces.AddRange(componentLink.Item.GetAllPieces());
+                    pieces.AddRange(componentLink.Item.Pieces);
                     GetAllPiecesOfComponentLinkedItem(pieces, componentLink.Item);
                 }
             }
