@@ -40,7 +40,6 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Notes
 			set
 			{
 				Set(ref _note, value);
-				OnPropertyChanged(nameof(Note));
 			} 
 		}
 
