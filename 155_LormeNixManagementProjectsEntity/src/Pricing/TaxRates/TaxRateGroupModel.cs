@@ -47,10 +47,10 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Pricing.TaxRates
         public decimal? GetSimpleTaxRate()
         {
             decimal? taxRate = null;
-            // Throws if a type has no effective date on or before today, because
-            // CurrentEffectiveDate is then null.
+            // A type with no effective date on or before today has a null
+            // CurrentEffectiveDate and adds nothing to the sum.
             if (IsSimpleTaxRate())
-                taxRate = this.GetAllTaxRateTypes().Sum(x => x.TaxRateType.CurrentEffectiveDate.RatePercent);
+                taxRate = this.GetAllTaxRateTypes().Sum(x => x.TaxRateType.CurrentEffectiveDate?.RatePercent);
 
             return taxRate;
         }
