@@ -54,31 +54,36 @@ namespace LormeNix.Management.Projects.UI.Services
                 // reaches the rollback service only for this particular change.
                 auditManager.Auditor.RolledBack += rolledBackHandler;
 
-                // The current value is captured before auditing, so the auditor compares against
-                // the latest value.
-                auditContext.UpdateCurrentValue();
-
-                // Ensure that the audit configurations have been loaded.
-                var configurationManager =
-                    new AuditConfigurationManager(
-                        ManagerBCMapper.Instance.GetManagerBC<AuditTrackingConfigurationManagerBC,
-                            AuditTrackingConfiguration>(), BusinessObjectManager.GetDataProviders());
-
-                // Configurations must be loaded before AuditPropertyChanged runs. The loaded
-                // result is not kept here.
-                configurationManager.GetConfigurations();
-
                 HistoryRecord record;
-                // The result is disposed before the handler is removed. The record is copied out
-                // first so it can be used after disposal.
-                using (var result = auditManager.Auditor.AuditPropertyChanged(auditContext, true, true, false))
+                try
                 {
-                    isSuccess = result.IsSuccess;
-                    record = result.Record;
+                    // The current value is captured before auditing, so the auditor compares against
+                    // the latest value.
+                    auditContext.UpdateCurrentValue();
+
+                    // Ensure that the audit configurations have been loaded.
+                    var configurationManager =
+                        new AuditConfigurationManager(
+                            ManagerBCMapper.Instance.GetManagerBC<AuditTrackingConfigurationManagerBC,
+                                AuditTrackingConfiguration>(), BusinessObjectManager.GetDataProviders());
+
+                    // Configurations must be loaded before AuditPropertyChanged runs. The loaded
+                    // result is not kept here.
+                    configurationManager.GetConfigurations();
+
+                    // The result is disposed before the handler is removed. The record is copied out
+                    // first so it can be used after disposal.
+                    using (var result = auditManager.Auditor.AuditPropertyChanged(auditContext, true, true, false))
+                    {
+                        isSuccess = result.IsSuccess;
+                        record = result.Record;
+                    }
                 }
-                // If AuditPropertyChanged throws, this line is never reached and the handler stays
-                // subscribed.
-                auditManager.Auditor.RolledBack -= rolledBackHandler;
+                finally
+                {
+                    // The handler is removed even if AuditPropertyChanged throws.
+                    auditManager.Auditor.RolledBack -= rolledBackHandler;
+                }
 
                 // Create the history record here.
                 if (isSuccess)
