@@ -116,9 +116,9 @@ namespace LormeNix.Management.Projects.UI.Services
 			}
 			else
 			{
-				// The field is assigned directly, which bypasses the setter, so the old container
-				// keeps its PropertyChanged handler and no JobSiteInfo notification is raised.
-				_jobSiteInfoContainer = null;
+				// The container is cleared through the setter, so the old container loses its
+				// PropertyChanged handler and a JobSiteInfo notification is raised.
+				JobSiteInfoContainer = null;
 				PostalAddress = null;
 			}
 			return Task.CompletedTask;
@@ -131,7 +131,7 @@ namespace LormeNix.Management.Projects.UI.Services
 				_unitOfWork.SaveChanges();
 				// Changes are saved first, then a JobSiteInfo entity is built from the saved
 				// values so its cached copy can be flushed and reread on the next load.
-				ProjectManagement.BusinessEntities.InquiriesQuotesOrders.JobSiteInfo jobSiteInfo = new ProjectManagement.BusinessEntities.InquiriesQuotesOrders.JobSiteInfo(JobSiteInfo.Id, JobSiteInfo.DatabaseId, string.Empty, JobSiteInfo.SiteName, JobSiteInfo.SiteDatabaseId, JobSiteInfo.LotNumber, JobSiteInfo.Latitude, JobSiteInfo.Longitude, JobSiteInfo.SalesDeliveryAreaId, JobSiteInfo.RecordVersion);
+				ProjectManagement.BusinessEntities.InquiriesQuotesOrders.JobSiteInfo jobSiteInfo = JobSiteInfo == null ? null : new ProjectManagement.BusinessEntities.InquiriesQuotesOrders.JobSiteInfo(JobSiteInfo.Id, JobSiteInfo.DatabaseId, string.Empty, JobSiteInfo.SiteName, JobSiteInfo.SiteDatabaseId, JobSiteInfo.LotNumber, JobSiteInfo.Latitude, JobSiteInfo.Longitude, JobSiteInfo.SalesDeliveryAreaId, JobSiteInfo.RecordVersion);
 				if (jobSiteInfo != null)
 				{
 					ManagerBCHelper.FlushObjectFromCache(jobSiteInfo, EntityCacheFactory.Instance.GetCache<ProjectManagement.BusinessEntities.InquiriesQuotesOrders.JobSiteInfo>());
