@@ -86,11 +86,13 @@ namespace LormeNix.Management.Projects.UI.Services.Pricing
                 throw new ArgumentNullException(nameof(structureIds));
             }
 
-            // Each listed structure flips its own lock rather than taking one shared value, so
-            // mixed selections stay mixed.
-            foreach (var structure in transaction.Structures.Where(x => structureIds.Contains(x.Id)))
+            // The listed structures all take one lock: the opposite of the one their cell shows,
+            // which is locked when any of them is, so mixed selections end up matching.
+            var structures = transaction.Structures.Where(x => structureIds.Contains(x.Id)).ToList();
+            var isPriceLocked = !structures.Any(x => x.IsPriceLocked);
+            foreach (var structure in structures)
             {
-                structure.IsPriceLocked = !structure.IsPriceLocked;
+                structure.IsPriceLocked = isPriceLocked;
             }
 
             // The transaction is locked only when every structure is; with no structures All()
