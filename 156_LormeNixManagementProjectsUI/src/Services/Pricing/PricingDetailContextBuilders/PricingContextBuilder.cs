@@ -122,8 +122,8 @@ namespace LormeNix.Management.Projects.UI.Services.Pricing.PricingDetailContextB
             // reset "cost context" properties
             Context.NominalVolume = 0;
             Context.LinealLength = 0;
-            // EstimatedArea is nullable; .Value throws if the structure has no estimated area.
-            Context.Area = _unitsAPI.ConvertAreaToExternalUnits((double)structure.EstimatedArea.Value);
+            // EstimatedArea is nullable; a structure with no estimated area is treated as zero area.
+            Context.Area = _unitsAPI.ConvertAreaToExternalUnits((double)structure.EstimatedArea.GetValueOrDefault());
         }
         /// <summary>
         /// Sets data at the item level.
