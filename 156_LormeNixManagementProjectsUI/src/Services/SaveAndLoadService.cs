@@ -46,9 +46,9 @@ namespace LormeNix.Management.Projects.UI.Services
                     return false;
                 }
 
-                // Casts the selected node to StructureModel without a check; any other node type
-                // throws here.
-                return ((StructureModel)(object)_selectionService.SelectedNavigationNode).IsRestricted;
+                // Only a StructureModel node carries a restriction; any other node type is not
+                // restricted.
+                return (object)_selectionService.SelectedNavigationNode is StructureModel structure && structure.IsRestricted;
             }
         }
 
@@ -95,9 +95,12 @@ namespace LormeNix.Management.Projects.UI.Services
             }
 
             // Clears the cached order transaction and its parent project so later reads get fresh
-            // data. This needs a selected order transaction.
-            EntityCacheFactory.Instance.GetCache<OrderTransaction>().Remove(_selectionService.SelectedOrderTransaction.Id);
-            EntityCacheFactory.Instance.GetCache<Project>().Remove(_selectionService.SelectedOrderTransaction.ParentId);
+            // data. This is skipped when no order transaction is selected.
+            if (_selectionService.SelectedOrderTransaction != null)
+            {
+                EntityCacheFactory.Instance.GetCache<OrderTransaction>().Remove(_selectionService.SelectedOrderTransaction.Id);
+                EntityCacheFactory.Instance.GetCache<Project>().Remove(_selectionService.SelectedOrderTransaction.ParentId);
+            }
 
             OnSave?.Invoke(this, EventArgs.Empty);
             SaveUserSettings();
