@@ -83,6 +83,10 @@ namespace LormeNix.Management.Projects.UI.Services
                     PersonnelDetails.Reset(_personnelDetailsFactory.Create(new SimplePersonnelInput { BusinessObjectType = businessObjectType.Value, DatabaseId = databaseId.Value, FacilityId = _navigationSelectionService.Facility.Id, StructureIds = _navigationSelectionService.StructureNavigationNodes.Select(x => x.DatabaseId), UnitOfWork = _unitOfWork }));
 
                 }
+                else
+                {
+                    PersonnelDetails.Clear();
+                }
 
                 SubscribePersonnelDetails();
             }
