@@ -60,8 +60,17 @@ namespace LormeNix.Management.Projects.UI.Services
 
         private void ModelSaved(EventArgs e)
         {
-            // Throws when no structure is loaded yet or when no node has the same DatabaseId.
-            StructureModel structure = _selectionService.StructureNavigationNodes.First(s => s.DatabaseId == Structure.DatabaseId) as StructureModel;
+            // Nothing is marked when no structure is loaded yet or when no node has the same DatabaseId.
+            if (Structure == null)
+            {
+                return;
+            }
+
+            StructureModel structure = _selectionService.StructureNavigationNodes.FirstOrDefault(s => s.DatabaseId == Structure.DatabaseId) as StructureModel;
+            if (structure == null)
+            {
+                return;
+            }
 
             structure.IsSyncRequired = true;
             OnPropertyChanged(nameof(Structure.IsSyncRequired));
