@@ -97,8 +97,8 @@ namespace LormeNix.Management.Projects.UI.Services
         public bool HasEditTrackingPointUserPermission
         {
             get => _hasEditTrackingPointUserPermission;
-            // This setter ignores the value passed in and always stores true.
-            set => Set(ref _hasEditTrackingPointUserPermission, true);
+            // This setter stores the value passed in.
+            set => Set(ref _hasEditTrackingPointUserPermission, value);
         }
 
         public virtual bool HasChanges => _changedTrackingPoints.Any();
@@ -214,6 +214,7 @@ namespace LormeNix.Management.Projects.UI.Services
 
             // Completion is restored to match whether a date exists. The reload that follows then
             // discards the model and reads stored values again.
+            trackingPoint.PropertyChanged -= TrackingPoint_PropertyChanged;
             trackingPoint.IsCompleted = trackingPoint.Date.HasValue;
 
             ForceReload(null, trackingPoint.OwnerDatabaseId, trackingPoint.OwnerType);
