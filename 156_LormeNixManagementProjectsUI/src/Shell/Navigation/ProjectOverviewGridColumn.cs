@@ -45,6 +45,6 @@ namespace LormeNix.Management.Projects.UI.Shell.Navigation
 
         private static readonly DependencyProperty _cellTemplateSelectorProperty = DependencyProperty.Register("CellTemplateSelector", typeof(string), typeof(ProjectOverviewGridColumn), new PropertyMetadata(default(string)));
 
-        private static readonly DependencyProperty _trackingPointKeyProperty = DependencyProperty.Register("TrackingPointIdentifier", typeof(string), typeof(ProjectOverviewGridColumn), new PropertyMetadata(default(string)));
+        private static readonly DependencyProperty _trackingPointKeyProperty = DependencyProperty.Register("TrackingPointKey", typeof(string), typeof(ProjectOverviewGridColumn), new PropertyMetadata(default(string)));
     }
 }
