@@ -26,6 +26,21 @@ namespace LormeNix.Management.Projects.UI.Shell.Navigation
             // list gives an empty result.
             List<ExpandoObject> rows = new List<ExpandoObject>();
 
+            // A tracking point column that shares its field name with an earlier property column is
+            // renamed once, before any row is built, so every row uses the same key.
+            HashSet<string> propertyFieldNames = new HashSet<string>();
+            foreach (var column in columns)
+            {
+                if (!column.IsTrackingPointColumn)
+                {
+                    propertyFieldNames.Add(column.FieldName);
+                }
+                else if (propertyFieldNames.Contains(column.FieldName))
+                {
+                    column.FieldName += "TP";
+                }
+            }
+
             foreach (var structure in structures)
             {
                 // The expando is filled through its dictionary view so that column field names can
