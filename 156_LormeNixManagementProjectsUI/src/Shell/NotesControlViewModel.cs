@@ -75,12 +75,9 @@ namespace LormeNix.Management.Projects.UI.Shell
             {
                 ((ProjectModel)ProjectModel).Note = value;
 
-                // When an order transaction is loaded, the project is looked up from it so the
-                // saved note goes to that transaction's project.
-                if (_orderTransaction != null)
-                {
-                    _project = _pmbc.GetProjectByOrderTransaction(_orderTransaction);
-                }
+                // The project is looked up from the project model shown, so the saved note goes to
+                // that project.
+                _project = _pmbc.Get(((ProjectModel)ProjectModel).Id);
 
                 if (_project != null)
                 {
