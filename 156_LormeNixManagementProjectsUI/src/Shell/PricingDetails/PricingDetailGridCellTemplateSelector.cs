@@ -144,11 +144,11 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
                         case PricingFields.MarginPercent:
                             if (!viewModel.PricingEngine.CanEditField(PricingFields.TotalContractPrice, null))
                             {
-                                // Here the result is replaced rather than combined, so when the
-                                // pricing engine forbids editing the total contract price, markup
-                                // and margin are judged only on the structure having items and the
-                                // first grouping not being ItemName.
-                                result = CanEditMarkupMethodField(viewModel.Structure, primaryPivot);
+                                // When the pricing engine forbids editing the total contract price,
+                                // markup and margin still keep the earlier lock and grouping checks,
+                                // and also need the structure to have items and the first grouping
+                                // not to be ItemName.
+                                result &= CanEditMarkupMethodField(viewModel.Structure, primaryPivot);
                             }
                             else
                             {
