@@ -181,6 +181,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
 			OnPropertyChanged(nameof(HasViewPricingPermission));
 			OnPropertyChanged(nameof(HasManagePricingPermission));
 			OnPropertyChanged(nameof(HasCustomizeGridPermission));
+			OnPropertyChanged(nameof(HasLockUnlockPermission));
 			OnPropertyChanged(nameof(HasViewCostingSettingsPermission));
 			OnPropertyChanged(nameof(ViewTable));
 		}
