@@ -298,10 +298,10 @@ namespace LormeNix.Management.Projects.UI.Shell.ProductionGroups
         }
 
         /// <summary>
-        /// When GroupProductionInfo is set its totals are used as given. Otherwise the total is
-        /// BoardFeet, with 1 standing in for zero so the division stays finite, and the done part
-        /// is the board feet of items whose tracking point for the given id is completed. For
-        /// example, 4 of 10 board feet done gives 40.
+        /// When GroupProductionInfo is set its totals are used. Otherwise the total is BoardFeet,
+        /// and the done part is the board feet of the same items whose tracking point for the
+        /// given id is completed. Either way 1 stands in for a zero total so the division stays
+        /// finite. For example, 4 of 10 board feet done gives 40.
         /// </summary>
         private float GetBoardFootagePercentage(Guid itemConfigureTrackingPoint)
         {
@@ -311,7 +311,7 @@ namespace LormeNix.Management.Projects.UI.Shell.ProductionGroups
             if (GroupProductionInfo != null)
             {
                 footageAccomplished = GroupProductionInfo.NominalVolumeAssembled;
-                totalFootage = GroupProductionInfo.TotalNominalVolume;
+                totalFootage = GroupProductionInfo.TotalNominalVolume == 0 ? 1F : GroupProductionInfo.TotalNominalVolume;
             }
             else
             {
@@ -319,14 +319,18 @@ namespace LormeNix.Management.Projects.UI.Shell.ProductionGroups
                 // An item counts as done only when the first of its tracking points matching the
                 // id is completed. Items with no tracking points, or none matching, count as not
                 // done.
-                footageAccomplished = _productionGroup.GroupItems.Where(groupItem => groupItem.Item.TrackingPoints?.FirstOrDefault(itemTrackingPoint => itemTrackingPoint.ConfigureTrackingPointId == itemConfigureTrackingPoint)?.IsCompleted ?? false).Sum(groupItem => (groupItem.Item.NominalVolume * groupItem.Quantity) / 144F);
+                footageAccomplished = _productionGroup.GroupItems?.Where(groupItem => groupItem.Item.ItemType == ProjectManagement.BusinessEntities.ProductItemStructures.ItemAndPieceType.Item &&
+                                                                                      (groupItem.Item.Component.ProductType == ProjectManagement.BusinessEntities.ProductionProducts.ProductType.Floor ||
+                                                                                       groupItem.Item.Component.ProductType == ProjectManagement.BusinessEntities.ProductionProducts.ProductType.Wall ||
+                                                                                       groupItem.Item.Component.ProductType == ProjectManagement.BusinessEntities.ProductionProducts.ProductType.Truss) &&
+                                                                                      (groupItem.Item.TrackingPoints?.FirstOrDefault(itemTrackingPoint => itemTrackingPoint.ConfigureTrackingPointId == itemConfigureTrackingPoint)?.IsCompleted ?? false)).Sum(groupItem => (groupItem.Item.NominalVolume * groupItem.Quantity) / 144F) ?? 0;
             }
 
             return (footageAccomplished / totalFootage) * 100F;            
         }
 
         /// <summary>
-        /// Same scheme as the board-foot percentage, but counting rectangular pieces. PieceCount of
+        /// Same scheme as the board-foot percentage, but counting rectangular pieces. A total of
         /// zero is replaced by 1 so an empty group yields 0 rather than NaN. For example, 30 of 120
         /// pieces cut gives 25.
         /// </summary>
@@ -338,12 +342,17 @@ namespace LormeNix.Management.Projects.UI.Shell.ProductionGroups
             if (GroupProductionInfo != null)
             {
                 cutPieces = GroupProductionInfo.PiecesCut;
-                totalPieces = GroupProductionInfo.TotalPieces;
+                totalPieces = GroupProductionInfo.TotalPieces == 0 ? 1F : GroupProductionInfo.TotalPieces;
             }
             else
             {
                 totalPieces = PieceCount == 0 ? 1F : PieceCount;
-                cutPieces = _productionGroup.GroupItems.Where(groupItem => groupItem.Item.TrackingPoints?.FirstOrDefault(itemTrackingPoint => itemTrackingPoint.ConfigureTrackingPointId == itemConfigureTrackingPoint)?.IsCompleted ?? false).Sum(groupItem => groupItem.Item.RectangularPieces * groupItem.Quantity);
+                cutPieces = _productionGroup.GroupItems?.Where(groupItem => groupItem.Item.ItemType == ProjectManagement.BusinessEntities.ProductItemStructures.ItemAndPieceType.Item &&
+                                                                            (groupItem.Item.Component.ProductType == ProjectManagement.BusinessEntities.ProductionProducts.ProductType.Floor ||
+                                                                             groupItem.Item.Component.ProductType == ProjectManagement.BusinessEntities.ProductionProducts.ProductType.Wall ||
+                                                                             groupItem.Item.Component.ProductType == ProjectManagement.BusinessEntities.ProductionProducts.ProductType.Truss) &&
+                                                                            groupItem.Item.Pieces != null &&
+                                                                            (groupItem.Item.TrackingPoints?.FirstOrDefault(itemTrackingPoint => itemTrackingPoint.ConfigureTrackingPointId == itemConfigureTrackingPoint)?.IsCompleted ?? false)).Sum(groupItem => groupItem.Item.RectangularPieces * groupItem.Quantity) ?? 0;
             }
 
             return (cutPieces / totalPieces) * 100F;  
