@@ -482,7 +482,7 @@ namespace LormeNix.Management.Projects.UI.Shell.ProductionGroups
         private void ProductionGroupsTable_RowDoubleClick(object sender, RowDoubleClickEventArgs e)
         {
             //Cut and Built DateTime set by double click
-            if (e.HitInfo.Column.Name == "_productionGroupCutColumn")
+            if (e.HitInfo.Column?.Name == "_productionGroupCutColumn")
             {
                 // A date is set only when the tracking record exists and has no date yet, so a
                 // double click never overwrites one. These column names must match the Name given
@@ -492,7 +492,7 @@ namespace LormeNix.Management.Projects.UI.Shell.ProductionGroups
                     this.ViewModel.SelectedProductionGroup.Cut.Date = DateTime.Now;
                 }
             }
-            else if (e.HitInfo.Column.Name == "_productionGroupBuiltColumn")
+            else if (e.HitInfo.Column?.Name == "_productionGroupBuiltColumn")
             {
                 if (this.ViewModel.SelectedProductionGroup.Built != null && !this.ViewModel.SelectedProductionGroup.Built.Date.HasValue)
                 {
