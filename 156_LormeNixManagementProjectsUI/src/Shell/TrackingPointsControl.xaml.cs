@@ -63,7 +63,11 @@ namespace LormeNix.Management.Projects.UI.Shell
                     SaveAndLoadService?.SaveChanges();
                 }
                 // CurrentType is passed as null when no SaveAndLoadService is set.
-                TrackingPointService.ForceReload(SelectionService.SelectedNavigationNode.Id, SelectionService.SelectedNavigationNode.DatabaseId, SaveAndLoadService?.CurrentType);
+                var node = SelectionService?.SelectedNavigationNode;
+                if (node != null)
+                {
+                    TrackingPointService.ForceReload(node.Id, node.DatabaseId, SaveAndLoadService?.CurrentType);
+                }
             }
         }
     }
