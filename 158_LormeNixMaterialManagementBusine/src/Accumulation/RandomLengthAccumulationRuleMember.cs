@@ -139,9 +139,8 @@ namespace LormeNix.MaterialManagement.BusinessEntities.Accumulation
 
         public object Clone()
         {
-            // All of this class's own fields are value types, so a memberwise copy duplicates them
-            // fully.
-            return MemberwiseClone();
+            // A new instance takes this class's own fields and starts with no change subscribers.
+            return new RandomLengthAccumulationRuleMember(_id, _parentRuleID, _length, _percentage, _isDefault, _wastageValue);
         }
 
         internal RandomLengthAccumulationRuleMemberItem ExportToDB()
