@@ -117,9 +117,9 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 				}
 				else if(costSetAction.Action == NotifyCollectionChangedAction.Replace)
 				{
-					// A replaced stored cost now becomes a delete; the entry keeps the cost passed
-					// in, not the first original.
-					costSetAction = new CostSetAction(NotifyCollectionChangedAction.Remove, originalCost, null);
+					// A replaced stored cost now becomes a delete; the entry keeps the first
+					// original.
+					costSetAction = new CostSetAction(NotifyCollectionChangedAction.Remove, costSetAction.OriginalCost, null);
 					_updates[originalCost.Id] = costSetAction;
 				}
 				else if(costSetAction.Action != NotifyCollectionChangedAction.Remove)
