@@ -75,6 +75,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
       _isObsolete = isObsolete;
       _xmlExtension = extension;
       _imagesID = imagesID;
+      _image = image;
       TimeStamp = timeStamp;
     }
 
