@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data.SqlTypes;
+using System.Runtime.Serialization;
 using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.MaterialManagement.BusinessInterfaces;
@@ -38,8 +39,8 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         private static readonly NullMaterial _nullMaterial = new NullMaterial();
 
         /// <summary>
-        /// Not serialized, so after deserialization the field is null rather than the default
-        /// provider, and Materials would throw until SetMaterialsProvider is called.
+        /// Not serialized, so after deserialization the default provider is restored until
+        /// SetMaterialsProvider is called.
         /// </summary>
         [NonSerialized]
         private IMaterialsProvider _materialsProvider = new MaterialsProvider();
@@ -368,6 +369,12 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         internal EntityCollection<IAggregate> GetAggregates()
         {
             return _aggregates;
+        }
+
+        [OnDeserialized]
+        private void OnDeserializedRestoreProvider(StreamingContext context)
+        {
+            _materialsProvider = new MaterialsProvider();
         }
         #endregion internal methods
 
