@@ -112,9 +112,12 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         public MaterialProperty MaterialProperty
         {
             get { return _materialProperty; }
-            // The property id is not updated when a new property is assigned, so the two can
-            // disagree.
-            set { Set(ref _materialProperty, value, @"MaterialProperty"); }
+            // The property id follows any non-null property that is assigned.
+            set
+            {
+                Set(ref _materialProperty, value, @"MaterialProperty");
+                if (value != null) _materialPropertiesID = value.Id;
+            }
         }
 
         /// <summary>
