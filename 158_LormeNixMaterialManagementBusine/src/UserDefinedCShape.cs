@@ -70,12 +70,12 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         }
 
         /// <summary>
-        /// Stored under the Weight property but raised with the change name "WeightPerUnitLength".
+        /// Stored under the Weight property and raised with the change name "MassPerUnitLength".
         /// </summary>
         public Single MassPerUnitLength
         {
             get { return GetPropertyValue<Single>(MaterialProperty.Weight); }
-            set { SetPropertyValue<Single>(MaterialProperty.Weight, "WeightPerUnitLength", value); }
+            set { SetPropertyValue<Single>(MaterialProperty.Weight, "MassPerUnitLength", value); }
         }
 
         public String Grade
