@@ -130,9 +130,9 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         public float MassPerUnitLength
         {
             get { return this.GetPropertyValue<float>(MaterialProperty.Weight); }
-            // The change notification names "WeightPerUnitLength", which is neither this
-            // property's name nor the stored property, so listeners must watch for that name.
-            set { this.SetPropertyValue(MaterialProperty.Weight, "WeightPerUnitLength", value); }
+            // The change notification names this property, while the value is stored under the
+            // Weight property.
+            set { this.SetPropertyValue(MaterialProperty.Weight, "MassPerUnitLength", value); }
         }
 
         /// <summary>
