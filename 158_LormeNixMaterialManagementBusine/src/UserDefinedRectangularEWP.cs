@@ -212,10 +212,10 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 					Width = rectangularEWP.Width;
 					Depth = rectangularEWP.Depth;
 
-					// These go into Width and Depth again through the overrides, so they overwrite
-					// the values just copied with the source's nominals.
-					NominalWidth = rectangularEWP.NominalWidth;
-					NominalDepth = rectangularEWP.NominalDepth;
+					// These go into Width and Depth again through the overrides, so they repeat
+					// the source's actual width and depth just copied.
+					NominalWidth = rectangularEWP.Width;
+					NominalDepth = rectangularEWP.Depth;
 					CanBeRotated = rectangularEWP.CanBeRotated;
 					return true;
 				}
