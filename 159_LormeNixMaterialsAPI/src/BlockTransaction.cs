@@ -112,14 +112,14 @@ namespace LormeNix.Materials.API
         }
 
         /// <summary>
-        /// The new list gets a fresh Guid within this block's key. _altered is not set here, so a
-        /// session whose only change is this list commits nothing on Save and rolls nothing back on
-        /// Dispose.
+        /// The new list gets a fresh Guid within this block's key. _altered is set here, so the
+        /// new list is committed on Save or rolled back on Dispose.
         /// </summary>
         public ConsiderGroupHandle CreateConsiderList(string name, Guid appCatId)
         {
             ConsiderGroupHandle handle = new ConsiderGroupHandle(new ConsiderGroupKey(_block.Id, Guid.NewGuid()), name, appCatId, Enumerable.Empty<MaterialKey>());
             _block.ConsiderGroupCollection.Add(handle);
+            _altered = true;
             return handle;
         }
 
