@@ -1056,9 +1056,9 @@ namespace LormeNix.Materials.API
                 float stockLen;
                 var lengthCost = MaterialCostLogic.GetMaterialCost(length, usage, false, productCost, out stockLen);
                 // Fixed stock lengths replace the caller's length through the ref parameter. Over
-                // and random lengths keep the requested length. A null lengthCost here would
-                // throw.
-                if (lengthCost.IsOverLength == false && lengthCost.IsRandomLength == false)
+                // and random lengths keep the requested length, as does a missing length
+                // cost.
+                if (lengthCost != null && lengthCost.IsOverLength == false && lengthCost.IsRandomLength == false)
                     length = stockLen;
 
                 retVal = _materialApi.GetBasedUnitCost(productCost, ref basedUnit, false, length);
@@ -1091,7 +1091,7 @@ namespace LormeNix.Materials.API
             if(productCost != null)
             {
                 var lengthCost = MaterialCostLogic.GetMaterialCost(length, usage, false, productCost, out lengthOut);
-                if (lengthCost.IsOverLength == false && lengthCost.IsRandomLength == false)
+                if (lengthCost != null && lengthCost.IsOverLength == false && lengthCost.IsRandomLength == false)
                     length = lengthOut;
                 retVal = _materialApi.GetBasedUnitCost(productCost, ref basedUnit, true, length);
             }
@@ -1204,7 +1204,7 @@ namespace LormeNix.Materials.API
         public double GetPrice(IMaterialModel material, ref UnitBaseHandle basedUnit, CostCategoryHandle costCategory, EffectiveDateHandle costEffectiveDate)
         {
             double retVal = 0;
-            if (material != null)
+            if (material != null && costEffectiveDate != null)
             {
                 var productCost = GetProductCost(costCategory, material, costEffectiveDate);
                 retVal = _materialApi.GetBasedUnitCost(productCost, ref basedUnit, true, -1.0f);
