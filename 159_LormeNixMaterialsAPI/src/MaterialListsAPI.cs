@@ -195,8 +195,12 @@ namespace LormeNix.Materials.API
             return GetApplicationMaterials(appCat);
          }
 
-         // A null costing block fails below, since the inventory lookup dereferences it.
+         // Without a costing block there is no inventory, so the result is empty.
          BlockHandle costing = MaterialApi.Instance.GetCostingConfigurationBlock(org);
+         if (costing == null)
+         {
+            return Enumerable.Empty<MaterialModel>();
+         }
 
          // Materials are grouped by material category so each category's inventory is looked up
          // once rather than once per material.
@@ -516,6 +520,10 @@ namespace LormeNix.Materials.API
       public IEnumerable<MaterialDefaultSchemeHandle> GetTrussLumberDefaultsSchemes(IOrganization org)
       {
          var block = MaterialApi.Instance.GetCostingConfigurationBlock(org);
+         if (block == null)
+         {
+            return Enumerable.Empty<MaterialDefaultSchemeHandle>();
+         }
 
          // found some defect in data that cause sorting to fail later, so validate on the way in for the
          // critical path cases
