@@ -453,12 +453,14 @@ namespace LormeNix.Materials.API.Substitution
             }
 
             var considerMaterialCollection = new ConsiderMaterialCollection(MaterialApi.Instance.DataHandle, currentList);
-            var considerMaterial = material.CreateConsiderMaterial(currentList.Id,
-                MaterialApi.Instance.DataHandle);
+            var considerMaterial = material != null ? material.CreateConsiderMaterial(currentList.Id,
+                MaterialApi.Instance.DataHandle) : null;
 
             // The first list material with the same size and grade wins. Failing that, the first
             // with the same size. Failing that, the first material of the list.
-            ConsiderMaterialHandle similarMaterial = GetSimilarSizeMaterial(considerMaterial, considerMaterialCollection.ConsiderMaterials.ToList());
+            ConsiderMaterialHandle similarMaterial = considerMaterial != null
+                ? GetSimilarSizeMaterial(considerMaterial, considerMaterialCollection.ConsiderMaterials.ToList())
+                : considerMaterialCollection.ConsiderMaterials.FirstOrDefault();
 
             if (similarMaterial != null)
             {
@@ -576,6 +578,7 @@ namespace LormeNix.Materials.API.Substitution
                 if (SubstitutionsHelper.FindSubstitutionInList(MaterialApi.MaterialLists.GetConsiderMaterials(considerList),
                     out substitution, length, usage, block, isCheckStock))
                 {
+                    materialList = considerList;
                     return true;
                 }
             }
