@@ -492,10 +492,10 @@ namespace LormeNix.Materials.API
         {
             V4.TimberHandle[] lumbers = memberLumbers.ToArray();
 
-            // Two and three member alternate groups are currently not created.
+            // Alternate groups need at least two members.
             int cnt = lumbers.Length;
-            // Groups of two or three members return null here.
-            if (cnt == 2 || cnt == 3)
+            // Groups of fewer than two members return null here.
+            if (cnt < 2)
             {
                 return null;
             }
@@ -508,9 +508,12 @@ namespace LormeNix.Materials.API
                 return null;
             }
 
-            if (cnt == 3 && !CheckCanAdd(first, lumbers[2]))
+            for (int i = 2; i < cnt; ++i)
             {
-                return null;
+                if (!CheckCanAdd(first, lumbers[i]))
+                {
+                    return null;
+                }
             }
 
             List<Tuple<Guid, string>> memberNames = new List<Tuple<Guid, string>>();
