@@ -129,7 +129,7 @@ namespace LormeNix.Materials.Common.Truss
 
         public bool IsFixEdgewise
         {
-            get { return ((_fixityType & FixityTypes.FixFlatwise) == FixityTypes.FixFlatwise); }
+            get { return ((_fixityType & FixityTypes.FixEdgewise) == FixityTypes.FixEdgewise); }
         }
 
         public OrientationOptionsEnum OrientationOption
