@@ -91,12 +91,11 @@ namespace LormeNix.Materials.Model
 
     public override int GetHashCode()
     {
+      // Doubles match within a tolerance in Equals, so only exactly compared fields are hashed.
       return (Id.GetHashCode() ^
-              Length.GetHashCode() ^
               Percentage.GetHashCode() ^
               IsDefault.GetHashCode() ^
-              WastageType.GetHashCode() ^
-              WastageValue.GetHashCode());
+              WastageType.GetHashCode());
     }
 
     /// <summary>
