@@ -131,12 +131,9 @@ namespace LormeNix.Materials.Model
 
     public override int GetHashCode()
     {
-      return (From.GetHashCode() ^
-             To.GetHashCode() ^
-             FormulaId.GetHashCode() ^
-             ResultingLength.GetHashCode() ^
-             WastageType.GetHashCode() ^
-             WastageValue.GetHashCode());
+      // Doubles are left out, since Equals compares them within a tolerance.
+      return (FormulaId.GetHashCode() ^
+             WastageType.GetHashCode());
     }
 
     /// <summary>
