@@ -66,15 +66,15 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         /// <summary>
-        /// Only copies name, description and rules.
+        /// Only copies description and rules; the name is left for the user to give.
         /// </summary>
         public AccumulationSchemeHandle(AccumulationSchemeHandle src)
         {
-            // The copy starts with an empty name, description and timestamp and has no provider,
-            // so commit inserts it with copies of the source rules.
+            // The copy starts with an empty name and timestamp and has no provider, so commit
+            // inserts it with the source description and copies of the source rules.
             _timestamp = Timestamp.Empty;
             _name = string.Empty;
-            _description = string.Empty;
+            _description = src._description;
             _accumulationRuleCollection = new AccumulationRuleCollection(null);
             foreach (var item in src.AccumulationRules)
                 _accumulationRuleCollection.Add(item.Copy(item.RuleName));
