@@ -164,6 +164,7 @@ namespace LormeNix.Materials.ModelAccess
         {
           _materialKey = value;
           OnPropertyChanged("MaterialKey");
+          OnPropertyChanged("MaterialId");
         }
       }
     }
