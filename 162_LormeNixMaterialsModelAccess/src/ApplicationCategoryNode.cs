@@ -207,9 +207,9 @@ namespace LormeNix.Materials.ModelAccess
 		}
 		static public void SortNodes(List<ApplicationCategoryNode> nodes)
 		{
-			// Empty names sort after all others; two empty names both return 1, so their order is
-			// not stable. Non-empty names use culture-sensitive string.Compare.
-			nodes.Sort((a, b) => a.Name == string.Empty ? 1 : b.Name == string.Empty ? -1 : string.Compare(a.Name, b.Name));
+			// Empty names sort after all others; two empty names compare equal. Non-empty names
+			// use culture-sensitive string.Compare.
+			nodes.Sort((a, b) => a.Name == string.Empty ? (b.Name == string.Empty ? 0 : 1) : b.Name == string.Empty ? -1 : string.Compare(a.Name, b.Name));
 		}
 
 		public override bool Equals(object obj)
