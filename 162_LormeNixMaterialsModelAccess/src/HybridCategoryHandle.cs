@@ -96,8 +96,9 @@ namespace LormeNix.Materials.ModelAccess
                condition = CompositeString(timbers.Select(timber => timber.Condition));
                treatment = CompositeString(timbers.Select(timber => timber.Treatment));
                
-               // These conversions use the cached width and depth types. BuildPropertyTypeCache
-               // must have run before this method is called.
+               // These conversions use the cached width and depth types, which are built here
+               // when the cache is empty.
+               BuildPropertyTypeCache();
                width = _typeActualWidth.Convert(timbers[0].ActualWidth);
                depth = _typeActualDepth.Convert(timbers[0].ActualDepth);
             }
@@ -462,8 +463,8 @@ namespace LormeNix.Materials.ModelAccess
             public RealCell Depth => _depth;
 
             /// <summary>
-            /// This calls BuildPropertyStrings, so the category's type cache must already be built
-            /// when any list item is created.
+            /// This calls BuildPropertyStrings, which builds the category's type cache when it is
+            /// empty.
             /// </summary>
             public PropertiesHolder(HybridCategoryHandle category, HybridHandle materialHandle, DataHandle data)
             {
