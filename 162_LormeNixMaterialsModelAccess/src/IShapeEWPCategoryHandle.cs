@@ -261,7 +261,7 @@ namespace LormeNix.Materials.ModelAccess
 				_manufacturer = manufacturer;
 				_width = PredefinedPropertyType.ActualWidthTiny.Convert(_materialHandle.ManufactureWidth);
 				_depth = PredefinedPropertyType.ActualDepthTiny.Convert(_materialHandle.ManufactureDepth);
-				_maxLength = PredefinedPropertyType.ActualDepthTiny.Convert(_materialHandle.MaxLength);
+				_maxLength = PredefinedPropertyType.MaxLength.Convert(_materialHandle.MaxLength);
 			}
 		}
 
