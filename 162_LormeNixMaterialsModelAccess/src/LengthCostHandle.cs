@@ -241,6 +241,7 @@ namespace LormeNix.Materials.ModelAccess
 				_lengthInfo = isCustom ? OverLengthOptions.StandardLength : OverLengthOptions.None;
 			_cost = cost;
 			_price = price;
+			_defaultUnitBaseType = unitBaseType;
 			_unitBaseType = unitBaseType;
 			_isUsedForCosting = isUsedForCosting;
 			_isStocked = isStocked;
