@@ -122,7 +122,7 @@ namespace LormeNix.Materials.ModelAccess
                           " instead sender is of type " + sender.GetType().ToString();
           // A sender of the wrong type is treated as a wiring error and throws instead of being
           // ignored.
-          throw new ArgumentOutOfRangeException(errorText);
+          throw new ArgumentOutOfRangeException(nameof(sender), errorText);
         }
 
         if (inventoryHandle.InInventory)
