@@ -92,9 +92,9 @@ namespace LormeNix.Materials.ModelAccess
 			this._name = src._name;
 			this._isDefault = false;
 
-			if (src._trussLumberDefaultCollection != null)
+			if (src._trussLumberDefaultCollection != null || src._provider != null)
 			{
-				_trussLumberDefaultCollection = new TrussLumberDefaultCollection(src._trussLumberDefaultCollection);
+				_trussLumberDefaultCollection = new TrussLumberDefaultCollection(src.TrussLumberDefaultCollection);
 			}
 		}
 
