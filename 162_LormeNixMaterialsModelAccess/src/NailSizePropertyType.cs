@@ -23,6 +23,6 @@ namespace LormeNix.Materials.ModelAccess
 
 		public override string PropertyValueResString => "NailSize_{0}";
 
-		public override Type EnumForm => typeof(NailSizePropertyType);
+		public override Type EnumForm => typeof(NailSizeType);
 	}
 }
