@@ -241,6 +241,9 @@ namespace LormeNix.Materials.ModelAccess
         /// </summary>
         public override IEnumerable<PropertyFilter> GetPropertyFilters(DataHandle data, IEnumerable<MaterialHandle> materials)
         {
+            // The maximum length is shown as the column shows it, so the cache must exist.
+            BuildPropertyTypeCache();
+            MaxLengthPropertyType typeMaxLength = _typeMaxLength;
             HashSet<string> speciesSet = new HashSet<string>();
             HashSet<string> sizeSet = new HashSet<string>();
             HashSet<string> gradeSet = new HashSet<string>();
@@ -251,7 +254,7 @@ namespace LormeNix.Materials.ModelAccess
             foreach (OddSizeHandle m in materials)
             {
                 // Pieces without a resolvable parent add nothing to the parent-based sets but
-                // still add their own size.
+                // still add their own size and maximum length.
                 OddSizeSourceHandle p = FindParent(m, data);
                 if (p != null)
                 {
@@ -260,9 +263,9 @@ namespace LormeNix.Materials.ModelAccess
                     conditionSet.Add(p.Condition);
                     treatmentSet.Add(p.Treatment);
                     parentSizeSet.Add(p.Size.Text);
-                    maxLengthSet.Add(p.MaxLength.Text);
                 }
                 sizeSet.Add(m.Size);
+                maxLengthSet.Add(typeMaxLength.Convert(m.MaxLength).Text);
             }
             // Each value list is distinct, because it comes from a HashSet, and is sorted with the
             // default string comparer. Each FilterValue uses the same string as both its value and
@@ -311,10 +314,7 @@ namespace LormeNix.Materials.ModelAccess
                         }),
                     new PropertyFilter(PredefinedPropertyType.MaxLength, maxLengthSet.OrderBy(v => v).Select(v => new FilterValue(v, v)), (m, v) =>
                         {
-                            OddSizeSourceHandle p = FindParent((OddSizeHandle)m, data);
-                            if (p == null)
-                                return false;
-                            return p.MaxLength.Text == (string)v;
+                            return typeMaxLength.Convert(((OddSizeHandle)m).MaxLength).Text == (string)v;
                         }),
                 };
         }
@@ -454,6 +454,7 @@ namespace LormeNix.Materials.ModelAccess
                 this._parentHandle = parentHandle;
                 // The size cell combines the piece's undersize width and depth with its size text.
                 this._size = new SizeCell(materialHandle.WidthUndersize, materialHandle.DepthUndersize, materialHandle.Size);
+                matCat.BuildPropertyTypeCache();
                 this._width = matCat._typeActualWidth.Convert(materialHandle.WidthUndersize);
                 this._depth = matCat._typeActualDepth.Convert(materialHandle.DepthUndersize);
                 SetNominals(matCat);
