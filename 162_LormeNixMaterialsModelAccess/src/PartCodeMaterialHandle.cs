@@ -55,9 +55,9 @@ namespace LormeNix.Materials.ModelAccess
         {
             get
             {
-                // An empty collection is replaced by a fresh one on every read, so a handler
-                // hooked to the old instance stops hearing changes once it empties.
-                if (_partCodeItemCollection == null || !_partCodeItemCollection.Any())
+                // The collection is created on first read and kept, so a handler hooked to it
+                // keeps hearing changes even once it empties.
+                if (_partCodeItemCollection == null)
                 {
                     _partCodeItemCollection =  new PartCodeItemCollection(_provider);
                     _partCodeItemCollection.CollectionChanged += OnItemsChanged;
