@@ -123,6 +123,9 @@ namespace LormeNix.Materials.ModelAccess
             {
                 _materialHandle = parentItem._materialHandle;
                 _manufacturer = parentItem._manufacturer;
+                _size = parentItem._size;
+                _length = parentItem._length;
+                _width = parentItem._width;
                 _kind = parentItem._kind;
             }
 
@@ -179,6 +182,9 @@ namespace LormeNix.Materials.ModelAccess
             {
                 _materialHandle = parentItem._materialHandle;
                 _manufacturer = parentItem._manufacturer;
+                _size = parentItem._size;
+                _length = parentItem._length;
+                _width = parentItem._width;
                 _kind = parentItem._kind;
             }
 
@@ -439,7 +445,7 @@ namespace LormeNix.Materials.ModelAccess
         {
             PlateHandle plateHandle = (PlateHandle)materialHandle;
 
-            return MaterialDimension.CreateArea(materialHandle, plateHandle.Area, plateHandle.Weight * plateHandle.Area);
+            return MaterialDimension.CreateArea(materialHandle, plateHandle.Area, plateHandle.Weight);
         }
 
         /// <summary>
