@@ -103,10 +103,10 @@ namespace LormeNix.Materials.ModelAccess
         public override void Set(AccumulationRule value)
         {
             base.Set(value);
-            // The properties come from the stored provider rule, not from value; value only
-            // chooses between defaults and a copy.
-            var rule = Provider.AccumulationRule as RandomLengthRule;
-            Properties = (value == null ? new LormeNix.Materials.Model.RandomLengthProperties() : new LormeNix.Materials.Model.RandomLengthProperties(rule.Properties));
+            // The properties are copied from value; a null value or a rule of another type
+            // gives defaults.
+            var rule = value as RandomLengthRule;
+            Properties = (rule == null ? new LormeNix.Materials.Model.RandomLengthProperties() : new LormeNix.Materials.Model.RandomLengthProperties(rule.Properties));
         }
     }
 }
