@@ -99,10 +99,10 @@ namespace LormeNix.Materials.ModelAccess
         public override void Set(AccumulationRule value)
         {
             base.Set(value);
-            // The properties come from the provider's stored rule, not from value; value only
-            // chooses between defaults and a copy.
-            var rule = Provider.AccumulationRule as RangeRule;
-            Properties = (value == null ? new RangeProperties() : new RangeProperties(rule.Properties));
+            // The properties are copied from value; defaults are used when value is null or
+            // not a range rule.
+            var rule = value as RangeRule;
+            Properties = (rule == null ? new RangeProperties() : new RangeProperties(rule.Properties));
         }
     }
 }
