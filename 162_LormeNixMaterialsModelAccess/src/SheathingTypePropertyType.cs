@@ -1,4 +1,5 @@
 using System;
+using LormeNix.Materials.Common;
 
 namespace LormeNix.Materials.ModelAccess
 {
@@ -35,7 +36,7 @@ namespace LormeNix.Materials.ModelAccess
 
         public override Type EnumForm
         {
-            get { return typeof(SheathingTypePropertyType); }
+            get { return typeof(SheetProductType); }
         }
     }
 }
