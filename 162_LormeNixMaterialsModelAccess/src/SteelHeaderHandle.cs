@@ -153,11 +153,11 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         /// <summary>
-        /// Creates the generic entry, so the ConsiderMaterialItem below, with its grade, width,
-        /// depth and maximum length, is not used here.
+        /// Creates the ConsiderMaterialItem below, with its grade, width,
+        /// depth and maximum length.
         /// </summary>
         public override ConsiderMaterialHandle CreateConsiderMaterial(Guid considerListId, DataHandle dataHandle)
-                => new ConsiderMaterialHandle<SteelHeaderHandle>(considerListId, this);
+                => new ConsiderMaterialItem(considerListId, this);
 
         /// <summary>
         /// Maps the header's grade, width, depth and length onto the consider entry, with the
