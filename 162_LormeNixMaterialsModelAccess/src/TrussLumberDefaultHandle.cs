@@ -88,8 +88,7 @@ namespace LormeNix.Materials.ModelAccess
             // A copy never shares the source's id, so both can live in one collection.
             _id = Guid.NewGuid(); // new id.
             _trussTypeId = src._trussTypeId;
-            if (src._memberLumberSettingCollection != null)
-                _memberLumberSettingCollection = new MemberLumberSettingCollection(src._memberLumberSettingCollection);
+            _memberLumberSettingCollection = new MemberLumberSettingCollection(src.MemberLumberSettingCollection);
         }
 
         /// <summary>
