@@ -365,7 +365,7 @@ namespace LormeNix.Materials.ModelAccess
             // When this handle has no collection yet, a new one is built from the source.
             // Otherwise the existing instance is filled in place, so references already held to it
             // remain valid.
-            if (timberHandle._designDataCollection == null)
+            if (_designDataCollection == null)
             {
                 _designDataCollection = new DesignDataCollection(Id, timberHandle.DesignDataCollection);
             }
