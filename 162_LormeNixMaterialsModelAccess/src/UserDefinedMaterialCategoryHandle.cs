@@ -166,10 +166,9 @@ namespace LormeNix.Materials.ModelAccess
             _propertyAccessors = accessors.ToArray();
 
             var editResult = edit.ToList();
-            editResult.AddRange(unexpected);
-
-            // The result of OrderBy is discarded, so the edit list keeps its insertion order.
-            editResult.OrderBy(t => t.DisplayName);
+            // As in the display list, user-declared types follow the predefined ones, sorted by
+            // display name.
+            editResult.AddRange(unexpected.OrderBy(t => t.DisplayName));
             _propertyTypesForEdit = editResult.ToArray();
         }
 
