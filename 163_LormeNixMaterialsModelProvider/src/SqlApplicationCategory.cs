@@ -101,6 +101,10 @@ namespace LormeNix.Materials.ModelProvider
                     {
                         command.Parameters.Add("@ParentApplicationCategoriesId ", SqlDbType.UniqueIdentifier).Value = appCat.Parent;
                     }
+                    if (appCat.SubstitutionCategoryId != Guid.Empty)
+                    {
+                        command.Parameters.Add("@SubstitutionCategoriesid", SqlDbType.UniqueIdentifier).Value = appCat.SubstitutionCategoryId;
+                    }
                     command.Parameters.Add("@SortType", SqlDbType.TinyInt).Value = appCat.SortType;
                     command.ExecuteNonQuery();
                 }
