@@ -137,6 +137,7 @@ namespace LormeNix.Materials.ModelProvider
                                 // group even if its Id matched the last one.
                                 lastMaterialId = Guid.Empty; // reset the last material id
                                 productLengthCosts = null;
+                                lastCostingMethod = CostingMethod.Normal;
                             }
 
                             var materialId = reader.GetGuid("MaterialsId");
