@@ -82,8 +82,8 @@ namespace LormeNix.Materials.ModelProvider
                 // TinyInt.
                 cmd.Parameters.Add("@PropertyDataType", SqlDbType.TinyInt).Value = propertyType.DataType;
                 cmd.Parameters.Add("@MeasurementType", SqlDbType.SmallInt).Value = propertyType.MeasurementType;
-                // Unlike Insert, a null EnumType is passed through as is here.
-                cmd.Parameters.Add("@EnumType", SqlDbType.NVarChar).Value = propertyType.EnumType;
+                // As in Insert, a null EnumType is stored as an empty string.
+                cmd.Parameters.Add("@EnumType", SqlDbType.NVarChar).Value = propertyType.EnumType ?? string.Empty;
 
                 cmd.ExecuteNonQuery();
             }
