@@ -97,15 +97,20 @@ namespace LormeNix.Materials.ModelProvider
         /// </summary>
         public void Dispose()
         {
-            // If changes have not be committed, then toss them.
-            if (!_changesHaveBeenCommitted)
-                _sqlTransaction.Rollback();
-
-            // And even though these were conditionally opened, closing when not
-            // opened doesn't cause a runtime error.
-            _sqlTransaction.Dispose();
-            // Disposed after the transaction, because the transaction depends on this connection.
-            _sqlConnection.Dispose();
+            try
+            {
+                // If changes have not be committed, then toss them.
+                if (!_changesHaveBeenCommitted)
+                    _sqlTransaction.Rollback();
+            }
+            finally
+            {
+                // And even though these were conditionally opened, closing when not
+                // opened doesn't cause a runtime error.
+                _sqlTransaction.Dispose();
+                // Disposed after the transaction, because the transaction depends on this connection.
+                _sqlConnection.Dispose();
+            }
         }
 
         #endregion
