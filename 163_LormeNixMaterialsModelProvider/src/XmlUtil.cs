@@ -42,11 +42,10 @@ namespace LormeNix.Materials.ModelProvider
             List<Point> pts = new List<Point>();
             if (!string.IsNullOrEmpty(buf))
             {
-                // Splitting into at most count*2 pieces leaves any extra values joined in the last
-                // piece, which then fails float.Parse.
-                var v = buf.Split(new char[] { ',' }, count * 2);
+                // Only the first count*2 values are read; any extra values are ignored.
+                var v = buf.Split(new char[] { ',' });
                 // An odd trailing value is ignored.
-                for (int i = 0; i < v.Length - 1; i += 2)
+                for (int i = 0; i < v.Length - 1 && i < count * 2; i += 2)
                 {
                     float x = float.Parse(v[i], CultureInfo.InvariantCulture.NumberFormat);
                     float y = float.Parse(v[i + 1], CultureInfo.InvariantCulture.NumberFormat);
