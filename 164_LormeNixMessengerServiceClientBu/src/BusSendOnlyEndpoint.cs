@@ -22,7 +22,7 @@ namespace LormeNix.MessengerService.Client.BusIntegration
         /// </summary>
         public async Task<T> SendMessage<T>(IMessagePayload messagePayload, string recipientName) where T : Response
         {
-            Response response = new Response();
+            Response response = Activator.CreateInstance<T>();
             MassTransitEndpoint endpoint = new MassTransitEndpoint();
 
             IIntegrationMessage integrationMessage = new IntegrationMessage
@@ -39,8 +39,14 @@ namespace LormeNix.MessengerService.Client.BusIntegration
             if (!string.IsNullOrWhiteSpace(recipientName) && !string.IsNullOrWhiteSpace(_endpointConfig.Name))
             {
                 await endpoint.StartAsync(_endpointConfig).ConfigureAwait(false);
-                await endpoint.SendAsync(integrationMessage, integrationMessage.RecipientName).ConfigureAwait(false); 
-                await endpoint.StopAsync().ConfigureAwait(false);
+                try
+                {
+                    await endpoint.SendAsync(integrationMessage, integrationMessage.RecipientName).ConfigureAwait(false); 
+                }
+                finally
+                {
+                    await endpoint.StopAsync().ConfigureAwait(false);
+                }
             }
             else
             {
@@ -50,7 +56,7 @@ namespace LormeNix.MessengerService.Client.BusIntegration
                 }.ToArray();
             }
 
-            // Always creates a plain Response, so for any subclass T this cast returns null.
+            // The response is created as T, so this cast yields the instance of T.
             return response as T;
         }
     }
