@@ -968,6 +968,9 @@ namespace LormeNix.EngineeringApp
             fPRBuklLenFactrAlt = 0.0f;
             fPPBuklLenFactrAlt = 0.0f;
             fIPBuklLenFactrAlt = 0.0f;
+            fMinBukLenFactrAlt = 0.0f;
+            fPROPBuklLenFactrAlt = 0.0f;
+            fRROPBuklLenFactrAlt = 0.0f;
             // Both buckling length methods start as BM_TRICHE, so the main and alternate settings
             // agree until they are changed.
             this.BucklingLengthCalcMethodAlt = BuckleMethod.BM_TRICHE;
@@ -1034,9 +1037,8 @@ namespace LormeNix.EngineeringApp
             this.fRepairGussetMinThicknessForFloorTruss = 0.0f;
             this.RepairGussetDoMomentCheck = false;
             this.fMaxAtticFloorSpanDepthRatio = 0.0f;
-            // This is created as the base StressModificationFactors type. Copy and Clone, however,
-            // cast smFacts to AlmedexStressModificationFactors and throw if the stored object is not
-            // of that type.
+            // StressModificationFactors derives from AlmedexStressModificationFactors, the type
+            // that Copy and Clone cast smFacts to.
             this.smFacts = new LormeNix.Defaults.StressModificationFactors();
             this.fSemiRigidPitchBreakEfficiencyFactor = 0.0f;
             this.fSemiRigidAxialTransfer = 0.0f;
@@ -1127,6 +1129,9 @@ namespace LormeNix.EngineeringApp
             this.fPRBuklLenFactrAlt = from.fPRBuklLenFactrAlt;
             this.fPPBuklLenFactrAlt = from.fPPBuklLenFactrAlt;
             this.fIPBuklLenFactrAlt = from.fIPBuklLenFactrAlt;
+            this.fMinBukLenFactrAlt = from.fMinBukLenFactrAlt;
+            this.fPROPBuklLenFactrAlt = from.fPROPBuklLenFactrAlt;
+            this.fRROPBuklLenFactrAlt = from.fRROPBuklLenFactrAlt;
             this.BucklingLengthCalcMethodAlt = from.BucklingLengthCalcMethodAlt;
             this.StayTrussWithPntLds = from.StayTrussWithPntLds;
             this.FrameForGirderJacks = from.FrameForGirderJacks;
@@ -1198,14 +1203,14 @@ namespace LormeNix.EngineeringApp
             this.fPanelRackingAbsoluteMinimumDeflectionLimitWind = from.fPanelRackingAbsoluteMinimumDeflectionLimitWind;
             this.fMaxAtticFloorSpanDepthRatioForWarning = from.fMaxAtticFloorSpanDepthRatioForWarning;
             this.fMinSpanDepthRatioForAddedCreep = from.fMinSpanDepthRatioForAddedCreep;
-            // These assignments copy references, not contents. After the copy, the chord modes,
-            // system effects and panel length table are the same objects as in the source.
-            this.MaxPanelLengthTable = from.MaxPanelLengthTable;
-            this.TopChord = from.TopChord;
-            this.BotChord = from.BotChord;
-            this.WebChord = from.WebChord;
-            this.SystemEffects = from.SystemEffects;
+            // These assignments store clones, so the chord modes and system effects are not shared
+            // with the source.
+            this.TopChord = (ElasticModulusModes)from.TopChord.Clone();
+            this.BotChord = (ElasticModulusModes)from.BotChord.Clone();
+            this.WebChord = (ElasticModulusModes)from.WebChord.Clone();
+            this.SystemEffects = (SystemEffectsSettings)from.SystemEffects.Clone();
             this.ShowAdvancedAnalysisMethodOption = from.ShowAdvancedAnalysisMethodOption;
+            this.StructuralSheathing = from.StructuralSheathing == null ? null : new System.Collections.Generic.List<LormeNix.MaterialManagement.BusinessInterfaces.IMaterial>(from.StructuralSheathing);
 
             // This always copies exactly five entries. Both this array and the source array must
             // hold at least five elements, or IndexOutOfRangeException is thrown. The values are
@@ -1219,8 +1224,7 @@ namespace LormeNix.EngineeringApp
             // rather than reassigned. Both sides must be non-null.
             this.MaxWebShearCompression.Copy(from.MaxWebShearCompression);
             ((LormeNix.Defaults.AlmedexStressModificationFactors)this.smFacts).Copy((LormeNix.Defaults.AlmedexStressModificationFactors)from.smFacts);
-            // MaxPanelLengthTable was assigned from the source a few lines above. This Copy call
-            // therefore runs on whatever object that assignment left in place.
+            // The panel length table is copied into this instance's own table.
             this.MaxPanelLengthTable.Copy(from.MaxPanelLengthTable);            
         }
 
@@ -1255,6 +1259,7 @@ namespace LormeNix.EngineeringApp
             deepCopy.BotChord = (ElasticModulusModes)BotChord.Clone();
             deepCopy.WebChord = (ElasticModulusModes)WebChord.Clone();
             deepCopy.SystemEffects = (SystemEffectsSettings)SystemEffects.Clone();
+            deepCopy.StructuralSheathing = StructuralSheathing == null ? null : new System.Collections.Generic.List<LormeNix.MaterialManagement.BusinessInterfaces.IMaterial>(StructuralSheathing);
 
             // The caller receives object, as ICloneable requires, and must cast it back to
             // EngrInfo.
