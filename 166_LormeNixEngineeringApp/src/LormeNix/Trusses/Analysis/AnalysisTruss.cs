@@ -264,8 +264,9 @@ namespace LormeNix.Trusses.Analysis
         {
             if (from == null || ReferenceEquals(this, from)) { return; }
 
-            // Initialize runs first and resets the current model in place. It also clears options,
+            // Initialize runs first on a detached model reference, so no shared model is reset. It also clears options,
             // design, engineering and preference data, which stay null after the copy.
+            _model = null;
             Initialize();
 
             _tatTrussApp               = from._tatTrussApp;
