@@ -318,6 +318,8 @@ namespace LormeNix.JobManSettings
 			// value types
 			PricingOption = from.PricingOption;
 			EliminatorCost = from.EliminatorCost;
+			UsePlateCost = from.UsePlateCost;
+			UseDifficultyFactor = from.UseDifficultyFactor;
 			// Copies into the existing nested objects rather than replacing them, so references
 			// already handed out see the new values.
 			RoofCostInformation.Copy(from.RoofCostInformation);
