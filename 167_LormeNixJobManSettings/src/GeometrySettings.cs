@@ -131,9 +131,8 @@ namespace LormeNix.JobManSettings
 
         #region ICloneable Members
         /// <summary>
-        /// Builds a default instance and replaces its members with clones. StandardWebbingSettings
-        /// is not assigned here, so the result keeps the default one. SettingFlags and SettingName
-        /// are also not carried over.
+        /// Builds a default instance and replaces its members with clones. SettingFlags and
+        /// SettingName are not carried over.
         /// </summary>
         public object Clone()
         {
@@ -147,6 +146,7 @@ namespace LormeNix.JobManSettings
             g.PreferredPanelLengths = (PreferredPanelLengths)PreferredPanelLengths.Clone();
             g.ProfLayInfo = (ProfLayInfo)ProfLayInfo.Clone();
             g.SpliceDefaults = (SpliceDefaults)SpliceDefaults.Clone();
+            g.StandardWebbingSettings = (StandardWebbingSettings)StandardWebbingSettings.Clone();
             g.MVSettings = (MVSettings)MVSettings.Clone();
 
             return g;
