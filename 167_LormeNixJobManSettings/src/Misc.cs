@@ -411,6 +411,7 @@ namespace LormeNix.JobManSettings
 
 			TeeLok = from.TeeLok;
 			OmniType = from.OmniType;
+			TrussTypeByWebPattern = from.TrussTypeByWebPattern;
 			_jetset = from.JetSet;
 			_lasalign = from.Lasalign;
 			_virtek = from.Virtek;
