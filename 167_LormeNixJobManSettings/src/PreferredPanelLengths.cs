@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
+using System.Globalization;
 using LormeNix.Common;
 using LormeNix.DisplayProperties;
 using LormeNix.Foundation.Utilities;
@@ -41,8 +42,8 @@ namespace LormeNix.JobManSettings
 
 		public double OversizedDepth
 		{
-			get{ return Convert.ToDouble(_nomSize2); }
-			set{ _nomSize2 = value.ToString(); }
+			get{ return Convert.ToDouble(_nomSize2, CultureInfo.InvariantCulture); }
+			set{ _nomSize2 = value.ToString(CultureInfo.InvariantCulture); }
 		}
 
 		#endregion
