@@ -100,10 +100,10 @@ namespace LormeNix.Materials.ModelAccess
         public override void Set(AccumulationRule value)
         {
             base.Set(value);
-            // The properties come from the provider's stored rule, not from value; value only
-            // chooses between defaults and a copy.
-            var rule = Provider.AccumulationRule as StockLengthOptimizationRule;
-            Properties = value == null ? new PreconfiguredRuleProperties() : new PreconfiguredRuleProperties(rule.Properties);
+            // The properties are copied from value; when value is null or of another type the
+            // handle falls back to default properties.
+            var rule = value as StockLengthOptimizationRule;
+            Properties = rule == null ? new PreconfiguredRuleProperties() : new PreconfiguredRuleProperties(rule.Properties);
         }
     }
 }
