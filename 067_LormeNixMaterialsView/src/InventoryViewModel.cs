@@ -430,7 +430,7 @@ namespace LormeNix.Materials.View
 
 				if (changedItem == null)
 				{
-					throw new ArgumentOutOfRangeException("Expecting sender to be of type ColorHandle instead sender is of type "
+					throw new ArgumentOutOfRangeException(nameof(sender), "Expecting sender to be of type ColorHandle instead sender is of type "
 														 + sender.GetType().ToString());
 				}
 
@@ -448,7 +448,7 @@ namespace LormeNix.Materials.View
 
 				if (changedItem == null)
 				{
-					throw new ArgumentOutOfRangeException("Expecting sender to be of type SymbolHandle instead sender is of type "
+					throw new ArgumentOutOfRangeException(nameof(sender), "Expecting sender to be of type SymbolHandle instead sender is of type "
 														 + sender.GetType().ToString());
 				}
 
@@ -463,7 +463,7 @@ namespace LormeNix.Materials.View
 
 				if (changedItem == null)
 				{
-					throw new ArgumentOutOfRangeException("Expecting sender to be of type SymbolHandle instead sender is of type "
+					throw new ArgumentOutOfRangeException(nameof(sender), "Expecting sender to be of type SymbolHandle instead sender is of type "
 														 + sender.GetType().ToString());
 				}
 
