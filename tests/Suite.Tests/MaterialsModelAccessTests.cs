@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess;
@@ -45,7 +46,53 @@ namespace Suite.Tests
             Assert.Contains("SqlBusiness.SelectAll", error.StackTrace);
         }
 
+        [Fact]
+        public void ASchemeSavedAsANewOneKeepsTheDescriptionAndRulesAndAwaitsItsOwnName()
+        {
+            var source = new AccumulationSchemeHandle(Guid.NewGuid(), "Walls", "Studs and plates");
+            source.AccumulationRules.Add(new RangeRuleHandle { RuleName = "Short", Properties = new RangeProperties(0, 96, Guid.Empty, 96, WastageTypeEnum.None, 0) });
+
+            var copy = new AccumulationSchemeHandle(source);
+            Assert.Equal(string.Empty, copy.Name);
+            Assert.Equal("Studs and plates", copy.Description);
+            var rule = Assert.IsType<RangeRuleHandle>(Assert.Single(copy.AccumulationRules));
+            Assert.Equal("Short", rule.RuleName);
+            Assert.Equal(96.0, rule.Properties.To);
+        }
+
+        [Fact]
+        public void AnEditedTimberIsTakenOverWithItsDesignData()
+        {
+            // The edited copy holds design data; the material it is applied to has read none yet.
+            Guid category = Guid.NewGuid();
+            var edited = new UDMRectangularTimberHandle(new MaterialKey(category, Guid.NewGuid()), new[] { new DesignDataHandle(Guid.Empty, 3) }) { SpeciesAbbr = "SPF" };
+            var timber = new UDMRectangularTimberHandle(new MaterialKey(category, Guid.NewGuid()));
+
+            timber.Set(edited);
+            Assert.Equal("SPF", timber.SpeciesAbbr);
+            Assert.Equal((byte)3, Assert.Single(timber.DesignDataCollection).DesignCode);
+        }
+
         // Rules and error paths ----------------------------------------------------------------
+
+        [Fact]
+        public void AnAccumulationRuleTakesItsSettingsFromTheRuleItIsSetTo()
+        {
+            // New handles have no stored rule to read from.
+            var range = new RangeRuleHandle();
+            range.Set(new RangeRule(Guid.NewGuid(), "Short", 2, new RangeProperties(0, 96, Guid.Empty, 120, WastageTypeEnum.None, 0)));
+            Assert.Equal("Short", range.RuleName);
+            Assert.Equal(120.0, range.Properties.ResultingLength);
+            range.Set(null);
+            Assert.Equal(0.0, range.Properties.ResultingLength);
+
+            var footage = new TotalLinearFootageRuleHandle();
+            footage.Set(new TotalLinearFootageRule(Guid.NewGuid(), "Total", 1));
+            Assert.Equal("Total", footage.RuleName);
+            var optimization = new StockLengthOptimizationRuleHandle();
+            optimization.Set(new StockLengthOptimizationRule(Guid.NewGuid(), "Optimize", 3));
+            Assert.Equal("Optimize", optimization.RuleName);
+        }
 
         [Fact]
         public void ACommitRecordsItsChangesForTheSelectedOrganizationSoNeedsOne()
