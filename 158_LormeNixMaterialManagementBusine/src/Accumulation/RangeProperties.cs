@@ -61,8 +61,8 @@ namespace LormeNix.MaterialManagement.BusinessEntities.Accumulation
 
         public object Clone()
         {
-            // Every field is a double, so the memberwise copy is a full copy.
-            return MemberwiseClone();
+            // A new instance takes the values and starts with no change subscribers.
+            return new RangeProperties { _from = _from, _to = _to, _resultingLength = _resultingLength, _wastageValue = _wastageValue };
         }
 
         #endregion
