@@ -125,8 +125,8 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         public float MassPerUnitLength
         {
             get { return GetPropertyValue<float>(MaterialProperty.Weight); }
-            // The change name differs from both the property name and the storage key.
-            set { SetPropertyValue(MaterialProperty.Weight, "WeightPerUnitLength", value); }
+            // The change name is this property's name; the value is stored under the Weight property.
+            set { SetPropertyValue(MaterialProperty.Weight, "MassPerUnitLength", value); }
         }
 
         /// <summary>
