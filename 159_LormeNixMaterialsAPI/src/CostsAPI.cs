@@ -1225,7 +1225,7 @@ namespace LormeNix.Materials.API
         public double GetPrice(IMaterialProduct material, ref UnitBaseHandle basedUnit, CostCategoryHandle costCategory, EffectiveDateHandle costEffectiveDate)
         {
             double retVal = 0;
-            if (material != null)
+            if (material != null && costEffectiveDate != null)
             {
                 var productCost = GetProductCost(costCategory, material, costEffectiveDate);
                 retVal = _materialApi.GetBasedUnitCost(productCost, ref basedUnit, true, -1.0f);
