@@ -146,5 +146,16 @@ namespace Suite.Tests
 
             Assert.Empty(copy.pActionStartLC);
         }
+
+        [Fact]
+        public void CopyingATrussAgainLeavesTheModelItTookEarlierIntact()
+        {
+            var source = new LormeNix.Trusses.Analysis.AnalysisTruss(Model(1), null, null, false);
+            var truss = new LormeNix.Trusses.Analysis.AnalysisTruss();
+            truss.Copy(source);
+            truss.Copy(new LormeNix.Trusses.Analysis.AnalysisTruss());
+
+            Assert.Equal(new[] { 1, 2 }, source.Model.joints.Select(j => j.iID));
+        }
     }
 }

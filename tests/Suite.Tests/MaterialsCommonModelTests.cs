@@ -12,6 +12,7 @@ using LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 using LormeNix.MaterialManagement.Resources;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Common.Sync;
+using LormeNix.Materials.Common.Truss;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.Model.Costing;
 using Xunit;
@@ -178,6 +179,19 @@ namespace Suite.Tests
                 Resource.ImportFile_DuplicateEffectiveDates, Resource.ImportFile_BlankEffectiveDates,
                 Resource.ImportFile_NoMaterials
             }, issues.Warnings);
+        }
+
+        // Lumber fixity ---------------------------------------------------------------------------
+
+        [Fact]
+        public void EdgewiseAndFlatwiseFixingAreReportedEachByItsOwnFlag()
+        {
+            var edgewise = new Fixity(FixityTypes.FixEdgewise);
+            var flatwise = Fixity.SetBit(edgewise, FixityTypes.FixOrient, false);
+            flatwise = Fixity.SetBit(flatwise, FixityTypes.FixFlatwise, true);
+
+            Assert.Equal(new[] { true, false }, new[] { edgewise.IsFixEdgewise, edgewise.IsFixFlatwise });
+            Assert.Equal(new[] { false, true }, new[] { flatwise.IsFixEdgewise, flatwise.IsFixFlatwise });
         }
 
         // Accumulation rules --------------------------------------------------------------------

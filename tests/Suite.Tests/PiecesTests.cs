@@ -180,5 +180,20 @@ namespace Suite.Tests
             to.Copy(null);
             Assert.Equal(BevelType.Complement, to.CornerJackBevelType);
         }
+
+        [Fact]
+        public void EngineeringSettingsCopyTakesEveryBucklingFactorAndSharesNoNestedSettings()
+        {
+            var from = new EngrInfo { fMinBukLenFactrAlt = 0.5f, fPROPBuklLenFactrAlt = 0.6f, fRROPBuklLenFactrAlt = 0.7f };
+            var to = new EngrInfo();
+            to.Copy(from);
+            Assert.Equal(new[] { 0.5f, 0.6f, 0.7f }, new[] { to.fMinBukLenFactrAlt, to.fPROPBuklLenFactrAlt, to.fRROPBuklLenFactrAlt });
+
+            // Editing the copy's chord modes and panel length table leaves the source as it was.
+            to.TopChord.Axial.TensionOnly = 2f;
+            to.MaxPanelLengthTable.Table[1.24f][0] = 30f;
+            Assert.NotEqual(2f, from.TopChord.Axial.TensionOnly);
+            Assert.Equal(32f, from.MaxPanelLengthTable.Table[1.24f][0]);
+        }
     }
 }
