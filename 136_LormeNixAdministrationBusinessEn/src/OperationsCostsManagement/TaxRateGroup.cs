@@ -141,7 +141,7 @@ namespace LormeNix.Administration.BusinessEntities.OperationsCostsManagement
       decimal? rate = null;
 
       if (IsSimpleTaxRate())
-        rate = GetAllTaxRateTypes().Sum(x => x.TaxRateType.CurrentEffectiveDate.RatePercent);
+        rate = GetAllTaxRateTypes().Sum(x => x.TaxRateType.CurrentEffectiveDate?.RatePercent);
 
       return rate;
     }
