@@ -571,16 +571,12 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         {
             foreach (DataRow dataRow in DataSourceView.Rows)
             {
-                // Rows are paired with DefaultView by their index in Rows. This assumes the
-                // default view is unsorted and unfiltered. IndexOf also makes the loop quadratic
-                // in the row count.
-                var dataRowView = this.DataSourceView.DefaultView[this.DataSourceView.Rows.IndexOf(dataRow)];
                 // Rows are matched to production figures by the "GroupsID" column, so that column
                 // must exist and hold a non-null long; a missing column throws, and a DBNull value
                 // makes the cast throw InvalidCastException.
-                if (gpir.GroupProductionInfos.Any(gpi => gpi.GroupId == (long)dataRowView.Row["GroupsID"]))
+                if (gpir.GroupProductionInfos.Any(gpi => gpi.GroupId == (long)dataRow["GroupsID"]))
                 {
-                    var groupProductionInfo = gpir.GroupProductionInfos.First(gpi => gpi.GroupId == (long)dataRowView.Row["GroupsID"]);
+                    var groupProductionInfo = gpir.GroupProductionInfos.First(gpi => gpi.GroupId == (long)dataRow["GroupsID"]);
                     if (groupProductionInfo.TotalNominalVolume != 0)
                     {
                         if (DataSourceView.Columns.Contains("Production Nominal Volume Assembled"))
@@ -626,11 +622,10 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         {
             foreach (DataRow dataRow in DataSourceView.Rows)
             {
-                var dataRowView = this.DataSourceView.DefaultView[this.DataSourceView.Rows.IndexOf(dataRow)];
                 // Each structure row is keyed by its "ID" column, and the call that turns it into
                 // group ids is made once per row. A large result set therefore makes one lookup
                 // per structure.
-                var groups = _groupManagerBC.GetGroupIdsFromStructureId((long)dataRowView.Row["ID"]);
+                var groups = _groupManagerBC.GetGroupIdsFromStructureId((long)dataRow["ID"]);
                 var productionPiecesCut = 0.0f;
                 var productionTotalPieces = 0.0f;
                 var productionNominalVolumeAssembled = 0.0f;
