@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Xml;
 using LormeNix.Management.Diagnostics;
 using Xunit;
@@ -101,6 +103,20 @@ namespace Suite.Tests
 
             Assert.True(File.Exists(Path.Combine(diagnosticsDir, "configuration.xml")));
             Assert.False(File.Exists(LogFile(diagnosticsDir)));
+        }
+
+        [Fact]
+        public void WritingLinesReadsTheGivenSequenceOnce()
+        {
+            var path = Path.Combine(NewDataDirectory(), "lines.txt");
+            int reads = 0;
+            var lines = new[] { "a", "b", "c" }.Select(line => { reads++; return line.ToUpperInvariant(); });
+
+            FileSystemLogger.File.WriteAllLines(path, lines);
+            Assert.Equal(3, reads);
+            FileSystemLogger.File.WriteAllLines(path, lines, Encoding.UTF8);
+            Assert.Equal(6, reads);
+            Assert.Equal(new[] { "A", "B", "C" }, File.ReadAllLines(path));
         }
     }
 }

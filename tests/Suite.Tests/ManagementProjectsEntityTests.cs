@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using LormeNix.Common.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Configuration;
 using LormeNix.Management.Projects.EntityFramework.DataAccess;
 using LormeNix.Management.Projects.EntityFramework.DataAccess.Navigation;
+using LormeNix.Management.Projects.EntityFramework.Models.Items;
+using LormeNix.Management.Projects.EntityFramework.Models.Pricing.TaxRates;
 using Unity;
 using Xunit;
 
@@ -49,6 +54,44 @@ namespace Suite.Tests
             var container = new UnityContainer().RegisterType<IConnectionBuilder, PrimaryConnectionBuilder>();
             var error = Assert.ThrowsAny<Exception>(() => new UnitOfWorkFactory(container).Create<NavigationUnitOfWork>());
             Assert.IsAssignableFrom<SqlException>(error.GetBaseException());
+        }
+
+        // Sets a property as Entity Framework does when it loads a row, setters kept from callers too.
+        private static T Loaded<T>(T model, string property, object value)
+        {
+            typeof(T).GetProperty(property, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(model, value);
+            return model;
+        }
+
+        [Fact]
+        public void AGroupsSimpleTaxRateLeavesOutATaxWhoseRateStartsLater()
+        {
+            TaxRateGroupTypeModel Tax(int startsInDays, decimal rate)
+            {
+                var type = new TaxRateTypeModel { TaxRateOptions = TaxRateOptions.Amount };
+                Loaded(type, "EffectiveDates", new List<TaxRateTypeEffectiveDatesModel> { new TaxRateTypeEffectiveDatesModel { EffectiveDate = DateTime.Today.AddDays(startsInDays), RatePercent = rate } });
+                return Loaded(new TaxRateGroupTypeModel(), "TaxRateType", type);
+            }
+
+            var group = Loaded(new TaxRateGroupModel(), "TaxRateGroupTypes", new List<TaxRateGroupTypeModel> { Tax(-30, 6m), Tax(30, 1.5m) });
+            Loaded(group, "TaxRateGroupAssignments", new List<TaxRateGroupAssignment>());
+
+            Assert.Equal(6m, group.GetSimpleTaxRate());
+        }
+
+        [Fact]
+        public void AnItemsPiecesTakeEachLinkedItemsPiecesOnce()
+        {
+            var pieces = new[] { new PieceModel(), new PieceModel(), new PieceModel() };
+            var items = pieces.Select(piece => { var item = new ItemModel(); item.Pieces.Add(piece); return item; }).ToArray();
+            // The item holds an accessory item, which holds one of its own.
+            for (int i = 0; i < 2; i++)
+            {
+                var links = (ICollection<ComponentLinkedItemModel>)typeof(ItemModel).GetProperty("ChildComponentLinkItems", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(items[i]);
+                links.Add(Loaded(new ComponentLinkedItemModel(), "Item", items[i + 1]));
+            }
+
+            Assert.Equal(pieces, items[0].GetAllPieces());
         }
     }
 }
