@@ -1539,7 +1539,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 if (phoneType != null)
                 {
                     phoneNumbers.Add(CreateNewPhoneNumber(contactToImport.FaxNumber, primaryContact.Id, phoneType,
-                        !primaryContact.PhoneNumbers.Any()));
+                        !PhoneNumberBC.GetNonBlankPhoneNumbers(phoneNumbers).Any()));
                 }
             }
             if (contactToImport.OtherPhoneNumber != null)
