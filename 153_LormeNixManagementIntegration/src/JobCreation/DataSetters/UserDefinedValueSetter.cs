@@ -109,7 +109,7 @@ namespace LormeNix.Management.Integration.JobCreation.DataSetters
                     if (udv.UserDefinedField.DataType == LormeNix.Common.BusinessEntities.DataType.Date)
                     {
                         DateTime dtValue;
-                        if (DateTime.TryParseExact(udvData.Value, "yyyy-MM-dd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out dtValue))
+                        if (DateTime.TryParseExact(udvData.Value, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dtValue))
                         {
                             udv.FieldValue = dtValue.ToString("d", System.Globalization.CultureInfo.CurrentCulture);
                         }
