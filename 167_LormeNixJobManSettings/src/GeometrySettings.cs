@@ -155,7 +155,7 @@ namespace LormeNix.JobManSettings
 
         /// <summary>
         /// Copies into the existing member objects, so references held elsewhere stay valid. Any of
-        /// them being null would throw. StandardWebbingSettings is not copied.
+        /// them being null would throw.
         /// </summary>
         public virtual void Copy(GeometrySettings from)
         {
@@ -170,6 +170,7 @@ namespace LormeNix.JobManSettings
             PreferredPanelLengths.Copy(from.PreferredPanelLengths);
             ProfLayInfo.Copy(from.ProfLayInfo);
             SpliceDefaults.Copy(from.SpliceDefaults);
+            StandardWebbingSettings.Copy(from.StandardWebbingSettings);
             MVSettings.Copy(from.MVSettings);
         }
 
