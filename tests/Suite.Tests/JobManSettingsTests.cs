@@ -28,5 +28,30 @@ namespace Suite.Tests
             jig.Copy(new JigInfo { SettingName = "Shop", StepHBy_Df = 4f, UnitType_Df = JigUnitType.CLICKS });
             Assert.Equal(new object[] { "Mine", 4f, JigUnitType.CLICKS }, new object[] { jig.SettingName, jig.StepHBy_Df, jig.UnitType_Df });
         }
+
+        [Fact]
+        public void AGeometryCloneKeepsTheWebbingProfiles()
+        {
+            var shop = new GeometrySettings();
+            shop.StandardWebbingSettings.StandardProfiles[3, 4, 1] = "W-3";
+            var clone = (GeometrySettings)shop.Clone();
+            Assert.Equal("W-3", clone.StandardWebbingSettings.StandardProfiles[3, 4, 1]);
+            Assert.NotSame(shop.StandardWebbingSettings, clone.StandardWebbingSettings);
+        }
+
+        [Fact]
+        public void TheDefaultOversizedDepthIsFiveAndAHalfInEveryCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(5.5, new PreferredPanelLengths().OversizedDepth);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
