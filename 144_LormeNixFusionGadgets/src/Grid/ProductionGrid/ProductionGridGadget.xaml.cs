@@ -352,7 +352,7 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
 
             // Columns are ordered by VisibleIndex so the copied fields match the order shown on
             // screen.
-            foreach (var column in _resultGrid.Columns.OrderBy(c => c.VisibleIndex))
+            foreach (var column in _resultGrid.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex))
             {
                 columns.Add(column.FieldName);
                 captions.Add(column.HeaderCaption as string);
