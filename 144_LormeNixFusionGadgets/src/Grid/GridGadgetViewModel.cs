@@ -331,7 +331,7 @@ public partial class GridGadgetViewModel : BaseGridGadget, IPlugin, IHistoryReco
         {
             if (_changeTracker == null || !_changeTracker.HasChanges)
             {
-                if (!Enumerable.Any(Enumerable.OfType<DXDialogWindow>((IEnumerable)Application.Current.Windows), (DXDialogWindow x) => x.Owner.GetType() == typeof(DashboardShell) && x.DataContext is DevExpress.Xpf.Core.ConditionalFormattingManager.ManagerViewModel))
+                if (!Enumerable.Any(Enumerable.OfType<DXDialogWindow>((IEnumerable)Application.Current.Windows), (DXDialogWindow x) => x.Owner?.GetType() == typeof(DashboardShell) && x.DataContext is DevExpress.Xpf.Core.ConditionalFormattingManager.ManagerViewModel))
                 {
                     if (base.DataSourceView != null)
                     {
