@@ -355,7 +355,7 @@ namespace LormeNix.Management.Common.UI.Maps
                     int travelTimeInMinutes = -1;
                     // The route runs from the facility name to the geocoded site, which is passed
                     // as a "latitude,longitude" text.
-                    string[] addresses = { facilityName, $"{location.Latitude},{location.Longitude}" };
+                    string[] addresses = { facilityName, FormattableString.Invariant($"{location.Latitude},{location.Longitude}") };
 
                     if (_mappingService.GetRouteDrivingDistanceAndTime(credentials, addresses, out distance, out travelTimeInMinutes))
                     {
