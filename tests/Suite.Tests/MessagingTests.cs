@@ -66,6 +66,13 @@ namespace Suite.Tests
             Assert.Equal("rabbitmq://127.0.0.1:5672/suite/q", builder.GetUriToQueue().ToString());
         }
 
+        [Fact]
+        public void AzureBusUri_NamesTheTemporaryQueueOnTheNamespace()
+        {
+            var builder = new MassTransitAzureBusUriBuilder { NameSpace = "suite", TemporaryQueue = "q" };
+            Assert.Equal("sb://suite.servicebus.windows.net/q", builder.GetUriToQueue().ToString());
+        }
+
         // Receives on its named queue, as BusEndpoint registers its consumers.
         class ReceivingEndpoint : MassTransitEndpoint
         {
