@@ -134,7 +134,7 @@ namespace LormeNix.Foundation.UI.Validation.Rules
                         // With Precision 2, the value "1.234" splits into "1" and "234", which has
                         // three digits, so it fails. Splitting uses the decimal separator of
                         // cultureInfo, but decimal.TryParse above parses with the current culture.
-                        string[] pair = strValue.Split(new string[] { cultureInfo.NumberFormat.NumberDecimalSeparator }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] pair = strValue.Split(new string[] { cultureInfo.NumberFormat.NumberDecimalSeparator }, StringSplitOptions.None);
                         result = pair.Length > 1 ? pair[1].Length <= this.Precision : true;
                     }
                     break;
