@@ -308,7 +308,7 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
                     // Data is not reloaded while a conditional formatting manager dialog owned by
                     // the dashboard shell is open, so the grid columns it works on are not
                     // regenerated underneath it.
-                    if (!Application.Current.Windows.OfType<DXDialogWindow>().Any(x=> x.Owner.GetType() == typeof(DashboardShell) && x.DataContext is ConditionalFormattingManager.ManagerViewModel))
+                    if (!Application.Current.Windows.OfType<DXDialogWindow>().Any(x=> x.Owner?.GetType() == typeof(DashboardShell) && x.DataContext is ConditionalFormattingManager.ManagerViewModel))
                     {
                         if (DataSourceView != null)
                         {
@@ -367,7 +367,14 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         /// </summary>
         private async void GetProductionValues()
         {
-            await _productionIntegrationService.SendProductionGroupInfoRequest(_endpoint, DataSourceView, Settings);
+            try
+            {
+                await _productionIntegrationService.SendProductionGroupInfoRequest(_endpoint, DataSourceView, Settings);
+            }
+            catch (Exception)
+            {
+                // When the request fails, the grid keeps the production figures it already shows.
+            }
 
         }
 
@@ -515,6 +522,10 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         protected override void Close()
         {
             _view.PersistCustomizationControlsByEntity();
+            if (_endpoint.IsRunning)
+            {
+                _endpoint.StopAsync();
+            }
             base.Close();
         }
 
@@ -560,16 +571,12 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         {
             foreach (DataRow dataRow in DataSourceView.Rows)
             {
-                // Rows are paired with DefaultView by their index in Rows. This assumes the
-                // default view is unsorted and unfiltered. IndexOf also makes the loop quadratic
-                // in the row count.
-                var dataRowView = this.DataSourceView.DefaultView[this.DataSourceView.Rows.IndexOf(dataRow)];
                 // Rows are matched to production figures by the "GroupsID" column, so that column
                 // must exist and hold a non-null long; a missing column throws, and a DBNull value
                 // makes the cast throw InvalidCastException.
-                if (gpir.GroupProductionInfos.Any(gpi => gpi.GroupId == (long)dataRowView.Row["GroupsID"]))
+                if (gpir.GroupProductionInfos.Any(gpi => gpi.GroupId == (long)dataRow["GroupsID"]))
                 {
-                    var groupProductionInfo = gpir.GroupProductionInfos.First(gpi => gpi.GroupId == (long)dataRowView.Row["GroupsID"]);
+                    var groupProductionInfo = gpir.GroupProductionInfos.First(gpi => gpi.GroupId == (long)dataRow["GroupsID"]);
                     if (groupProductionInfo.TotalNominalVolume != 0)
                     {
                         if (DataSourceView.Columns.Contains("Production Nominal Volume Assembled"))
@@ -615,11 +622,10 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         {
             foreach (DataRow dataRow in DataSourceView.Rows)
             {
-                var dataRowView = this.DataSourceView.DefaultView[this.DataSourceView.Rows.IndexOf(dataRow)];
                 // Each structure row is keyed by its "ID" column, and the call that turns it into
                 // group ids is made once per row. A large result set therefore makes one lookup
                 // per structure.
-                var groups = _groupManagerBC.GetGroupIdsFromStructureId((long)dataRowView.Row["ID"]);
+                var groups = _groupManagerBC.GetGroupIdsFromStructureId((long)dataRow["ID"]);
                 var productionPiecesCut = 0.0f;
                 var productionTotalPieces = 0.0f;
                 var productionNominalVolumeAssembled = 0.0f;
