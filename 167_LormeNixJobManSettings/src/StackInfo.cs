@@ -127,6 +127,7 @@ namespace LormeNix.JobManSettings
 			// in Clone.
 			StackedMember	= from.StackedMember;
 			StackMaterial	= from.StackMaterial;
+			_stackMaterialID	= from.StackMaterialID;
 			for (int i = 0; i < 2; i++)
 			{
 				Extension[i] = from.Extension[i];
