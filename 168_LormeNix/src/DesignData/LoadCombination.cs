@@ -50,7 +50,7 @@ namespace LormeNix.DesignData
 		public double this[int i]
 		{
 			// Any index outside 0 to 33 reads as 0.0. An index inside that range still needs the
-			// factor array to be long enough, and after Initialize the array is empty.
+			// factor array to be long enough, and after Initialize the array holds 34 zero factors.
 			get { return (i< 0 || i >= 34)? 0.0: LCombFact[i]; } 
 		}
 		public double this[LoadSubSetEnum loadSubset]
@@ -77,9 +77,9 @@ namespace LormeNix.DesignData
 			DOLNail = 0;
 			DOLPlate = 0;
 			TestsOn = "";
-			// The factor array starts empty, so the indexer fails for indexes 0 to 33 until a full
-			// array is assigned.
-			this.LCombFact = new double[0];
+			// The factor array starts with 34 zero factors, so the indexer can read indexes 0 to 33
+			// before a full array is assigned.
+			this.LCombFact = new double[34];
 		}
 		#endregion
 
