@@ -852,6 +852,8 @@ namespace LormeNix.DesignData
                 //If we just removed the main member, reset the main member index to invalid.
                 if (index == this.iMain_member)
                     this.iMain_member = -1;
+                else if (index < this.iMain_member)
+                    this.iMain_member = this.iMain_member - 1;
             }
         }
 
