@@ -247,7 +247,7 @@ namespace LormeNix.DesignData
             {
                 return false;
             }
-            if(Ct <= 0.001f)
+            if(Ctl <= 0.001f)
             {
                 return false;
             }
