@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using LormeNix.TrussBase;
 
 
@@ -63,9 +64,9 @@ namespace LormeNix.Information
             String[] strArray = _analyzeDate.Split(' ');
             if (strArray[0].Contains(".")) // version.seconds
             {
-              // Example: "4.125 xyz" gives 4.125 * 1000 = 4125. float.Parse uses the current
+              // Example: "4.125 xyz" gives 4.125 * 1000 = 4125. float.Parse uses the invariant
               // culture and throws on a token it cannot read.
-              retVal = (int)(float.Parse(strArray[0]) * 1000.0f);
+              retVal = (int)(float.Parse(strArray[0], CultureInfo.InvariantCulture) * 1000.0f);
             }
           }
           return retVal;
