@@ -465,11 +465,11 @@ namespace LormeNix.Modifications
             }
             else if (FloorType == Defaults.AtticFloorTypeEnum.Tie || FloorType == Defaults.AtticFloorTypeEnum.Seat)
             {
-                // Reads the field directly, so a material that exists only as a saved id is not
-                // looked up here and the 2 × bottom-width branch is used instead.
-                if (material != null)
+                // Reads through the Material property, so a material that exists only as a saved
+                // id is looked up here; the 2 × bottom-width branch is used when none is found.
+                if (Material != null)
                 {
-                    height = FRoomHeight + this.material.Depth + fBottomWidth;
+                    height = FRoomHeight + this.Material.Depth + fBottomWidth;
                 }
                 else
                     height = FRoomHeight + 2 * fBottomWidth;
