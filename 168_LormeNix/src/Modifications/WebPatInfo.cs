@@ -431,9 +431,10 @@ namespace LormeNix.Modifications
 				this.FirstWebLengthRight = this.WebLength;
 				this.DefineInitialWebLengths = false;
 			}
-			// InitalizeStrongbacksAtChase is not called here, so LeftSideOfChase and InsideOfChase
-			// stay false for objects built from properties.
+			// InitalizeStrongbacksAtChase sets AddStrongbackToChase, LeftSideOfChase and InsideOfChase
+			// from the properties.
 			this.InitializeStrongbacks(properties);
+			this.InitalizeStrongbacksAtChase(properties);
 			this.AltFloatingChasePosition = properties.UseAlternateFloatingChaseLocation;
 			this.WebToBearing = properties.IsOppositeEndToBearing;
 			this.NumberOfDoubledWebs = properties.NumberOfWebsToDouble;
@@ -573,6 +574,7 @@ namespace LormeNix.Modifications
 		{
 			if (properties.IncludeStrongbackAtChase != IncludeStrongbackEnum.None)
 			{
+				this.AddStrongbackToChase = true;
 				// CenterChaseLineFromBegin counts as the left side but not as inside. RightOutside
 				// counts as inside but not as the left side.
 				this.LeftSideOfChase = 
@@ -688,13 +690,9 @@ namespace LormeNix.Modifications
 				w.Direction = FloorWebDirection.Left;
 			w.FirstWebLengthLeft	= this.FirstWebLengthRight;
 			w.FirstWebLengthRight	= this.FirstWebLengthLeft;
-			// The start locations only swap for Left, ChaseCentered or the enum's default value.
-			// For Left only StartLeft is changed, and for Right only StartRight, so in those cases
-			// one start keeps its old value.
-			if (this.Direction == FloorWebDirection.Left || this.Direction == FloorWebDirection.ChaseCentered || this.Direction == default(FloorWebDirection))
-				w.StartLeft = this.StartRight;
-			if (this.Direction == FloorWebDirection.Right || this.Direction == FloorWebDirection.ChaseCentered || this.Direction == default(FloorWebDirection))
-				w.StartRight = this.StartLeft;
+			// The start locations always swap.
+			w.StartLeft = this.StartRight;
+			w.StartRight = this.StartLeft;
 			// FixedEnd always flips. Any value other than UseRightSide becomes UseRightSide.
 			w.FixedEnd				= this.FixedEnd == FixedEndEnum.Right ? FixedEndEnum.Left : FixedEndEnum.Right;
 			return w;
