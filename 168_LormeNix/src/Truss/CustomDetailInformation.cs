@@ -138,6 +138,8 @@ namespace LormeNix.Truss
         {
             bool compareResult = true;
             CustomDetailInformation compareTo = infoToCheck as CustomDetailInformation;
+            if (compareTo == null)
+                return false;
             if (_savedInfo != compareTo.SavedInfo)
                 compareResult = false;
             else
