@@ -255,8 +255,8 @@ namespace LormeNix.Truss
     {
       bool AreLoadingOptionsEqual()
       {
-        // Loading options are equal only when both are present and Equals holds. If either one is
-        // null, the conditions differ, even when both are null.
+        // Loading options are equal when both are null, or when both are present and Equals holds.
+        // If only one is null, the conditions differ.
         if (_loadingOptions != null && condition._loadingOptions != null)
         {
           if (!_loadingOptions.Equals(condition._loadingOptions))
@@ -264,7 +264,7 @@ namespace LormeNix.Truss
             return false;
           }
         }
-        else if (_loadingOptions == null || condition._loadingOptions == null)
+        else if (_loadingOptions != null || condition._loadingOptions != null)
         {
           return false;
         }
@@ -591,6 +591,14 @@ namespace LormeNix.Truss
       for (int i = removedIndexPointer.Count - 1; i >= 0; i--)
       {
         _conditions.RemoveAt(removedIndexPointer[i]);
+        if (removedIndexPointer[i] < _currentConditionIndex)
+        {
+          _currentConditionIndex--;
+        }
+      }
+      if (_currentConditionIndex >= _conditions.Count)
+      {
+        _currentConditionIndex = _conditions.Count - 1;
       }
     }
 
@@ -617,10 +625,10 @@ namespace LormeNix.Truss
         if (_currentConditionIndex >= index)
         {
           // When a condition at or before the current one is removed, the current index steps back
-          // one. Removing index 0 wraps to what becomes the last entry. For example, with 3
-          // conditions, removing index 0 sets the current index to 1, which is the last of the 2
-          // that remain.
-          _currentConditionIndex = index > 0 ? (index - 1) : (_conditions.Count - 2);
+          // one. Removing index 0 while it is current wraps to what becomes the last entry. For
+          // example, with 3 conditions, removing index 0 while it is current sets the current index
+          // to 1, which is the last of the 2 that remain.
+          _currentConditionIndex = _currentConditionIndex > 0 ? (_currentConditionIndex - 1) : (_conditions.Count - 2);
         }
         _conditions.RemoveAt(index);
       }
