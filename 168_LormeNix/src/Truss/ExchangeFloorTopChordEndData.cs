@@ -77,10 +77,10 @@ namespace LormeNix.Truss
             _autoCalculateAdditionalTopChordLength = from.AutoCalculateAdditionalTopChordLength;
             _autoTrimAdditionalTC = from.AutoTrimAdditionalTC;
             _bearingGap = from.BearingGap;
-            // Sets the field directly, bypassing the BlockMaterial setter, so _blockMaterialID
-            // stays Guid.Empty. The getter therefore cannot reload this material once it has been
+            // Goes through the BlockMaterial setter, so _blockMaterialID is recorded. The getter
+            // can therefore reload this material once it has been
             // lost in serialization.
-            _blockMaterial = from.BlockMaterial;
+            BlockMaterial = from.BlockMaterial;
             _bottomChordHoldBack = from.BottomChordHoldBack;
             _cutBottomChordByVerticals = from.CutBottomChordByVerticals;
             _doubleWeb = from.DoubleWeb;
