@@ -42,7 +42,7 @@ namespace LormeNix.Truss
             // This assignment goes through the private setter, not straight to the field, so
             // _blockMaterialID is filled in. Skipping the setter would lose the material after
             // deserialization.
-            _blockMaterial = from.BlockMaterial;
+            BlockMaterial = from.BlockMaterial;
 
             _addAdditionalTopChord = from.AddAdditionalTopChord;
             _additionalTopChordPly = from.AdditionalTopChordPly;
