@@ -459,9 +459,8 @@ namespace LormeNix.Truss
             this.PrimaryMember = (WoodMember)hingeDetail.PrimaryMember;
             this.SecondaryMember = (WoodMember)hingeDetail.SecondaryMember;
             this.GapMember = (Member)hingeDetail.GapMember;
-            // Throws if hingeDetail.PerpendicularLine is null, unlike GapMember, which may be
-            // null.
-            this.PerpendicularLine = (Member)hingeDetail.PerpendicularLine.Member;
+            // A null hingeDetail.PerpendicularLine leaves the line null, as GapMember may be.
+            this.PerpendicularLine = (Member)hingeDetail.PerpendicularLine?.Member;
             this.IsOnSplice = hingeDetail.IsOnSplice;
             // Both a null and an empty End list become null here, not an empty array.
             if (hingeDetail.End != null && hingeDetail.End.Count > 0)
@@ -477,14 +476,14 @@ namespace LormeNix.Truss
             {
                 this.End = null;
             }
-            // An empty misc list also becomes null; a null entry in the list throws on .Member.
+            // An empty misc list also becomes null; a null entry in the list stays a null slot.
             if (hingeDetail.MiscellaneousLines != null && hingeDetail.MiscellaneousLines.Count > 0)
             {
                 Int32 cnt = hingeDetail.MiscellaneousLines.Count;
                 this.Misc = new Member[cnt];
                 for (int i = 0; i < cnt; i++)
                 {
-                    this.Misc[i] = (Member) hingeDetail.MiscellaneousLines[i].Member;
+                    this.Misc[i] = (Member) hingeDetail.MiscellaneousLines[i]?.Member;
                 }
             }
             else
@@ -493,8 +492,8 @@ namespace LormeNix.Truss
             }
             this.OriginMbr = (WoodMember)hingeDetail.OriginMember;
             this.HingeHeight = hingeDetail.HingeHeight;
-            // HingeHeightLine must be non-null here or the constructor throws.
-            this.HingeHeightLine = (Member) hingeDetail.HingeHeightLine.Member;
+            // A null HingeHeightLine leaves the height line null.
+            this.HingeHeightLine = (Member) hingeDetail.HingeHeightLine?.Member;
             this.Location = hingeDetail.Location;
             this.DetailID = hingeDetail.DetailID;
             this.IsMovable = hingeDetail.IsMovable;
@@ -633,9 +632,10 @@ namespace LormeNix.Truss
                     copy.Misc[i] = this.Misc[i];
             }
 
-            // The caches _miscLines and _end are still shared with the original after
-            // MemberwiseClone.
+            // The caches _miscLines and _end are dropped on the copy so it builds its own lists.
             copy.End = this.End == null ? null : (Int32[])this.End.Clone();
+            copy._miscLines = null;
+            copy._end = null;
 
             return copy;
         }
