@@ -234,10 +234,10 @@ namespace LormeNix.Truss
         float ILayinGableStudOptions.MinimumStudLength => _minimumStudLength;
 
         /// <summary>
-        /// This throws when no jack list has been set, which is the default state after the
-        /// parameterless constructor.
+        /// This gives an empty array when no jack list has been set, which is the default state
+        /// after the parameterless constructor.
         /// </summary>
-        Point2D[] ILayinGableStudOptions.JackLocations => _jackLocations.ToArray();
+        Point2D[] ILayinGableStudOptions.JackLocations => _jackLocations?.ToArray() ?? new Point2D[0];
 
         /// <summary>
         /// This object only holds data, so a rebuild never asks it to look up jacks.
