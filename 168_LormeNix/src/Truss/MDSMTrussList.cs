@@ -119,8 +119,8 @@ namespace LormeNix.Truss
         {
             if (array != null)
             {
-                // Items go into a new Truss array, not the caller's ITruss array, so the caller's
-                // array is left unchanged by this copy.
+                // Items go into a new Truss array first and are then copied into the caller's
+                // ITruss array.
                 Truss[] castArray = new Truss[array.Length];
                 for (int i = 0; i < castArray.Length; i++)
                 {
@@ -128,6 +128,7 @@ namespace LormeNix.Truss
                 }
 
                 CopyTo(castArray, arrayIndex);
+                System.Array.Copy(castArray, arrayIndex, array, arrayIndex, Count);
             }
         }
 
