@@ -267,10 +267,10 @@ namespace LormeNix.Truss
             Member firstmember = this.FirstMember;
             _members.Remove(removedMember);
 
-            // Removing the head or the tail needs no relinking; otherwise the predecessor is
+            // Removing the head needs no relinking; otherwise the predecessor is
             // pointed past the removed member.
             if (firstmember != removedMember)
-                if (removedMember.NextMember != null)  // not last in list
+                if (firstmember != null)  // walk the chain from the head
                 {
                     for (Member lastmember = firstmember;
                          lastmember != null;
@@ -326,6 +326,8 @@ namespace LormeNix.Truss
             // Found by walking the chain before the add, so Add costs time in proportion to the
             // chain length.
             Member last = LastMember;
+            while (last != null && last.NextMember != null)
+                last = last.NextMember;
             if (last != null)
             {
                 last.NextMember = mbr;
@@ -517,9 +519,11 @@ namespace LormeNix.Truss
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             // An empty list is stored as null; AllMembers recreates it on demand.
+            List<Member> members = _members;
             if (_members != null && _members.Count == 0)
                 _members = null;
             SerializationHelper.GetFieldData(this, info, context);
+            _members = members;
 
         }
 
