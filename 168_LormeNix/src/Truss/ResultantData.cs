@@ -107,7 +107,7 @@ namespace LormeNix.Truss
 			var _db = new ResultantData
 			{
 				_analogModel = new AnalogModel(),
-				_analysisModel = new AnalysisModel(),
+				_analysisModel = truss.AnalysisModel,
 				_designData = (TrussDesignData)truss.DesignDataBuilder.Clone(),
 				_loadModifications = (LoadModifications)truss.LoadChanges.Clone(),
 				_connections =  (ExternalConnections)truss.Pieces.ExternalConnections.Clone(),
@@ -118,6 +118,7 @@ namespace LormeNix.Truss
 			// choices are kept.
 			_db.SetupMemberCrossReferences(truss.Pieces.Members);
 			_db.SaveMemberBracingData(truss.Pieces.Members);
+			_db._analysisModel = new AnalysisModel();
 			return _db;
 		}
 		#endregion
