@@ -123,13 +123,18 @@ namespace LormeNix.Truss
             if (!startNearEqual || !endNearEqual)
             {
                 // When only the end differs, an X match with a Y mismatch is Length, and an X
-                // mismatch with a Y match is Width. If both X and Y differ at that end, no flag is
-                // set here.
+                // mismatch with a Y match is Width. If both X and Y differ at that end, it is
+                // Position.
                 if (startNearEqual && !endNearEqual)
                 {
                     if (endXNearEqual && !endYNearEqual)
                     {
                         differences |= DifferenceStatusBearingEnum.Length;
+                    }
+
+                    if (!endXNearEqual && !endYNearEqual)
+                    {
+                        differences |= DifferenceStatusBearingEnum.Position;
                     }
 
                     if (!endXNearEqual && endYNearEqual)
@@ -145,6 +150,11 @@ namespace LormeNix.Truss
                     if (startXNearEqual && !startYNearEqual)
                     {
                         differences |= DifferenceStatusBearingEnum.Length;
+                    }
+
+                    if (!startXNearEqual && !startYNearEqual)
+                    {
+                        differences |= DifferenceStatusBearingEnum.Position;
                     }
 
                     if (!startXNearEqual && startYNearEqual)
@@ -380,7 +390,7 @@ namespace LormeNix.Truss
 
         public IEnumerable<StandaloneBearingData> StandaloneBearings(Point2D offset)
         {
-            foreach (StructureBearing bearing in bearings)
+            foreach (StructureBearing bearing in Bearings)
             {
                 yield return bearing.StandaloneBearingData(offset);
             }
