@@ -596,7 +596,7 @@ namespace LormeNix.Truss
 			{
 				return false;
 			}
-			if (data1.VerticalOffset != data2.VerticalOffset)
+			if (!Tolerance.IsNearEqual(data1.VerticalOffset, data2.VerticalOffset))
 			{
 				return false;
 			}
