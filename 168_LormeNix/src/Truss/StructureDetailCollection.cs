@@ -268,7 +268,7 @@ namespace LormeNix.Truss
 		/// Storing the offset will allow the detail to be relocated were it needs to be.</param>
 		public void MoveDetail(ITrussDetail detail, Point2D newLocation, Point2D offset)
 		{
-			StructureDetail originalDetail = detail as StructureDetail;
+			StructureDetail originalDetail = StructureDetails.FirstOrDefault(d => ReferenceEquals(d, detail));
 			// didn't work, see if we have something that matches by this point
 			if (originalDetail == null)
 			{
