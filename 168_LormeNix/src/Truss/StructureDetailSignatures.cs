@@ -103,25 +103,29 @@ namespace LormeNix.Truss
 			//we have to loop in two different loops to make sure both are the same
 			int outerSameCount = 0;
 			int innerSameCount = 0;
+			List<StructureDetailSignature> unmatchedRhs = new List<StructureDetailSignature>(rhs);
 			foreach (StructureDetailSignature lhsSignature in lhs)
 			{
-				foreach (StructureDetailSignature rhsSignature in rhs)
+				for (int i = 0; i < unmatchedRhs.Count; i++)
 				{
-					if (lhsSignature.AreSame(rhsSignature))
+					if (lhsSignature.AreSame(unmatchedRhs[i]))
 					{
 						outerSameCount++;
+						unmatchedRhs.RemoveAt(i);
 						break;
 					}
 				}
 			}
 
+			List<StructureDetailSignature> unmatchedLhs = new List<StructureDetailSignature>(lhs);
 			foreach (StructureDetailSignature rhsSignature in rhs)
 			{
-				foreach (StructureDetailSignature lhsSignature in lhs)
+				for (int i = 0; i < unmatchedLhs.Count; i++)
 				{
-					if (lhsSignature.AreSame(rhsSignature))
+					if (unmatchedLhs[i].AreSame(rhsSignature))
 					{
 						innerSameCount++;
+						unmatchedLhs.RemoveAt(i);
 						break;
 					}
 				}
