@@ -68,21 +68,23 @@ namespace LormeNix.Truss
 				return false;
 			}
 
-			// Count alone is compared, then each chord here must have some match there; two chords
-			// here can match the same one there.
+			// Count alone is compared, then each chord here must have some match there; each chord
+			// there can be matched only once.
 			if (newDroppedTopChords.Count != Count)
 			{
 				return false;
 			}
 
+			List<StructureDropTopChord> unmatchedDropTopChords = new(newDroppedTopChords.GetDropTops);
 			foreach (StructureDropTopChord dropTop in GetDropTops)
 			{
 				bool foundMatchingDropTopChord = false;
-				foreach (StructureDropTopChord otherDropTopChord in newDroppedTopChords.GetDropTops)
+				for (int j = 0; j < unmatchedDropTopChords.Count; j++)
 				{
-					if (dropTop.AreSameDropTopChord(otherDropTopChord))
+					if (dropTop.AreSameDropTopChord(unmatchedDropTopChords[j]))
 					{
 						foundMatchingDropTopChord = true;
+						unmatchedDropTopChords.RemoveAt(j);
 						break;
 					}
 				}
