@@ -1318,8 +1318,8 @@ namespace LormeNix.Truss
                 {
                     // Mirrors about the anchor X and then shifts. Since profileOffset X is this
                     // anchor X minus the other anchor X, the mirrored anchor lands on this truss's
-                    // anchor. Example: anchor 10, offset 5, x 4 becomes 11.
-                    pt = new Point2D((2.0f * anchorPoint.X) - profilePoints[index].X - profileOffset.X,
+                    // anchor. Example: anchor 10, offset 5, x 4 becomes 21.
+                    pt = new Point2D((2.0f * anchorPoint.X) - profilePoints[index].X + profileOffset.X,
                         profilePoints[index].Y + profileOffset.Y);
                 }
                 else
@@ -1597,7 +1597,7 @@ namespace LormeNix.Truss
 
                         // Determine whether the line segments are parallel or not
                         if (!LineSeg2DUtils.AreLsegsParallel(thisBCSeg, otherBCSeg,
-                                ToleranceDistance))
+                                ToleranceAngle))
                         {
                             variantProfile = false;
                             break;
