@@ -782,6 +782,7 @@ namespace LormeNix.Truss
 			descriptivetruss = false;
 			repairTruss = false;
 			piggybackBaseTruss = false;
+			piggybackCapTruss = false;
 			layinGable = false;
 			stackedrafter = false;
 			splicedrafter = false;
@@ -1389,7 +1390,10 @@ namespace LormeNix.Truss
 				singlerafter = from.singlerafter;
 				isAutoStubPossible = from.IsAutoStubPossible;
 				useAutoStubLogic = from.UseAutoStubLogic;
-				useStructureDetails = from.useStructureDetails;
+				useStructureDetails = from.UseStructureDetails;
+				structureDetailSignatures = from.structureDetailSignatures;
+				structureEndHeelDetails = from.structureEndHeelDetails;
+				structureOverhangDetails = from.structureOverhangDetails;
 				valleyRafter = from.ValleyRafter;
 				StructureBearings.Copy(from.StructureBearings);
 				StructureInfillAreas.Copy(from.StructureInfillAreas);
