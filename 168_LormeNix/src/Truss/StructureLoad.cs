@@ -551,22 +551,25 @@ namespace LormeNix.Truss
             }
 
             // Load values are matched without regard to order. Each incoming value adds to the
-            // count once at most, when any value in this load is within tolerance of it. So [2, 5]
-            // matches [5, 2].
+            // count once at most, when a not yet matched value in this load is within tolerance of
+            // it. So [2, 5] matches [5, 2].
+            bool[] matched = new bool[this.load.Length];
             foreach (float load in comingLoad.load)
             {
                 found = false;
-                foreach (float thisLoad in this.load)
+                for (int j = 0; j < this.load.Length; j++)
                 {
+                    float thisLoad = this.load[j];
                     scale = Math.Max(Math.Abs(load), Math.Abs(thisLoad));
                     // The Max with the bare tolerance keeps values near zero from needing an exact
                     // match. A scale of 0 would otherwise give a limit of 0.
-                    if (Math.Abs(load - thisLoad) < Math.Max(tolerance * scale, tolerance))
+                    if (!matched[j] && Math.Abs(load - thisLoad) < Math.Max(tolerance * scale, tolerance))
                     {
                         if (found == false)
                         {
                             count++;
                             found = true;
+                            matched[j] = true;
                             continue;
                         }
                     }
