@@ -40,9 +40,9 @@ namespace LormeNix.Truss
 			return true;
 		}
 		/// <summary>
-		/// Mirrors each stub, then swaps the first two entries when they are a left end followed by
-		/// a right end. After mirroring, a former right end that led the list is now a left end in
-		/// slot 0, so the left-first pair order is kept.
+		/// Mirrors each stub, then swaps the first two entries when they are a right end followed by
+		/// a left end. After mirroring, a former left end that led the list is now a right end in
+		/// slot 0, so the swap keeps the left-first pair order.
 		/// </summary>
 		public static void ReverseLeftRight(List<StructureStubDetail> stubDetails)
 		{
@@ -50,7 +50,7 @@ namespace LormeNix.Truss
 			{
 				stubDetail.ReverseLeftRight();
 			}
-			if (stubDetails.Count > 1 && stubDetails[0].IsLeftEndStub && stubDetails[1].IsRightEndStub)
+			if (stubDetails.Count > 1 && stubDetails[0].IsRightEndStub && stubDetails[1].IsLeftEndStub)
 			{
 				StructureStubDetail intermediary = stubDetails[0];
 				stubDetails[0] = stubDetails[1];
