@@ -1160,14 +1160,13 @@ namespace LormeNix.Truss
         }
 
         /// <summary>
-        /// This returns the backing field directly and does not trigger the lazy lookup, so after
-        /// deserialization it can be null even though SheathingMaterial would resolve a material.
+        /// This reads through SheathingMaterial, so the lazy lookup runs after deserialization.
         /// </summary>
         IMaterial IInfill.SheathingMaterial
         {
             get
             {
-                return this.sheathingMaterial;
+                return this.SheathingMaterial;
             }
         }
 
@@ -1900,9 +1899,8 @@ namespace LormeNix.Truss
                 }
                 if (this.SheathingMaterial != null && checkInfillarea.SheathingMaterial != null)
                 {
-                    // This requires the ID and the category to both differ before reporting a
-                    // change, unlike AreSame, where either one differing is enough.
-                    if (this.SheathingMaterial.Id != checkInfillarea.SheathingMaterial.Id &&
+                    // As in AreSame, either the ID or the category differing is enough.
+                    if (this.SheathingMaterial.Id != checkInfillarea.SheathingMaterial.Id ||
                         this.SheathingMaterial.MaterialCategoriesId != checkInfillarea.SheathingMaterial.MaterialCategoriesId)
                     {
                         return false;
