@@ -159,7 +159,7 @@ namespace LormeNix.Truss
             {
                 // Point is not inside so generate another point.
                 // This point is the mid point for the edit of the polgon.
-                for (int i = 1; i < poly.Count; ++i)
+                for (int i = 0; i < poly.Count; ++i)
                 {
                     // Wraps to vertex 0 past the last vertex. For a 4-point polygon, i = 3 gives
                     // n1 = 0 and n2 = 1.
@@ -229,7 +229,7 @@ namespace LormeNix.Truss
                 infillAreas.Add(newGableInfill);
             }
 
-            return false;
+            return foundInfillArea != null;
         }
 
         /// <summary>
