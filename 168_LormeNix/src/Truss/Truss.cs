@@ -314,14 +314,14 @@ namespace LormeNix.Truss
 		}
 
 		/// <summary>
-		/// The fourth field repeats TopDead rather than a bottom dead value.
+		/// The fourth field is the bottom dead value.
 		/// </summary>
 		public override String Loading
 		{
 			get
 			{
 				return string.Format("{0}~{1}~{2}~{3}", Defaults.BuildingCodeSettings.LoadingOptions.TopLive, Defaults.BuildingCodeSettings.LoadingOptions.TopDead,
-					Defaults.BuildingCodeSettings.LoadingOptions.BotLive, Defaults.BuildingCodeSettings.LoadingOptions.TopDead);
+					Defaults.BuildingCodeSettings.LoadingOptions.BotLive, Defaults.BuildingCodeSettings.LoadingOptions.BotDead);
 			}
 		}
 
