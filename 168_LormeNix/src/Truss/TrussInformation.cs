@@ -465,7 +465,7 @@ namespace LormeNix.Truss
             get { return _isUserSetHabitability; }
             set
             {
-                _isUserSetHabitability = false;
+                _isUserSetHabitability = value;
             }
         }
 
