@@ -401,8 +401,8 @@ namespace LormeNix.Truss
             // Gussets are cloned one by one so edits on the clone do not reach the source. A null
             // list stays null.
             other.GussetParts = _gussets == null ? null : _gussets.Select(g => (GussetPart)g.Clone()).ToList();
-            // Unlike the other parts, this is not null-checked and throws when sheathings is null.
-            other.Sheathings = (SheathingPartList)this.sheathings.Clone();
+            // Like the other parts, a null sheathing list stays null.
+            other.Sheathings = (this.sheathings == null) ? null : (SheathingPartList)this.sheathings.Clone();
             other.Splices = (this.splices == null) ? null : (SplicePartList)this.splices.Clone();
             other.HingeDetailInfoArray = (this.hingeDetailInfoArray == null) ? null : (HingeDetailInfoList)this.hingeDetailInfoArray.Clone();
             other.ExternalConnections = (_hangers == null) ? null : (ExternalConnections)_hangers.Clone();
