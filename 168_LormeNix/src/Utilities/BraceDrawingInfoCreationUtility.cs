@@ -45,7 +45,7 @@ namespace LormeNix.Utilities
             bracingWidth = 0;
             bracingDepth = 0;
             string desinfoPath = ConfigLibrary.BuildConfigurationPath(ConfigAreaEnum.TrussConfigFile, "desinfo.ini");
-            if (!File.Exists(desinfoPath)) { return; }
+            if (!File.Exists(desinfoPath)) { bracingWidth = 5; bracingDepth = 3; return; }
             using (StreamReader sr = new StreamReader(desinfoPath))
             {
                 string line = sr.ReadLine();
@@ -699,9 +699,7 @@ namespace LormeNix.Utilities
                 float fBraceWidth = ((braceInfo.BracesPerLocation - 1) * fSpacer + 1) * bracingWidth;
                 FindStartPntAndOffset(out Point2D fptBrcLoc, out float fOffset, out Line lnEdge,
                                       ref fpt1, ref fpt2, fBraceWidth, joint, ChdsToJnt, cpBrace);
-                // A negative offset is clamped, so the group always runs forward from the brace
-                // location.
-                if (fOffset < 0) fOffset = 0;
+                // A negative offset places the group on the other side of the brace location.
                 if (braceInfo.BracingType == BracingTypeFlag.PERM_STABILIZER)
                 {
                     for (int i = 0; i < braceInfo.BracesPerLocation; i++)
@@ -846,7 +844,7 @@ namespace LormeNix.Utilities
             if (ChdsToJnt.Count > 0)
             {
                 cpBrace = ChdsToJnt[0];
-                if (ChdsToJnt.Count > 1 && cpBrace.mp1 != null && cpBrace.mp2 != null)
+                if (cpBrace.mp1 != null && cpBrace.mp2 != null)
                 {
                     fpt1 = cpBrace.mp1.Polygon[cpBrace.iPolyPt1];
                     fpt2 = cpBrace.mp2.Polygon[cpBrace.iPolyPt2];
