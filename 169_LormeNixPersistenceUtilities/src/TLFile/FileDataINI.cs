@@ -358,7 +358,7 @@ namespace LormeNix.Persistence.Utilities.TLFile
             }
             else if (this.sections.Count > 0)
             {
-                endIndex = this.sections[0].EntryIndexBegin - 1;
+                endIndex = this.entries.Count - this.sections.Sum(s => s.EntryCount) - 1;
             }
 
             int count = endIndex - startIndex + 1;
