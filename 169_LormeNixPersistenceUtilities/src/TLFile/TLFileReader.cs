@@ -70,9 +70,10 @@ namespace LormeNix.Persistence.Utilities.TLFile
             // Any failure to open or parse the file is swallowed, and null is returned.
             try
             {
-                FileStream fileStream = new FileStream(filename, FileMode.Open);
-                tLFileReader = new TLFileReader(fileStream, groupBaseName);
-                fileStream.Dispose();
+                using (FileStream fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    tLFileReader = new TLFileReader(fileStream, groupBaseName);
+                }
             }
             catch (System.Exception)
             {
