@@ -303,7 +303,9 @@ namespace LormeNix.PlugIn.FloorPanelCDTOutput
 								PointObj pointObj = new PointObj(x, y);
 								wallMarkingObj.Outline.Add(pointObj);
 							}
-							CalculateFloorPanelWallInkJetLines(ref wallMarkingObj, panelPoly, wallsAbove, transformer);
+							EntityCollection wallAboveOnly = new EntityCollection();
+							wallAboveOnly.Add((IEntity)wallAbove);
+							CalculateFloorPanelWallInkJetLines(ref wallMarkingObj, panelPoly, wallAboveOnly, transformer);
 							wallMarkingObj.MarkingLabel = wallAbove.Label.Text;
 							wallMarkingObj.Description = "Location of wall on floor panel.";
 							floorPanelObj.WallMarkings.Add(wallMarkingObj);
@@ -327,9 +329,8 @@ namespace LormeNix.PlugIn.FloorPanelCDTOutput
 				foreach (ICommonWall wallAbove in wallsAbove)
 				{
 					PolygonN wallPoly = wallAbove.PlanPolygon;
-					// Every wall that overlaps the panel is processed for each clipped marking, so
-					// each marking receives the ink-jet lines of all overlapping walls, not just
-					// its own.
+					// Every wall in the given collection that overlaps the panel is processed. The
+					// caller passes only the wall of the current marking.
 					if (panelPoly.Overlaps(wallPoly))
 					{
 						// Walls whose area fails validation are skipped, so they produce no
@@ -446,9 +447,8 @@ namespace LormeNix.PlugIn.FloorPanelCDTOutput
 
 			int structureType = (int)(structural.StructureType);
 			string structureTypeName = structural.StructureType.ToString();
-			// material.ActualWidth is read here before the null check on material further down.
-			// The branch that handles a null material is only reached after this call.
-			var PlanMemberPlyPolygonsList = PlanMemberPlyPolygons(structural.PlanPolygon, material.ActualWidth, ply, new LineEq(structural.LeftSide));
+			// Without a material there is no width to split by, so the whole plan outline is used.
+			var PlanMemberPlyPolygonsList = material != null ? PlanMemberPlyPolygons(structural.PlanPolygon, material.ActualWidth, ply, new LineEq(structural.LeftSide)) : new List<PolygonN> { structural.PlanPolygon };
 			foreach (var plyPlan in PlanMemberPlyPolygonsList)
 			{
 
