@@ -532,10 +532,10 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
                 // The cut uses the polygon's axis-aligned bounding box, so non-rectangular
                 // outlines become rectangles.
-                var minX = obstruction.Polygon.Points.OrderBy(p => p.X).First().X;
-                var minY = obstruction.Polygon.Points.OrderBy(p => p.Y).First().Y;
-                var maxX = obstruction.Polygon.Points.OrderByDescending(p => p.X).First().X;
-                var maxY = obstruction.Polygon.Points.OrderByDescending(p => p.Y).First().Y;
+                var minX = obstruction.Polygon.Points.OrderBy(p => p.X).First().X - _panelXOffset;
+                var minY = obstruction.Polygon.Points.OrderBy(p => p.Y).First().Y - _panelYOffset;
+                var maxX = obstruction.Polygon.Points.OrderByDescending(p => p.X).First().X - _panelXOffset;
+                var maxY = obstruction.Polygon.Points.OrderByDescending(p => p.Y).First().Y - _panelYOffset;
                 var depth = -RoundToOneDecimal(obstruction.Depth);
                 var radius = RoundToOneDecimal(obstruction.Diameter);
                 // Obstructions reuse the lifting point tool index.
@@ -543,7 +543,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
                 _output.AppendLine("TXT Obstruction;");
                 _output.AppendLine("PSF ;");
-                // Obstruction coordinates are written without the panel offsets, unlike everything
+                // Obstruction coordinates are written relative to the panel offsets, like everything
                 // else in this writer.
                 AppendPolygonPoint(minX, minY, depth, index, 0, zCoord);
                 AppendPolygonPoint(maxX, minY, depth, index, 0, zCoord);
@@ -553,7 +553,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 if (obstruction.Shape == ObstructionShape.Circular)
                 {
                     // The BOZ radius field receives the full Diameter.
-                    _output.AppendLine($"BOZ {RoundToOneDecimal(obstruction.Polygon.Centre().X)}, {RoundToOneDecimal(obstruction.Polygon.Centre().Y)}, {radius}, {depth};");
+                    _output.AppendLine($"BOZ {RoundToOneDecimal(obstruction.Polygon.Centre().X - _panelXOffset)}, {RoundToOneDecimal(obstruction.Polygon.Centre().Y - _panelYOffset)}, {radius}, {depth};");
                 }
                 else
                 {
