@@ -507,7 +507,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                                               Daldaren.Shared.Units.LengthUnits distanceUnitType)
         {
             float bottomHeight = floorPanel.ParentFloor.BottomHeight;
-            // Each entity is processed in its own try block, so a failing entity is silently
+            // Each entity is processed in its own try block, so a failing entity is recorded and
             // dropped and the rest are still written.
             foreach (IEntity entity in EntityEnumerableUtilities.GetAllEntitiesOfType(floorPanel.AssociatedEntities, typeof(IEntity), false))
             {
@@ -557,8 +557,9 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                         floorPanelObj.Beams.AddRange(FloorFastenerHelper.GetFloorMembersData(entity, bottomHeight, transformer, floorPanel.GapPolygon, floorPanelObj.SpacingAndOffsets, distanceUnitType));
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    AddException(ex, "GetFloorPanelMembersData", floorPanel.EntityTypeName, "", floorPanel.EntityName);
                 }
             }
             //#302973
