@@ -218,12 +218,12 @@ namespace Lormenix.TrussFramer.PlugIn.PanelReportsLauncher
         }
 
         /// <summary>
-        /// Only output scheme categories are searched, whatever the value of isScheme. Matching is
-        /// exact and case sensitive, and the first hit wins.
+        /// Output scheme categories are searched when isScheme is true, report definition
+        /// categories otherwise. Matching is exact and case sensitive, and the first hit wins.
         /// </summary>
         private bool IsValidReportItemName(string name, bool isScheme)
         {
-            foreach (var item in PullInformationFromCategories(WinFormsUI.GetOutputSchemeCategories(false), isScheme))
+            foreach (var item in PullInformationFromCategories(isScheme ? WinFormsUI.GetOutputSchemeCategories(false) : WinFormsUI.GetReportDefinitionCategories(false), isScheme))
             {
                 if (item.Name == name)
                 {
