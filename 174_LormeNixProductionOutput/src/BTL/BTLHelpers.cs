@@ -281,7 +281,7 @@ namespace LormeNix.Production.Output.BTL
                   {
                      IOutputMark combineOutputMark = outputMarkList.ElementAt(j);
 
-                     if (outputMark.Face == PieceFace.Top || outputMark.Face == PieceFace.Bottom)
+                     if (combineOutputMark.Face == PieceFace.Top || combineOutputMark.Face == PieceFace.Bottom)
                      {
                         // Only marks that touch end to start and share the same text merge; the
                         // first gap or text change stops the merge.
@@ -419,10 +419,9 @@ namespace LormeNix.Production.Output.BTL
 
                   // If there is any line up with this mark
                   var linedUpMarks = intersectingObjectsList.Where(o => o.Distance.IsEqual(markDistance, Tolerance.Distance) || o.EndDistance.IsEqual(markDistance + width, Tolerance.Distance));
-                  if (linedUpMarks.Any())
+                  if (linedUpMarks.Any(o => !string.IsNullOrEmpty(o.Label)))
                   {
-                     // FirstOrDefault returns null when every lined-up mark already has an empty
-                     // label, and the following Width access then throws.
+                     // Only a lined-up mark that still carries a label takes the merge.
                      var linedUpMark = linedUpMarks.FirstOrDefault(o => !string.IsNullOrEmpty(o.Label));
                      // The wider mark carries the combined label, and the other mark's label is
                      // cleared so the text is drawn only once.
@@ -871,7 +870,7 @@ namespace LormeNix.Production.Output.BTL
             var points = originPolygon.Points.Select(p => originRefSide.PerpPoint(p)).OrderBy(p => p.Y);
             // The original side direction sets the order of the projected ends, so the result runs
             // the same way as the side.
-            if (originRefSide.StartPoint.X.IsLessThan(originRefSide.MidPoint.X, Tolerance.Distance))
+            if (originRefSide.StartPoint.Y.IsLessThan(originRefSide.MidPoint.Y, Tolerance.Distance))
             {
                srcSeg = new LineSeg(points.First(), points.Last());
             }
