@@ -343,8 +343,8 @@ namespace LormeNix.Production.Output.BTL
             List<PolygonN> sheathingPolygons = GetSheathingPolygon(partUIDs, out FPoint leftBottomPointSheathing);
 
             // Value can be null when a parent id has no assembly record, for example a member id
-            // for an unassembled part. AssemblyFeatures is then read on null.
-            var openingHoles = dicoSheathingAssemblies.SelectMany(a => a.Value.AssemblyFeatures.OfType<IOutputOpeningHole>()).ToList();
+            // for an unassembled part. Such entries are skipped.
+            var openingHoles = dicoSheathingAssemblies.Where(a => a.Value != null).SelectMany(a => a.Value.AssemblyFeatures.OfType<IOutputOpeningHole>()).ToList();
             var openingPolygons = GetOpeningPolygon(sheathingPolygons, openingHoles, leftBottomPointSheathing);
 
 
@@ -371,9 +371,9 @@ namespace LormeNix.Production.Output.BTL
 
             // Search Y axis to mirror sheathing
             float minX = sheathingPolygons.Min(p => p.Left());
-            float maxX = sheathingPolygons.Min(p => p.Right());
-            float minY = sheathingPolygons.Min(p => p.Top());
-            float maxY = sheathingPolygons.Min(p => p.Bottom());
+            float maxX = sheathingPolygons.Max(p => p.Right());
+            float minY = sheathingPolygons.Min(p => p.Bottom());
+            float maxY = sheathingPolygons.Max(p => p.Top());
 
             // The midpoint is written as (minY - maxY) / 2 + maxY, which equals (minY + maxY) / 2.
             // Example: top 0 and bottom 2400 give a line at Y = 1200.
