@@ -368,7 +368,7 @@ namespace LormeNix.Production.Output.BTL
         {
             if (obstructionWidth.IsEqual(obstructionHeight, Tolerance.Distance))
             {
-                return CreateCircleObstructionProcessings(distanceFromRefEdge, memberPolygon, assemblyType, memberAngleToHorizontal, intersectingLineList, obstructionWidth, btlJob, ref processId);
+                return CreateCircleObstructionProcessings(distanceFromRefEdge, memberPolygon, assemblyType, memberAngleToHorizontal, intersectingLineList, obstructionWidth / 2f, btlJob, ref processId);
             }
 
             const double boardAngle = 0.0;
