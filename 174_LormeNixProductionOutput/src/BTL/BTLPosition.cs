@@ -96,9 +96,11 @@ namespace LormeNix.Production.Output.BTL
                 var longestSide = botPoly.Side(botPoly.iIndexStartOfLongestSide());
                 var botPolyOrigin = GetMemberOrigin(botPoly);
                 // This picks the side that passes through the bottom-view origin and runs parallel
-                // to the longest side. It is then oriented so that it starts at that origin.
-                var parallelSides = botPoly.Sides.Where(s => s.PointOn(botPolyOrigin, Tolerance.Distance)).FirstOrDefault(s => s.IsParallel(longestSide, Tolerance.Distance));
-                if (!parallelSides.StartPoint.Equal(botPolyOrigin, Tolerance.Distance))
+                // to the longest side, else the longest side moved through the origin. It is then
+                // oriented so that it starts at the origin's end.
+                var parallelSides = botPoly.Sides.Where(s => s.PointOn(botPolyOrigin, Tolerance.Distance)).FirstOrDefault(s => s.IsParallel(longestSide, Tolerance.Distance))
+                                    ?? longestSide.ParallelPoint(botPolyOrigin);
+                if (parallelSides.EndPoint.Distance(botPolyOrigin) < parallelSides.StartPoint.Distance(botPolyOrigin))
                 {
                     parallelSides.SwapEnds();
                 }
