@@ -112,13 +112,12 @@ namespace LormeNix.Production.Output.BTL
         }
 
         /// <summary>
-        /// The anonymous type hashes the list references, not their contents. Two equal operations
-        /// holding distinct lists can hash differently, so hash-based lookups may not find equal
-        /// operations.
+        /// The anonymous type hashes the scalar fields and the list counts only, not the list
+        /// references, so two equal operations holding distinct lists hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return new { KeyGroup, Key, Side, Designation, ReferencePlane, Parameters, ProcessingQuality, UserAttributes, AutomaticRecess, Process }.GetHashCode();
+            return new { KeyGroup, Key, Side, Designation, ReferencePlaneCount = ReferencePlane.Count, ParametersCount = Parameters.Count, ProcessingQuality, UserAttributesCount = UserAttributes.Count, AutomaticRecess, Process }.GetHashCode();
         }
 
         /// <summary>
