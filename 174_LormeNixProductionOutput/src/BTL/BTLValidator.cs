@@ -77,7 +77,16 @@ namespace LormeNix.Production.Output.BTL
                 _convertResult = ConvertResult.DataError;
                 return false;
             }
-            scheme = ParseConfigurationValues(configurationValues);
+            try
+            {
+                scheme = ParseConfigurationValues(configurationValues);
+            }
+            catch (InvalidOperationException ex)
+            {
+                _exceptionList.Add(new Exception(INCORRECT_DATA_PROFILE, ex));
+                _convertResult = ConvertResult.DataError;
+                return false;
+            }
             scheme.FillData();
             // FillData always replaces an empty or null list with a new one, so this check never
             // fails after it.
