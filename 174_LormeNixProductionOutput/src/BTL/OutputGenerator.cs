@@ -623,6 +623,11 @@ namespace LormeNix.Production.Output.BTL
 
             // Read in Cutting Store data
             var cuttingStore = this.GetCuttingStore(inputFileName);
+            if (cuttingStore == null)
+            {
+                return ConvertResult.ConversionFailure;
+            }
+
             var assemblystore = this.GetAssemblyStore(inputFileName);
             var assemblyList = ioutputAssemblyTransferData.AssemblyList as List<IOutputAssemblyRecord>;
 
@@ -657,6 +662,11 @@ namespace LormeNix.Production.Output.BTL
             {
                 var outFileName = result.FileName;
                 var serializedOutput = result.GeneratedOutput;
+                if (string.IsNullOrEmpty(outFileName) || serializedOutput == null)
+                {
+                    return result.Result;
+                }
+
                 File.WriteAllBytes(outFileName, serializedOutput);
             }
 
@@ -940,7 +950,8 @@ namespace LormeNix.Production.Output.BTL
             var memberLength = memberTopViewPolygon.Side(
                 memberTopViewPolygon.iIndexStartOfLongestSide()).Length();
 
-            if (!NumericComparisonHelper.IsEqual(existingPartInGroup.Length, memberLength, Tolerance.Distance))
+            var reliefValue = _btlScheme.GetReliefValue(newMember.MemberRecord.MemberType, newMember.MemberRecord.MemberType == OutputMemberType.Rip);
+            if (!NumericComparisonHelper.IsEqual(existingPartInGroup.Length, memberLength - reliefValue, Tolerance.Distance))
             {
                 return false;
             }
@@ -1140,7 +1151,7 @@ namespace LormeNix.Production.Output.BTL
             IEnumerable<IOutputCuttingMembersGroup> cuttingMembersGroups,
             string sortOption)
         {
-            var bundleGroups = new Dictionary<IOutputWallPanelBundleDataRecord, IOutputCuttingMembersGroup>();
+            var bundleGroups = new List<KeyValuePair<IOutputWallPanelBundleDataRecord, IOutputCuttingMembersGroup>>();
             var unBundledGroups = new List<IOutputCuttingMembersGroup>();
 
             foreach (var cuttingMembersGroup in cuttingMembersGroups)
@@ -1150,9 +1161,8 @@ namespace LormeNix.Production.Output.BTL
                     cuttingMembersGroup) as IOutputWallPanelBundleDataRecord;
                 if (assembly != null)
                 {
-                    // Each bundle record must map to one group, because Add throws on a duplicate
-                    // key.
-                    bundleGroups.Add(assembly, cuttingMembersGroup);
+                    // A bundle record may map to several groups.
+                    bundleGroups.Add(new KeyValuePair<IOutputWallPanelBundleDataRecord, IOutputCuttingMembersGroup>(assembly, cuttingMembersGroup));
                 }
                 else
                 {
@@ -2397,6 +2407,14 @@ namespace LormeNix.Production.Output.BTL
         private void GetReceptacleData(string receptacleLabel, out char wallFace, out string material, out string studMarkingText)
         {
             var data = receptacleLabel.Split(new char[] { '-' });
+            if (data.Length < 4)
+            {
+                wallFace = ' ';
+                material = string.Empty;
+                studMarkingText = string.Empty;
+                return;
+            }
+
             // The label is split on '-' and must have at least four parts. Part 1 gives the face
             // character, part 2 the material and part 3 the stud text.
             wallFace = data[1].Trim().ElementAt(0);
@@ -2431,7 +2449,7 @@ namespace LormeNix.Production.Output.BTL
             double previousSpaceEnd = availableSpaces[usedSpaceStart];
             availableSpaces.Remove(usedSpaceStart);
             if (NumericComparisonHelper.IsEqual(
-                previousSpaceEnd - previousSpaceEnd,
+                previousSpaceEnd - usedSpaceStart,
                 newSpaceEnd - newSpaceStart,
                 Tolerance.Distance))
             {
@@ -2439,7 +2457,7 @@ namespace LormeNix.Production.Output.BTL
             }
 
             if (NumericComparisonHelper.IsNotZero(
-                newSpaceStart - previousSpaceEnd,
+                newSpaceStart - usedSpaceStart,
                 Tolerance.Distance))
             {
                 availableSpaces.Add(usedSpaceStart, newSpaceStart);
@@ -2685,6 +2703,7 @@ namespace LormeNix.Production.Output.BTL
             var mpsFile = new MPSFile();
             if (!mpsFile.ScanMPS(mpsMachineFile))
             {
+                mpsMachineFile.Close();
                 return assemblystore;
             }
 
@@ -2718,6 +2737,7 @@ namespace LormeNix.Production.Output.BTL
             var mcfFile = new MCFFile();
             if (!mcfFile.ScanMCF(mcfMachineFile))
             {
+                mcfMachineFile.Close();
                 return cuttingStore;
             }
 
