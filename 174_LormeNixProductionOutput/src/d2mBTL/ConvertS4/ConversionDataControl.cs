@@ -87,7 +87,7 @@ namespace LormeNix.Production.Output.d2mBTL.ConvertS4
                 LogFileName = Path.Combine(dataFileControl.LogFilePath, GetString("LogFileName"));
 
                 // only load conversions if necessary
-                return (reloadData || (!reloadData && AvailableConversions() == null)) ? LoadAllData() : true;
+                return (reloadData || (!reloadData && ConversionDataList == null)) ? LoadAllData() : true;
             }
 
             // On a reported configuration error the default log path in Common Documents is used,
@@ -137,7 +137,7 @@ namespace LormeNix.Production.Output.d2mBTL.ConvertS4
                 LogFileName = Path.Combine(dataFileControl.LogFilePath, GetString("LogFileName"));
 
                 // only load conversions if necessary
-                return (reloadData || (!reloadData && AvailableConversions() == null)) ? LoadAllData() : true;
+                return (reloadData || (!reloadData && ConversionDataList == null)) ? LoadAllData() : true;
             }
 
             if (dataFileControl.ErrorStringValid)
@@ -194,8 +194,7 @@ namespace LormeNix.Production.Output.d2mBTL.ConvertS4
         }
 
         /// <summary>
-        /// Throws if ConversionDataList is null, and Initialise calls this when reloadData is
-        /// false.
+        /// Throws if ConversionDataList is null.
         /// </summary>
         public IEnumerable<string> AvailableConversions()
         {
@@ -234,8 +233,8 @@ namespace LormeNix.Production.Output.d2mBTL.ConvertS4
         private string SchemaName = "BTL.xsd";
 
         /// <summary>
-        /// Always returns true, even when reading fails, so Initialise reports success; failures
-        /// reach only the log and error list.
+        /// Returns false when reading fails, so Initialise reports failure; failures also
+        /// reach the log and error list.
         /// </summary>
         private bool LoadAllData()
         {
@@ -243,7 +242,8 @@ namespace LormeNix.Production.Output.d2mBTL.ConvertS4
             string sSchemaPath = DataFilePath + "\\" + SchemaName;
 
             // has data been read success fully
-            if (!SetDetailsAndDataStructure(sPath, sSchemaPath) && LogReportDataToLogfile)
+            bool loaded = SetDetailsAndDataStructure(sPath, sSchemaPath);
+            if (!loaded && LogReportDataToLogfile)
             {
                 foreach (var line in LastErrorMessageList)
                 {
@@ -253,7 +253,7 @@ namespace LormeNix.Production.Output.d2mBTL.ConvertS4
                 LormeNixUtilities.WriteLogText(LogFileName, LastExceptionMessage, true);
             }
 
-            return true;
+            return loaded;
         }
 
         private bool SetDetailsAndDataStructure(string dataFileFullPath, string dataFileSchemaFullPath)
