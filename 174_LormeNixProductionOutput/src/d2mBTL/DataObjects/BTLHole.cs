@@ -219,6 +219,7 @@ namespace LormeNix.Production.Output.d2mBTL.DataObjects
             foreach (LineSeg lineSeg in intersectedLinesSeg)
             {
                 BTLHole btlHole = new BTLHole(this);
+                btlHole.IsAngled = IsAngled;
 
                 // Distance from the reference edge is measured along Z from the parent thickness,
                 // which defaults to zero.
