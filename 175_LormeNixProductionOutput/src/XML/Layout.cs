@@ -176,5 +176,11 @@ namespace LormeNix.Production.Output.XML
 
         [XmlIgnore]
         public bool BuildAssemblySpecified => _buildAssemblyStacks.Any();
+
+        /// <summary>
+        /// Omits Build when there are no stacks.
+        /// </summary>
+        [XmlIgnore]
+        public bool AssemblyStacksSpecified => BuildAssemblySpecified;
     }
 }
