@@ -354,7 +354,7 @@ namespace LormeNix.Production.Output.XML
 
             double xProject = (leftMinPoint.XDistanceTo(topLeftPoint));
             double distance = (leftMinPoint.Distance(topLeftPoint));
-            double theta = Math.Sinh(xProject/distance);
+            double theta = Math.Asin(xProject/distance);
             // A descending edge (in screen Y) gets a negative angle, so it can be compared with
             // the signed bevel.
             if (leftMinPoint.Y > topLeftPoint.Y)
@@ -722,12 +722,12 @@ namespace LormeNix.Production.Output.XML
                 {
                     if (end - 1 - holdbackOverhang.Length < end - 1)
                     {
-                        FindMarkingLocation((end - 1 - holdbackOverhang.Length), (end - 1), holdbackOverhang, ref holdbackOverhangLocationY, ref findHoldbackOverhangLocation);
+                        FindMarkingLocation((end - 1 - holdbackOverhang.Length - 2), (end - 1), holdbackOverhang, ref holdbackOverhangLocationY, ref findHoldbackOverhangLocation);
                     }
 
                     if (end - 1 - holdbackShorthand.Length < end - 1)
                     {
-                        FindMarkingLocation((end - 1 - holdbackShorthand.Length), (end - 1), holdbackShorthand, ref holdbackOverhangLocationX, ref findHoldbackShorthandLocation);
+                        FindMarkingLocation((end - 1 - holdbackShorthand.Length - 2), (end - 1), holdbackShorthand, ref holdbackOverhangLocationX, ref findHoldbackShorthandLocation);
                     }
                 }
             }
@@ -1212,7 +1212,7 @@ namespace LormeNix.Production.Output.XML
                                                  projectedSegment.EndPoint.X <= referenceSegmentCopy.EndPoint.X ? referenceSegmentCopy.EndPoint : projectedSegment.EndPoint);
             }
 
-            return polygonToMark != null;
+            return polygonToMark != null && referenceSegment != null;
         }
 
         private List<LayoutCustomAttribute> FillMemberCustomAttributes(IOutputAssemblyRecord assembly)
@@ -1909,10 +1909,10 @@ namespace LormeNix.Production.Output.XML
                         double pipeTextLength = overLappingMarkPrint.Text.Length;
                         overLappingMarkPrint.Text = $"{memberOrientation}{overLappingMarkPrint.Text}";
 
-                        // EndLocationX is computed from the LocationX just changed on the line
-                        // above, so it is not centred on the original span.
-                        overLappingMarkPrint.LocationX = ((overLappingMarkPrint.LocationX + overLappingMarkPrint.EndLocationX) / 2) - (pipeTextLength * 1 / 2);
-                        overLappingMarkPrint.EndLocationX = ((overLappingMarkPrint.LocationX + overLappingMarkPrint.EndLocationX) / 2) + (pipeTextLength * 1 / 2);
+                        // Both ends are computed from the centre of the original span.
+                        var overLappingMarkCentre = (overLappingMarkPrint.LocationX + overLappingMarkPrint.EndLocationX) / 2;
+                        overLappingMarkPrint.LocationX = overLappingMarkCentre - (pipeTextLength * 1 / 2);
+                        overLappingMarkPrint.EndLocationX = overLappingMarkCentre + (pipeTextLength * 1 / 2);
                     }
 
                     marksToReturn.Add(overLappingMarkPrint);
@@ -2268,7 +2268,7 @@ namespace LormeNix.Production.Output.XML
             {
                 var appData = new List<string>();
 
-                var startOfVersionInfo = 0;
+                var startOfVersionInfo = designSoftware.Length;
                 for (int index = 0; index < designSoftware.Length; index++)
                 {
                     if (char.IsDigit(designSoftware.ElementAt(index)))
@@ -2278,8 +2278,9 @@ namespace LormeNix.Production.Output.XML
                     }
                 }
 
-                // Requires a digit at index 1 or later; Substring throws for a negative length.
-                appData.Add(designSoftware.Substring(0, startOfVersionInfo - 1));
+                // Without a digit the whole string is the name and the version is empty; a digit at
+                // index 0 gives an empty name.
+                appData.Add(startOfVersionInfo < designSoftware.Length ? designSoftware.Substring(0, Math.Max(startOfVersionInfo - 1, 0)) : designSoftware);
                 appData.Add(designSoftware.Substring(startOfVersionInfo));
 
                 return appData;
@@ -2352,7 +2353,7 @@ namespace LormeNix.Production.Output.XML
         private List<LayoutPrintFeature> ConvertIOutputMarkToFrontPrintFeatures(IEnumerable<IOutputMark> outputMarkList, List<IOutputCut> endCuts)
         {
             var cutShift = GetCutShiftOffset(endCuts.First(c => c.Face == PieceFace.Face1));
-            var printStart = cutShift;
+            var printStart = 0.0;
             var printEnd = GetCutShiftOffset(endCuts.First(c => c.Face == PieceFace.Face2)) - cutShift;
 
             var frontPrintList = new List<LayoutPrintFeature>();
@@ -2619,7 +2620,7 @@ namespace LormeNix.Production.Output.XML
         private List<LayoutPrintFeature> ConvertIOutputMarkToEdgePrintFeatures(List<IOutputMark> outputMarks, List<IOutputCut> endCuts)
         {
             double cutShift = GetCutShiftOffset(endCuts.First(c => c.Face == PieceFace.Face1));
-            double printStart = cutShift;
+            double printStart = 0.0;
             double printEnd = GetCutShiftOffset(endCuts.First(c => c.Face == PieceFace.Face2)) - cutShift;
             var printList = new List<LayoutPrintFeature>();
 
@@ -2903,7 +2904,7 @@ namespace LormeNix.Production.Output.XML
             {
                 var orderedMarkings = side2PrintMarks.OrderBy(s => s.LocationX).ToList();
                 var firstMarkToStart = orderedMarkings.First().LocationX;
-                printGaps.Add(minMarkLocation, firstMarkToStart);
+                printGaps.Add(minMarkLocation, firstMarkToStart - minMarkLocation);
 
                 for (var index = 0; index < orderedMarkings.Count - 1; index++)
                 {
@@ -2917,7 +2918,7 @@ namespace LormeNix.Production.Output.XML
             }
             else
             {
-                printGaps.Add(minMarkLocation, maxMarkLocation);
+                printGaps.Add(minMarkLocation, maxMarkLocation - minMarkLocation);
             }
 
             if (printGaps.Any(s => NumericComparisonHelper.IsLessThan(wallLabel.Length + 2, s.Value, Tolerance.Distance)))
@@ -2925,7 +2926,7 @@ namespace LormeNix.Production.Output.XML
                 var spaceFound = printGaps.First(s => NumericComparisonHelper.IsLessThan(wallLabel.Length + 2, s.Value, Tolerance.Distance));
                 const char memberOrientation = '\'';
 
-                wallLabelMark =  new LayoutPrintMark(2, (spaceFound.Key + 1), wallLabel.Length,
+                wallLabelMark =  new LayoutPrintMark(2, (spaceFound.Key + 1), (spaceFound.Key + 1) + wallLabel.Length,
                     $"{memberOrientation}{wallLabel}", OutputMarkCategory.PanelId);
 
                 return true;
