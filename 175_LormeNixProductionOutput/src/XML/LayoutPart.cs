@@ -190,7 +190,7 @@ namespace LormeNix.Production.Output.XML
     [XmlIgnore]
     public bool AssemblyOrderSideSpecified
     {
-      get { return AssemblyOrderSide.Any(); }
+      get { return !string.IsNullOrEmpty(AssemblyOrderSide); }
     }
 
     [XmlArray("PrintFeatures")]
