@@ -77,7 +77,16 @@ namespace LormeNix.Production.Output.XML
                 return false;
             }
 
-            scheme = ParseConfigurationValues(configurationValues);
+            try
+            {
+                scheme = ParseConfigurationValues(configurationValues);
+            }
+            catch (Exception ex) when (ex is InvalidOperationException || ex is FormatException)
+            {
+                scheme = null;
+                NotifyError(ConvertResult.InvalidData, ex.Message);
+                return false;
+            }
             // An empty part definition list falls back to the wall member marking from the layout
             // helper.
             if (!scheme.PartDefinitionList.Any())
