@@ -422,14 +422,14 @@ namespace LormeNix.Production.Output.CDT.Helpers
                     var otherBoardSide       = GetPlateUpperSide(otherPlateActual);
                     var otherBoardOppositeSide   = GetPlateLowerSide(otherPlateActual);
 
-                    // Unlike the top plate check, both tests here compare like sides: matching
-                    // lower sides set the candidate, and matching upper sides clear it and end the
-                    // scan.
-                    if (boardOppositeSide.Overlap(otherBoardOppositeSide, Tolerance.Distance))
+                    // As in the top plate check, each test compares a lower side with an upper side:
+                    // resting on another plate sets the candidate, and carrying another plate clears
+                    // it and ends the scan.
+                    if (boardOppositeSide.Overlap(otherBoardSide, Tolerance.Distance))
                     {
                         isHighestBoard = true;
                     }
-                    else if (boardSide.Overlap(otherBoardSide, Tolerance.Distance))
+                    else if (boardSide.Overlap(otherBoardOppositeSide, Tolerance.Distance))
                     {
                         isHighestBoard = false;
                         break;
