@@ -44,8 +44,8 @@ namespace LormeNix.Production.Output.CDT.Helpers
                         {
                             // Only the Y extent of record i is widened; its X is left as it was,
                             // since both lines share the same X.
-                            glueLeftRecords[i].NailLine.StartPoint.Y = Math.Min(glueLeftRecords[i].NailLine.StartPoint.Y, glueLeftRecords[j].NailLine.StartPoint.Y);
-                            glueLeftRecords[i].NailLine.EndPoint.Y = Math.Max(glueLeftRecords[i].NailLine.EndPoint.Y, glueLeftRecords[j].NailLine.EndPoint.Y);
+                            glueLeftRecords[i].NailLine.StartPoint.Y = Math.Min(glueLeftRecords[i].NailLine.StartPoint.Y, Math.Min(glueLeftRecords[j].NailLine.StartPoint.Y, glueLeftRecords[j].NailLine.EndPoint.Y));
+                            glueLeftRecords[i].NailLine.EndPoint.Y = Math.Max(glueLeftRecords[i].NailLine.EndPoint.Y, Math.Max(glueLeftRecords[j].NailLine.StartPoint.Y, glueLeftRecords[j].NailLine.EndPoint.Y));
                             // After a removal the next record slides into slot j, so j is stepped
                             // back to test that slot again rather than skip it.
                             glueLeftRecords.Remove(glueLeftRecords[j]);
@@ -71,8 +71,8 @@ namespace LormeNix.Production.Output.CDT.Helpers
 
                         if (isSameY && isSameYWithFirstStart && isContinuousWithJ)
                         {
-                            glueLeftRecords[i].NailLine.StartPoint.X = Math.Min(glueLeftRecords[i].NailLine.StartPoint.X, glueLeftRecords[j].NailLine.StartPoint.X);
-                            glueLeftRecords[i].NailLine.EndPoint.X = Math.Max(glueLeftRecords[i].NailLine.EndPoint.X, glueLeftRecords[j].NailLine.EndPoint.X);
+                            glueLeftRecords[i].NailLine.StartPoint.X = Math.Min(glueLeftRecords[i].NailLine.StartPoint.X, Math.Min(glueLeftRecords[j].NailLine.StartPoint.X, glueLeftRecords[j].NailLine.EndPoint.X));
+                            glueLeftRecords[i].NailLine.EndPoint.X = Math.Max(glueLeftRecords[i].NailLine.EndPoint.X, Math.Max(glueLeftRecords[j].NailLine.StartPoint.X, glueLeftRecords[j].NailLine.EndPoint.X));
                             glueLeftRecords.Remove(glueLeftRecords[j]);
                             j--;
                         }
