@@ -161,8 +161,8 @@ namespace LormeNix.Production.Output.CDT.Helpers
             {
                 var mLine = new LineEq(GetComponentRefSegment(m));
                 // A member goes to the plate list when its reference line crosses the plate
-                // rectangle. The test uses the plate rectangle as built, not the inflated copy.
-                if (polyRect.IsLineIntersecting(mLine))
+                // rectangle. The test uses the rectangle inflated by the distance tolerance.
+                if (inflatedRect.IsLineIntersecting(mLine))
                 {
                     coverByPlateMembers.Add(m);
                 }
