@@ -377,9 +377,8 @@ namespace LormeNix.Production.Output.CDT.Panels
             if (this.Scheme.Version != CDTVersion.V3)
             {
                 // The routing list, which holds the opening, lifting point and obstruction cuts,
-                // is written only in UseRoutLines mode. In SawLines mode only the saw list follows
+                // is written in every perimeter mode. In SawLines mode the saw list follows
                 // the saw heading.
-                if (this.Scheme.FloorPerimeter == "UseRoutLines")
                 {
                     IEnumerator<CDTCutLine> enumerator6 = this._routingList.GetEnumerator();
                     try
@@ -392,7 +391,7 @@ namespace LormeNix.Production.Output.CDT.Panels
                         enumerator6.Dispose();
                     }
                 }
-                else if (this.Scheme.FloorPerimeter == "SawLines")
+                if (this.Scheme.FloorPerimeter == "SawLines")
                 {
                     writer.WriteLine(SAW_LINE);
                     IEnumerator<CDTSawLine> enumerator6 = this._sawList.GetEnumerator();
