@@ -231,7 +231,7 @@ namespace LormeNix.Production.Output.CDT.Panels
 
 			var nonPlateMembers = from m in assemblyIncludedMembers where !CDTHelper.IsPlate(m) select m;
 
-			var nextWallMembers = nextWallPanel.GetAssemblyAllMemberList();
+			var nextWallMembers = from m in nextWallPanel.GetAssemblyAllMemberList() where m.MemberIsOfType(scheme.IncludedMemberList) select m;
 
 			var nextWallNonPlateMembers = from m in nextWallMembers where !CDTHelper.IsPlate(m) select m;
 
