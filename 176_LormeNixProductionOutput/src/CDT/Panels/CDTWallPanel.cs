@@ -778,9 +778,9 @@ namespace LormeNix.Production.Output.CDT.Panels
           num5 += num4;
         }
       }
-      // Stations are sorted by Y and then X, so that a top and bottom pair at the same X sit next
+      // Stations are sorted by X and then Y, so that a top and bottom pair at the same X sit next
       // to each other before merging.
-      List<CDTFramingStationV3> list2 = framingStationPairs.OrderBy<CDTFramingStationV3, double>((Func<CDTFramingStationV3, double>) (item => item.YBegin.Value)).ThenBy<CDTFramingStationV3, double>((Func<CDTFramingStationV3, double>) (item => item.XBegin.Value)).ToList<CDTFramingStationV3>();
+      List<CDTFramingStationV3> list2 = framingStationPairs.OrderBy<CDTFramingStationV3, double>((Func<CDTFramingStationV3, double>) (item => item.XBegin.Value)).ThenBy<CDTFramingStationV3, double>((Func<CDTFramingStationV3, double>) (item => item.YBegin.Value)).ToList<CDTFramingStationV3>();
       List<CDTFramingStationV3> list3 = new List<CDTFramingStationV3>();
       int index1 = 0;
       while (index1 < list2.Count)
@@ -859,7 +859,10 @@ namespace LormeNix.Production.Output.CDT.Panels
           {
             // When the existing station is not a version 0 station, a header nail is added at that
             // station's X instead of sharing it.
-            CDTValue xBegin = this._framingStations.FirstOrDefault<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == memberRecord.MemberRecordId)).XBegin;
+            CDTFramingStation studStation = this._framingStations.FirstOrDefault<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == memberRecord.MemberRecordId));
+            if (studStation == null)
+              continue;
+            CDTValue xBegin = studStation.XBegin;
             this.Nail(header, this.TopPlate.MaxYValue, true, xBegin, minZValue1, maxZValue, true);
           }
         }
