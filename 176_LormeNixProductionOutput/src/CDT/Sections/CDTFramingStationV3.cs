@@ -124,6 +124,10 @@ namespace LormeNix.Production.Output.CDT.Sections
                     {
                         indexes = INDEXES_234;
                     }
+                    else
+                    {
+                        indexes = INDEXES_1234;
+                    }
                 }
             }
 
