@@ -46,6 +46,8 @@ namespace LormeNix.Production.Output.CDT.Sections
 			_xEnd = endPoint.X;
 			_yEnd = endPoint.Y;
 			_zEnd = endZ;
+			_inclinationAngle = DEFAULT_INCLINATION_ANGLE;
+			_toolIndex = DEFAULT_TOOL_INDEX;
 
 			//Populate non start lines
 			var pointCount = routingPoly.NumPoints;
