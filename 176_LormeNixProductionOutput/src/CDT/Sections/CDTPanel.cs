@@ -157,7 +157,7 @@ namespace LormeNix.Production.Output.CDT.Sections
                 {
                     //Cuts for Openings
                     var openingHoleList = panelRecord.AssemblyFeatures.OfType<IOutputOpeningHole>();
-                    _sheathingCuts.AddRange(CreateOpeningRoutingLines(openingHoleList, sheetZoneRecordList.First(), scheme, (_minZ + panelRecord.Thickness)));
+                    _sheathingCuts.AddRange(CreateOpeningRoutingLines(openingHoleList, sheetZoneRecordList.First(), scheme, (GetAllMembers().Min(m => m.MinZ) + panelRecord.Thickness)));
                 }
             }
 
