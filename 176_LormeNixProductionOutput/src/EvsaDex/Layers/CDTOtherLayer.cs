@@ -50,7 +50,7 @@ namespace LormeNix.Production.Output.EvsaDex.Layers
 
 		public CDTValue LayerMinZValue => _components.Select((CDTLayerComponent c) => c.MinZValue).OrderBy((CDTValue v) => v.ConvertedValue).FirstOrDefault();
 
-		public CDTValue LayerMaxZValue => _components.Select((CDTLayerComponent c) => c.MaxZValue).OrderBy((CDTValue v) => v.ConvertedValue).FirstOrDefault();
+		public CDTValue LayerMaxZValue => _components.Select((CDTLayerComponent c) => c.MaxZValue).OrderByDescending((CDTValue v) => v.ConvertedValue).FirstOrDefault();
 
 		public CDTOtherLayer(List<IOutputAssemblyLayerRecord> layerRecords, CDTScheme scheme, IOutputWallPanelRecord wallPanel, CDTValue spacingValue, bool isLastWall)
 		{
