@@ -78,14 +78,17 @@ namespace LormeNix.Production.Output.ReportEntities
 		public List<PlateInfo> SingleWallPlates { get => _singleWallPlates; set => _singleWallPlates = value; }
 
 		/// <summary>
-		/// One entry is emitted per input plate rather than per distinct plate, so three matching
-		/// plates give three identical entries that each list all three panel ids.
+		/// One entry is emitted per distinct plate, listing the panel ids of all matching plates.
 		/// </summary>
 		private List<PlateInfo> GeneratePlatesInfo(IEnumerable<PlateInfo> plates)
 		{
 			List<PlateInfo> platesInfo = new List<PlateInfo>();
+			List<PlateInfo> seenPlates = new List<PlateInfo>();
 			foreach (var plate in plates)
 			{
+				if (seenPlates.Any(s => s.IsEqual(plate)))
+					continue;
+				seenPlates.Add(plate);
 				// The sequence passed in is enumerated again for every plate, so the Select behind
 				// it runs once per outer step.
 				var ids = plates.Where(p => p.IsEqual(plate)).Select(p => p.PanelId).ToList();
