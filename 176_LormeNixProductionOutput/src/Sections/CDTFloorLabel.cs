@@ -31,9 +31,9 @@ namespace LormeNix.Production.Output.Sections
             // Among deckings sharing the left-most X (within distance tolerance), take the lowest
             // Y, so the label anchors at the bottom-left decking.
             var minY = floorDeckings.Where(d => NumericComparisonHelper.IsEqual(minX, d.MinX, Tolerance.Distance)).Min(d => d.MinY);
-            // Ordering ascending and taking the first yields the smallest converted Z, despite the
-            // name; null if the list were empty.
-            var maxZValue = floorDeckings.Select(d => d.MaxZValue).OrderBy(v => v.ConvertedValue).FirstOrDefault();
+            // Ordering descending and taking the first yields the largest converted Z;
+            // null if the list were empty.
+            var maxZValue = floorDeckings.Select(d => d.MaxZValue).OrderByDescending(v => v.ConvertedValue).FirstOrDefault();
 
             // The default Annotation X,Y position is 12" from the left-most decking and 12" from the bottom-most decking at the left.
             _xBegin = minX + 12;
