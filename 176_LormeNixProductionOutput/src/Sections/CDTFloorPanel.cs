@@ -158,7 +158,7 @@ namespace LormeNix.Production.Output.Sections
             }
 
             // Glue Line V16 and V20 list        
-            if (Scheme.GlueLineIndex > 0 && Scheme.Version > CDTVersion.V4)
+            if (Scheme.GlueLineIndex > 0 && Scheme.Version > CDTVersion.V4 && Deckings.Any())
             {
                 // Later versions place glue lines at the lowest decking bottom instead of the top
                 // surface.
