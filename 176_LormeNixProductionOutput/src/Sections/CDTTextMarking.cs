@@ -36,8 +36,8 @@ namespace LormeNix.Production.Output.Sections
             var actualEndX = (float)writer.ConvertValue(_actualEndX);
             // Distances from the nominal text extent to the actual sheet extent decide how many
             // characters are trimmed from each side.
-            var adjustStart = Math.Abs(actualStartX - markingStartX);
-            var adjustEnd = Math.Abs(markingEndX - actualEndX);
+            var adjustStart = Math.Max(0f, actualStartX - markingStartX);
+            var adjustEnd = Math.Max(0f, markingEndX - actualEndX);
             var markingText = AdjustMarkingText(adjustStart, adjustEnd, _markingText);
 
             writer.Write($"{TEXT_MARKING_SYMBOL}:");
