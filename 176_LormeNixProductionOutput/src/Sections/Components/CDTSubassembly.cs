@@ -256,7 +256,7 @@ namespace LormeNix.Production.Output.Sections.Components
 					}
 
 					polygon.CalcBounds(out float minX, out float maxX, out float _, out float _);
-					var bottomDummyMember = new CDTWoodMember(dummyEndMember, scheme, closestDistance, (maxX - minX), minX, bottomPlate.MaxY + closestDistance);
+					var bottomDummyMember = new CDTWoodMember(dummyEndMember, scheme, closestDistance, (maxX - minX), minX, bottomPlate.MaxY);
 					return bottomDummyMember;
 				}
 			}
