@@ -84,8 +84,8 @@ namespace LormeNix.Production.Output.Sections.CutLines
             writer.WriteWithoutConvert(fromBottomFace ? _endZ.ConvertedValue : _startZ.ConvertedValue, "{0,8}:");
             writer.Write(point.X, "{0,8}:");
             writer.Write(point.Y, "{0,8}:");
-            // This Z goes through the writer's conversion, unlike the start Z above.
-            writer.Write(fromBottomFace ? _startZ.ConvertedValue : _endZ.ConvertedValue, "{0,8}:");
+            // This Z is already converted, like the start Z above.
+            writer.WriteWithoutConvert(fromBottomFace ? _startZ.ConvertedValue : _endZ.ConvertedValue, "{0,8}:");
             writer.Write(_inclinationAngle, "{0,8}:");
             writer.Write($"{_toolIndex,8};");
             writer.WriteLine("");
