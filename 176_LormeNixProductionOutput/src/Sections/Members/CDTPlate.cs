@@ -361,16 +361,22 @@ namespace LormeNix.Production.Output.Sections.Members
 						var touchStudPlates = GenerateTouchStudPlate(GetPlateHaveMaxX(memberRecords, true, isMultiWall), memberRecords, wallPanelRecord, isMultiWall, spacingValue, true, validator, scheme);
 						var panelCut1 = touchStudPlates.PanelCutList.Where(p => p.CutPosition == CDTPanelCutPosition.TopRight).FirstOrDefault();
 						// The outer plate is expected to have a matching TopRight cut. If its cut
-						// features were missing, panelCut1 is null and this line throws.
-						panelCut.XPosition = panelCut1.XPosition;
-						panelCut.Inclination = panelCut1.Inclination;
+						// features were missing, panelCut1 is null and the cut is left as it is.
+						if (panelCut1 != null)
+						{
+							panelCut.XPosition = panelCut1.XPosition;
+							panelCut.Inclination = panelCut1.Inclination;
+						}
 					}
 					else if (panelCut.CutPosition == CDTPanelCutPosition.TopLeft)
 					{
 						var touchStudPlates = GenerateTouchStudPlate(GetPlateHaveMinX(memberRecords, true, isMultiWall), memberRecords, wallPanelRecord, isMultiWall, spacingValue, true, validator, scheme);
 						var panelCut1 = touchStudPlates.PanelCutList.Where(p => p.CutPosition == CDTPanelCutPosition.TopLeft).FirstOrDefault();
-						panelCut.XPosition = panelCut1.XPosition;
-						panelCut.Inclination = panelCut1.Inclination;
+						if (panelCut1 != null)
+						{
+							panelCut.XPosition = panelCut1.XPosition;
+							panelCut.Inclination = panelCut1.Inclination;
+						}
 					}
 				}
 			}
@@ -493,8 +499,8 @@ namespace LormeNix.Production.Output.Sections.Members
 		}
 
 		/// <summary>
-		/// Same selection as GetPlateHaveMinX, but for the rightmost end. Note that for a single
-		/// wall the main row is still represented by its leftmost plate, not its rightmost one.
+		/// Same selection as GetPlateHaveMinX, but for the rightmost end. For a single wall the
+		/// main row is represented by its rightmost plate.
 		/// </summary>
 		public static List<IOutputMemberRecord> GetPlateHaveMaxX(IEnumerable<IOutputMemberRecord> memberRecords, bool isTopPlate, bool isMultiWall)
 		{
@@ -509,7 +515,7 @@ namespace LormeNix.Production.Output.Sections.Members
 				{
 					var maxKey = lst.Keys.Min();
 					lst.Remove(maxKey);
-					lstTopPlates.Add(lstAllTopPlates.First());
+					lstTopPlates.Add(lstAllTopPlates.OrderBy(tp => tp.Points.Max(p => p.X)).Last());
 				}
 
 				lstTopPlates.AddRange(lst.SelectMany(g => g.Value));
@@ -523,7 +529,7 @@ namespace LormeNix.Production.Output.Sections.Members
 				{
 					var maxKey = lst.Keys.Max();
 					lst.Remove(maxKey);
-					lstTopPlates.Add(lstAllTopPlates.First());
+					lstTopPlates.Add(lstAllTopPlates.OrderBy(bp => bp.Points.Max(p => p.X)).Last());
 				}
 
 				lstTopPlates.AddRange(lst.SelectMany(g => g.Value));
