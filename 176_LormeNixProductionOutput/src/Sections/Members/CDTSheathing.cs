@@ -308,6 +308,10 @@ namespace LormeNix.Production.Output.Sections.Members
             }
 
             var allMembers = sheetZoneRecords.SelectMany(s => s.GetAssemblyAllMemberList());
+            if (allMembers.Any() == false)
+            {
+                return cdtSheathings;
+            }
             // The lowest polygon bottom over all members of all zones is passed on as the common Y
             // reference.
             double minY = allMembers.Select(s => s.GetMemberPolygon(true))
