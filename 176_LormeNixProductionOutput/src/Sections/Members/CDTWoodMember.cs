@@ -232,11 +232,10 @@ namespace LormeNix.Production.Output.Sections.Members
                     // set above.
                     var addedThickness = Math.Round(OutputUnits.GetExternalValue(Thickness, LengthMeasurementUnit.Inch));
                     var memberWidth = Math.Round(OutputUnits.GetExternalValue(memberRecord.NominalWidth, LengthMeasurementUnit.Inch));
-                    var width = Math.Round(OutputUnits.GetExternalValue(memberRecord.Width, LengthMeasurementUnit.Inch));
+                    var width = Math.Round(OutputUnits.GetExternalValue(memberRecord.Width, LengthMeasurementUnit.Millimeters));
 
                     Measurement = string.Format("{0}X{1}", addedThickness, memberWidth);
-                    // The width is in inches after conversion, yet the label says mm. The
-                    // non-Asia-Pacific branch labels it in inches.
+                    // The width is converted to millimetres, as its label says.
                     Quality = string.Format("{0}mm {1} - {2}", width, memberRecord.MemberTypeDisplayName, memberRecord.NameExternal);
 
                 }
