@@ -178,12 +178,11 @@ namespace LormeNix.Production.Output.Sections.Panels
 
         private double GetSpaceBetweenSuccessiveWalls(IOutputWallPanelBundleDataRecord wallPanel, IOutputWallPanelBundleDataRecord nextWallPanel, CDTScheme scheme, int bundleRow)
         {
-            // Only this wall's members are filtered by the scheme's included types. The next
-            // wall's members are used unfiltered.
+            // Both walls' members are filtered by the scheme's included types.
             var memberList = wallPanel.GetAssemblyAllMemberList().Where(m => m.MemberIsOfType(scheme.IncludedMemberList));
             var nonPlateMembers = memberList.Where(m => !CDTHelper.IsPlate(m));
 
-            var memberNextList = nextWallPanel.GetAssemblyAllMemberList();
+            var memberNextList = nextWallPanel.GetAssemblyAllMemberList().Where(m => m.MemberIsOfType(scheme.IncludedMemberList));
             var nonPlateNextMembers = memberNextList.Where(m => !CDTHelper.IsPlate(m));
 
             double maxX;
