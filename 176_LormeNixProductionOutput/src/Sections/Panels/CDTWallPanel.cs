@@ -445,7 +445,7 @@ namespace LormeNix.Production.Output.Sections.Panels
       List<CDTComponent> sortedComponent = CDTHelper.SortComponent(this.Components, writer);
       // The component index written below is 1-based.
       for (int index = 1; index <= sortedComponent.Count; ++index)
-        this.Components[index - 1].Write(index, writer);
+        sortedComponent[index - 1].Write(index, writer);
       this.WriteSPE(writer);
     }
 
@@ -1048,10 +1048,10 @@ namespace LormeNix.Production.Output.Sections.Panels
         double maxX = header.MaxX;
         IOutputMemberRecord memberRecord1 = orderByYPosition.FirstOrDefault<IOutputMemberRecord>();
         if (memberRecord1 != null)
-          minX = this._framingStations.LastOrDefault<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == memberRecord1.MemberRecordId)).XBegin;
+          minX = this._framingStations.LastOrDefault<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == memberRecord1.MemberRecordId))?.XBegin ?? minX;
         IOutputMemberRecord memberRecord2 = orderByYPosition.LastOrDefault<IOutputMemberRecord>();
         if (memberRecord2 != null)
-          maxX = this._framingStations.FirstOrDefault<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == memberRecord2.MemberRecordId)).XBegin;
+          maxX = this._framingStations.FirstOrDefault<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == memberRecord2.MemberRecordId))?.XBegin ?? maxX;
         for (double xBegin = maxX - studSpacing; xBegin > minX; xBegin -= studSpacing)
           this.Nail(header, this._topPlate.MaxY, true, xBegin, minZ, maxZ, true);
       }
@@ -1068,7 +1068,7 @@ namespace LormeNix.Production.Output.Sections.Panels
           {
             framingStationV3.ShareFramingStation(header, minZ, maxZ);
           }
-          else
+          else if (starionHeader != null)
           {
             double xBegin = starionHeader.XBegin;
             this.Nail(header, this._topPlate.MaxY, true, xBegin, minZ, maxZ, true);
