@@ -60,12 +60,12 @@ namespace LormeNix.Production.Output.WUP.Components
             {
                 foreach (PolygonN basePerimeterRoutingPolygon in PolygonN.GenericClip(openingRoutingPolygon.Translation((float)spacing, 0), perimeterRouting.BasePerimeterRoutingPolygon))
                 {
-                    // The copy without duplicate points is used only for the point count. The
-                    // routing receives the clipped polygon as it is.
+                    // The copy without duplicate points is used for the point count, and the
+                    // routing receives that copy.
                     PolygonN orderedPolygon = basePerimeterRoutingPolygon.RemovedDuplicatePoints(Tolerance.Distance);
                     if (orderedPolygon.NumPoints >= 3)
                     {
-                        openingRoutings.Add(new WUPOpeningRouting(openingHole, basePerimeterRoutingPolygon, sheathingDepth, scheme.SelectedOpeningTrimming));
+                        openingRoutings.Add(new WUPOpeningRouting(openingHole, orderedPolygon, sheathingDepth, scheme.SelectedOpeningTrimming));
                     }
                 }
             }
