@@ -18,7 +18,6 @@ namespace LormeNix.Production.Output.WUP.Components
             PolygonN plyRouting = WUPGeometryHelper.GetObstructionPolygon(obstructionRecord).Translation((float)spacing, 0);
             if (obstructionRecord.Shape == ObstructionShape.Rectangle)
             {
-                plyRouting = plyRouting.Translation((float)spacing, 0);
                 _routingPolygon = WUPGeometryHelper.OrderPolygonCounterClockwise(plyRouting);
                 _shape = Enums.RoutingShape.Rectangular;
             }
