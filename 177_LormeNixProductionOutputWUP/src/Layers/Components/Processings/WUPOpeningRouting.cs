@@ -343,9 +343,9 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
                 writer.Write("ACC,".PadLeft(9));
 
             writer.Write(writer.GetOutputRoundedValue(SheathingDepth, 9) + ",");
-            // These trailing fields are written as fixed text, so the tool number here ignores
-            // ToolIndex.
-            writer.Write("      121,        0,        0;");
+            // The tool number comes from ToolIndex; the remaining trailing fields are written as
+            // fixed text.
+            writer.Write(ToolIndex.ToString().PadLeft(9) + ",        0,        0;");
 
             writer.WriteLine("");
         }
