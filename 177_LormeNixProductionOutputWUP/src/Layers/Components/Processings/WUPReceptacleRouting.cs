@@ -89,7 +89,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
         public override void TranslateX(double xAmount)
         {
             base.TranslateX(xAmount);
-            _routingPolygon = _routingPolygon.Translation((Single)xAmount, 0);
+            _routingPolygon = _routingPolygon?.Translation((Single)xAmount, 0);
         }
 
         #endregion
