@@ -385,6 +385,11 @@ namespace LormeNix.Production.Output.WUP.Layers.Components
                         if (WUPCommonHelper.IsMemberIncline(BaseRecord))
                         {
                             List<LineSeg> intersectLineSegments = WUPGeometryHelper.GetIntersectLineSegments(obstructionPolygon, memberPolygon);
+                            if (intersectLineSegments.Count == 0)
+                            {
+                                continue;
+                            }
+
                             List<FPoint> list = new List<FPoint>();
                             foreach (LineSeg item in intersectLineSegments)
                             {
