@@ -193,9 +193,8 @@ namespace LormeNix.Production.Output.WUP.Layers
 			bounds.AddRange(_bottomPlates);
 			bounds.AddRange(_components);
 
-			// With no plates or loose components, the bounds stay zero. Those zeros are then
-			// combined with the module bounds, so the result always reaches the origin in that
-			// case.
+			// With no plates or loose components, the bounds stay zero. In that case only the
+			// module bounds are used when there are modules.
 			double minScheme = 0, maxScheme = 0, bottomScheme = 0, topScheme = 0, minZScheme = 0, maxZScheme = 0;
 			if (bounds.Any())
 			{
@@ -218,14 +217,14 @@ namespace LormeNix.Production.Output.WUP.Layers
 				var minZModul = _moduls.Min(m => m.MinZ);
 				var maxZModul = _moduls.Max(m => m.MaxZ);
 
-				minX = System.Math.Min(minScheme, minModul);
-				maxX = System.Math.Max(maxScheme, maxModul);
+				minX = bounds.Any() ? System.Math.Min(minScheme, minModul) : minModul;
+				maxX = bounds.Any() ? System.Math.Max(maxScheme, maxModul) : maxModul;
 
-				minY = System.Math.Min(bottomScheme, bottomModul);
-				maxY = System.Math.Max(topScheme, topModul);
+				minY = bounds.Any() ? System.Math.Min(bottomScheme, bottomModul) : bottomModul;
+				maxY = bounds.Any() ? System.Math.Max(topScheme, topModul) : topModul;
 
-				minZ = System.Math.Min(minZScheme, minZModul);
-				maxZ = System.Math.Max(maxZScheme, maxZModul);
+				minZ = bounds.Any() ? System.Math.Min(minZScheme, minZModul) : minZModul;
+				maxZ = bounds.Any() ? System.Math.Max(maxZScheme, maxZModul) : maxZModul;
 			}
 			else
 			{
