@@ -101,52 +101,56 @@ namespace LormeNix.Production.Output.WeinmannWUP
                 return validator.GetOutputResult();
 
             // The current internal units are captured before TrySetInteralUnits changes them, so
-            // they can be put back after generation. Early returns after line 100 skip that
-            // restore.
+            // they can be put back once they have been switched, whichever way the method exits.
             InternalUnits? previousUnits = Foundation.Units.UnitsAPI.Instance.InternalUnits;
             if (!validator.TrySetInteralUnits(_designUnits))
                 return validator.GetOutputResult();
 
-            if (!validator.IsIOutputAssemblyTransferDataValid(assemblyTransferData, requestedOutputFormat))
-                return validator.GetOutputResult();
-
-            WUPJob wupJob;
-            // The format is compared with exact, case-sensitive string equality against
-            // SupportedFormats. Any other value is reported as OutputFormatNotSupported.
-            if (requestedOutputFormat == OutputFormatWUPWallPanel)
+            try
             {
-                // ProductType is set on the parsed scheme before the job is built, because WUPJob
-                // receives that scheme.
-                wupScheme.ProductType = WUPProductType.Wall;
-                wupJob = new WUPJob(assemblyTransferData.GetWallPanelRecords(), assemblyTransferData, wupScheme, validator);
-            }
-            else if (requestedOutputFormat == OutputFormatWUPFloorPanel)
-            {
-                wupScheme.ProductType = WUPProductType.Floor;
-                wupJob = new WUPJob(assemblyTransferData.GetFloorPanelRecords(), assemblyTransferData.DesignSoftware, assemblyTransferData.DesignFile, wupScheme, validator);
-            }
-            else
-            {
-                validator.NotifyError(ConvertResult.OutputFormatNotSupported, "Output format is not supported.");
-                return validator.GetOutputResult();
-            }
+                if (!validator.IsIOutputAssemblyTransferDataValid(assemblyTransferData, requestedOutputFormat))
+                    return validator.GetOutputResult();
 
-            // OutputFile is split into directory and file name. A bare name with no folder gives
-            // an empty directory.
-            var directory = Path.GetDirectoryName(assemblyTransferData.OutputFile);
-            var fileName = Path.GetFileName(assemblyTransferData.OutputFile);
-            var result = wupJob.GenerateOutputResult(wupScheme, fileName, directory, validator);
+                WUPJob wupJob;
+                // The format is compared with exact, case-sensitive string equality against
+                // SupportedFormats. Any other value is reported as OutputFormatNotSupported.
+                if (requestedOutputFormat == OutputFormatWUPWallPanel)
+                {
+                    // ProductType is set on the parsed scheme before the job is built, because WUPJob
+                    // receives that scheme.
+                    wupScheme.ProductType = WUPProductType.Wall;
+                    wupJob = new WUPJob(assemblyTransferData.GetWallPanelRecords(), assemblyTransferData, wupScheme, validator);
+                }
+                else if (requestedOutputFormat == OutputFormatWUPFloorPanel)
+                {
+                    wupScheme.ProductType = WUPProductType.Floor;
+                    wupJob = new WUPJob(assemblyTransferData.GetFloorPanelRecords(), assemblyTransferData.DesignSoftware, assemblyTransferData.DesignFile, wupScheme, validator);
+                }
+                else
+                {
+                    validator.NotifyError(ConvertResult.OutputFormatNotSupported, "Output format is not supported.");
+                    return validator.GetOutputResult();
+                }
 
-            // Units are restored only on the path that reaches generation, and only when a
-            // previous value existed. The units API and Tolerance are both reset so they agree on
-            // the same units.
-            if (previousUnits.HasValue)
-            {
-                UnitsAPI.Instance.SetInternalUnits(previousUnits.Value);
-                Tolerance.InitializeUnits(previousUnits.Value);
+                // OutputFile is split into directory and file name. A bare name with no folder gives
+                // an empty directory.
+                var directory = Path.GetDirectoryName(assemblyTransferData.OutputFile);
+                var fileName = Path.GetFileName(assemblyTransferData.OutputFile);
+                var result = wupJob.GenerateOutputResult(wupScheme, fileName, directory, validator);
+
+                return result;
             }
-
-            return result;
+            finally
+            {
+                // Units are restored on every path after they were switched, and only when a
+                // previous value existed. The units API and Tolerance are both reset so they agree on
+                // the same units.
+                if (previousUnits.HasValue)
+                {
+                    UnitsAPI.Instance.SetInternalUnits(previousUnits.Value);
+                    Tolerance.InitializeUnits(previousUnits.Value);
+                }
+            }
         }
 
         /// <summary>
