@@ -65,7 +65,7 @@ namespace LormeNix.Production.Output.WUP.Panels
 
         public double PlateLength
         {
-            get { return _plateLength; }
+            get { return _plateLength + _lastWallRightHoldback; }
         }
 
         /// <summary>
