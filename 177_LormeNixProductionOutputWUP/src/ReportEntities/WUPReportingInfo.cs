@@ -136,11 +136,18 @@ namespace LormeNix.Production.Output.WUP.ReportEntities
     private List<PlateInfo> GeneratePlatesInfo(IEnumerable<PlateInfo> plates)
     {
       var generatedPlates = new List<PlateInfo>();
+      var groupedPlates = new List<PlateInfo>();
       foreach (var plate in plates)
       {
-        // Each plate gets one entry listing every equal plate's panel id, so a set of matching
-        // plates yields duplicate entries. With three equal plates from P1, P2, P3 there are three
-        // entries, each with ids "P1 P2 P3". The search is quadratic in the number of layers.
+        if (groupedPlates.Any(g => plate.IsEqual(g)))
+        {
+          continue;
+        }
+
+        groupedPlates.Add(plate);
+        // Each set of equal plates gets one entry, made from its first plate, listing every equal
+        // plate's panel id. With three equal plates from P1, P2, P3 there is one entry with ids
+        // "P1 P2 P3". The search is quadratic in the number of layers.
         var panelIds = plates.Where(p => p.IsEqual(plate)).Select(p => p.PanelId).ToList();
 
         generatedPlates.Add(new PlateInfo(string.Join(" ", panelIds), plate.PlateType, plate.PlateLength, plate.PlateThickness, plate.PlateWidth));
