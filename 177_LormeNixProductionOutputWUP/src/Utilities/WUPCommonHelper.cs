@@ -184,11 +184,11 @@ namespace LormeNix.Production.Output.WUP.Utilities
                     var otherBottomPlatePolygon = MemberUtils.GetMemberPolygon(otherBottomPlate);
                     var otherBottomPlateUpperSide = GetPlateUpperSide(otherBottomPlatePolygon);
                     var otherBottomPlateLowerSide = GetPlateLowerSide(otherBottomPlatePolygon);
-                    if (bottomPlateLowerSide.Overlap(otherBottomPlateLowerSide, Tolerance.Distance))
+                    if (bottomPlateLowerSide.Overlap(otherBottomPlateUpperSide, Tolerance.Distance))
                     {
                         highestBottomPlate = true;
                     }
-                    else if (bottomPlateUpperSide.Overlap(otherBottomPlateUpperSide, Tolerance.Distance))
+                    else if (bottomPlateUpperSide.Overlap(otherBottomPlateLowerSide, Tolerance.Distance))
                     {
                         highestBottomPlate = false;
                         break;
