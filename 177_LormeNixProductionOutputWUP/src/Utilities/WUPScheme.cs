@@ -318,7 +318,19 @@ namespace LormeNix.Production.Output.WUP.Utilities
 		/// Gets or sets the excluded member types.
 		/// </summary>
 		/// <value>The excluded member types.</value>
+		[XmlIgnore]
 		public List<OutputMemberType> FramingOriginExcludedMemberTypes { get; set; } = new List<OutputMemberType> { OutputMemberType.TopPlate, OutputMemberType.VeryTopPlate };
+		/// <summary>
+		/// Gets or sets the excluded member types as stored in the settings file.
+		/// </summary>
+		/// <value>The excluded member types.</value>
+		[XmlArray("FramingOriginExcludedMemberTypes")]
+		[XmlArrayItem("OutputMemberType")]
+		public OutputMemberType[] FramingOriginExcludedMemberTypesStored
+		{
+			get { return FramingOriginExcludedMemberTypes?.ToArray(); }
+			set { FramingOriginExcludedMemberTypes = value == null ? new List<OutputMemberType>() : new List<OutputMemberType>(value); }
+		}
 		/// <summary>
 		/// Gets or sets the excluded member list.
 		/// </summary>
