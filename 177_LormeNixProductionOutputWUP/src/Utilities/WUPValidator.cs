@@ -113,7 +113,17 @@ namespace LormeNix.Production.Output.WUP.Utilities
 			}
 			// _ignoreWarning is read from the parsed scheme, so warnings raised before this call
 			// are still recorded even when the scheme asks to ignore them.
-			scheme = ParseConfigurationValues(configurationValues);
+			try
+			{
+				scheme = ParseConfigurationValues(configurationValues);
+			}
+			catch (Exception)
+			{
+				scheme = null;
+				_exceptionList.Add(new Exception(INCORRECT_DATA_PROFILE));
+				_convertResult = ConvertResult.InputError;
+				return false;
+			}
 			_ignoreWarning = scheme.IgnoreWarning;
 			return true;
 		}
@@ -207,11 +217,10 @@ namespace LormeNix.Production.Output.WUP.Utilities
 			{
 				result = false;
 			}
-			// With neither a design file nor a job name this returns false without adding an
-			// exception or changing ConvertResult.
+			// With neither a design file nor a job name the input data is reported as invalid.
 			if (string.IsNullOrEmpty(assemblyTransferData.DesignFile) && string.IsNullOrEmpty(assemblyTransferData.JobName))
 			{
-				return false;
+				result = false;
 			}
 			// Only the record list for the requested format has to be non-empty; any other format
 			// string skips this check.
