@@ -86,9 +86,9 @@ namespace LormeNix.Production.Output.WUP.Utilities
 
 		public string GetOutputTruncatedValue(double value, int paddLeft)
 		{
-			// This uses the rounding path, not truncation, so 12.99 is written as 13 when decimals
+			// This uses truncation, so 12.99 is written as 12 when decimals
 			// are off.
-			return GetRoundedExternalValue(value, Scheme.IsIncludeDecimals, isSmallTolerance: false).ToString(CultureInfo.InvariantCulture).PadLeft(paddLeft);
+			return GetTrancatedExternalValue(value, Scheme.IsIncludeDecimals).ToString(CultureInfo.InvariantCulture).PadLeft(paddLeft);
 		}
 
 		public string GetOutputTruncatedValueWithoutDigit(double value, int paddLeft)
