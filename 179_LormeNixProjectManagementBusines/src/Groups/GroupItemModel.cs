@@ -65,7 +65,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         /// Derived from the per-unit dictionary times Quantity; rebuilt in place by
         /// CalculateWorkUnitTotals, so callers holding this reference see each rebuild.
         /// </summary>
-        private readonly Dictionary<string, decimal?> _workUnitTotalsByLaborType = new Dictionary<string, decimal?>();
+        private Dictionary<string, decimal?> _workUnitTotalsByLaborType = new Dictionary<string, decimal?>();
         private readonly IValueConverter _volumeConverter = new VolumeConverter();
         private decimal? _totalWorkUnits;
         private readonly Guid? _modelEntitiesId;
@@ -406,7 +406,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         #endregion
         public object Clone()
         {
-            return this.MemberwiseClone();
+            var clone = (GroupItemModel)this.MemberwiseClone();
+            clone._workUnitTotalsByLaborType = new Dictionary<string, decimal?>(_workUnitTotalsByLaborType);
+            return clone;
         }
 
         public static bool SynchronizeSortOrderWithEntity(IList<GroupItemModel> models, Group group)
