@@ -138,6 +138,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 					// A structure group new to this group is taken from the cache, not from the
 					// clone, so the cache must hold every id the clone holds.
 					structureGroup = cache.GetValue(clonedStructureGroup.Id);
+					structureGroup.ItemOrder = clonedStructureGroup.ItemOrder;
 					_structureGroups.Add(structureGroup);
 				}
 				else
