@@ -71,12 +71,12 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
             // over a deep-cloned list, so filtering the clone leaves the original untouched.
             var result = (TreeGroupingCollectionGroup) MemberwiseClone();
 
-            // The new filter captures the clone through the property, because the lambda is
-            // created inside the clone's own method.
+            // The new filter reads the clone's property, so a grouping type set on the clone
+            // takes effect when the clone's view is refreshed.
             var newListCollectionView =
                 new ListCollectionView(CloningHelper.DeepCloneList(_groupCollection))
                 {
-                    Filter = obj => ((Group) obj).GroupType == TreeGroupingType
+                    Filter = obj => ((Group) obj).GroupType == result.TreeGroupingType
                 };
             result._treeCollectionGroup = newListCollectionView;
             return result;
