@@ -46,7 +46,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 
             // The base clone installs the GroupType filter, so the selection list filter has to be
             // set again on the cloned view.
-            cloneSelectionListGroup.TreeCollectionGroup.Filter = obj => Filter(obj);
+            cloneSelectionListGroup.TreeCollectionGroup.Filter = obj => cloneSelectionListGroup.Filter(obj);
 
             return cloneSelectionListGroup;
         }
