@@ -1025,7 +1025,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
             // default fallback to the summary note, this is always null.
             get
             {
-                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Custom && pn.Id == SelectedNote.Id);
+                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Custom && pn.Id == SelectedNote?.Id);
             }
         }
 
@@ -1772,6 +1772,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
             _isSameAsProjectSiteAddress = transaction.IsSameAsProjectSiteAddress;
             _customerId = transaction.CustomerId;
             _salesPersonId = transaction.SalesPersonId;
+            _transactionStatusesId = transaction.TransactionStatusesId;
             _statusUpdatedDate = transaction.StatusUpdatedDate;
             _repository = transaction.Repository;
             _isNotifyDeletedPaymentTerm = transaction.IsNotifyDeletedPaymentTerm;
