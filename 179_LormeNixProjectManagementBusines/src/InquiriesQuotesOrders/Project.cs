@@ -485,6 +485,12 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
 
             clone._phases = new EntityCollection<MultiFamilyPhase>(_phases);
 
+            clone._levels = new EntityCollection<MultiFamilyLevel>(_levels);
+
+            clone._releases = new EntityCollection<OrderTransaction>(_releases);
+
+            clone._orderTransactions = new EntityCollection<OrderTransaction>(_orderTransactions);
+
             clone._userDefinedValues = _userDefinedValues.DeepCloneList();
 
             return clone;
