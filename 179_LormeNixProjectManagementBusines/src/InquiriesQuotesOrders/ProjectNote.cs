@@ -110,9 +110,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     public ApplicationSelectionListItem NoteType
     {
       get { return _noteType; }
-      // NoteTypeId is kept in step with the chosen item. Assigning null here dereferences
-      // _noteType and throws.
-      set { if (Set(ref _noteType, value, () => NoteType)) { NoteTypeId = _noteType.Id; } }
+      // NoteTypeId is kept in step with the chosen item. Assigning null here clears
+      // NoteTypeId to Guid.Empty.
+      set { if (Set(ref _noteType, value, () => NoteType)) { NoteTypeId = _noteType != null ? _noteType.Id : Guid.Empty; } }
     }
 
     #endregion
