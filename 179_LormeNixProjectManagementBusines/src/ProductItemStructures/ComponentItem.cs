@@ -376,7 +376,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             {
                 // Id, DesignStatus and Name are ignored!
                 // We assume if they are changed they don't affect the project.
-                if (_systemNote == null || _systemNote.Equals(other._systemNote))
+                if (string.Equals(_systemNote, other._systemNote))
                 {
                     // The parent IDs match when both are absent or both are present and equal.
                     if (!_parentItemsId.HasValue && !other._parentItemsId.HasValue || _parentItemsId.HasValue && other._parentItemsId.HasValue && _parentItemsId.Value == other._parentItemsId.Value)
@@ -407,8 +407,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                     }
                 }
 
-                // Reached when any scalar differs. A null system note on this side skips the note
-                // comparison.
+                // Reached when any scalar differs. A null system note equals only another null
+                // system note.
                 return true;
             }
             else
