@@ -255,8 +255,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             get { return _bottomChordSize; }
             set
             {
-                Set(ref _bottomChordSize, value);
-                _bottomChordSize = StringHelper.StandardizeString(value, 50);
+                Set(ref _bottomChordSize, StringHelper.StandardizeString(value, 50));
             }
         }
 
