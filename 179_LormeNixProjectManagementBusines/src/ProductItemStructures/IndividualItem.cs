@@ -211,8 +211,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         /// <value>The material of the item.</value>
         public IMaterialProduct Material
         {
-            // Reading this with no pieces throws, because Piece is null.
-            get { return Piece.Material; }
+            // Reading this with no pieces returns null, because Piece is null.
+            get { return Piece?.Material; }
         }
 
         /// <summary>
