@@ -55,7 +55,14 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + _setType.GetHashCode();
+                hash = hash * 31 + _setNumber;
+                hash = hash * 31 + _setDefiningTrussId.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>
