@@ -1803,7 +1803,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                     PrecisionHelper.IsWithinTolerance(_estimatedArea, otherStructure.EstimatedArea, PrecisionHelper.PropertyType.Regular) &&
                     PrecisionHelper.IsWithinTolerance(_estimatedLinealLength, otherStructure.EstimatedLinealLength, PrecisionHelper.PropertyType.Regular) &&
                     PrecisionHelper.IsWithinTolerance(_estimatedNominalVolume, otherStructure.EstimatedNominalVolume, PrecisionHelper.PropertyType.Volume) &&
-                    _elevation == otherStructure.Elevation && _isPriceLocked == otherStructure.IsPriceLocked &&
+                    _elevation == otherStructure.Elevation && _isPriceLocked == otherStructure._isPriceLocked &&
                     _estimatorId == otherStructure.EstimatorId && _designerId == otherStructure.DesignerId &&
                     _sentToProduction == otherStructure.SentToProduction && _trussLibrary == otherStructure.TrussLibrary &&
                     _costEffectiveDate == otherStructure.CostEffectiveDate && _laborCostSchemeId == otherStructure.LaborCostSchemeId &&
