@@ -175,7 +175,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductServices
 			}
 
 			if (_roundingFactor != transactionServiceToTest._roundingFactor || _unitOfMeasure != transactionServiceToTest._unitOfMeasure
-				|| _canApplyTax != transactionServiceToTest._canApplyTax || !PrecisionHelper.IsWithinTolerance(_actualMeasurement, transactionServiceToTest._actualMeasurement, PrecisionHelper.PropertyType.Regular))
+				|| _canApplyTax != transactionServiceToTest._canApplyTax || !PrecisionHelper.IsWithinTolerance(_actualMeasurement, transactionServiceToTest._actualMeasurement, PrecisionHelper.PropertyType.Regular)
+				|| _servicesId != transactionServiceToTest._servicesId)
 			{
 				return true;
 			}
