@@ -239,12 +239,33 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Shared
         }
 
         /// <summary>
-        /// Returns the base reference hash while Equals compares values. Two summaries that are
-        /// equal can therefore hash differently, so they are unreliable as dictionary or set keys.
+        /// Returns a hash built from the same totals that Equals compares, so summaries that are
+        /// equal hash the same.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + _totalComponentQuantity.GetHashCode();
+                hash = hash * 31 + _totalNumberOfUniqueDesigns.GetHashCode();
+                hash = hash * 31 + _totalComponentLumberPieces.GetHashCode();
+                hash = hash * 31 + _maximumComponentShippingHeight.GetHashCode();
+                hash = hash * 31 + _maximumComponentShippingLength.GetHashCode();
+                hash = hash * 31 + _totalItemWeight.GetHashCode();
+                hash = hash * 31 + _totalComponentNominalVolume.GetHashCode();
+                hash = hash * 31 + _totalComponentPlateCost.GetHashCode();
+                hash = hash * 31 + _totalComponentLumberCost.GetHashCode();
+                hash = hash * 31 + _totalComponentLaborCost.GetHashCode();
+                hash = hash * 31 + _totalLooseItemCost.GetHashCode();
+                hash = hash * 31 + _totalComponentPlateWeight.GetHashCode();
+                hash = hash * 31 + _totalEWPLength.GetHashCode();
+                hash = hash * 31 + _totalWorkUnits.GetHashCode();
+                hash = hash * 31 + _totalSpecialOrderItemQuantity.GetHashCode();
+                hash = hash * 31 + _maximumComponentAlternateShippingHeight.GetHashCode();
+                hash = hash * 31 + _maximumComponentAlternateShippingLength.GetHashCode();
+                return hash;
+            }
         }
 
         #endregion public methods
