@@ -281,10 +281,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.TrackingPoints
 
         private bool DetectChangesInParentIds(TrackingPoint modifiedTrackingpoint)
         {
-            // Equal counts plus an empty Except means the lists match as sets, so order is
+            // Equal counts plus an empty Except in both directions means the lists match as sets, so order is
             // ignored. Duplicates can make lists look equal: [1,1,2] matches [1,2,2].
             return _parentTrackingPointDetailIds.Count != modifiedTrackingpoint._parentTrackingPointDetailIds.Count
-                || _parentTrackingPointDetailIds.Except(modifiedTrackingpoint._parentTrackingPointDetailIds).Count() > 0;
+                || _parentTrackingPointDetailIds.Except(modifiedTrackingpoint._parentTrackingPointDetailIds).Count() > 0
+                || modifiedTrackingpoint._parentTrackingPointDetailIds.Except(_parentTrackingPointDetailIds).Count() > 0;
         }
 
         protected override void ResolveDependencies(BaseEntity copy, IDictionary<Guid, Guid> idDictionary)
