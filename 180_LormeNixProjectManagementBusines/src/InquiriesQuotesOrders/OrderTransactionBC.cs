@@ -52,8 +52,8 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
 			if (!brokenrules.Any())
 			{
 				var orderTransaction = (OrderTransaction)entity;
-				// Insert assigns DatabaseId, so the delivery cost record can only be linked after
-				// base.Insert succeeds; on broken rules nothing is linked and no folder is made.
+				// The delivery cost record is linked in AfterDatabaseInsert, before the children are
+				// saved; on broken rules nothing is linked and no folder is made.
 				orderTransaction.DeliveryCostCalculation.OrderTransactionsDbId = orderTransaction.DatabaseId.Value;
 
 				CreatePathAndAttachmentFolder(orderTransaction);
@@ -125,6 +125,8 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
 		    {
 			   orderTransaction.TransactionMultiQuote.TransactionId = otDbId;
 		    }
+
+			orderTransaction.DeliveryCostCalculation.OrderTransactionsDbId = otDbId;
 
 			foreach (Structure structure in orderTransaction.Structures)
 			{
