@@ -94,8 +94,11 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
                         // IsEqual
                         return 0;
                     }
-                    // Comparing a null width with < is false, so a null width against a set width
-                    // that is outside tolerance returns 1.
+                    // A null width sorts before a set width.
+                    if (x.ActualWidth == null || y.ActualWidth == null)
+                    {
+                        return x.ActualWidth == null ? (y.ActualWidth == null ? 0 : -1) : 1;
+                    }
                     if (x.ActualWidth < y.ActualWidth)
                     {
                         return -1;
