@@ -79,10 +79,10 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             {
                 case CustomFunction.Insert:
 
-                    // Insert takes one configuration collection in parameters[0] and returns null;
-                    // any broken rules from Insert are dropped here.
+                    // Insert takes one configuration collection in parameters[0] and returns
+                    // the broken rules from Insert.
                     ParameterVerifier.VerifyParametersEnum<CustomFunction, CompositeItemConfiguration>(cf, parameters);
-                    this.Insert((IEnumerable<CompositeItemConfiguration>)parameters[0]);
+                    returnObject = this.Insert((IEnumerable<CompositeItemConfiguration>)parameters[0]);
                     break;
 
                 case CustomFunction.GetByItemsId:
