@@ -1194,10 +1194,10 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
                             continue;
                         }
 
-                        // The children are matched on ParentItemsId, the parent's Guid. This
-                        // search walks the whole itemList once for each top-level component item.
+                        // The children are matched on ParentItemsDbId, the parent's database id.
+                        // This search walks the whole itemList once for each top-level component item.
                         componentItem.ComponentItemsCollection.AddRange(
-                            itemList.OfType<ComponentItem>().Where(et => et.ParentItemsId == item.Id));
+                            itemList.OfType<ComponentItem>().Where(et => et.ParentItemsDbId == item.DatabaseId));
                     }
 
                     returnList.Add(item);
