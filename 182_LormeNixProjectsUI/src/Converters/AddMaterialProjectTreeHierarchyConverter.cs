@@ -37,9 +37,9 @@ namespace LormeNix.Projects.UI.Converters
 
 			var itemsProjectTreeHierarchy = ((IDictionary<Guid, string>)values[1]);
 
-			// The dictionary indexer throws if the item's Id has no entry, so every item shown
-			// must already have a key.
-			return itemsProjectTreeHierarchy[item.Id];
+			// An item not yet applied to the project has no entry, so the target is left unset.
+			string hierarchy;
+			return itemsProjectTreeHierarchy.TryGetValue(item.Id, out hierarchy) ? (object)hierarchy : DependencyProperty.UnsetValue;
 		}
 	}
 }
