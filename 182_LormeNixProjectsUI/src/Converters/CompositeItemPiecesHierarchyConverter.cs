@@ -33,7 +33,7 @@ namespace LormeNix.Projects.UI.Converters
 			// FirstOrDefault on a struct never gives null, so a miss yields a default pair whose
 			// Value is null, not an empty string.
 			KeyValuePair<Piece, string>? keyVal = itemsProjectTreeHierarchy.FirstOrDefault(kvp => kvp.Key.Id == piece.Id);
-			return keyVal != null ? keyVal.Value.Value : string.Empty;
+			return keyVal.Value.Value ?? string.Empty;
 		}
 
 		public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
