@@ -16,10 +16,10 @@ namespace LormeNix.Projects.UI.Converters
 		/// </summary>
 		public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
 		{
-			// A null key string throws on Equals, and a wrong-typed value throws on the casts.
+			// A null key string leaves the row unchecked, and a wrong-typed value throws on the casts.
 			var keys = (string)values[0];
 			var key = (ApplicationSelectionListItem)values[1];
-			return keys.Equals(key.Value) ? true : false;
+			return keys != null && keys.Equals(key.Value) ? true : false;
 		}
 	}
 }
