@@ -244,14 +244,14 @@ namespace LormeNix.Projects.UI.Dialogs
                 Administration.BusinessLogic.MaterialsLaborCostingConfiguration.LaborCostCategoryBC.AddCalculation(LaborCostCategory, LaborCostCalculation);
             }
 
-            // Always false adds a default condition. Any other choice removes every condition,
-            // working backwards so that removing items does not shift the indexes still to be
-            // visited.
+            // Always false adds a default condition. Always true removes every condition, working
+            // backwards so that removing items does not shift the indexes still to be visited.
+            // Custom keeps the calculation's own conditions.
             if (Condition == ConditionEnum.AlwaysFalse)
             {
                 Administration.BusinessLogic.MaterialsLaborCostingConfiguration.LaborCostCalculationBC.AddCondition(LaborCostCalculation, new ConditionBuilder());
             }
-            else
+            else if (Condition == ConditionEnum.AlwaysTrue)
             {
                 for (var i = LaborCostCalculation.Conditions.Count - 1; i >= 0; i--)
                 {
