@@ -346,8 +346,7 @@ namespace LormeNix.Projects.UI.Dialogs
                     // FromFile throws OutOfMemoryException for files that are not valid images,
                     // and the catch below reports that case. The image is stored again as PNG
                     // whatever its source format was.
-                    System.Drawing.Image image = System.Drawing.Image.FromFile(openFileDialog.FileName);
-
+                    using (System.Drawing.Image image = System.Drawing.Image.FromFile(openFileDialog.FileName))
                     using (MemoryStream stream = new MemoryStream())
                     {
                         image.Save(stream, ImageFormat.Png);
@@ -408,8 +407,11 @@ namespace LormeNix.Projects.UI.Dialogs
             {
                 using (var stream = new MemoryStream())
                 {
-                    Icon icon = Icon.ExtractAssociatedIcon(fileName);                    
-                    icon.ToBitmap().Save(stream, ImageFormat.Png);
+                    using (Icon icon = Icon.ExtractAssociatedIcon(fileName))
+                    using (Bitmap bitmap = icon.ToBitmap())
+                    {
+                        bitmap.Save(stream, ImageFormat.Png);
+                    }
                     Shortcut.Image = stream.ToArray();
                 }
             }
