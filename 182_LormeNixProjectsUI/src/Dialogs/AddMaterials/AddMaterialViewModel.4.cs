@@ -132,7 +132,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
                     // The sort gives the dropdown ascending lengths. The DefaultIfEmpty fallback
                     // is never reached, because this block runs only when allCosting has at least
                     // one entry.
-                    float[] stockLengthArray = allCosting.OrderBy(length => length).DefaultIfEmpty(12).ToArray();
+                    float[] stockLengthArray = allCosting.Distinct().OrderBy(length => length).DefaultIfEmpty(12).ToArray();
 
                     ExternalUnit<LengthMeasurementUnit> smallLengthUnit = LormeNix.Foundation.Units.UnitsAPI.Instance.CurrentUnitScheme.GetExternalUnit<LengthMeasurementUnit>("Small");
                     _stockLengthDictionary = new Dictionary<string, float>();
@@ -149,8 +149,8 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
                         }
 
                         // Keys are the converted display strings. Two stored lengths that format
-                        // to the same string would make Add throw on the duplicate key.
-                        _stockLengthDictionary.Add(convertedStockLength, length);
+                        // to the same string share one key, and the later length is kept.
+                        _stockLengthDictionary[convertedStockLength] = length;
                     } // foreach
                 }
             } // if
