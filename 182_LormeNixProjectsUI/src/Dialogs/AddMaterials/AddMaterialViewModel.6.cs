@@ -362,7 +362,10 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         {
             // A stock length the user picked by hand is no longer treated as rounded from the
             // actual length.
-            Prototype.Pieces.First().IsRoundedToStockLength = false;
+            if (Prototype != null)
+            {
+                Prototype.Pieces.First().IsRoundedToStockLength = false;
+            }
             OnStockLengthChanged(stockLength);
 
             if (Prototype != null && SelectedMaterial != null && !IsInQuickEntryMode)
