@@ -249,7 +249,13 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         public DisplayMaterial EditMaterial
         {
             get { return _editMaterial; }
-            set { Set(ref _editMaterial, value); }
+            set
+            {
+                if (Set(ref _editMaterial, value))
+                {
+                    _addItemCommand.RaiseCanExecuteChanged();
+                }
+            }
         }
 
         public ICommand AddItemCommand { get { return _addItemCommand; } }
