@@ -192,6 +192,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
 
                 // LostFocus is raised by hand at ApplicationIdle and awaited, so that LostFocus
                 // handlers on the current input finish before focus moves on.
+                e.Handled = true;
                 await Dispatcher.BeginInvoke((Action)(() => { control.RaiseEvent(new RoutedEventArgs(LostFocusEvent)); }), System.Windows.Threading.DispatcherPriority.ApplicationIdle);
 
                 // SkipWhile keeps the current input as the first element, so element 1 is the next
