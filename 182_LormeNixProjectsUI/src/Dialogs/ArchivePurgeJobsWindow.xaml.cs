@@ -73,7 +73,7 @@ namespace LormeNix.Projects.UI.Dialogs
                     GridSummaryItem item = new GridSummaryItem();
                     item.SummaryType = SummaryItemType.Count;
                     item.FieldName = arbitraryColumn.FieldName;
-                    item.DisplayFormat = "Count: ";
+                    item.DisplayFormat = "Count: {0}";
                     item.Visible = true;
                     _jobsToProcessGridControl.TotalSummary.Add(item);
                 }
