@@ -799,10 +799,11 @@ namespace LormeNix.Projects.UI.Dialogs
                 JobsToProcessView = null;
                 return null;
             }
-            catch
+            catch (Exception ex)
             {
                 SourceJobsView = null;
                 JobsToProcessView = null;
+                System.Windows.MessageBox.Show(ex.Message, Resource.PurgeJobs_ArchivePurgeTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                 return null;
             }
         }
