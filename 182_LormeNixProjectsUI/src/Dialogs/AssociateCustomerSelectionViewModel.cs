@@ -178,6 +178,7 @@ namespace LormeNix.Projects.UI.Dialogs
 
         private void OnCancelCommand(object parameter)
         {
+            _isOk = false;
             OnRequestClose();
         }
 
