@@ -45,7 +45,7 @@ namespace LormeNix.Projects.UI.Dialogs
             // change, so unchecked entries drop out, and the filter runs only once the list is
             // complete.
             this.ViewModel.SelectedTrackingNumbers.Clear();
-            foreach (object value in this._trackingNumberComboBox.EditValue as List<object>)
+            foreach (object value in this._trackingNumberComboBox.EditValue as List<object> ?? new List<object>())
                 this.ViewModel.SelectedTrackingNumbers.Add(value.ToString());
 
             this.ViewModel.ApplyFilterToSealGroupItems();
@@ -55,7 +55,7 @@ namespace LormeNix.Projects.UI.Dialogs
         {
             this.ViewModel.SelectedDates.Clear();
             // Date items must be DateTime values; any other item type fails this cast.
-            foreach (object value in this._dateComboBox.EditValue as List<object>)
+            foreach (object value in this._dateComboBox.EditValue as List<object> ?? new List<object>())
                 this.ViewModel.SelectedDates.Add((System.DateTime)value);
 
             this.ViewModel.ApplyFilterToSealGroupItems();
@@ -64,7 +64,7 @@ namespace LormeNix.Projects.UI.Dialogs
         private void _referenceNumberComboBox_EditValueChanged(object sender, EditValueChangedEventArgs e)
         {
             this.ViewModel.SelectedReferenceNumbers.Clear();
-            foreach (object value in this._referenceNumberComboBox.EditValue as List<object>)
+            foreach (object value in this._referenceNumberComboBox.EditValue as List<object> ?? new List<object>())
                 this.ViewModel.SelectedReferenceNumbers.Add(value.ToString());
 
             this.ViewModel.ApplyFilterToSealGroupItems();
