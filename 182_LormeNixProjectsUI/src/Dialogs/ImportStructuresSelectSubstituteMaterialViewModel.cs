@@ -366,10 +366,10 @@ namespace LormeNix.Projects.UI.Dialogs
 				_selectedMaterialCostScheme = _materialCostSchemes.First(mcs => mcs.Id == materialCostSchemeId.Value);
 			}
 			else {
-				_selectedMaterialCostScheme = _materialCostSchemes.First(mcs => mcs.Id == defaultMCS.Id);
+				_selectedMaterialCostScheme = _materialCostSchemes.FirstOrDefault();
 			}
 
-			_selectedMaterialMaterialCostCategory = _materialCostsApi.GetMaterialCostCategory(_selectedMaterialCostScheme.MaterialCostCategoryId);
+			_selectedMaterialMaterialCostCategory = _selectedMaterialCostScheme != null ? _materialCostsApi.GetMaterialCostCategory(_selectedMaterialCostScheme.MaterialCostCategoryId) : null;
 
 			if (_selectedMaterialMaterialCostCategory != null) {
 				// The lookup is built for the current UTC time, so costs are taken as of when the
