@@ -207,6 +207,7 @@ namespace LormeNix.Projects.UI.Dialogs
         private void CancelClicked()
         {
             Log.LogUsage("Cancel Clicked:  Import Tract Groups Dialog", "Tract Phase 1");
+            OnRequestClose(false);
         }
 
         private void PopulateElevations(bool shouldAutoPopulate)
