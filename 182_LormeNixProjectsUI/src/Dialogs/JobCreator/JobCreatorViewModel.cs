@@ -766,7 +766,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
 
                 if (bindingExpr != null)
                 {
-                    bindingExpr.ValidateWithoutUpdate();
+                    bindingExpr.UpdateSource();
                 }
             }
         }
