@@ -67,8 +67,9 @@ namespace LormeNix.Projects.UI.Dialogs.MultiFamily
                     if (projectPlannerNode != null && projectPlannerNode.NodeType == NodeType.ReleaseNode && !e.Value.ToString().Equals(projectPlannerNode.PotentialReference))
                     {
                         // The old reference is removed before the uniqueness check so that it
-                        // cannot count against itself, and the new one is added back whether valid
-                        // or not.
+                        // cannot count against itself; the new one is kept only when valid, else the
+                        // old one is restored, and the kept reference is added back.
+                        var previousReference = projectPlannerNode.PotentialReference;
                         ViewModel.RemoveReference(projectPlannerNode.PotentialReference);
                         projectPlannerNode.PotentialReference = e.Value.ToString();
 
@@ -85,6 +86,7 @@ namespace LormeNix.Projects.UI.Dialogs.MultiFamily
                             e.IsValid = false;
                             e.ErrorType = ErrorType.Critical;
                             e.ErrorContent = "Reference must be Unique.";
+                            projectPlannerNode.PotentialReference = previousReference;
                         }
 
                         ViewModel.AddReference(projectPlannerNode.PotentialReference);
