@@ -432,7 +432,11 @@ namespace LormeNix.Projects.UI.Dialogs.MultiFamily
         public bool IsStructureCategoryRequired
         {
             get => _isStructureCategoryRequired;
-            set => Set(ref _isStructureCategoryRequired, value);
+            set
+            {
+                Set(ref _isStructureCategoryRequired, value);
+                OnPropertyChanged(nameof(IsStructureCategoryRequiredAndNotSet));
+            }
         }
 
         /// <summary>
