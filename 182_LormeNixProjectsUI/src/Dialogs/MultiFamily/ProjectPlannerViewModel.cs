@@ -382,6 +382,7 @@ public class ProjectPlannerViewModel : EmptyViewModel
         {
             _multiFamilyNodeService.DeleteNode(node);
             _nodes.Remove(node);
+            _addedNodes.Remove(node);
             return;
         }
 
@@ -546,7 +547,7 @@ public class ProjectPlannerViewModel : EmptyViewModel
             }
             else if (this.CheckReferences(node.Children))
             {
-                allOrderTransactionReferenceNumbers.AddRange(allOrderTransactionReferenceNumbers);
+                allOrderTransactionReferenceNumbers.AddRange(this.GetAllReleaseNodes(node.Children).Select(x => x.OTReference));
             }
             else
             {
