@@ -98,7 +98,7 @@ namespace LormeNix.Projects.UI.Dialogs.ProductionManualTracking
                 // _selectedProductionPack is null here, so nothing is saved first.
                 SelectedProductionPack = _productionPacks[0];
                 _productionDate = GetProductionDate();
-                GetShifts();
+                ResetShifts();
                 // The selection that setting the property made is re-applied by database id, so
                 // the pack's own shift wins over the first shift of the day.
                 var shift = _shifts.FirstOrDefault(s => s.DatabaseId == _selectedProductionPack.ShiftDbId);
