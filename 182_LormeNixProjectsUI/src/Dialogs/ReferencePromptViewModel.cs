@@ -163,7 +163,7 @@ namespace LormeNix.Projects.UI.Dialogs {
 
         /// <summary>
         /// Needs the order transaction, and in structure mode also the structure. In order mode
-        /// Structure is null, so reading Structure.Id below would throw.
+        /// Structure is null, so Structure.Id is read only in structure mode.
         /// </summary>
         private void GenerateReference() {
 
@@ -175,7 +175,7 @@ namespace LormeNix.Projects.UI.Dialogs {
             // A reference that was typed or generated earlier is passed back to the numbering
             // system before a new one is made. The status id is sent only in order mode.
             if (!string.IsNullOrWhiteSpace(Reference)) {
-                numberingSystemManagerBC.HandleUnusedReferenceNumber(Reference, _numberingSystem, OrderTransaction.Id, project.Id, Structure.Id, _isGeneratingOTReference ? TransactionStatusBlockDetail.TransactionStatus.Id : default(Guid?));
+                numberingSystemManagerBC.HandleUnusedReferenceNumber(Reference, _numberingSystem, OrderTransaction.Id, project.Id, _isGeneratingOTReference ? default(Guid?) : Structure.Id, _isGeneratingOTReference ? TransactionStatusBlockDetail.TransactionStatus.Id : default(Guid?));
             }
 
             if (_isGeneratingOTReference) {
