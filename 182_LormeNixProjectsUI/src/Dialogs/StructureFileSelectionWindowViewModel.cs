@@ -263,9 +263,9 @@ namespace LormeNix.Projects.UI.Dialogs
             fileDlg.Filter = Resource.FileFilter_PDF;
             if (fileDlg.ShowDialog() == DialogResult.OK)
             {
-                // New files continue numbering from the current count. Because of gaps left by
-                // deletions, this can repeat an existing Order value.
-                int start = _structureFiles.Count;
+                // New files continue numbering after the highest current Order, so gaps left by
+                // deletions do not cause an existing Order value to be repeated.
+                int start = _structureFiles.Any() ? _structureFiles.Max(x => x.Order) + 1 : 0;
                 
                 foreach (var fileName in fileDlg.FileNames)
                 {
