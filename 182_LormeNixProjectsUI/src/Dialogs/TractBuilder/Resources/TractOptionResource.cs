@@ -45,7 +45,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractBuilder.Resources
                 Set(ref _price, value);
                 foreach (var elevationOption in TractOption.TractElevationOptions.Where(x => _selectedStructures.Contains(x.StructuresId)))
                 {
-                    elevationOption.Price = (decimal)value;
+                    elevationOption.Price = value ?? elevationOption.Price;
                 }
             }
         }
