@@ -120,6 +120,12 @@ namespace LormeNix.Projects.UI.Dialogs.TractBuilder
                         }
                     }
 
+                    if (_tractElevationResource == null)
+                    {
+                        TractOptionsModelResources = new ObservableCollection<TractOptionComboResource>();
+                        return;
+                    }
+
                     var optionModels = _tractService.GetTractOptionsByStructureIds(_tractElevationResource.StructuresId).ToList();
                     // Only root options are made top-level. The lookup by ParentOptionId is handed
                     // to each resource to build its sub-options.
