@@ -343,16 +343,12 @@ namespace LormeNix.Projects.UI.Dialogs.TractBuilder
 
                         SetFocusCellAction(item.ColumnIndex + (cellXDelta ?? 0), item.RowIndex + (cellYDelta ?? 0));
 
-                        // When the value is untouched, the move is queued on the dispatcher so it
-                        // runs after the current key handling. Otherwise the focus action stays
-                        // stored in _focusCell.
-                        if (ReferenceEquals(item.Value, textEdit.EditValue))
+                        // The move is queued on the dispatcher so it runs after the current key
+                        // handling, and after any edited price has been submitted.
+                        Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            Dispatcher.BeginInvoke(new Action(() =>
-                            {
-                                _focusCell?.Invoke();
-                            }));
-                        }
+                            _focusCell?.Invoke();
+                        }));
                     }
                 }
             }
