@@ -306,9 +306,9 @@ namespace LormeNix.Projects.UI.Dialogs
                 _workingOT.CreatedDate = Convert.ToDateTime(DateTime.Now.ToShortDateString());
                 _workingOT.SetPriceLock(false);
 
-                // The source quote's status replaces the default and can be null if it is not
-                // among the active statuses.
-                _statusDetail = _transactionStatuses.FirstOrDefault(x => x.TransactionStatusId == _sourceQuoteCopy.TransactionStatusesId);
+                // The source quote's status replaces the default when it is among the active
+                // statuses.
+                _statusDetail = _transactionStatuses.FirstOrDefault(x => x.TransactionStatusId == _sourceQuoteCopy.TransactionStatusesId) ?? _statusDetail;
                 _pricingEngine = PricingEngineFactory.Create(_workingOT);
 
                 var userPrivilege = ProjectsController.GetCurrentUserPrivilege(
@@ -358,7 +358,7 @@ namespace LormeNix.Projects.UI.Dialogs
                             // the quote, priced from the master, and starts switched off.
                             quoteStructure = CreateNewStructure(masterStructure, _workingOT);
                             _pricingEngine.CopyPricingFields(_workingOT, quoteStructure, masterStructure);
-                            structureModel = new StructureTractModel(quoteStructure, _sourceQuoteCopy, _workingProject, nsmbc)
+                            structureModel = new StructureTractModel(quoteStructure, _workingOT, _workingProject, nsmbc)
                             {
                                 DisplayedContractPrice = quoteStructure.Pricing.GetContractPrice(quoteStructure),
                                 IsNewToQuote = true,
@@ -449,9 +449,9 @@ namespace LormeNix.Projects.UI.Dialogs
                         _salesPeople.Add(_salesPerson);
                     }
 
-                    // _projectTractModels holds only project models, so this type filter matches
-                    // nothing and no reference is regenerated here.
-                    foreach (var otModel in _projectTractModels.OfType<OrderTransactionTractModel>())
+                    // Transaction models are found anywhere in the tree, and their references are
+                    // regenerated here.
+                    foreach (var otModel in _projectTractModels.TraverseDepthFirst(x => x.ChildModels).OfType<OrderTransactionTractModel>())
                     {
                         otModel.StatusDetail = _statusDetail;
                         otModel.RegenerateReferenceAfterPropertyChange(ApplicationSelectionListItemType.OrderQuoteSalesPerson);
@@ -831,14 +831,14 @@ namespace LormeNix.Projects.UI.Dialogs
         }
 
         /// <summary>
-        /// Resets the displayed price to 0 and rebuilds it from the items that get switched on.
-        /// Items whose state does not change are not counted again, so the total can differ from
-        /// the sum of active items.
+        /// When the structure's state changes, resets the displayed price to 0 and rebuilds it from
+        /// the items that get switched on; a structure without items keeps its price.
         /// </summary>
         private void ToggleStructureIsActivated(StructureTractModel structure, bool isActivated)
         {
+            if (structure.IsActivated != isActivated && structure.ChildModels.Any())
+                structure.DisplayedContractPrice = 0;
             structure.IsActivated = isActivated;
-            structure.DisplayedContractPrice = 0;
 
             foreach (var item in structure.ChildModels.OfType<ItemQuoteModel>())
             {
@@ -997,8 +997,8 @@ namespace LormeNix.Projects.UI.Dialogs
         /// <summary>
         /// Attaches the structures to the transaction, copies job site, cost schemes, delivery
         /// cost, pricing buckets, product properties and options from each matching master
-        /// structure, then sums pricing and persists. Returns only the rules from the first
-        /// transaction update; later updates do not add to the result.
+        /// structure, then sums pricing and persists. Returns the rules from all transaction
+        /// updates.
         /// </summary>
         private IList<BrokenRule> SaveStructure(
             IEnumerable<Structure> structures, 
@@ -1093,13 +1093,12 @@ namespace LormeNix.Projects.UI.Dialogs
                     transaction.SetPriceLock(true);
 
                     _structureManagerBC.UpdateJobNumbers(structures, transaction.Reference);
-                    _orderTransactionManagerBC.Update(transaction);
+                    results.AddRange(_orderTransactionManagerBC.Update(transaction));
 
                     var optionBC = new OptionBC();
-                    // Iterates transaction.Structures, not the structures argument, so when
-                    // modifying a quote, options are copied again for structures that already
-                    // existed on the transaction as well as for new ones.
-                    foreach (var structure in transaction.Structures)
+                    // Iterates the structures argument, so options are copied only for the
+                    // structures being saved.
+                    foreach (var structure in structures)
                     {
                         var newStructure = structure;
                         var masterStructure = _masterProject.OrderTransactions.SelectMany(x => x.Structures)
@@ -1112,7 +1111,7 @@ namespace LormeNix.Projects.UI.Dialogs
                         }
                     }
 
-                    _orderTransactionManagerBC.Update(transaction);
+                    results.AddRange(_orderTransactionManagerBC.Update(transaction));
                     
                     // ToDictionary throws on a duplicate master id or a null id, so each structure
                     // must map to a distinct master structure and already have a DatabaseId from
