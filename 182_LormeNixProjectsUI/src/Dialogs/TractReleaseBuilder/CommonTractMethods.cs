@@ -85,7 +85,11 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
 
             //Generate the attachment folder with the id for this order transaction.
             orderTransaction.AttachmentPath = OrderTransactionManagerBC.GenerateTransactionAttachmentFolderPath(orderTransaction, clonedProject);
-            ((IRootEntityManagerBC)_orderTransactionManagerBC).Update(orderTransaction);
+            if (!brokenRules.Any())
+            {
+                brokenRules.AddRange(((IRootEntityManagerBC)_orderTransactionManagerBC).Update(orderTransaction));
+            }
+
             if (!brokenRules.Any())
             {
                 // Reference numbering is only updated for transactions with no parent or whose
@@ -181,13 +185,16 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
             // The quote project's user-defined values must exist before the loop below can copy
             // master values into them.
             var dynamicCalulators = new DynamicPropertyCalculatorProvider().GetCalculators(quoteProject);
-            ManagerBCMapper.Instance
-                .GetManagerBC<UserDefinedValueManagerBC, UserDefinedValue>()
-                .AddNewUserDefinedValuesToParent(
-                    quoteProject.Facility.UserDefinedFieldCollection,
-                    UserDefinedFieldLevel.Project,
-                    quoteProject,
-                    dynamicPropertyCalculators: dynamicCalulators);
+            if (quoteProject.Facility != null)
+            {
+                ManagerBCMapper.Instance
+                    .GetManagerBC<UserDefinedValueManagerBC, UserDefinedValue>()
+                    .AddNewUserDefinedValuesToParent(
+                        quoteProject.Facility.UserDefinedFieldCollection,
+                        UserDefinedFieldLevel.Project,
+                        quoteProject,
+                        dynamicPropertyCalculators: dynamicCalulators);
+            }
 
             // CCE-3198 - Copy UDV value from master project to quote project.
             foreach (UserDefinedValue udv in quoteProject.UserDefinedValues)
