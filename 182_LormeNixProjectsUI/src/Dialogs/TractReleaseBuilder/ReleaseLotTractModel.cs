@@ -223,6 +223,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                 {
                     // With no orientations there is nothing to reverse, so all children are reset
                     // to not reversed.
+                    _isReversed = false;
                     UpdateChildModels<ReleaseStructureTractModel>(x => x.IsReversed = false);
                 }
             }
