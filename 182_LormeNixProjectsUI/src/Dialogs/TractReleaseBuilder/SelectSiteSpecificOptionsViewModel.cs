@@ -229,7 +229,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
         if (subOption.SubOptions.Contains(model) || RecursivelyAddExclusions(model, subOption.SubOptions, modelId))
         {
           isSubOption = true;
-          // Appends to the list stored for modelId, which is the same list as the model's own
+          // Appends to the list stored for modelId, which is a copy of the model's own
           // ExcludedOptions.
           _excludedOptions[modelId].AddRange(subOption.ExcludedOptions);
         }
@@ -242,7 +242,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
     {
       _selectedOptions.Add(selectedModel);
       // Throws if the same option is selected twice, because the key already exists.
-      _excludedOptions.Add(selectedModel.Id, selectedModel.ExcludedOptions);
+      _excludedOptions.Add(selectedModel.Id, new List<Guid>(selectedModel.ExcludedOptions));
 
 
       // Only top-level options with children are searched, so a top-level selection inherits
