@@ -405,6 +405,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                                         s => s.DatabaseId == x.Entity.QuoteStructureDbId);
                         });
                 }
+                _numberOfLots = _projectModel.ChildModels.Count;
             }
             else
             {
@@ -425,10 +426,11 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                 PlanInformation planInformation = new PlanInformation(planName);
                 if (structure.QuoteStructureDbId != null)
                 {
-                    // On a miss, TryGetValue sets planInformation to null, so the tuple may carry
-                    // a null plan. ChangeLotInformationPlanName dereferences Item2 without a null
-                    // check.
-                    planSetAndStructurePairs.TryGetValue(structure.QuoteStructureDbId.Value, out planInformation);
+                    // On a miss, the plan with an empty name is kept.
+                    if (planSetAndStructurePairs.TryGetValue(structure.QuoteStructureDbId.Value, out PlanInformation foundPlan))
+                    {
+                        planInformation = foundPlan;
+                    }
                 }
                 _quoteStructuresWithPlan.Add(Tuple.Create(structure, planInformation));
             }
@@ -803,9 +805,9 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                 }
                 ot.JobSiteInfo.SiteName = quoteTransaction.JobSiteInfo.SiteName;
                 ot.JobSiteInfo.SalesDeliveryAreaId = quoteTransaction.JobSiteInfo.SalesDeliveryAreaId;
-                // When the quote has any notes, one note is added for every project note type,
-                // with empty text for the missing types. Running this again on the same lot adds
-                // another set of notes.
+                // When the quote has any notes, every project note type gets the quote's note,
+                // with empty text for the missing types. A lot that already has a note of that
+                // type has its text replaced, so running this again adds no second set.
                 if (quoteTransaction.GetProjectNotes().Any())
                 {
                     foreach (ApplicationSelectionListItem noteType in
@@ -815,6 +817,12 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                         ProjectNote projectNote =
                             quoteTransaction.ProjectNotes.FirstOrDefault(x => x.NoteType == noteType);
                         string note = projectNote != null ? projectNote.Note : string.Empty;
+                        ProjectNote lotNote = ot.ProjectNotes.FirstOrDefault(x => x.NoteType == noteType);
+                        if (lotNote != null)
+                        {
+                            lotNote.Note = note;
+                            continue;
+                        }
                         lotTractModel.OrderTransaction.GetProjectNotes().Add(new ProjectNote
                                                                              {
                                                                                  OwnerId = ot.Id,
@@ -984,6 +992,10 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
             {
                 //if this is bring created as a new release we need to save the new project
                 _rules.AddRange(_commonTractMethods.SaveProject((Project)_projectModel.Entity));
+                if (_rules.Any())
+                {
+                    return;
+                }
             }
 
             _projectModel.UpdateChildModels<ReleaseLotTractModel>(x =>
@@ -995,6 +1007,10 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                 if (!x.OrderTransaction.DatabaseId.HasValue)
                 {
                     _rules.AddRange(_commonTractMethods.SaveOT(x.OrderTransaction, (Project)_projectModel.Entity, _customer, _salesPerson, _statusDetail, null));
+                    if (!x.OrderTransaction.DatabaseId.HasValue)
+                    {
+                        return;
+                    }
                 }
                 _rules.AddRange(SaveStructure(x));
                 RecalculateFormulaUDFs(x);
@@ -1097,7 +1113,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                 List<Structure> insertedStructures = new List<Structure>();
                 // Value is not used, so the Guid.Empty lookup relies on the master's database id
                 // alone.
-                Project masterProject = _pmbc.Get(Guid.Empty, _quoteProject.MasterProjectDBId);
+                Project masterProject = _pmbc.Get(Guid.Empty, _quoteTransaction.IsMaster ? _quoteProject.DatabaseId : _quoteProject.MasterProjectDBId);
                 //structures are related to when they happened and so should be saved in that same order.
                 foreach (OrderTransaction ot in masterProject.GetOrderTransactions())
                 {
@@ -1181,11 +1197,11 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                                     if (releaseGroupNode.IsSelected)
                                     {
                                         // FirstOrDefault returns null when no subgroup has the
-                                        // node's name, and the next line dereferences it.
+                                        // node's name, and such a group adds no trusses.
                                         IGroup releaseGroup = structureHierarchy.FirstOrDefault(rg => rg.Name == releaseGroupNode.Name);
                                         foreach (ComponentItem componentItem in trussItems.ToList())
                                         {
-                                            if (releaseGroup.EntityItems.Any(entityItem => entityItem.Name == componentItem.Name))
+                                            if (releaseGroup != null && releaseGroup.EntityItems.Any(entityItem => entityItem.Name == componentItem.Name))
                                             {
                                                 releaseGroupItems.Add(componentItem);
                                                 // A truss claimed by one group is removed from the
