@@ -1,6 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using LormeNix.Bearings;
 using LormeNix.Geometry;
+using LormeNix.Settings;
 using LormeNix.Truss;
+using LormeNix.TrussBase;
 using Xunit;
 
 namespace Suite.Tests
@@ -38,6 +43,58 @@ namespace Suite.Tests
             Assert.False(StructureGeometry.IsChordProfileSame(left, mirrored, false, true));
             Assert.True(StructureGeometry.IsChordProfileSame(left, mirrored, false, false));
             Assert.False(StructureGeometry.IsChordProfileSame(left, Profile(0, 0, 40, 20, 80, 10, 120, 0), false, true));
+        }
+
+        private static Truss NewTruss(string name)
+        {
+            // As the truss file tests make one: in the viewer, whose materials need no server.
+            ApplicationSettings.IsViewerApplication = true;
+            try
+            {
+                return TrussReaderWriterTests.NewTruss(name);
+            }
+            finally
+            {
+                ApplicationSettings.IsViewerApplication = false;
+            }
+        }
+
+        [Fact]
+        public void ATrussListCopiedThroughItsInterfaceHoldsItsTrusses()
+        {
+            var trusses = new MDSMTrussList { NewTruss("T01"), NewTruss("G02") };
+
+            // A list made from an ICollection<T> (as ToList makes it) is filled through CopyTo.
+            var copy = new List<ITruss>((ITrussList)trusses);
+
+            Assert.Equal(trusses.Cast<ITruss>(), copy);
+        }
+
+        [Fact]
+        public void ARemovedLastMemberLeavesTheMemberChain()
+        {
+            var members = NewTruss("T01").Pieces.Members;
+            var web = members.GetMember("W1");
+
+            members.Remove(web);
+
+            Assert.Null(members.GetMember("W1"));
+            Assert.Equal("B1", members.LastMember.InternalLabel);
+        }
+
+        [Fact]
+        public void TwoEqualDesignConditionsWithoutLoadingOptionsShareOneEntry()
+        {
+            DesignCondition Condition() => new DesignCondition(new StructureLoads(), 24, "T01", false, new BearingCollection(),
+                new List<StandaloneBearingData>(), null, new StructureTrussConnections(), null);
+            var conditions = new DesignConditionsManager();
+            Guid first = Guid.NewGuid(), second = Guid.NewGuid();
+
+            conditions.AddCondition(Condition(), first);
+            conditions.AddCondition(Condition(), second);
+
+            Assert.Single(conditions.Conditions);
+            Assert.Equal(new[] { first, second }, conditions.IdsForCondition(conditions.CurrentCondition));
         }
     }
 }
