@@ -627,17 +627,20 @@ namespace LormeNix.Truss
                 return false;
             }
 
+            bool[] locationMatched = new bool[this.Location.Length];
             foreach (Point2D location in comingLoad.Location)
             {
                 found = false;
-                foreach (Point2D thisLocation in this.Location)
+                for (int j = 0; j < this.Location.Length; j++)
                 {
-                    if (thisLocation.Equals(location))
+                    Point2D thisLocation = this.Location[j];
+                    if (!locationMatched[j] && thisLocation.Equals(location))
                     {
                         if (found == false)
                         {
                             count++;
                             found = true;
+                            locationMatched[j] = true;
                             continue;
                         }
                     }
