@@ -96,5 +96,39 @@ namespace Suite.Tests
             Assert.Single(conditions.Conditions);
             Assert.Equal(new[] { first, second }, conditions.IdsForCondition(conditions.CurrentCondition));
         }
+
+        private static StructureBearing Bearing(float startX, float startY, float endX, float endY)
+        {
+            var start = new Point2D(startX, startY);
+            var end = new Point2D(endX, endY);
+            return new StructureBearing(start, end, start, end, default(LormeNix.ModeledTruss.TrussConnectionChordType),
+                default(LormeNix.ModeledTruss.SupportType), default(LormeNix.ModeledTruss.SnapDirection), default(LormeNix.ModeledTruss.SupportingEntityType),
+                System.Guid.Empty, "", new System.Guid[0], new float[0], false, false);
+        }
+
+        [Fact]
+        public void ASupportWhoseEndMovesInBothDirectionsIsNotTheSame()
+        {
+            // The suite sets its internal units at start; the location tolerance is held in them.
+            if (LormeNix.Foundation.Units.UnitsAPI.Instance.InternalUnits == null)
+                LormeNix.Foundation.Units.UnitsAPI.Instance.SetInternalUnits(LormeNix.Foundation.Units.InternalUnits.Imperial);
+            var bearings = new StructureBearings { Bearings = new List<StructureBearing> { Bearing(0, 0, 4, 0) } };
+            var moved = new StructureInformation { StructureGeometry = new StructureGeometry() };
+            moved.StructureBearings.Bearings.Add(Bearing(0, 0, 10, 6));
+
+            Assert.False(bearings.AreSame(moved, new Point2D(0, 0), false));
+            Assert.False(bearings.IsStructurallySame(moved, new Point2D(0, 0), false));
+        }
+
+        [Fact]
+        public void LoadsPairEachValueAndLocationOnce()
+        {
+            Point2D[] span = { new Point2D(0, 0), new Point2D(10, 0) };
+            var tapered = new StructureLoad { Load = new[] { 5f, 2f }, Location = span };
+
+            Assert.True(tapered.AreSame(new StructureLoad { Load = new[] { 2f, 5f }, Location = span }));
+            Assert.False(tapered.AreSame(new StructureLoad { Load = new[] { 5f, 5f }, Location = span }));
+            Assert.False(tapered.AreSame(new StructureLoad { Load = new[] { 5f, 2f }, Location = new[] { span[0], span[0] } }));
+        }
     }
 }
