@@ -136,7 +136,7 @@ namespace LormeNix.Production.Output.CDT.Panels
 					// FirstOrDefault gives null if there is no sheathing. The AllSheathings.Any()
 					// check above keeps that from happening here.
 					var globalX = AllSheathings.Select(s => s.MinZValue).OrderBy(v => v.ConvertedValue).FirstOrDefault();
-					var globalY = AllSheathings.Select(s => s.MaxZValue).OrderBy(v => v.ConvertedValue).FirstOrDefault();
+					var globalY = AllSheathings.Select(s => s.MaxZValue).OrderByDescending(v => v.ConvertedValue).FirstOrDefault();
 					_cutLines.AddRange(CDTCutLine.CreateCutLines(cutLines, globalX, globalY, scheme, CDTValue.ZERO, 0));
 				}
 			}
