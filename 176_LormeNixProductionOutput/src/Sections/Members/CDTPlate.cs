@@ -422,15 +422,21 @@ namespace LormeNix.Production.Output.Sections.Members
 					{
 						var touchStudPlates = GenerateTouchStudPlate(GetPlateHaveMaxX(allMembers, false, isMultiWall), allMembers, wallPanelRecord, isMultiWall, spacingValue, false, validator, scheme);
 						var panelCut1 = touchStudPlates.PanelCutList.Where(p => p.CutPosition == CDTPanelCutPosition.BottomRight).FirstOrDefault();
-						panelCut.XPosition = panelCut1.XPosition;
-						panelCut.Inclination = panelCut1.Inclination;
+						if (panelCut1 != null)
+						{
+							panelCut.XPosition = panelCut1.XPosition;
+							panelCut.Inclination = panelCut1.Inclination;
+						}
 					}
 					else if (panelCut.CutPosition == CDTPanelCutPosition.BottomLeft)
 					{
 						var touchStudPlates = GenerateTouchStudPlate(GetPlateHaveMinX(allMembers, false, isMultiWall), allMembers, wallPanelRecord, isMultiWall, spacingValue, false, validator, scheme);
 						var panelCut1 = touchStudPlates.PanelCutList.Where(p => p.CutPosition == CDTPanelCutPosition.BottomLeft).FirstOrDefault();
-						panelCut.XPosition = panelCut1.XPosition;
-						panelCut.Inclination = panelCut1.Inclination;
+						if (panelCut1 != null)
+						{
+							panelCut.XPosition = panelCut1.XPosition;
+							panelCut.Inclination = panelCut1.Inclination;
+						}
 					}
 				}
 			}
