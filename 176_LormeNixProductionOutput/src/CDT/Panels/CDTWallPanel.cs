@@ -285,9 +285,7 @@ namespace LormeNix.Production.Output.CDT.Panels
     }
 
     /// <summary>
-    /// The member loop writes members in sorted order. The component loop only takes its count from
-    /// SortComponent and then writes this.Components by position. Each component gets a 1-based
-    /// index.
+    /// Members and components are written in sorted order. Each component gets a 1-based index.
     /// </summary>
     public virtual void WritePanelBody(CDTWriter writer)
     {
@@ -295,8 +293,9 @@ namespace LormeNix.Production.Output.CDT.Panels
       List<CDTWoodMember> cdtWoodMemberList = CDTHelper.SortMember(this.Members, writer);
       for (int index = 1; index <= cdtWoodMemberList.Count; ++index)
         cdtWoodMemberList[index - 1].Write(writer);
-      for (int index = 1; index <= CDTHelper.SortComponent(this.Components, writer).Count; ++index)
-        this.Components[index - 1].Write(index, writer);
+      List<CDTComponent> sortedComponent = CDTHelper.SortComponent(this.Components, writer);
+      for (int index = 1; index <= sortedComponent.Count; ++index)
+        sortedComponent[index - 1].Write(index, writer);
       this.WriteSPE(writer);
     }
 
