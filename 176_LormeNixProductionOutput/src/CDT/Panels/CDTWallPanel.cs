@@ -831,10 +831,10 @@ namespace LormeNix.Production.Output.CDT.Panels
         double num1 = header.MinX;
         double num2 = header.MaxX;
         if (outputMemberRecord1 != null)
-          num1 = this._framingStations.Where<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == outputMemberRecord1.MemberRecordId)).LastOrDefault<CDTFramingStation>().XBegin.Value;
+          num1 = this._framingStations.Where<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == outputMemberRecord1.MemberRecordId)).LastOrDefault<CDTFramingStation>()?.XBegin.Value ?? num1;
         IOutputMemberRecord outputMemberRecord2 = verticalMemberList.Where<IOutputMemberRecord>((Func<IOutputMemberRecord, bool>) (m => CDTHelper.IsJackStud(m))).OrderBy<IOutputMemberRecord, double>((Func<IOutputMemberRecord, double>) (m => m.Points.Min<Point2>((Func<Point2, double>) (p => p.X)))).LastOrDefault<IOutputMemberRecord>();
         if (outputMemberRecord2 != null)
-          num2 = this._framingStations.Where<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == outputMemberRecord2.MemberRecordId)).FirstOrDefault<CDTFramingStation>().XBegin.Value;
+          num2 = this._framingStations.Where<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == outputMemberRecord2.MemberRecordId)).FirstOrDefault<CDTFramingStation>()?.XBegin.Value ?? num2;
         // For example, with jacks at 0 and 1000 and a spacing of 400, nails land at 600 and 200. A
         // spacing of zero or less adds no nails.
         for (double convertedValue = num2 - studSpacing; studSpacing > 0.0 && convertedValue > num1; convertedValue -= studSpacing)
