@@ -5,10 +5,12 @@ using LormeNix.Production.Output.CDT.Enums;
 using LormeNix.Production.Output.CDT.Helpers;
 using LormeNix.Production.Output.Enums;
 using LormeNix.Production.Output.Helpers;
+using LormeNix.Production.Output.Sections.CutLines;
 using LormeNix.ProductionShared.DriverControlImplementations;
 using LormeNix.ProductionShared.DriverControlInterfaces;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
+using LormeNix.ProductionShared.Geometry;
 using Xunit;
 
 namespace Suite.Tests
@@ -40,6 +42,23 @@ namespace Suite.Tests
             Assert.Equal(100.0, new CDTWriter(CDTVersion.V4).ConvertValue(2540.0));
             Assert.Equal(0.0, new CDTWriter(CDTVersion.V9).ConvertValue(-0.4));
             Assert.Equal(1.02, new CDTWriter(CDTVersion.V5, true).ConvertValue(26.0));
+        }
+
+        [Fact]
+        public void MillingBeginRecordWritesTheEndDepthOnceConverted()
+        {
+            // Metric design, inch file: a cut from Z 0 down to 254 mm is 10 in deep at its begin record.
+            new OutputGenerator { DesignUnits = DesignUnits.Metric };
+            var scheme = new CDTScheme { Version = CDTVersion.V4 };
+            var cut = new List<LineSeg> { new LineSeg(new FPoint(254, 0), new FPoint(508, 0)), new LineSeg(new FPoint(508, 0), new FPoint(508, 254)) };
+            var writer = new CDTWriter(CDTVersion.V4);
+
+            new CDTMillingLine(cut, CDTHelper.CreateValue(0.0, scheme), CDTHelper.CreateValue(254.0, scheme)).Write(writer);
+
+            string[] begin = writer.Value.Split('\n')[0].Split(':');
+            Assert.Equal("MLB", begin[0]);
+            Assert.Equal("0", begin[3].Trim());
+            Assert.Equal("10", begin[6].Trim());
         }
 
         [Fact]
