@@ -570,8 +570,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             get
             {
                 // This reads SelectedNote, so when no note is selected it is matched against the
-                // summary note and a NullReferenceException results if there is none.
-                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Custom && pn.Id == SelectedNote.Id);
+                // summary note, and matches nothing if there is none.
+                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Custom && pn.Id == SelectedNote?.Id);
             }
         }
 
