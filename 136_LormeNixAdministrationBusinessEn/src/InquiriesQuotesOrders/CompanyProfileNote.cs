@@ -63,10 +63,10 @@ namespace LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders
 			get { return _noteType; }
 			set
 			{
-				// Assigning null here, when the current value is not null, throws, because
-				// _noteType.Id is read after Set succeeds.
+				// Assigning null here, when the current value is not null, clears NoteTypeId to
+				// Guid.Empty.
 				if (Set(ref _noteType, value))
-					NoteTypeId = _noteType.Id;
+					NoteTypeId = _noteType != null ? _noteType.Id : Guid.Empty;
 			}
 		}
 
