@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Reflection;
 using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessEntities.ProductServices;
 using LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders;
 using LormeNix.Projects.UI;
 using LormeNix.Projects.UI.Services;
@@ -52,6 +54,29 @@ namespace Suite.Tests
             var lookup = typeof(StructureServiceBase).GetMethod("GetSourceItemContainer", BindingFlags.Instance | BindingFlags.NonPublic);
 
             Assert.Same(open, lookup.Invoke(service, null));
+        }
+
+        // TransactionService change detection: a service item whose service was changed read as
+        // unchanged, so the change was not saved.
+        [Fact]
+        public void TransactionService_ChangedServiceIsAChange()
+        {
+            var service = new TransactionService(Guid.NewGuid()) { ServicesId = Guid.NewGuid() };
+            var edited = (TransactionService)service.Clone();
+            edited.ServicesId = Guid.NewGuid();
+
+            Assert.True(edited.HasChanges(new ChangeDetectionContext(ChangeDetectionMethod.Shallow), service));
+        }
+
+        // Structure change detection: a restricted structure read as price locked on the other
+        // side only, so its unchanged copy always counted as changed.
+        [Fact]
+        public void Structure_UnchangedRestrictedCopyHasNoChanges()
+        {
+            var structure = new Structure(Guid.NewGuid()) { IsRestricted = true };
+            var copy = (Structure)structure.Clone();
+
+            Assert.False(copy.HasChanges(new ChangeDetectionContext(ChangeDetectionMethod.Shallow), structure));
         }
     }
 }
