@@ -94,7 +94,8 @@ namespace LormeNix.Production.Output.Helpers
 
         /// <summary>
         /// Fails with a validation error when the configuration is null, empty, or holds neither
-        /// the wall nor the floor format key; scheme is null in that case.
+        /// the wall nor the floor format key, or when a value cannot be read as its XML type;
+        /// scheme is null in that case.
         /// </summary>
         public bool TryParseConfigurationValues(Dictionary<string, string> configurationValues, out CDTScheme scheme)
         {
@@ -107,7 +108,17 @@ namespace LormeNix.Production.Output.Helpers
                 _convertResult = ConvertResult.ValidationError;
                 return false;
             }
-            scheme = ParseConfigurationValues(configurationValues);
+            try
+            {
+                scheme = ParseConfigurationValues(configurationValues);
+            }
+            catch (InvalidOperationException)
+            {
+                scheme = null;
+                _exceptionList.Add(new Exception(INCORRECT_DATA_PROFILE));
+                _convertResult = ConvertResult.ValidationError;
+                return false;
+            }
             return true;
         }
 
