@@ -73,7 +73,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
 
         public override void Write(WUPWriter writer)
         {
-            if (_shape == RoutingShape.Rectangular)
+            if (_shape == RoutingShape.Rectangular && _routingPolygon != null)
             {
                 WriteRectangularPolygon(writer, _routingPolygon, Type);
             }
