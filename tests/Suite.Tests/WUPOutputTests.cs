@@ -6,6 +6,7 @@ using LormeNix.Foundation.Units;
 using LormeNix.Production.Output.WeinmannWUP;
 using LormeNix.Production.Output.WUP;
 using LormeNix.Production.Output.WUP.Enums;
+using LormeNix.Production.Output.WUP.Layers.Components.Processings;
 using LormeNix.Production.Output.WUP.Utilities;
 using LormeNix.ProductionShared.DriverControlImplementations;
 using LormeNix.ProductionShared.DriverControlInterfaces;
@@ -41,6 +42,49 @@ namespace Suite.Tests
             Assert.Null(scheme);
             Assert.Equal(ConvertResult.InputError, validator.GetOutputResult().Result);
             Assert.Equal(WUPValidator.INCORRECT_DATA_PROFILE, validator.ExceptionList.Single().Message);
+        }
+
+        [Fact]
+        public void SettingsThatAreNotReadableXmlAreAnInputError()
+        {
+            var validator = new WUPValidator();
+
+            Assert.False(validator.TryParseConfigurationValues(new Dictionary<string, string> { { OutputGenerator.OutputFormatWUPWallPanel, "<WUPScheme><SingleWallFile>true</WUPScheme>" } }, out WUPScheme scheme));
+            Assert.Null(scheme);
+            Assert.Equal(ConvertResult.InputError, validator.GetOutputResult().Result);
+            Assert.Equal(WUPValidator.INCORRECT_DATA_PROFILE, validator.ExceptionList.Single().Message);
+        }
+
+        /// <summary>
+        /// The member types left out of the framing origin: a stored list replaces the two defaults,
+        /// which stay only when the settings name none.
+        /// </summary>
+        [Fact]
+        public void StoredFramingOriginExclusionsReplaceTheDefaults()
+        {
+            const string Settings = "<WUPScheme><FramingOriginExcludedMemberTypes><OutputMemberType>BottomPlate</OutputMemberType></FramingOriginExcludedMemberTypes></WUPScheme>";
+
+            Assert.True(new WUPValidator().TryParseConfigurationValues(new Dictionary<string, string> { { OutputGenerator.OutputFormatWUPWallPanel, Settings } }, out WUPScheme scheme));
+            Assert.Equal(new List<OutputMemberType> { OutputMemberType.BottomPlate }, scheme.FramingOriginExcludedMemberTypes);
+            Assert.True(new WUPValidator().TryParseConfigurationValues(new Dictionary<string, string> { { OutputGenerator.OutputFormatWUPWallPanel, "<WUPScheme/>" } }, out WUPScheme defaults));
+            Assert.Equal(new List<OutputMemberType> { OutputMemberType.TopPlate, OutputMemberType.VeryTopPlate }, defaults.FramingOriginExcludedMemberTypes);
+        }
+
+        /// <summary>
+        /// A receptacle that is neither rectangle nor circle is routed by nothing; moving its wall in
+        /// a multi-wall panel and writing it must not fail.
+        /// </summary>
+        [Fact]
+        public void ReceptacleOfAnotherShapeIsMovedAndWritesNothing()
+        {
+            var receptacle = new OutputAssemblyObstructionRecord { Shape = ObstructionShape.Round, Polygon = new List<Point2> { new Point2(100, 300), new Point2(140, 340) } };
+            var routing = new WUPReceptacleRouting(receptacle, 12, new WUPScheme(), 0);
+            var writer = new WUPWriter(new WUPScheme());
+
+            routing.TranslateX(2400);
+            routing.Write(writer);
+
+            Assert.Empty(writer.GetOutput());
         }
 
         [Fact]
