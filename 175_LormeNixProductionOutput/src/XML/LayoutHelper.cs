@@ -2448,7 +2448,7 @@ namespace LormeNix.Production.Output.XML
         {
             var flipedCuts = FlipHorizontallyCutFeatures(memberRecord, endCuts);
             var cutShift = GetCutShiftOffset(flipedCuts.First(c => c.Face == PieceFace.Face1));
-            var printStart = cutShift;
+            var printStart = 0.0;
             var printEnd = GetCutShiftOffset(flipedCuts.First(c => c.Face == PieceFace.Face2)) - cutShift;
             var rearPrintList = new List<LayoutPrintFeature>();
             double previousWidth = 0;
