@@ -184,7 +184,7 @@ namespace LormeNix.Production.Output.XML
     [XmlIgnore]
     public bool SideSpecified
     {
-      get { return Side.Any(); }
+      get { return !string.IsNullOrEmpty(Side); }
     }
 
     [XmlIgnore]
