@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using LormeNix.Production.Output.BTL;
 using LormeNix.Production.Output.d2mBTL.Enums;
@@ -167,6 +168,41 @@ namespace Suite.Tests
             Assert.Equal(BTLReferenceSide.RS1, scheme.HolesRefSide);
             Assert.Equal(BTLReferenceSide.RS2, scheme.CutsRefSide);
             Assert.Equal(ConvertResult.Passed, validator.ConvertResult);
+        }
+
+        [Fact]
+        public void AFloorHoleAsWideAsItIsHighIsDrilledAtItsOwnDiameter()
+        {
+            var scheme = new BTLScheme { WallHoleCutting = "Drilling" };
+            var joist = new OutputMemberRecord
+            {
+                SideViews = new List<ISideView>
+                {
+                    new OutputSideView { Face = 0, PointList = new List<Point2> { new Point2(0, 0), new Point2(3000, 0), new Point2(3000, 240), new Point2(0, 240) } },
+                },
+            };
+            var pipe = new OutputAssemblyObstructionRecord
+            {
+                Shape = ObstructionShape.Ellipse,
+                ShapeWidth = 50,
+                ShapeThickness = 50,
+                CenterPoint = new Point3(1000, 120, 0),
+                Polygon = new List<Point2> { new Point2(975, -10), new Point2(1025, -10), new Point2(1025, 250), new Point2(975, 250) },
+            };
+
+            var holes = new BTLObstructionCreator(scheme, new BTLHelpers(DesignUnits.Metric, scheme))
+                .CreateFloorObstructionProcessings(joist, new[] { pipe }, MakeJob(), 0);
+
+            var diameter = Assert.Single(holes).Parameters.Single(p => p.ParameterType == "P12");
+            Assert.Equal(50.0, ((BtlDoubleProcessParameter)diameter).Value, 3);
+        }
+
+        [Fact]
+        public void InitialiseWithoutReloadLoadsTheConversionData()
+        {
+            var configuration = XDocument.Parse("<Configuration><DataFilePath>data</DataFilePath><LogFilePath>logs</LogFilePath></Configuration>");
+
+            Assert.True(new OutputGenerator().Initialise(configuration, false, false));
         }
 
         [Fact]

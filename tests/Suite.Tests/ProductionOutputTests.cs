@@ -171,6 +171,17 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void FileCreationInfoTakesADesignSoftwareNameWithoutVersion()
+        {
+            var data = new OutputAssemblyTransferData { DesignSoftware = "Designer" };
+
+            var infos = LayoutHelper.GenerateFileCreationInfos(data, new XmlPanelScheme());
+
+            Assert.Equal("Designer", infos.Single(i => i.Key == "ApplicationName").Value);
+            Assert.Equal(string.Empty, infos.Single(i => i.Key == "ApplicationVersion").Value);
+        }
+
+        [Fact]
         public void XmlValidatorSetsTheInternalUnitsOfTheDesign()
         {
             var validator = new XMLValidator();
