@@ -129,9 +129,9 @@ namespace LormeNix.Projects.UI.Dialogs
                     new FilePathBrokenRule(project.Facility.StandardFilesFolderPath, ex);
                 }
 
-                // Facility files get Order values after the stored files, so with 3 stored files
-                // the first new facility file gets Order 3.
-                int start = _structureFiles.Any() ? _structureFiles.Count() : 0;
+                // Facility files get Order values after the highest stored Order, so gaps left by
+                // deletions do not cause an existing Order value to be repeated.
+                int start = _structureFiles.Any() ? _structureFiles.Max(x => x.Order) + 1 : 0;
 
                 if (facilityFiles != null)
                 {
