@@ -334,6 +334,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                         }
                     });
                 }
+                _numberOfLots = _projectModel.ChildModels.Count;
             }
             else
             {
