@@ -987,6 +987,10 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
             {
                 _rules.AddRange(
                     _commonTractMethods.SaveProject((Project)_projectModel.Entity));
+                if (_rules.Any())
+                {
+                    return;
+                }
             }
 
             _projectModel.UpdateChildModels<ReleaseLotTractModel>(x =>
@@ -1000,6 +1004,10 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                     _rules.AddRange(
                         _commonTractMethods.SaveOT(x.OrderTransaction, (Project)_projectModel.Entity, _customer,
                             _salesPerson, _statusDetail, null));
+                    if (x.OrderTransaction.DatabaseId == null)
+                    {
+                        return;
+                    }
                 }
 
                 _rules.AddRange(SaveStructure(x));
