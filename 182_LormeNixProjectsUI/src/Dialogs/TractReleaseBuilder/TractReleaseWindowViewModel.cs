@@ -1209,7 +1209,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                                     // first selected group that names it and is never added twice.
                                     foreach (ComponentItem componentItem in componentItems.ToList())
                                     {
-                                        if (rgn.EntityItems.Any(entityItem => entityItem.Name == componentItem.Name))
+                                        if (rgn != null && rgn.EntityItems.Any(entityItem => entityItem.Name == componentItem.Name))
                                         {
                                             releaseGroupTrussFileNames.Add(componentItem);
                                             componentItems.Remove(componentItem);
