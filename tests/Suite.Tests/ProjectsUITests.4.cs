@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
 using System.Threading;
 using LormeNix.Admin.UI.Services;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
@@ -19,12 +20,15 @@ using LormeNix.Common.UI.Services;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.Validation;
 using LormeNix.Integration.FramingModel;
+using LormeNix.Integration.FramingModel.Implementation;
 using LormeNix.ModelApp.Interfaces;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ImportExport;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
+using LormeNix.Projects.UI.Dialogs.MultiFamily;
+using LormeNix.Projects.UI.Dialogs.TractReleaseBuilder;
 using LormeNix.Projects.UI.Services.ImportSync;
 using LormeNix.Projects.UI.Services.MultiFamily;
 using Xunit;
@@ -184,6 +188,45 @@ namespace Suite.Tests
             Assert.Null(readError);
             Assert.True(imported);
             Assert.Equal("A", structure.Elevation);
+        }
+
+        // Release references checked before a multi-family project is made: two releases under
+        // different levels with the same reference passed, and a release beside a level was
+        // counted twice, so a tree without a duplicate was refused.
+        [Fact]
+        public void ProjectPlannerReferences_AreComparedAcrossLevels()
+        {
+            Func<string, ProjectPlannerNode> release = reference =>
+                new ProjectPlannerNode("Release", NodeType.ReleaseNode, true) { OTReference = reference, PotentialReference = reference };
+            Func<ProjectPlannerNode, ProjectPlannerNode> level = child =>
+            {
+                var node = new ProjectPlannerNode("Level", NodeType.LevelNode, true);
+                child.Parent = node;
+                return node;
+            };
+            var viewModel = (ProjectPlannerViewModel)FormatterServices.GetUninitializedObject(typeof(ProjectPlannerViewModel));
+            MethodInfo checkReferences = typeof(ProjectPlannerViewModel).GetMethod("CheckReferences", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            Assert.False((bool)checkReferences.Invoke(viewModel, new object[] { new[] { level(release("Q-1")), level(release("Q-1")) } }));
+            Assert.True((bool)checkReferences.Invoke(viewModel, new object[] { new[] { release("Q-1"), level(release("Q-2")) } }));
+        }
+
+        // A sub-option chosen in the site-specific options dialog: its parent's exclusions were
+        // written into the option's own exclusion list, so the shared option data changed with
+        // every opening of the dialog.
+        [Fact]
+        public void SiteSpecificOptions_ChosenSubOption_KeepsItsOwnExclusions()
+        {
+            var excludedBySubOption = Guid.NewGuid();
+            var subOption = new SiteSpecificOptionsModel { Id = Guid.NewGuid(), Name = "Bay window" };
+            subOption.ExcludedOptions.Add(excludedBySubOption);
+            var option = new SiteSpecificOptionsModel { Id = Guid.NewGuid(), Name = "Front porch" };
+            option.ExcludedOptions.Add(Guid.NewGuid());
+            option.SubOptions.Add(subOption);
+
+            new SelectSiteSpecificOptionsViewModel(new List<ISiteSpecificOptionsModel> { option }, new List<Guid> { subOption.Id });
+
+            Assert.Equal(new[] { excludedBySubOption }, subOption.ExcludedOptions);
         }
     }
 }
