@@ -184,13 +184,13 @@ namespace LormeNix.Production.Output.XML
     [XmlIgnore]
     public bool SideSpecified
     {
-      get { return Side.Any(); }
+      get { return !string.IsNullOrEmpty(Side); }
     }
 
     [XmlIgnore]
     public bool AssemblyOrderSideSpecified
     {
-      get { return AssemblyOrderSide.Any(); }
+      get { return !string.IsNullOrEmpty(AssemblyOrderSide); }
     }
 
     [XmlArray("PrintFeatures")]

@@ -285,9 +285,7 @@ namespace LormeNix.Production.Output.CDT.Panels
     }
 
     /// <summary>
-    /// The member loop writes members in sorted order. The component loop only takes its count from
-    /// SortComponent and then writes this.Components by position. Each component gets a 1-based
-    /// index.
+    /// Members and components are written in sorted order. Each component gets a 1-based index.
     /// </summary>
     public virtual void WritePanelBody(CDTWriter writer)
     {
@@ -295,8 +293,9 @@ namespace LormeNix.Production.Output.CDT.Panels
       List<CDTWoodMember> cdtWoodMemberList = CDTHelper.SortMember(this.Members, writer);
       for (int index = 1; index <= cdtWoodMemberList.Count; ++index)
         cdtWoodMemberList[index - 1].Write(writer);
-      for (int index = 1; index <= CDTHelper.SortComponent(this.Components, writer).Count; ++index)
-        this.Components[index - 1].Write(index, writer);
+      List<CDTComponent> sortedComponent = CDTHelper.SortComponent(this.Components, writer);
+      for (int index = 1; index <= sortedComponent.Count; ++index)
+        sortedComponent[index - 1].Write(index, writer);
       this.WriteSPE(writer);
     }
 
@@ -778,9 +777,9 @@ namespace LormeNix.Production.Output.CDT.Panels
           num5 += num4;
         }
       }
-      // Stations are sorted by Y and then X, so that a top and bottom pair at the same X sit next
+      // Stations are sorted by X and then Y, so that a top and bottom pair at the same X sit next
       // to each other before merging.
-      List<CDTFramingStationV3> list2 = framingStationPairs.OrderBy<CDTFramingStationV3, double>((Func<CDTFramingStationV3, double>) (item => item.YBegin.Value)).ThenBy<CDTFramingStationV3, double>((Func<CDTFramingStationV3, double>) (item => item.XBegin.Value)).ToList<CDTFramingStationV3>();
+      List<CDTFramingStationV3> list2 = framingStationPairs.OrderBy<CDTFramingStationV3, double>((Func<CDTFramingStationV3, double>) (item => item.XBegin.Value)).ThenBy<CDTFramingStationV3, double>((Func<CDTFramingStationV3, double>) (item => item.YBegin.Value)).ToList<CDTFramingStationV3>();
       List<CDTFramingStationV3> list3 = new List<CDTFramingStationV3>();
       int index1 = 0;
       while (index1 < list2.Count)
@@ -832,10 +831,10 @@ namespace LormeNix.Production.Output.CDT.Panels
         double num1 = header.MinX;
         double num2 = header.MaxX;
         if (outputMemberRecord1 != null)
-          num1 = this._framingStations.Where<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == outputMemberRecord1.MemberRecordId)).LastOrDefault<CDTFramingStation>().XBegin.Value;
+          num1 = this._framingStations.Where<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == outputMemberRecord1.MemberRecordId)).LastOrDefault<CDTFramingStation>()?.XBegin.Value ?? num1;
         IOutputMemberRecord outputMemberRecord2 = verticalMemberList.Where<IOutputMemberRecord>((Func<IOutputMemberRecord, bool>) (m => CDTHelper.IsJackStud(m))).OrderBy<IOutputMemberRecord, double>((Func<IOutputMemberRecord, double>) (m => m.Points.Min<Point2>((Func<Point2, double>) (p => p.X)))).LastOrDefault<IOutputMemberRecord>();
         if (outputMemberRecord2 != null)
-          num2 = this._framingStations.Where<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == outputMemberRecord2.MemberRecordId)).FirstOrDefault<CDTFramingStation>().XBegin.Value;
+          num2 = this._framingStations.Where<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == outputMemberRecord2.MemberRecordId)).FirstOrDefault<CDTFramingStation>()?.XBegin.Value ?? num2;
         // For example, with jacks at 0 and 1000 and a spacing of 400, nails land at 600 and 200. A
         // spacing of zero or less adds no nails.
         for (double convertedValue = num2 - studSpacing; studSpacing > 0.0 && convertedValue > num1; convertedValue -= studSpacing)
@@ -859,7 +858,10 @@ namespace LormeNix.Production.Output.CDT.Panels
           {
             // When the existing station is not a version 0 station, a header nail is added at that
             // station's X instead of sharing it.
-            CDTValue xBegin = this._framingStations.FirstOrDefault<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == memberRecord.MemberRecordId)).XBegin;
+            CDTFramingStation studStation = this._framingStations.FirstOrDefault<CDTFramingStation>((Func<CDTFramingStation, bool>) (f => f.MemberId == memberRecord.MemberRecordId));
+            if (studStation == null)
+              continue;
+            CDTValue xBegin = studStation.XBegin;
             this.Nail(header, this.TopPlate.MaxYValue, true, xBegin, minZValue1, maxZValue, true);
           }
         }

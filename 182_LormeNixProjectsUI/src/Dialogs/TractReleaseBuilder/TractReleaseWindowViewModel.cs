@@ -334,6 +334,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                         }
                     });
                 }
+                _numberOfLots = _projectModel.ChildModels.Count;
             }
             else
             {
@@ -986,6 +987,10 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
             {
                 _rules.AddRange(
                     _commonTractMethods.SaveProject((Project)_projectModel.Entity));
+                if (_rules.Any())
+                {
+                    return;
+                }
             }
 
             _projectModel.UpdateChildModels<ReleaseLotTractModel>(x =>
@@ -999,6 +1004,10 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                     _rules.AddRange(
                         _commonTractMethods.SaveOT(x.OrderTransaction, (Project)_projectModel.Entity, _customer,
                             _salesPerson, _statusDetail, null));
+                    if (x.OrderTransaction.DatabaseId == null)
+                    {
+                        return;
+                    }
                 }
 
                 _rules.AddRange(SaveStructure(x));
@@ -1200,7 +1209,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                                     // first selected group that names it and is never added twice.
                                     foreach (ComponentItem componentItem in componentItems.ToList())
                                     {
-                                        if (rgn.EntityItems.Any(entityItem => entityItem.Name == componentItem.Name))
+                                        if (rgn != null && rgn.EntityItems.Any(entityItem => entityItem.Name == componentItem.Name))
                                         {
                                             releaseGroupTrussFileNames.Add(componentItem);
                                             componentItems.Remove(componentItem);
