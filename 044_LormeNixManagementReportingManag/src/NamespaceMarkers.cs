@@ -1,6 +1,6 @@
 // Files of this part (LormeNix.Management.Reporting.ManagementOutputDataProvider.dll) import these
 // namespaces, which no part that is built holds, and use none of their types; each holds one empty
-// class so that the using directives compile (as 075's src/Added/NamespaceMarkers.cs does).
+// class so that the using directives compile (as 075's src/NamespaceMarkers.cs does).
 namespace LormeNix.Administration.BusinessEntities.Common.Filters
 {
     internal static class NamespaceMarker

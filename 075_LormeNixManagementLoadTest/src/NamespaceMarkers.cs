@@ -1,6 +1,6 @@
 // Files of this part (LormeNix.Management.LoadTest.dll) import these namespaces, which no part that
 // is built holds, and use none of their types; each holds one empty class so that the using
-// directives compile (as 182's src/Added/NamespaceMarkers.cs does).
+// directives compile (as 182's src/NamespaceMarkers.cs does).
 namespace LormeNix.Administration.BusinessEntities.AspNetIntegration
 {
     internal static class NamespaceMarker

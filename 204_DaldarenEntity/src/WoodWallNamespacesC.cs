@@ -1,5 +1,5 @@
 // Holders of more namespaces that part 204's sheet zone, sheathing, member and truss detail files
-// import and that no part holds (as src/Added/WoodWallNamespaces.cs); none hides a type name
+// import and that no part holds (as src/WoodWallNamespaces.cs); none hides a type name
 // those files use.
 namespace Daldaren.Design { internal static class NamespaceMarker { } }
 namespace Daldaren.Entity.MemberProblem { internal static class NamespaceMarker { } }

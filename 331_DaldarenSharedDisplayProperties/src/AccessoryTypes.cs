@@ -1,6 +1,6 @@
 namespace Daldaren.Shared.DisplayProperties
 {
-    // AllTypeOfAccessory stands in part 323 (Added/StructureIntegration/AccessoryKinds.cs): the floor
+    // AllTypeOfAccessory stands in part 323 (Daldaren/Shared/DisplayProperties/AccessoryKinds.cs): the floor
     // truss accessory's settings there name it.
 
     /// <summary>

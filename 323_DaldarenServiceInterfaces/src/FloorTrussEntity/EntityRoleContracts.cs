@@ -1,6 +1,6 @@
 // Entity roles that part 006's floor truss implements and parts 004, 088, 185, 186, 204 and 332 name
 // too; no part declares them (`ICarbonStoreMass` and `IBearingUpdateEntity` are beside the
-// outlooker contracts, `Added/AutoFrame/OutlookerContracts.cs`). Declared partial, with no members: no built caller calls one through
+// outlooker contracts, `AutoFrame/OutlookerContracts.cs`). Declared partial, with no members: no built caller calls one through
 // them yet, and a part that calls one adds it beside its caller.
 namespace Daldaren.ServiceInterfaces
 {

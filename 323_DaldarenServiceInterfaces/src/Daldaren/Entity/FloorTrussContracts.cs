@@ -4,7 +4,7 @@ using Daldaren.Shared.DisplayProperties;
 
 // The floor truss contracts that no part declares: written from part 006's floor truss, which
 // implements them, with only the members its files call through them (IFloorTruss's heel heights
-// and plies, which part 207 reads, stand in Added/Truss/IFloorTruss.cs). Parts 170, 171, 185, 186
+// and plies, which part 207 reads, stand in Daldaren/Entity/IFloorTruss.cs). Parts 170, 171, 185, 186
 // and 207 name IFloorTruss too, so it stands here, beside ITruss.
 namespace Daldaren.Entity
 {
