@@ -7,7 +7,7 @@ using Daldaren.LocalizedStrings;
 using Daldaren.ServiceInterfaces;
 
 // The document portal's dialogs that the file commands' portal check-in and check-out show
-// (written from their callers, FileCommandHandler.8; no part declares them).
+// (written from their callers, FileCommandHandler.PortalAndRecentJobs; no part declares them).
 namespace Daldaren.UI.Controls
 {
     /// <summary>
