@@ -5,8 +5,8 @@ using LormeNix.DisplayProperties;
 
 namespace Daldaren.EntityManager
 {
-    // The framing set's variables as the template selection's grid edited them (the callers in 13.cs,
-    // 14.cs and Command.cs hand an auto-frame entity the grid of its template selection).
+    // The framing set's variables as the template selection's grid edited them (the callers in CommandSteps.cs,
+    // ManagerOverrides.cs and Command.cs hand an auto-frame entity the grid of its template selection).
     public partial class AutoFrameManager
     {
         /// <summary>
