@@ -15,7 +15,7 @@ namespace LormeNix.Infrastructure.Entity.CommonWallObjects { internal static cla
 namespace Daldaren.Infrastructue.Validation { internal static class NamespaceMarker { } }
 namespace Daldaren.PlugIn.EntityPaths { internal static class NamespaceMarker { } }
 namespace Daldaren.Properties.WoodWall.Entity { internal static class NamespaceMarker { } }
-// StatusForm.4.cs names these classes in using aliases (and imports their namespaces) and calls
+// StatusForm.SheathingAndFasteners.cs names these classes in using aliases (and imports their namespaces) and calls
 // nothing of them.
 namespace Daldaren.FramingInterface { internal static class EntityWoodWall { } }
 namespace Daldaren.CommonWallUtilities { internal static class EntityCommonWallUtilities { } }
