@@ -979,7 +979,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			// A null PrintPageTo is stored as 0.
 			runtimeReport.MaximumPages = latestLivePreviewDeliveryDefinition.PrintPageTo ?? 0;
 
-			// TFS 62869 If it is for the refresh of live preview (rather than the rebuild) 
+			// If it is for the refresh of live preview (rather than the rebuild) 
 			// and the unit chosen is 'use context/trans value unit' then use contextSpecificUnitsSet
 			if (forRefresh && CurrentUnitsSet.Id == ReportingUnitSetBC.ContextSpecificId)
 			{
@@ -1027,7 +1027,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// <param name="runtimeReport">The runtime report.</param>
         private void PrepareRuntimeTranslations(Report runtimeReport)
 		{
-			// Fix Defect #19334: Wrong labels on Designer when changing languages for LP.
+			// Fix for wrong labels on Designer when changing languages for LP.
 			TranslationDictionary translationDictionary = null;
 
 			// Non-translatable languages get a null dictionary. A translatable language with no
@@ -1354,7 +1354,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
 							DataContextPart selectedPrimaryContext;
 
-							// TFS64655 check if ContextManager is IContextManagerAdvanced before using it
+							// check if ContextManager is IContextManagerAdvanced before using it
 							if (contextManager is IContextManagerAdvanced contextManagerAdvanced)
 							{
 								selectedPrimaryContext = contextManagerAdvanced.SelectPrimaryContext(

@@ -364,7 +364,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                         {
                             datacontext.InitializeSecondaryDataContext(cmdLineSecondaryContext);
                         }
-                        // IMI-4242: Usually, InitializeOriginalUserPrimaryDataContext is called as part of CompletePrimarySelection when
+                        // Usually, InitializeOriginalUserPrimaryDataContext is called as part of CompletePrimarySelection when
                         // processing a scheme, but we are doing that with no need to select a primary context.
                         // Furthermore, we can assume that setting the secondary context before initializing the primary context is fine,
                         // because that would fail because there is no secondary context manager for command-line context data.
@@ -595,7 +595,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     primaryContext.Add(descriptor.PrimaryContext);
                 }
                 newPrimaryContext = primaryContext.AsReadOnly();
-                // IMI-6861: for now, we won't support multiple secondary contexts per primary
+                // for now, we won't support multiple secondary contexts per primary
                 newSecondaryContext = convertedContextSelections[0].SecondaryContext;
             }
             else

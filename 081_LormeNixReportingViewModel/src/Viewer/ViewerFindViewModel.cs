@@ -375,7 +375,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
             if (closing)
             {
-                // save off and clear the search, so reverting to a previously completed pagination works (TFS Defect 14603)
+                // save off and clear the search, so reverting to a previously completed pagination works
                 if (!string.IsNullOrEmpty(_searchText))
                 {
                     this.SaveSearch();
@@ -517,7 +517,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         private void AddPageResults(List<FindResult> results, Page page, bool isImportedPage)
         {
             // when page numbers are added, they override find results that start within the same x,y location, which means we have
-            // to show page numbers in the Find UI if all results exist within that location (TFS Defect 14880). to make this easy, 
+            // to show page numbers in the Find UI if all results exist within that location. to make this easy, 
             // any sequential results (assuming that the text is sorted, which it appears to be) are added as one group.
             bool hasNoPageNumberMatches = false;
             int noPageNumbersStart = -1;
@@ -620,7 +620,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
             else if (!string.IsNullOrEmpty(_searchText))
             {
-                // if no state saved, try to restart the search (TFS Defect 15589)
+                // if no state saved, try to restart the search
                 Search();
             }
         }
@@ -773,7 +773,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             private string GetCompatibleText(string text)
             {
                 // we have to convert the string to dump the case information from when we do IndexOf; the alternative is to keep converting
-                // the text we're searching to a consistent case, which stalls the search when we have long rows of text, and is much less performant (MKT-2508)
+                // the text we're searching to a consistent case, which stalls the search when we have long rows of text, and is much less performant
                 return _matchCase ? text : text.ToUpperInvariant();
             }
 
@@ -785,7 +785,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 if (!_matchAll)
                 {
                     // NOTE: IndexOf(string, System.StringComparison) is available but throws an OutOfMemory exception on long strings,
-                    // possibly due to lots of permutations data copies in that method (MKT-2508, MKT-2476)
+                    // possibly due to lots of permutations data copies in that method
                     int textIndex = itemText.IndexOf(_searchText);
                     while (textIndex != -1)
                     {
