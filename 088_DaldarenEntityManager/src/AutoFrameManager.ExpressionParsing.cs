@@ -89,7 +89,7 @@ namespace Daldaren.EntityManager
             var availableLines = AllAutoframePoints(JobPortal);
 
             // exclude lines already used in autoframe
-            // Bug 4950 We are recursing after we have identified and placed a section - at this point we could have
+            // We are recursing after we have identified and placed a section - at this point we could have
             // a lines that point to it's plane0 and plane1, which are incorrect.  What needs to happen is
             // the equivalent of a recheck on plane hitting.
             TrussSetGeometricLineCollection lineSetToExclude = GetAutoframeLinesToExclude(ExistingAutoframeEntities, recognizer);
@@ -459,7 +459,6 @@ namespace Daldaren.EntityManager
         {
             if (lineCombos.Count > 0)
             {
-                // Bug 4863
 			    for (int autoFrameSelectionCount = 0; autoFrameSelectionCount < AutoframeInteractionAggregator.GetAutoFrameCountWithoutOutlookers(); autoFrameSelectionCount++)
 			    { 
                     var autoframeSelections = AutoframeInteractionAggregator.GetAutoFrameSelection(autoFrameSelectionCount);

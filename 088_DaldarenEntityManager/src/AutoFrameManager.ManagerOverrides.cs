@@ -67,7 +67,7 @@ namespace Daldaren.EntityManager
                 LoadSetTypes();
                 IAutoFrame myEntity = entity as IAutoFrame;
 
-                // --------------------- Fix Bug 24820: Properties multiple framed roof and recognized roofline driven templates won't let me select a template ---------------
+                // --------------------- Fix: Properties multiple framed roof and recognized roofline driven templates won't let me select a template ---------------
                 // Clear the dictionary
                 ExpressionParser.Items.Clear();
 
@@ -376,7 +376,7 @@ namespace Daldaren.EntityManager
             // Poplate the expression parser items with the plane and line entities
             ExpressionParserPopulator.PopulatePlaneAndLineEntities(selectedRoofscape.Entities, selectedRecognizer);
 
-            // --------------------- Fix Bug 24820: Properties multiple framed roof and recognized roofline driven templates won't let me select a template ---------------
+            // --------------------- Fix: Properties multiple framed roof and recognized roofline driven templates won't let me select a template ---------------
             // Populate the expression parser items with the standard library variables
             ExpressionParserPopulator.PopulateVariables(defaultVariableCollection, selectedRoofscape.Variables, selectedTemplate, selectedRecognizer);
 
