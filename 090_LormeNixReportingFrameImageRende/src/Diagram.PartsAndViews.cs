@@ -553,7 +553,6 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 var textExtent = outputContext.CalculateTextExtent(description);
                 outputContext.DrawWorldText(startSketch.X, startSketch.Y, description);
 
-                // Fixes MPDV-8351
                 outputContext.DrawWorldText(
                     startSketch.X,
                     ((textExtent.Height * 1.1) / outputContext.EffectiveWorldUnitsScale) + startSketch.Y,

@@ -796,7 +796,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         success = NewCalculateTrussPlotLayoutAndScale();
         if (!success)
         {
-          // During help diagram validation, FEAT-678 (+684?) were filed.
+          // Found during help diagram validation.
           // These test frames where a small truss height would fail due to overlapping member dimensions
           // The last ditch effort is to revert back to the original outside-attached-model-algorithm behavior, e.g., not respecting targetScale constraints
 
