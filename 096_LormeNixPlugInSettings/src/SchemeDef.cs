@@ -744,7 +744,7 @@ namespace LormeNix.PlugIn.Settings
 
             return values;
         }
-        /* Story[MWP-968] [Roof Trusses] Plugin Setting to restrict Net Panel Height */
+        /* [Roof Trusses] Plugin Setting to restrict Net Panel Height */
         public List<float> RestrictedSheetHeightValues
         {
             get
