@@ -199,7 +199,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					// carries the fixing title across.
 					eci.Material = this._results[index].SelectedMaterial;
 					eci.SelectedHanger = this._results[index].SelectedMaterialName;
-					// Issue 2014 - store selected connection record name into connection info
+					// store selected connection record name into connection info
 					eci.SelectedFixingTitle = this._results[index].SelectedFixingTitle;
 				}
 				else if (_results[index].MappedMaterial != null)

@@ -77,10 +77,10 @@ namespace LormeNix.ConnectionDesign.Engine
 			//Project to both modes only when first check capacity mode is overall and
             //there is fixing reaction entry for both standard and overall mode 
 			CapacityCheckingMode capacityModes = DesignOptionsHandler.GetCapacityCheckingMode(options);
-            // PTS-21750 Check if standard design mode entry is present in Fixlist
+            // Check if standard design mode entry is present in Fixlist
 			bool checkStandard = capacityModes.HasFlag(CapacityCheckingMode.Single) && IsCapacityCheckingRequired(CapacityCheckingMode.Single, fixingAttributes.FixingId);
 
-            // PTS-21750 Check if overall mode entry is present in Fixlist
+            // Check if overall mode entry is present in Fixlist
             bool checkOverall = capacityModes.HasFlag(CapacityCheckingMode.Overall) && IsCapacityCheckingRequired(CapacityCheckingMode.Overall, fixingAttributes.FixingId);
 
             // When both modes apply to a single-construct connection, the options may allow the
@@ -211,7 +211,6 @@ namespace LormeNix.ConnectionDesign.Engine
                                 }                                
 							}
                             
-                            // PTS-21817          
                             if (!isReactionValid)
                             {
                                 // Reaction of MaxDownload Force, which has passed the checks might get pierced.
@@ -1251,7 +1250,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			// unchecked.
 			if (_options.UseGermanDesign && load.Duration <=1)
 			{
-				// Start PTS-21857: Consistency of Calculation method.
+				// Start: Consistency of Calculation method.
 				float girderWidth = _connectionAttributes.GirderDepth;
 				float hangerThickness = fixingAttributes.FixingDimensionData.OverallHeight;
 				float fixingOneDownLoad, fixingOneMaxDownLoad, width, maxWidth, topSlotReduction;
@@ -1313,7 +1312,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					if ((0.04f * topSlotReduction / 100) * loadFactorGermanCode < load.ForceDown)
 						return false;
 				}
-				// End PTS-21857
+				// End: Consistency of Calculation method.
 			}
 			return true;
 		}
@@ -2254,7 +2253,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				if (timberGroupList == null)
                     timberGroupList = new List<TimberGroupInfo>();
 
-                // PTS-24819: If no Element Member Material is not found then tockerGroup and MaterialType is taken directly from Construct.
+                // If no Element Member Material is not found then tockerGroup and MaterialType is taken directly from Construct.
                 // For Suite data, when EC is only passed Construct timber group will be used.
 				if (timberGroupList.Count == 0)
                     timberGroupList.Add(new TimberGroupInfo(construct.TimberGroup, construct.TimberGroupName, construct.MaterialType));
@@ -2340,7 +2339,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				if(designRegion==LormeNixRegion.EA)
 					constructMaterialType = ( (int)construct.MaterialType == 128 ? DataMaterialType.Regular : construct.MaterialType);
                 
-                // PTS-24819: Construct EC can be considered as member and material type is taken directly
+                // Construct EC can be considered as member and material type is taken directly
                 // For Suite data, when EC is only passed Construct timber group will be used.
                 TimberGroupInfo timberGroupInfo = new TimberGroupInfo(construct.TimberGroup, construct.TimberGroupName, constructMaterialType);
 				timberGroupInfoLst.Add(timberGroupInfo);
@@ -2839,7 +2838,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         Point2D intersectPoint = new Point2D();
                                         bool intersects = Point2DUtils.IntersectLineLseg(out intersectPoint, colinearSegment.Start, colinearSegment.End, perpendicularLine);
 
-                                        // PTS-24805: Solution is for nail and not for bolt and anchors. Prevent unboxing with value null error.
+                                        // Solution is for nail and not for bolt and anchors. Prevent unboxing with value null error.
                                         if (intersects && LineSeg2DUtils.IsPointOnLseg(intersectPoint, colinearSegment, distTol))
                                         {
                                             isPierced = true;
