@@ -161,7 +161,7 @@ namespace LormeNix.Libraries.DataAccess
 
         /// <summary>
         /// Returns Truss Library names filtered by a single block type. Needed when UnLocking jobs, to prevent
-        /// cross job library name contamination, resulting in a potentially corrupted library (MIN-41877).
+        /// cross job library name contamination, resulting in a potentially corrupted library.
         /// </summary>
         /// <param name="trussLibraryFieldID">based upon the library being unlocked (member, hanger etc).</param>
         /// <param name="blockIdFilter">unique id of a single block type located in our Common library blocks table.</param>
