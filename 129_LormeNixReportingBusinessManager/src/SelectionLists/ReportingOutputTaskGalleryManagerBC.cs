@@ -996,7 +996,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
 		}
 
 		/// <summary>
-		/// Member comparison for reporting ouput task gallery objects. Provided for defect #52556 as better support for sorting by user and then sequence
+		/// Member comparison for reporting ouput task gallery objects. Provided as better support for sorting by user and then sequence
 		/// if the class is defective and does not contain sequence.
 		/// </summary>
 		class GalleryByUserAndSequenceComparer : IComparer<ReportingOutputTaskGallery>
