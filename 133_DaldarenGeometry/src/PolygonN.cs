@@ -739,7 +739,7 @@ namespace Daldaren.Geometry
 			for (var i = 0; i < nPoints; i++)
 			{
 				/*
-				Fix for TFS bugs #18710, #18717, #18720, and #18774: A polygon was returned with some duplicate points
+				Fix: A polygon was returned with some duplicate points
 				that were found to be removed here, but due to another method using Linq Distinct() to find duplicate 
 				points in ... PolygonHelpers.GetVerticesXY, these points could look like duplicates but when passed
 				there, were not found to be duplicates. As a result, several new polygons were formed from the polygon
@@ -839,7 +839,7 @@ namespace Daldaren.Geometry
 		/// Removes the duplicate and collinear points in the polygon, and then reviews where lines
 		/// in the polygon overlap, removing the points that are not between the lines. However, this has not been
 		/// completed for polygons where two lines intersect that are overlapping each other somewhere else,
-		/// i.e. the polygon is shaped like an 'X'. TFS #16578/#16578
+		/// i.e. the polygon is shaped like an 'X'.
 		/// </summary>
 		/// <param name="fTol">Tolerance used to remove duplicate points</param>
 		/// <returns>New polygon with duplicate points and collinear points removed, and taking care of overlapping areas.</returns>
@@ -4664,7 +4664,7 @@ namespace Daldaren.Geometry
 		}
 
 		/// <summary>
-		/// Useful for TFS# 8251 where webs that are being spanned in Jitter by the DesignerTools plugin are failing to find a valid segment because the line segment is interesting the polygon edge/boundary.
+		/// Useful where webs that are being spanned in Jitter by the DesignerTools plugin are failing to find a valid segment because the line segment is interesting the polygon edge/boundary.
 		/// 
 		/// Keep in mind that this method will succeed when ever the line segment intersects the polygon and also overlaps the polygon for ANY length within the given tolerance.  If this is due to a vertex
 		/// then the line segment will overlap by 2 times the tolerance.
