@@ -135,7 +135,7 @@ namespace LormeNix.Administration.DataAccess.Calculations
         }
        
         /// <summary>
-        /// [US2453] Checks whether the matrix is in use or not.        
+        /// Checks whether the matrix is in use or not.        
         /// </summary>
         public bool IsMatrixInUse(Guid matrixId)
         {
@@ -159,7 +159,7 @@ namespace LormeNix.Administration.DataAccess.Calculations
         }
 
         /// <summary>
-        /// [US3071] R7.1 Create, Edit, Delete Matrix
+        /// Create, Edit, Delete Matrix
         /// </summary>
         public bool IsMatrixNameUnique(string MatrixName, Guid MatrixId)
         {
