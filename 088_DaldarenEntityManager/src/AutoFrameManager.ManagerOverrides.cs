@@ -908,7 +908,7 @@ namespace Daldaren.EntityManager
             // Any exception is swallowed, and the method reports success in every case.
             try
             {
-                // #51098 [Alpha 5.0 Bug]  After I move or rotate a member and I do a 'Move Entity with Constraints' on the Framed Roof, the Framed Roof doesn't seem to have moved to where I expected
+                // After I move or rotate a member and I do a 'Move Entity with Constraints' on the Framed Roof, the Framed Roof doesn't seem to have moved to where I expected
                 //
                 // Only move the framed roof when the user chooses move entity with constraints.
                 if (myEntity is IAutoFrame)
