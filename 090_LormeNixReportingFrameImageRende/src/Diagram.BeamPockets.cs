@@ -91,7 +91,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
           AddMemberEnds(dimension, dimensionInfo, topChord: true, isScab: null, isExtreme: false, justStackChords: false);
           break;
         case FramePoint.ExtremeTopChordEnd:
-          AddTopChordExtremePoint(dimension, dimensionInfo);  //FB115760
+          AddTopChordExtremePoint(dimension, dimensionInfo);
           break;
         case FramePoint.TopMemberEnd:
           AddMemberEnds(dimension, dimensionInfo, topChord: true, isScab: false, isExtreme: false, justStackChords: false);
@@ -333,7 +333,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
             bool endVerticalsOnly = dimensionInfo.PointOptions.GetBoolPropertyValue(nameof(EndHeightDimensionLayout.EndVerticalsOnly), false);
             if (endVerticalsOnly)
             {
-              //User has selected to use a "end height" dimension Ver3 style, FB119244
+              //User has selected to use a "end height" dimension Ver3 style
               AddEndHeight2(dimension, dimensionInfo);
             }
             else

@@ -72,7 +72,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
             // survive.
             result.Sort(new BearingPointComparer(horizontalSort ? ObjectPoint.Apex : ObjectPoint.Centre, horizontalSort));
 
-            // Inc #16251.  In the case of rafters it seems best to also not display support in the middle of the bottom chord
+            // In the case of rafters it seems best to also not display support in the middle of the bottom chord
             if (allSupportsUnknwon && useRafterHeuristic && IsRafter())
             {
                 if (result.Count > 2)
