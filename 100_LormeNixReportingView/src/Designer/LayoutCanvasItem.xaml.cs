@@ -350,7 +350,6 @@ namespace LormeNix.Reporting.View.Designer
                         handled = CascadeLeftMouseButtonDown(e, item1); //Delegate to parent controls to select the item and possibly mutate Empty Collection.
 
                         //ReadTimeOut Exception occurs when trying to press shift when control is pressed.
-                        ///Refer:Designer/#18216
                         if (!handled)
                         {
                            _selectionManager.RegisterSelectionMiss();//Register a selection miss which will prevent unselctions.
@@ -385,7 +384,7 @@ namespace LormeNix.Reporting.View.Designer
                   {
                      handled = CascadeLeftMouseButtonDown(e, item1); //Delegate to parent controls to select the item and possibly mutate Empty Collection.
 
-                     //ReadTimeOut Exception occurs when you click outside the existing item,Refer:Designer/#18216
+                     //ReadTimeOut Exception occurs when you click outside the existing item
                      if (!handled)
                      {
                         _selectionManager.RegisterSelectionMiss();//Register a selection miss which will prevent unselctions.
