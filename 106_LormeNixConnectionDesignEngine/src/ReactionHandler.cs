@@ -341,7 +341,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 {
                     foreach (EngineeredLoad load in connectionLoads)
                     {
-                        // PTS 37191 - Adjust the input forces, if the tolerance is in place before further processing
+                        // Adjust the input forces, if the tolerance is in place before further processing
                         if(_options.AllowValidateEngineeredLoadForceValues)
                             ConnectionDesignHelper.ValidateEngineeredLoadForceValues(load);
 
@@ -371,7 +371,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
 								// Design failure log will not be populated while creating reaction
 								// limits list. However, if failure valid check fails then all bets 
-								// are off and as a result failure log will be populated. -PTS 27480
+								// are off and as a result failure log will be populated.
 								if(failureLog != null)
 								{
 									if(reactionDesignData.FailureLog == null)
@@ -399,7 +399,6 @@ namespace LormeNix.ConnectionDesign.Engine
                                         }
                                     }
 
-                                    // PTS39669
                                     if (supporting == false && !CheckSideNailingRequirementsCA(hangerAttributes, fixingAttributes, reactionDesignData.Reaction))
                                     {
                                         DesignFailureLogUtilities.Add(reactionDesignData.FailureLog, HangerDesignStatus.FailSideNailingRequirements, capacityCheckingMode);
@@ -2148,7 +2147,6 @@ namespace LormeNix.ConnectionDesign.Engine
 			lock (_penetrationCheckResultsLock)
 			{                
 				bool isSupporter = _connection.SupportingConstructs.Contains(connectionMember);
-				// PTS11095
                 originPoint = GetClosestActualOriginPoint(fixingAttributes, connectionMember.ConnectionLocation, isSupporter);
                 fastenerLocPoint = originPoint;
                 Tuple<EngineeredConstruct, Point2D, Guid, bool> key = new Tuple<EngineeredConstruct, Point2D, Guid, bool>(connectionMember, originPoint, connectorId, block);
@@ -2335,7 +2333,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			if(timberGroupInfoLst.Any() == false)
 			{
                 DataMaterialType constructMaterialType = construct.MaterialType;
-                // PTS34501 In Europe, the material type of Eurostud is reported as SP. 
+                // In Europe, the material type of Eurostud is reported as SP. 
 				if(designRegion==LormeNixRegion.EA)
 					constructMaterialType = ( (int)construct.MaterialType == 128 ? DataMaterialType.Regular : construct.MaterialType);
                 
@@ -2463,7 +2461,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					// is allowed and UpliftBlock is larger. This sets IsBlockHeel on the fixing.
 					if (reactionAttributes.UpliftBlock > reactionAttributes.UpLift && allowBlocking)
 					{
-						// PTS 23577 - Take the limited uplift into account only if the BlockReducedHeel option is on.
+						// Take the limited uplift into account only if the BlockReducedHeel option is on.
 						failencurred = false;
 						fixingAttributes.IsBlockHeel = true;
 						if (load.ForceUp != null)
@@ -2630,7 +2628,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 // The angle between the two capacities is measured relative to the construct
                 // slope.
                 float angPriSec = (float)Math.Atan(loadDownUp / loadLat) - radianAngle;
-                //PTS 16039 - Formula corrected
+                //Formula corrected
                 double hanResLoadLB = (loadLat * loadDownUp) / (loadLat * Math.Sin(angPriSec) * Math.Sin(angPriSec) + (loadDownUp * Math.Cos(angPriSec) * Math.Cos(angPriSec)));
 
                 double? hankinsons = null;
@@ -2647,8 +2645,8 @@ namespace LormeNix.ConnectionDesign.Engine
                     // it is larger than the Hankinson capacity.
                     double resultant = Math.Sqrt((resL * resL) + (resM * resM));
 
-                    // PTS 26478 - Prevent divide by zero, which causes an exception
-                    // PTS 35571 - Considering Tolerance value to avoid NaNValue
+                    // Prevent divide by zero, which causes an exception
+                    // Considering Tolerance value to avoid NaNValue
                     float forceTolerance = DesignOptionsHandler.GetForceTolerance(_options);
                     // The interpolated capacity is floored at the force tolerance, so a zero
                     // capacity cannot produce NaN or infinity in the ratio.
@@ -2799,7 +2797,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     bool doesPenetrate = false;
                     Ring ring = keyValuePair.Key;
 
-                    //PTS 19027 : Decimal Coordinates cause problems with Nail Penetration Tests
+                    //Decimal Coordinates cause problems with Nail Penetration Tests
                     Polygon2D polygonLst = ToClockwisePolygon2D(ring);
 
                     // When blocking, every ring is treated as containing the point, so only the
@@ -2865,7 +2863,7 @@ namespace LormeNix.ConnectionDesign.Engine
             return result;
         }
 
-        //PTS 19027 : Decimal Coordinates cause problems with Nail Penetration Tests
+        //Decimal Coordinates cause problems with Nail Penetration Tests
         private Polygon2D ToClockwisePolygon2D(Ring ring)
         {
             Polygon2D polygon = null;
@@ -2907,7 +2905,6 @@ namespace LormeNix.ConnectionDesign.Engine
                         List<LineSeg2D> segementList2D = segmentMap[ring];
                         if (segementList2D != null && segementList2D.Count > 0)
                         {
-                            //PTS 17120 - 17296
                             List<LineSeg2D> eligibleSegementList2D = segementList2D.FindAll(x => LineSeg2DUtils.AreLsegsParallel(x, topSegment2D, distTol));
                             if (eligibleSegementList2D != null && eligibleSegementList2D.Count > 0)
                             {
@@ -2951,8 +2948,7 @@ namespace LormeNix.ConnectionDesign.Engine
             return polygonSegmentList;
         }
 
-        // PTS: 12895
-        // Equivalent origin point based on the config. JIRA 1658
+        // Equivalent origin point based on the config.
         // If origin point decided by config is same as before - No Issue.
         // If origin point for supporter is same as center but it is supported - No values for supported [closest valid option]
         // If origin point for supporter is not same as center / origin decided by config 
@@ -2972,7 +2968,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 float? nearLocDist = null;
                 foreach (Point2D centreLoc in possibleOriginList)
                 {
-                    // PTS 29112 : Valid only if distance is less than the plate width.
+                    // Valid only if distance is less than the plate width.
                     // Again just to ensure the closest nearby point.
                     float dist = Point2DUtils.GetDistPointPoint(connectionLocation, centreLoc);
                     // Only centre points closer than the overall fixing width are candidates, and
@@ -3146,13 +3142,11 @@ namespace LormeNix.ConnectionDesign.Engine
                                     {
                                         if (commonSegment.Start.Y > commonSegment.End.Y)
                                         {
-                                            // JIRA 1809
                                             sortedCommonSegment = new LineSeg2D(commonSegment.End, commonSegment.Start);
                                         }
                                     }
                                     else if (commonSegment.Start.X > commonSegment.End.X)
                                     {
-                                        // JIRA 1809
                                         sortedCommonSegment = new LineSeg2D(commonSegment.End, commonSegment.Start);
                                     }
                                     // PTS: 12896
