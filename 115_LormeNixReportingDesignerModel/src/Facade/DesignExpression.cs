@@ -53,7 +53,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             _expressionType = _rdlExpression.ExpectedType;
 
             // hack for caluclation results being returned as invariant culture in constant expressions (at designtime),
-            // BUT $culturesensitive when the report is run by TR2607
+            // BUT $culturesensitive when the report is run
             Double d;
             // A constant double stored in invariant form, such as "1.5", is rewritten in the
             // current culture so the designer shows "1,5" under a comma-decimal culture. ToXml and

@@ -30,7 +30,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             _rdlFields = rdlFields;
 
             // Build a sorted list of the unsorted rdl collection before filling the dictionary.
-            // Fixes TR2102 (Collection order of fields doesn't take Ordinal property into account)
+            // Fixes: Collection order of fields doesn't take Ordinal property into account
             var sortedFieldList = new List<Field>(this._rdlFields.Items.Count);
             foreach(string fieldName in _rdlFields.Items.Keys)
             {
