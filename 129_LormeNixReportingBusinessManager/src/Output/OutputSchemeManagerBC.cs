@@ -145,7 +145,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 			// CollationFlow stays null, and the next check then builds a default flow.
 			if (scheme.CollationFlow == null && scheme.CollationFlowXml != null)
 			{
-				// If anything goes wrong, we can always default the collation flow. i.e. this handles corrupted collation flow xml. ADO #1366.
+				// If anything goes wrong, we can always default the collation flow. i.e. this handles corrupted collation flow xml.
 				if (!scheme.TryInitialiseCollationFlow())
 				{
 					string message = String.Format("LormeNix Reports - Unable to initialise collation flow for scheme '{0}'. Switching to default flow.", scheme.Name);
@@ -181,7 +181,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 			// Falling back to a default flow still lets the scheme be saved in the new form.
 			if (changes == null)
 			{	// We were unable to load the binary collation flow from the scheme.
-				// This can happen with a corrupted collation flow binary. ADO #1366.
+				// This can happen with a corrupted collation flow binary.
 				// Create a default flow instead.
 				scheme.CollationFlow = null;
 				RefreshCollationFlow(scheme, false);
@@ -241,7 +241,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 					// to be converted.
 					if (!scheme.CollationFlow.ProducesSameOutput(obsoleteFlow))
 					{
-						// One more desperate check before giving up. ADO #1366
+						// One more desperate check before giving up.
 						OutputScheme clonedScheme = scheme.Clone() as OutputScheme;
 						// Refreshing the old flow on a clone puts both flows through the same
 						// update step before they are compared again. Differences that come only
@@ -683,7 +683,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				{					
 					if (changedCache)
 					{
-						// When the parameters have changed, then the context tree becomes invalid. ADO #1747.
+						// When the parameters have changed, then the context tree becomes invalid.
 						// Fix this by clearing the parameter values and context trees.
 						ParameterValueManagerBC.ClearCache();
 						// The context cache is cleared along with the parameter value cache,
