@@ -303,7 +303,7 @@ namespace LormeNix.Management.Integration.JobCreation
 
         // Left out of the build: an older copy of RemoveAllShortcuts and GetAllShortcuts, written
         // against AttachmentItem.ItemPath and AttachmentLinkItem.Link, which the attachment types
-        // no longer have; ManagementJobIntegrationAPI.6.cs holds the copies that are built.
+        // no longer have; ManagementJobIntegrationAPI.EntityHelpers.cs holds the copies that are built.
 #if OLDER_ATTACHMENT_SHORTCUT_HELPERS
         static void RemoveAllShortcuts(List<AttachmentItem> attachmentItems)
         {
