@@ -64,7 +64,7 @@ namespace LormeNix.Admin.UI.Dialogs
 			// All roles are loaded once at construction. Roles added later are not listed until a
 			// new instance is created.
 			this._rolesView			= new ObservableCollection<Role>(ManagerBCMapper.Instance.GetManagerBC<RoleManagerBC, Role>().GetAllRolesInSystem());
-			//etSSMB-15317 Add select all, deselect all to Role selection list
+			//Add select all, deselect all to Role selection list
 			this._selectAllCommand	= new DelegateCommand(this.SelectAll);
 			this._deselectAllCommand = new DelegateCommand(this.DeselectAll);
 		}
@@ -84,7 +84,7 @@ namespace LormeNix.Admin.UI.Dialogs
 		{
 			this.OnRequestClose(false);
 		}
-		//etSSMB-15317 Add select all, deselect all to Role selection list
+		//Add select all, deselect all to Role selection list
 		private void SelectAll()
 		{
 			foreach (Role role in this._rolesView)

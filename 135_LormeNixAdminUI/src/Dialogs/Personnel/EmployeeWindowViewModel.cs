@@ -223,7 +223,7 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
         /// </summary>
         /// <param name="employee">The employee.</param>
         /// <param name="allEmployees">All employees.</param>
-        /// <remarks>Feature 4737 - Load all user_employee association at window load because we have to compare employee with the user.</remarks>
+        /// <remarks>Load all user_employee association at window load because we have to compare employee with the user.</remarks>
         public void Initialize(Employee employee, IEnumerable<Employee> allEmployees)
         {
             // Mode must be set on this window before it is called, because the title and both
@@ -346,7 +346,7 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
                 }
             }
 
-            //Case 4908: We no longer worry about what is selected, if the employee is the same as the current user, refresh the user.
+            //We no longer worry about what is selected, if the employee is the same as the current user, refresh the user.
             base.PostSave(resultInfo);
             // This runs after both success and failure. If the saved employee is linked to the
             // current user, that user is reloaded and passed to the sync manager.

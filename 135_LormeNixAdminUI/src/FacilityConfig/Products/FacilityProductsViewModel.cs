@@ -534,7 +534,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 			}
 
 			// Default to just first template if one exists
-			// Matching the process template list fix (DT 2242).  The reason this works is because SelectedTemplate gets cleared out as soon as we transfer to another tab. 
+			// Matching the process template list fix.  The reason this works is because SelectedTemplate gets cleared out as soon as we transfer to another tab. 
 			if (_selectedTemplate == null && _productTemplates.Any())
 			{
 				SelectedTemplate = _productTemplates[0];

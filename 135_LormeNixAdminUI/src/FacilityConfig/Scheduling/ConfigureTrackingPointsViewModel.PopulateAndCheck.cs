@@ -36,7 +36,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
     {
       var brokenRules = base.Validate();
 
-      //MTTCSX-416 Project level site property defaults should be capped at 32 tracking points due to optimization bitmask
+      //Project level site property defaults should be capped at 32 tracking points due to optimization bitmask
       var optimizedTPs = _trackingPointGroups
                           .SelectMany(sg => sg.SubGroups)
                           .SelectMany(x => x.TrackingPointDefinitions)
