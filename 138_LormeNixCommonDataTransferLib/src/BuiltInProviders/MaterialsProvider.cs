@@ -361,7 +361,7 @@ namespace LormeNix.Common.DataTransferLib.BuiltInProviders
                 // options were chosen, so that all of the data is available when dependencies are
                 // selected.
                 case DataTransferOptions.Action.ImportFromFile:
-                    // Always want these for Context Sensitive dependency selection (See Task 139124)
+                    // Always want these for Context Sensitive dependency selection
                     parameters.IncludeMaterialBlankCosts = true;
                     parameters.IncludeAllCostEffectiveDates = true;
                     break;
@@ -926,7 +926,7 @@ namespace LormeNix.Common.DataTransferLib.BuiltInProviders
                 // units. The remaining unit ids are de-duplicated so that each becomes a single
                 // dependency.
                 var inventoryUnits = pcLevelData.Where(pci => !String.IsNullOrWhiteSpace(pci.Name)).Select(item => item.InventoryUnitId).Distinct();
-                // ELWC-6157 - Don't attempt to link to InventoryUnit data of a part code if the part code has a blank name.
+                // Don't attempt to link to InventoryUnit data of a part code if the part code has a blank name.
                 foreach (Guid inventoryUnitId in inventoryUnits)
                 {
                     AddExternalDependency(pcLevelNode, LormeNix.Infrastructure.Helpers.DataTransferProviderHelper.SelectionListsDataTransferProvider_ID, inventoryUnitId);
