@@ -124,7 +124,6 @@ namespace LormeNix.Fusion.Gadgets.Grid
                     entity.Id, this._resultGrid, entity.QueryModelId);
 
                 // When loading the grid, clear the selection and restore the scroll position.
-                // STS-2250
                 _resultGrid.Dispatcher.BeginInvoke(new Action(() => 
                 {
                     this.LoadGridSelections(entity, this._resultGrid);
@@ -245,7 +244,6 @@ namespace LormeNix.Fusion.Gadgets.Grid
 		/// </summary>
 		///
 		/// <remarks>
-		/// Added for STS-5798.
 		/// This works for new editor value (the way it previously works 22.1.7 version and lower).
 		/// This is not working for existing display name edit.
 		/// </remarks>
@@ -312,14 +310,13 @@ namespace LormeNix.Fusion.Gadgets.Grid
 		}
 
 		/// <remarks>
-		/// This code is a part of STS-4839 fix.
 		/// In case editing the date time editor throws an exception upon editor showing,
 		/// the showing editor progress will be canceled, so there's not chance for deadlock to occur,
 		/// because the editor does not get into a semi-initialized state.
 		///
 		/// This is a copy of a DevExpress bug workaround.
 		///
-		/// Reopened for issue STS-5702. The reject changes did not work because of this fix, so the editor is no
+		/// The reject changes did not work because of this fix, so the editor is no
 		/// longer getting into bad state, because editing is prevented.
 		/// </remarks>
 		private void TableView_ShowingEditor(object sender, ShowingEditorEventArgs e)
@@ -344,8 +341,6 @@ namespace LormeNix.Fusion.Gadgets.Grid
 		}
 
 		/// <remarks>
-		/// STS-5552 and STS-6137 fixes (and variations).
-		///
 		/// This method is invoked whenever the grid's table view handles editing (or edit).
 		///
 		/// This code snippet selects the edited value.
@@ -376,7 +371,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
 		}
 
 		/// <remarks>
-		/// STS-10375 Added ability to turn Total Summary on/off for selected columns.
+		/// Added ability to turn Total Summary on/off for selected columns.
 		/// </remarks>
 		private void TableView_ShowGridPopupMenu(object sender, GridMenuEventArgs e)
 		{
@@ -484,8 +479,6 @@ namespace LormeNix.Fusion.Gadgets.Grid
 		}
 
 		/// <summary>
-		/// BUG STS-6145
-		///
 		/// This method handles client side identified expression created value.
 		/// When the expression editor closes, the column's expression is passed to the view model.
 		/// </summary>
