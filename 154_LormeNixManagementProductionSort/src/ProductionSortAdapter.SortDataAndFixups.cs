@@ -237,7 +237,7 @@ namespace LormeNix.Management.ProductionSortAdapter
 
 				if (_currentStructure.JobSiteInfo != null)
 				{
-					siteName = _currentStructure.JobSiteInfo.SiteName;   //MIT-13121: We now want to use and display the site name from storage when opening a production file.
+					siteName = _currentStructure.JobSiteInfo.SiteName;   //We now want to use and display the site name from storage when opening a production file.
 
 					if(_currentStructure.JobSiteInfo.PostalAddress != null)
 					{
@@ -471,7 +471,7 @@ namespace LormeNix.Management.ProductionSortAdapter
 					productionEntity.EntityId = itemData.ItemId;
 					productionEntity.EntityDbId = itemData.ItemDbId;
 
-					//Reset quantity based on multiplier - known exception (bug #20978)
+					//Reset quantity based on multiplier - known exception
 					if (!resetEntityQuantities) continue;
 
 					//Since we need to allow 1 line per entity, we must reset the entity quantities to what they should be.
