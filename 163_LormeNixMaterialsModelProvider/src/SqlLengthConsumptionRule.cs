@@ -63,7 +63,7 @@ namespace LormeNix.Materials.ModelProvider
 		}
 	}
 
-#if SQL_LENGTH_CONSUMPTION_RULE_SECOND_COPY // an older copy of SqlLengthConsumptionRule; the one in SqlLengthConsumptionRule.2.cs, which part 162's rules fit, is built
+#if SQL_LENGTH_CONSUMPTION_RULE_SECOND_COPY // an older copy of SqlLengthConsumptionRule; the one in SqlLengthConsumptionRule.Procedures.cs, which part 162's rules fit, is built
 	/// <summary>
 	/// Stored procedure calls for length rules, which belong to a scheme.
 	/// </summary>

@@ -85,7 +85,7 @@ namespace LormeNix.Materials.ModelProvider
 		}
 	}
 
-#if SQL_LENGTH_CONSUMPTION_SCHEME_SECOND_COPY // an older copy of SqlLengthConsumptionScheme; the one in SqlLengthConsumptionScheme.2.cs, which part 162's rules fit, is built
+#if SQL_LENGTH_CONSUMPTION_SCHEME_SECOND_COPY // an older copy of SqlLengthConsumptionScheme; the one in SqlLengthConsumptionScheme.Procedures.cs, which part 162's rules fit, is built
 	/// <summary>
 	/// Length schemes share their stored procedures with the other scheme kinds; the scheme type
 	/// tells them apart.

@@ -63,7 +63,7 @@ namespace LormeNix.Materials.ModelProvider
 		}
 	}
 
-#if SQL_QUANTITY_CONSUMPTION_RULE_SECOND_COPY // an older copy of SqlQuantityConsumptionRule; the one in SqlQuantityConsumptionRule.2.cs, which part 162's rules fit, is built
+#if SQL_QUANTITY_CONSUMPTION_RULE_SECOND_COPY // an older copy of SqlQuantityConsumptionRule; the one in SqlQuantityConsumptionRule.Procedures.cs, which part 162's rules fit, is built
 	/// <summary>
 	/// Stored procedure calls for quantity rules, which belong to a scheme.
 	/// </summary>

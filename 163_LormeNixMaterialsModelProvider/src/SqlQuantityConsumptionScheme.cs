@@ -84,7 +84,7 @@ namespace LormeNix.Materials.ModelProvider
 		}
 	}
 
-#if SQL_QUANTITY_CONSUMPTION_SCHEME_SECOND_COPY // an older copy of SqlQuantityConsumptionScheme; the one in SqlQuantityConsumptionScheme.2.cs, which part 162's rules fit, is built
+#if SQL_QUANTITY_CONSUMPTION_SCHEME_SECOND_COPY // an older copy of SqlQuantityConsumptionScheme; the one in SqlQuantityConsumptionScheme.Procedures.cs, which part 162's rules fit, is built
 	/// <summary>
 	/// Quantity schemes share their stored procedures with the other scheme kinds; the scheme type
 	/// tells them apart.
