@@ -112,7 +112,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
             Type entityType = typeof(T);
             EntityCollection entityCollection;
 
-            //#219718 if user selects items in viewer. Get those. If not, search all job if requested
+            //if user selects items in viewer. Get those. If not, search all job if requested
             HitTestDetailCollection selectedEntities = job.SelectedItems;
             if (selectedEntities.Count > 0)
             {
@@ -309,7 +309,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
                 try
                 {
-                    //#191403 save the Walls Above Collection, this is expensive for tilted gables
+                    //save the Walls Above Collection, this is expensive for tilted gables
                     Dictionary<Guid, EntityCollection> allWallsAbove = new Dictionary<Guid, EntityCollection>();
                     var floorPanels = this.GetSelectedEntities<IFloorPanel>(job);
                     int count = 0;
@@ -378,7 +378,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
                 if (jobObj != null)
                 {
-                    // #301499 The 'Size Filter' sheathing option may cause fewer sheets to be written
+                    // The 'Size Filter' sheathing option may cause fewer sheets to be written
                     // on Floor Panels if the Weinmann settings are carried from either Walls or Roofs;
                     // make it false unless 'Sheathing Options' is set to filter by size.
                     _scheme.SizeFilter = (_scheme.SheathingOptions == 2);
@@ -562,7 +562,6 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                     AddException(ex, "GetFloorPanelMembersData", floorPanel.EntityTypeName, "", floorPanel.EntityName);
                 }
             }
-            //#302973
             List<FloorMemberObj> accessories = floorPanelObj.Accessories;
             // Trusses that also appear as accessories (matched by MemberID) are removed, so each
             // member is written only once.
