@@ -344,7 +344,7 @@ namespace LormeNix.Production.Output.CDT.Helpers
                         separateBeampocketPolygonList.Add(part_poly_to_rout);
                         continue;
                     }
-                    // 20150106 USA ACE TFS#9160
+                    // 20150106 USA ACE
                     // JSON *.mi filled rout
                     //      Different with MD, the pockets in MD is closed polygon, but in *.mi/*.almedex file, DXF/CDT, the pocket polygon is always open, because we don't have 
                     // the plate genString from XMLParser, the beampocket expression always "LINE(-WL, 142, -WL+1700, 142), MXU(WALL:0), MXD(WALL:-6.35), MYU(COMP:156.45), MYD(COMP:232.41)"
