@@ -164,7 +164,7 @@ namespace LormeNix.Production.Output.WUP.Components
                 _elementView = INNEN_IN_STRING;
             }
 
-            //-- [Issue #1705] Header - add Panel length and Panel height
+            //-- Header - add Panel length and Panel height
             var allPanelMemberRecords = wallPanelRecord.GetAssemblyAllMemberList().Where(w => w.MemberIsOfType(scheme.IncludedMemberList));
             //-- Need to remove the sheathing memberRecords for Panel length and height
             var allFramingMemberRecords = allPanelMemberRecords.Where(w => !WUPCommonHelper.IsSheathing(w));
@@ -276,7 +276,7 @@ namespace LormeNix.Production.Output.WUP.Components
                 _elementView = INNEN_IN_STRING;
             }
 
-            //-- [Issue #1705] Header - add Panel length and Panel height
+            //-- Header - add Panel length and Panel height
             var allPanelMemberRecords = floorPanelRecord.GetAssemblyAllMemberList().Where(w => !WUPCommonHelper.IsFloorDecking(w));
             _length = WUPCommonHelper.GetPanelSpan(allPanelMemberRecords);
             _thickness = floorPanelRecord.Thickness;

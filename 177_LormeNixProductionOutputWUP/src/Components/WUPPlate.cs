@@ -440,7 +440,6 @@ namespace LormeNix.Production.Output.WUP.Components
 						{
 							// Check for doorways position
 							// NB doesn't work with multiwall - as doorways are specifed as the sum of walls, not sperate wall per bottom plate
-							// (REF bug 5450) 
 							if (scheme.IsCutBottomOfDoorways)
 							{
 								// With one wall in the bundle row, doorways are shifted by
