@@ -258,7 +258,7 @@ namespace LormeNix.Projects.UI.Items
             _formulaLookUpViewModel.SetAuditTrackingForItem(manualAudit, auditManager, _auditItem);
             _formulaLookUpViewModel.ItemFormulaChanged += (a, b) => OnItemFormulaChanged(Item);
             _userDefinedValuesHelper = userDefinedValuesHelper;
-            // The helper must be updated to audit the currect audit manager. This is required because bug TFS 274943 introduced a new isolated container for every call to OpenShellContent
+            // The helper must be updated to audit the currect audit manager. This is required because there is a new isolated container for every call to OpenShellContent
             // in ApplicationViewModel. The UDVs, however, are retrieved once in IntializeRoutedServices in the same way any other IoC registered services are. The original OverviewViewModel
             // base class asumed the audit manager would never change because each IndividualAndCompositeItemOverviewViewModel would be tied to its creating ApplicationViewModel.
             _userDefinedValuesHelper.AuditManager = _auditManager;

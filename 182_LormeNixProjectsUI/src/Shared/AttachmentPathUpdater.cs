@@ -199,7 +199,7 @@ namespace LormeNix.Projects.UI.Shared
 
 
         /// <summary>
-        /// TI #10241: FB263533 | Saving or cancelling previously changed OT's causes old attachment path to be used.
+        /// Saving or cancelling previously changed OT's causes old attachment path to be used.
         ///  Updates junction(s), OT(s), and Structure(s) with an incorrect attachment path.
         /// </summary>
         public void UpdateOTAndStructurePathsByCurrentProject(IProjectsController controller)

@@ -596,7 +596,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
             Conductor.ResetActiveViewModel();
             bool isInStandardList = false;
 
-            //if deleting item and selected category is pick list, material has to be cleared - TFS #109337
+            //if deleting item and selected category is pick list, material has to be cleared
             if (displayCategory != null)
             {
                 // The cost category comes from the selected material's category, not from the

@@ -269,17 +269,17 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     createdItems.Add( curtruss.Id, curtruss );
                 }
 
-                //TFS 60991: Remove Unused Components here
+                //Remove Unused Components here
                 var allItems =
                     ManagerBCMapper.Instance.GetManagerBC<ItemManagerBC, Item>()
                                    .GetItems( structure, true ).ToList();
                 _structureManagerBC.RemoveUnusedComponents( structure, allItems );
 
-                //TFS 71985: To set flag for Product Property order transaction irrespective of Structure exists in db during Model Sync.
+                //To set flag for Product Property order transaction irrespective of Structure exists in db during Model Sync.
                 ManagerBCMapper.Instance.GetManagerBC<ProductPropertyManagerBC, ProductProperty>()
                                .SetProductPropertyValue( structure );
 
-                // TFS 31127 - Recalculate all of the prices after the manual trusses are created
+                // Recalculate all of the prices after the manual trusses are created
                 CalculatePricingBeforeUpdate( orderTransaction,
                                               allItems,
                                               pricingEngine,
@@ -288,7 +288,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 
                 var updateFromSyncBrokenRules = new List<BrokenRule>();
 
-                // TFS:41055 - Update the banding packs in structure delivery groups
+                // Update the banding packs in structure delivery groups
                 if (structureModel.HandleBundles && !importNewModel)
                 {
                     // When bundles are handled on a sync, UpdateFromSync runs here and again
