@@ -319,7 +319,7 @@ namespace LormeNix.Scheduling.UI.Main
         }
 
         /// <summary>
-        /// Issue 2443483: Toggle alt +enter for multiline text editing
+        /// Toggle alt +enter for multiline text editing
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
