@@ -1881,7 +1881,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         {
             // Note: this method of calculation works for VERTICAL tension, not HORIZONTAL (rafter) tension - which needs:
             // rafter tension test (Kzt) for truss rafters, and Kl
-            // See Table B7 below for more detail (issue #123906)
+            // See Table B7 below for more detail
             double ft = props.Ft;
             double Kh = props.RepetitiveMemberFactors.VerticalTensionFactor;
             double Kd = ldf;

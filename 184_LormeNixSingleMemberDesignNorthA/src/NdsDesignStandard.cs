@@ -145,8 +145,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			// determine b used in calculation based on the numer of plies
 			//Case of 2X Lumber uses the single width (b becomes)
 			//Case of 2x2 Layered Lumber uses the entire width (b becomes 2x)
-			// Issue 156473 - field nailed member uses b = total sum of width. (I LAMINATED)
-			// SCR 179475 - Bug Found: The beam stability factor seems to be broken somewhere. For a TJI member,
+			// Field nailed member uses b = total sum of width. (I LAMINATED)
+			// The beam stability factor seems to be broken somewhere. For a TJI member,
 			// the code should still consider just 1 ply of the TJI (rather than the sum of all plies). So the change
 			// here is to not consider total widths if it is a fieldNailed member and only use the singleWidth for Cl factor calc. 
 			double b = (this.considerMultiplyWidthForBeamStabilityFactor && !isNonintegralLayeredOpenWeb) ? width : singleWidth;
