@@ -553,7 +553,7 @@ namespace LormeNix.Structure.Integration
         {
             var bundles = new List<IFramingBundle>();
 
-            //DPM #15004 - Only create Delivery Bundles in Prod..
+            //Only create Delivery Bundles in Prod..
             if (!createInfo.IsProduction)
             {
                 return bundles;
