@@ -63,7 +63,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         }
 
         /// <summary>
-        /// Check if truss with Florida Exposure C, #465195
+        /// Check if truss with Florida Exposure C
         /// </summary>
         /// <param name="pTrussObj"></param>
         /// <returns></returns>
@@ -77,7 +77,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         }
 
         /// <summary>
-        /// Check is exposure category of a Florida truss, #465195
+        /// Check is exposure category of a Florida truss
         /// </summary>
         /// <param name="pBCS"></param>
         /// <returns></returns>
