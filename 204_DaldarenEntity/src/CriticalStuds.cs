@@ -57,7 +57,7 @@ namespace Daldaren.Entity
 		private float studBlockEnd = 0.0F;
 		private bool lastUsedNailingCrippleMaterial = false;
 
-		//Added for PCR 1107 - added reductions
+		//Added reductions
 		private float thinnedMemberDepth;
 		private float thinnedMemberWidth;
 		private ThinWidthFixedSideType thinWidthFixedSide;
@@ -733,7 +733,7 @@ namespace Daldaren.Entity
 
 			AutoStudProperties autoProps = this.parentWall.Properties.AutoStudProps;
 			bool assignMaterialsIntoCrippleEntities = CrippleComponent != null;
-			//PCR447759: If there is no cripple above, then these need to be broken up
+			//If there is no cripple above, then these need to be broken up
 			EntityTypesWallDirectLoadTransferSettings loadTransferSettings = parentWall.GetLibraryDirectLoadTransferSettings();
 			bool dirrectLoadByRows = loadTransferSettings != null ? loadTransferSettings.StudPlacementMethod == StudPlacementMethod.FractionalStudsCollated : false;
 			// Direct and indirect studs follow their own auto-stud settings. Any other stud
@@ -786,7 +786,7 @@ namespace Daldaren.Entity
 						{
 							if (CrippleComponent.WillIntersectHeader(start, end))
 							{
-								//Modification to deal with issue 1105735, "Cripple head overlaps on either side of a TF header".  WriteTest checks whether 
+								//Modification to deal with "Cripple head overlaps on either side of a TF header".  WriteTest checks whether 
 								//this critical stud spans over the TrimmerFrameHeader.
 								bool writeTest = _regions.Count == 1 && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Architect);
 								if (writeTest)
@@ -1403,7 +1403,7 @@ namespace Daldaren.Entity
 			MemberType memberType =  IsNailer ? MemberType.Nailer : MemberType.CriticalStud;
 			IWoodWallMember entity;
 
-			//Added for PCR 1107 - Switched to a method that takes reductions if appropriate
+			//Switched to a method that takes reductions if appropriate
 			WallMemberProperties matProperties;
 			// The reduction overload is used as soon as either thinned dimension is positive.
 			if (thinnedMemberWidth > 0.0f || thinnedMemberDepth > 0.0f)

@@ -927,7 +927,6 @@ namespace Daldaren.Entity
             var retVal = true;
             foreach (LineSeg unusableSeg in unusableSegs)
             {
-						// Bug fix #10944.
                 if (unusableSeg.Intersect(spliceLine, out FPoint pt) && pt.Distance(unusableSeg[0]) > Units.ToleranceDistance && pt.Distance(unusableSeg[1]) > Units.ToleranceDistance)
                 {
                     retVal = false;

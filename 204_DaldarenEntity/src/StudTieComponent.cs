@@ -112,7 +112,7 @@ namespace Daldaren.Entity
                     touchesTopPlate = member.VerticalMemberTouchesPlate(true, ref detectedPlate);
                     touchesBottomPlate = member.VerticalMemberTouchesPlate(false, ref detectedPlate);
 
-                    // BUG 49844 EC4- shouldn't get studties or digiframe
+                    // EC4- shouldn't get studties or digiframe
                     if (member.Type != MemberType.Jack) // all members except jack studs must touch both the top and bottom plate, otherwise they are not full height
                     {
                         if (!touchesTopPlate || !touchesBottomPlate)
@@ -563,7 +563,7 @@ namespace Daldaren.Entity
                         // get a top tie at the start end and a lintel tie at the other end.
                         foreach (WoodWallMember entity in EntityEnumerableUtilities.Filter(parentWall.Entities, true, typeof(WoodWallMember)))
                         {
-                            // BUG 54588 - only grab headers
+                            // only grab headers
                             if ((WoodWallMember)entity != member && ((WoodWallMember)entity).Type == MemberType.Header)
                             {
                                 LineSeg memberStartLine = (member as WoodWallMember).StartSegment;

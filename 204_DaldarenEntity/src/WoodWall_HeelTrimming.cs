@@ -431,7 +431,7 @@ namespace Daldaren.Entity
                 }
                 else if (component is EndStuds || component is StartStuds || component is Junction)
                 {
-                    // Junction included to address Bug 2408087
+                    // Junction included
                     DetermineCavitiesBehindMembers(wallCavityFiller, polygon, cavityBehindMemberProperties);
                 }
             }

@@ -142,7 +142,6 @@ namespace Daldaren.Entity
 					}
 					else if (this.sortType == SortType.MemberInterference)
 					{
-						//DevTrac issue 354515
 						if (x_comp.SortValue == 550 || x_comp.SortValue == 575)
 						{
 							// For clash checks, parts with sort value 550 or 575 get -1, which

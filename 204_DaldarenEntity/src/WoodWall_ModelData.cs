@@ -561,7 +561,7 @@ namespace Daldaren.Entity
 
                                 // First iteration ("k=0") will always be the input.
 
-                                //  This changed on 7/24/2020 after issue #2244, this will cause that occurance to be ignored as the first iteration will be the bug fixed issue.  We don't want to re-calculate the main bug fixed new input data.
+                                //  This changed on 7/24/2020, this will cause that occurance to be ignored as the first iteration will be the bug fixed issue.  We don't want to re-calculate the main bug fixed new input data.
                                 if (k > 0)
                                 {
                                     occurrence = Daldaren.Shared.DisplayProperties.AutoInterferenceResolver.ReCalculateInterference(occurrence);

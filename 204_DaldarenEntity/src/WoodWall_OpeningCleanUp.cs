@@ -609,7 +609,7 @@ namespace Daldaren.Entity
 			return ArePolysTouching(poly1, poly2, line1, line2, Units.ToleranceDistance);
 		}
 
-		// For trying to resolve TFS21530 - Please Use With Caution - Please see TFS21530 for Explanation
+		// Please Use With Caution
 		// This function is currently utilized for orthogonal parallel members typically found in tied chords.
 		// Trenches are one use case, but ladder block and Toenail taper are also being explored as potential use cases.
 		internal static bool ArePolysTouching(PolygonN poly1, PolygonN poly2, LineEq line1, LineEq line2, float touchTol)
@@ -744,7 +744,7 @@ namespace Daldaren.Entity
 			{
 				if (sheetZone.Properties.IsZoneRebated)
 				{
-					// TFS#18384: Rebated wall moves bridging blocks and noggings when toggling design.
+					// Rebated wall moves bridging blocks and noggings when toggling design.
 					var wmembers = Entities.Filter(true, typeof(WoodWallMember));
 					foreach (WoodWallMember member in wmembers)
 					{
