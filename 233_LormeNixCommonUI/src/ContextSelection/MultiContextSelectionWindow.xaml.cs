@@ -650,7 +650,6 @@ namespace LormeNix.Common.UI.ContextSelection
 
 		private void SearchInputTextBox_KeyDown( object sender, KeyEventArgs e )
 		{
-			// resolves issue #3478145
 			// Execute search only if 
 			// 1. The Enter key is hit and
 			// 2. There is a saved search selected and

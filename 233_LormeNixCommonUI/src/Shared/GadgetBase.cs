@@ -77,7 +77,7 @@ namespace LormeNix.Common.UI.Shared
                     ClearDataSource();
                     _dataSource = value;
 
-                    // TFS 51215 (#10) - replace DBNull values of first row with 0's to make sure it doesn't start with Null category name
+                    // replace DBNull values of first row with 0's to make sure it doesn't start with Null category name
                     if (GadgetType == GadgetType.BarChart && _dataSource != null && _dataSource.Rows.Count > 0)
                     {
                         var row = _dataSource.Rows[0];

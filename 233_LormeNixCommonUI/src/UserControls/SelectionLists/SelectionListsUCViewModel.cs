@@ -1003,7 +1003,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
             {
                 result = false;
             }
-            // #20718 - Prevent user from deleting last Active Value if ListType is set to LineItemType
+            // Prevent user from deleting last Active Value if ListType is set to LineItemType
             else if(DeletableSelectionListValues != null &&
                     !DeletableSelectionListValues.Any(sli => sli.Id == SelectedSelectionListValue.Id))
             {
