@@ -46,7 +46,7 @@ namespace LormeNix.Analogs.Analysis
     ,AR_LATERAL_BRACE_DESIGN_FAILURE
     ,AR_PERMISSIBLE_LUMBER_ON_FLAT_SIZE_FAILURE
     ,AR_DEFLECTION_LIMITS_BELOW_CODE_MINIMUM                    // cases where truss and/or roof/floor limit specs are below IRC code minimums
-    ,AR_INCOMPATIBLE_BUILDING_CODES_OR_OCCUPANCY_CATEGORIES     //see WIN-549
+    ,AR_INCOMPATIBLE_BUILDING_CODES_OR_OCCUPANCY_CATEGORIES
     ,AR_80FT_LONG_SPAN_NEED_DRY_SERVICE_CONDITION               // > 80 ft long bottom chord or top chord must be used
     ,AR_80FT_LONG_SPAN_HAS_GREEN_LUMBER                         // > 80 ft long bottom chord or top chord can't be GRN
     ,AR_80FT_LONG_SPAN_BOTTOM_CHORD_WIDTH_CHECK                 // > 80 ft long bottom chords must be at least as wide as the webs
