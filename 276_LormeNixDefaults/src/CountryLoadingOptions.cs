@@ -1708,7 +1708,7 @@ namespace LormeNix.Defaults
 			WindOnEndVert = Geometry.Utilities.Location.None;
 			// Wind on the overhang defaults to both sides, unlike the other wind locations, which
 			// default to None.
-			WindOnOverhang =Geometry.Utilities.Location.LeftOrRight; //Fixes Issue: 80201
+			WindOnOverhang =Geometry.Utilities.Location.LeftOrRight;
 
 			WindSpeed = 0;
 			WindExtPressure = 0;
