@@ -19,7 +19,7 @@ namespace LormeNix.PlateSettings.Objects
     ///
     /// Note that many of these VB6 and VB.NET objects used read-only
     /// properties in support of serialization. These same properties must be
-    /// read/write for XML serialization support to work. ENG-20008
+    /// read/write for XML serialization support to work.
     /// </summary>
     // ReSharper disable once ArrangeTypeModifiers
     // ReSharper disable once StyleCop.SA1602 - Should not assign did not raise support ticket.
