@@ -1157,7 +1157,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     //If the pages is an imported file
                     {
                         //Update the current page number with the page count
-                        //PR #7523 - Incorrect page numbering when using file import with exclude design logic. 
+                        //Incorrect page numbering when using file import with exclude design logic. 
                         //Imported file should always be added to the report page count as its counted as a new page. 
                         //counting of imported pages is done in the report level and not at the page set level. 
                         startPageNumber += pageSet.Count;

@@ -954,7 +954,6 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 else if (pageItem is PagePie pagePie)
                 {
                     // only PdfSharp support for pie with sweep angle 360 draws and empty circle with a border, no sector of a circle at 360
-                    // see https://pdfsharp.codeplex.com/workitem/18005
                     if (LormeNix.Reporting.Utilities.MathHelper.Tolerance.IsNearEqual(pagePie.SweepAngle, 360, 0.1))
                     {
                         elements.AddEllipse(contentX, contentY, contentW, contentH, pagePie.SI);
