@@ -276,7 +276,7 @@ namespace LormeNix.DevEx.Structure
             get
             {
                 // Null stays null; otherwise the result is cast to the repository item wrapper.
-                return this._wrappedGridColumn.ColumnEdit == null ? null : (LormeNixDevExRepositoryItem)this._wrappedGridColumn.ColumnEdit.ToLormeNix();
+                return this._wrappedGridColumn.ColumnEdit == null ? null : this._wrappedGridColumn.ColumnEdit.ToLormeNix();
             }
             set
             {

@@ -432,7 +432,7 @@ namespace LormeNix.DevEx.Structure
     /// </summary>
     public LormeNixDevExGridView GetViewAt(Point point)
     {
-      return ((GridControl)WrappedGridControl).GetViewAt(point).ToLormeNix();
+      return WrappedGridControl.GetViewAt(point).ToLormeNix();
     }
     
     public void DoDragDrop(object data, DragDropEffects allowedEffects)

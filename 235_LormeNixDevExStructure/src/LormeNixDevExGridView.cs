@@ -69,7 +69,7 @@ namespace LormeNix.DevEx.Structure
             get
             {
                 // Reading the view's columns creates the wrapper's collection on first use.
-                return _wrappedGridView.Columns == null ? null : ((InheritedGridView)_wrappedGridView).LormeNixColumns;
+                return _wrappedGridView.Columns == null ? null : _wrappedGridView.LormeNixColumns;
             }
         }
 
