@@ -61,7 +61,7 @@ namespace LormeNix.DisplayProperties
     /// resolves values the same way.
     /// </summary>
     public CompositePropertyDescriptor(CompositePropertyDescriptor toCopy, params Attribute[] attributes)
-      : base((LocPropertyDescriptor) toCopy, attributes)
+      : base(toCopy, attributes)
     {
       this._component = toCopy._component;
       this.instanceAbstracted = toCopy.instanceAbstracted;
@@ -93,11 +93,11 @@ namespace LormeNix.DisplayProperties
     /// </summary>
     public override object GetValue(object component)
     {
-      object obj = (object) null;
+      object obj = null;
       if (!this.instanceAbstracted)
-        obj = this._basePropertyDescriptor.GetValue((object) this._component);
+        obj = this._basePropertyDescriptor.GetValue(this._component);
       else if (this.FindComponentSource(component) is IDisplayProperties source)
-        obj = this._basePropertyDescriptor.GetValue((object) source);
+        obj = this._basePropertyDescriptor.GetValue(source);
       return obj;
     }
 
@@ -108,7 +108,7 @@ namespace LormeNix.DisplayProperties
     /// </summary>
     private IDisplayProperties FindComponentSource(object component)
     {
-      IDisplayProperties displayProperties1 = (IDisplayProperties) null;
+      IDisplayProperties displayProperties1 = null;
       if (component is IDisplayProperties displayProperties2 && this._component is IDisplayProperties component1)
       {
         int num = displayProperties2.GetType() == component1.GetType() ? 1 : 0;
@@ -119,7 +119,7 @@ namespace LormeNix.DisplayProperties
         {
           foreach (IDisplayProperties compositeProperty in (displayProperties2 as CompositeDisplayProperties).CompositeProperties)
           {
-            displayProperties1 = this.FindComponentSource((object) compositeProperty);
+            displayProperties1 = this.FindComponentSource(compositeProperty);
             if (displayProperties1 != null)
               break;
           }
@@ -134,15 +134,15 @@ namespace LormeNix.DisplayProperties
     /// </summary>
     public override void SetValue(object component, object val)
     {
-      DisplayPropertiesBase displayPropertiesBase = (DisplayPropertiesBase) null;
+      DisplayPropertiesBase displayPropertiesBase = null;
       if (!this.instanceAbstracted)
       {
-        this._basePropertyDescriptor.SetValue((object) this._component, val);
+        this._basePropertyDescriptor.SetValue(this._component, val);
         displayPropertiesBase = this._component as DisplayPropertiesBase;
       }
       else if (this.FindComponentSource(component) is IDisplayProperties obj)
       {
-        this._basePropertyDescriptor.SetValue((object) obj, val);
+        this._basePropertyDescriptor.SetValue(obj, val);
         displayPropertiesBase = obj as DisplayPropertiesBase;
       }
       if (displayPropertiesBase == null || displayPropertiesBase.PropertyValueChanged == null)

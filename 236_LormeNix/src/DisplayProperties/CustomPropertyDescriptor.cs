@@ -56,7 +56,7 @@ namespace LormeNix.DisplayProperties
     /// </summary>
     public override object GetValue(object component)
     {
-      return (object) this.baseProperty;
+      return this.baseProperty;
     }
 
     public override void SetValue(object component, object value)
@@ -71,7 +71,7 @@ namespace LormeNix.DisplayProperties
     {
       if (this.baseProperty == null)
         return;
-      this.baseProperty = (DisplayPropertiesBase) null;
+      this.baseProperty = null;
     }
 
     /// <summary>

@@ -268,7 +268,7 @@ namespace LormeNix.DisplayProperties
                     {
                         foreach (T item in collection.Filter<T>(recursive, onlyShowBrowsable))
                         {
-                            yield return (T)item;
+                            yield return item;
                         }
                     }
                 }

@@ -23,7 +23,7 @@ namespace LormeNix.DisplayProperties
     }
 
     public DuplicatedPropertyDescriptor(DuplicatedPropertyDescriptor toCopy, params Attribute[] attributes)
-      : base((LocPropertyDescriptor) toCopy, attributes)
+      : base(toCopy, attributes)
     {
       this.baseProps = toCopy.baseProps;
       this.duplicatedPropertyAttribute = toCopy.duplicatedPropertyAttribute;
@@ -51,12 +51,12 @@ namespace LormeNix.DisplayProperties
 
     public override object GetValue(object component)
     {
-      return this._basePropertyDescriptor.GetValue((object) this.baseProps);
+      return this._basePropertyDescriptor.GetValue(this.baseProps);
     }
 
     public override void SetValue(object component, object val)
     {
-      this._basePropertyDescriptor.SetValue((object) this.baseProps, val);
+      this._basePropertyDescriptor.SetValue(this.baseProps, val);
     }
 
     public override System.Type ComponentType

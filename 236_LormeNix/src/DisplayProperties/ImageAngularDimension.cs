@@ -43,7 +43,7 @@ namespace LormeNix.DisplayProperties
 
 
                 GraphicsState state = grfx.Save();
-                System.Drawing.Font newFont = new System.Drawing.Font(_labelFont.FontFamily, (float)_labelFont.Height, GraphicsUnit.World);
+                System.Drawing.Font newFont = new System.Drawing.Font(_labelFont.FontFamily, _labelFont.Height, GraphicsUnit.World);
                 grfx.MeasureString(_labelText, newFont);
 
                 // The label's top-left, not its centre, is placed at labelLocation, since the

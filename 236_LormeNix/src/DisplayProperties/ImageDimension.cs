@@ -51,7 +51,7 @@ namespace LormeNix.DisplayProperties
             }
 
             GraphicsState state = grfx.Save();
-            System.Drawing.Font newFont = new System.Drawing.Font(_fontLabel.FontFamily, (float)_fontLabel.Height, GraphicsUnit.World);
+            System.Drawing.Font newFont = new System.Drawing.Font(_fontLabel.FontFamily, _fontLabel.Height, GraphicsUnit.World);
             SizeF renderedSize = grfx.MeasureString(_labelText, newFont);
             
             float adjustX = renderedSize.Width / 2.0f;

@@ -127,7 +127,7 @@ namespace LormeNix.DisplayProperties {
 
         public override RectangleF Bounds {
             get {
-                return new RectangleF((float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height);
+                return new RectangleF(rect.X, rect.Y, rect.Width, rect.Height);
             }
         }
     }

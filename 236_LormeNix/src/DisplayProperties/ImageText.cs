@@ -73,7 +73,7 @@ namespace LormeNix.DisplayProperties
             GraphicsState state = grfx.Save();
             // The font is rebuilt in world units from its line height, so the label scales with
             // the graphics transform instead of staying a fixed point size.
-            System.Drawing.Font newFont = new System.Drawing.Font(font.FontFamily, (float)font.Height, GraphicsUnit.World);
+            System.Drawing.Font newFont = new System.Drawing.Font(font.FontFamily, font.Height, GraphicsUnit.World);
             SizeF renderedSize = grfx.MeasureString(text, newFont);
 
             if (adjustToFitInRectangle)
@@ -94,7 +94,7 @@ namespace LormeNix.DisplayProperties
             {
                 // The anchor is moved down by one text height because the flip in PositionText
                 // mirrors vertically; the text then sits above point in the flipped space.
-                PositionText(grfx, angle, (float)point.X,
+                PositionText(grfx, angle, point.X,
                    point.Y + renderedSize.Height);
                 grfx.DrawString(text, newFont, brush, new PointF(0, 0));
             }

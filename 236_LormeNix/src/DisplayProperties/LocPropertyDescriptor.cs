@@ -20,14 +20,14 @@ namespace LormeNix.DisplayProperties
     protected bool shouldStampValues = true;
 
     public LocPropertyDescriptor(PropertyDescriptor basePropertyDescriptor)
-      : base((MemberDescriptor) basePropertyDescriptor)
+      : base(basePropertyDescriptor)
     {
       this._basePropertyDescriptor = basePropertyDescriptor;
       this.shouldStampValues = DisplayPropertiesBase.ShouldStampValues;
     }
 
     public LocPropertyDescriptor(PropertyDescriptor basePropertyDescriptor, params Attribute[] attributes)
-      : base((MemberDescriptor) basePropertyDescriptor, attributes)
+      : base(basePropertyDescriptor, attributes)
     {
       this._basePropertyDescriptor = basePropertyDescriptor;
       this.shouldStampValues = DisplayPropertiesBase.ShouldStampValues;
@@ -38,7 +38,7 @@ namespace LormeNix.DisplayProperties
     /// lose them.
     /// </summary>
     public LocPropertyDescriptor(LocPropertyDescriptor toCopy, params Attribute[] attributes)
-      : base((MemberDescriptor) toCopy, attributes)
+      : base(toCopy, attributes)
     {
       this._basePropertyDescriptor = toCopy._basePropertyDescriptor;
       this.friendlyDisplayName = toCopy.friendlyDisplayName;

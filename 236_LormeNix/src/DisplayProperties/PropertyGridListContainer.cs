@@ -529,7 +529,7 @@ namespace LormeNix.DisplayProperties {
                             for(int i = 0; i < this.Actions.Count; i++) {
                                 // Compared by reference against the lazily created singleton
                                 // action.
-                                if((ObjectAction)this.Actions[i] == this.DefaultCollectionAction_New) {
+                                if(this.Actions[i] == this.DefaultCollectionAction_New) {
                                     this.Actions.RemoveAt(i);
                                     break;
                                 }
@@ -664,11 +664,11 @@ namespace LormeNix.DisplayProperties {
                 // The loop runs backwards so RemoveAt does not shift entries that have not been
                 // visited yet. Removing first means actions are never added twice.
                 for(int i=item.Actions.Count-1; i >= 0; i--) {
-                    if((ObjectAction)item.Actions[i] == this.DefaultCollectionAction_New) {
+                    if(item.Actions[i] == this.DefaultCollectionAction_New) {
                         item.Actions.RemoveAt(i);
-                    } else if((ObjectAction)item.Actions[i] == this.DefaultCollectionAction_Copy) {
+                    } else if(item.Actions[i] == this.DefaultCollectionAction_Copy) {
                         item.Actions.RemoveAt(i);
-                    } else if((ObjectAction)item.Actions[i] == this.DefaultCollectionAction_Delete) {
+                    } else if(item.Actions[i] == this.DefaultCollectionAction_Delete) {
                         item.Actions.RemoveAt(i);
                     }
                 }

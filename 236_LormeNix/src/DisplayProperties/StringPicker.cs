@@ -475,7 +475,7 @@ namespace LormeNix.DisplayProperties
 
         public int Add(StringPickerNode node)
         {
-            return List.Add((object)node);
+            return List.Add(node);
         }
 
         /// <summary>
@@ -493,7 +493,7 @@ namespace LormeNix.DisplayProperties
 
         public void Insert(int location, StringPickerNode node)
         {
-            List.Insert(location, (object)node);
+            List.Insert(location, node);
         }
 
         public StringPickerNode GetItem(int index)
@@ -503,7 +503,7 @@ namespace LormeNix.DisplayProperties
 
         public StringPickerNode this[int index]
         {
-            get { return (StringPickerNode)GetItem(index); }
+            get { return GetItem(index); }
         }
 
         public StringPickerNode Find(StringPickerNode data)

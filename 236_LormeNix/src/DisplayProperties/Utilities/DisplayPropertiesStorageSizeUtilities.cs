@@ -112,7 +112,7 @@ namespace LormeNix.DisplayProperties.Utilities
 			{
 				formatter.Serialize(mem, properties);
 
-				return (long)mem.Length;
+				return mem.Length;
 			}
 		}
 
