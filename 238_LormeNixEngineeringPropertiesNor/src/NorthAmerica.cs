@@ -170,7 +170,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
                 {
                     EngineeringPropertyId = propId,
                     DesignCode = (DesignStandard)desCode,
-                    DesignValuesXml = ((XmlSerializableBase)plateProps).ToXml(out xml),
+                    DesignValuesXml = plateProps.ToXml(out xml),
                     DesignValuesTypeName = xml,
                     DesignableTypes = plateProps.DesignableTypes
                 };
