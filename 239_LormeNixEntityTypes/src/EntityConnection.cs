@@ -19,8 +19,8 @@ namespace LormeNix.EntityTypes
             get => this._bearingType;
             set
             {
-                if (!System.Enum.IsDefined(typeof(BearingType), (object)value))
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value, "Bearing Type is not valid.");
+                if (!System.Enum.IsDefined(typeof(BearingType), value))
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value, "Bearing Type is not valid.");
                 this._bearingType = value;
             }
         }
@@ -39,7 +39,7 @@ namespace LormeNix.EntityTypes
                 // The threshold is 1e-5 stored as a float, so zero and tiny positive widths from
                 // rounding are both rejected.
                 if ((double)value <= 9.9999997473787516E-06)
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value, "Connection width must be greater than zero.");
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value, "Connection width must be greater than zero.");
                 this._width = value;
             }
         }
@@ -63,7 +63,7 @@ namespace LormeNix.EntityTypes
             {
                 // Same strictly-positive rule as Width: anything at or below 1e-5 throws.
                 if ((double)value <= 9.9999997473787516E-06)
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value, "Distance to Next Support on Connected Entity must be greater than zero.");
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value, "Distance to Next Support on Connected Entity must be greater than zero.");
                 this._distanceToNextSupportOnConnectedEntity = value;
             }
         }
@@ -76,7 +76,7 @@ namespace LormeNix.EntityTypes
                 // Lower bound is just under zero and upper bound is 2*PI rounded to float, so both
                 // 0 and that float value of 2*PI are accepted.
                 if ((double)value <= -9.9999997473787516E-06 || (double)value > 6.2831854820251465)
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value, "Angle to Connected Entity must be between 0 and 2*PI radians (inclusive).");
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value, "Angle to Connected Entity must be between 0 and 2*PI radians (inclusive).");
                 this._angleToConnectedEntity = value;
             }
         }

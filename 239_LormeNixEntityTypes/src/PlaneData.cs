@@ -50,8 +50,8 @@ namespace LormeNix.EntityTypes
 
         private void CheckForValidPlaneType(PlaneType pt, string varName)
         {
-            if (!System.Enum.IsDefined(typeof(PlaneType), (object)pt))
-                throw new System.ArgumentOutOfRangeException(varName, (object)pt, "Plane Type is not valid.");
+            if (!System.Enum.IsDefined(typeof(PlaneType), pt))
+                throw new System.ArgumentOutOfRangeException(varName, pt, "Plane Type is not valid.");
         }
 
         private void CheckForValidPitch(float pitch, string varName)
@@ -59,7 +59,7 @@ namespace LormeNix.EntityTypes
             // The bounds are 90 rounded to float. Values just above -90 pass, but exactly -90 is
             // rejected despite the message saying inclusive.
             if ((double)pitch <= -90.000007629394531 || (double)pitch > 90.000007629394531)
-                throw new System.ArgumentOutOfRangeException(varName, (object)pitch, "Plane pitch must be between -90 and +90 degrees (inclusive).");
+                throw new System.ArgumentOutOfRangeException(varName, pitch, "Plane pitch must be between -90 and +90 degrees (inclusive).");
         }
     }
 }

@@ -28,7 +28,7 @@ namespace LormeNix.EntityTypes
                 // Zero is allowed (floats down to -1e-5 pass), unlike Span, which must be
                 // positive.
                 if (value.HasValue && (double)value.Value < -9.9999997473787516E-06)
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value.Value, "Design Spacing must be greater than or equal to zero.");
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value.Value, "Design Spacing must be greater than or equal to zero.");
                 this._designSpacing = value;
             }
         }
@@ -40,7 +40,7 @@ namespace LormeNix.EntityTypes
             {
                 // Exactly four entries are required, but a null array clears the range.
                 if (value != null && value.GetLength(0) != 4)
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value.GetLength(0), "The Dynamic Jack Span Range expects exactly 4 values.");
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value.GetLength(0), "The Dynamic Jack Span Range expects exactly 4 values.");
                 this._dynamicJackSpanRange = value;
             }
         }
@@ -53,7 +53,7 @@ namespace LormeNix.EntityTypes
                 // The default of 0 from the constructor would be rejected by this setter; it only
                 // comes from bypassing it.
                 if (value.HasValue && (double)value.Value <= 9.9999997473787516E-06)
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value.Value, "Span must be greater than zero.");
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value.Value, "Span must be greater than zero.");
                 this._span = value;
             }
         }
@@ -64,7 +64,7 @@ namespace LormeNix.EntityTypes
             set
             {
                 if (value.HasValue && value.Value < 0)
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value.Value, "Entity Set Number must be greater than or equal to zero.");
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value.Value, "Entity Set Number must be greater than or equal to zero.");
                 this._entitySetNumber = value;
             }
         }
@@ -74,8 +74,8 @@ namespace LormeNix.EntityTypes
             get => this._entitySetType;
             set
             {
-                if (value.HasValue && !System.Enum.IsDefined(typeof(EntitySetType), (object)value.Value))
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value.Value, "Entity Set Type is not valid.");
+                if (value.HasValue && !System.Enum.IsDefined(typeof(EntitySetType), value.Value))
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value.Value, "Entity Set Type is not valid.");
                 this._entitySetType = value;
             }
         }
@@ -93,7 +93,7 @@ namespace LormeNix.EntityTypes
             {
                 // Accepts 0 through 100 with a small float tolerance at both ends.
                 if (value.HasValue && ((double)value.Value <= -9.9999997473787516E-06 || (double)value.Value > 100.00000762939453))
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value.Value, "Supported Gable Percentage must be between 0 and 100 (inclusive).");
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value.Value, "Supported Gable Percentage must be between 0 and 100 (inclusive).");
                 this._supportedGablePercentage = value;
             }
         }
@@ -103,8 +103,8 @@ namespace LormeNix.EntityTypes
             get => this._gableType;
             set
             {
-                if (value.HasValue && !System.Enum.IsDefined(typeof(GableType), (object)value.Value))
-                    throw new System.ArgumentOutOfRangeException(nameof(value), (object)value.Value, "Gable Type is not valid.");
+                if (value.HasValue && !System.Enum.IsDefined(typeof(GableType), value.Value))
+                    throw new System.ArgumentOutOfRangeException(nameof(value), value.Value, "Gable Type is not valid.");
                 this._gableType = value;
             }
         }
