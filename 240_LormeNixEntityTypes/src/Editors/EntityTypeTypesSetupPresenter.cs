@@ -521,7 +521,7 @@ namespace LormeNix.EntityTypes.Editors
             EntityTypePropertyUsageCollection temp = new EntityTypePropertyUsageCollection();
             foreach (EntityTypePropertyUsage typeProp in _model.CurrentTypeProperties)
             {
-                string s = AttributeHelper.GetPropertyDisplayName((EntityTypeProperty)typeProp.PropertyType);
+                string s = AttributeHelper.GetPropertyDisplayName(typeProp.PropertyType);
                 // The view is asked for the value of each property's display name, with the stored
                 // setting as fallback; the whole collection is replaced rather than edited in
                 // place.
@@ -596,7 +596,7 @@ namespace LormeNix.EntityTypes.Editors
             {
                 foreach (EntityTypePropertyUsage typeProp in _model.CurrentTypeProperties)
                 {
-                    string s = AttributeHelper.GetPropertyDisplayName((EntityTypeProperty)typeProp.PropertyType);
+                    string s = AttributeHelper.GetPropertyDisplayName(typeProp.PropertyType);
                     _typesView.SetPropertyValue(s, (int)typeProp.PropertySetting);
                     _typesView.EnableProperty(s, true);
                 }
