@@ -812,7 +812,7 @@ namespace LormeNix.EntityTypes.Editors
                 {
                     nodeToView = _groupStructures[_currentGroup].Types.Any()
                         ? _groupStructures[_currentGroup].Types[0]
-                        : (GroupStructureBaseNode)_groupStructures[_currentGroup].SubGroups[_groupStructures[_currentGroup].SubGroups.Count - 1];
+                        : _groupStructures[_currentGroup].SubGroups[_groupStructures[_currentGroup].SubGroups.Count - 1];
                 }
                 else if (!_groupStructures[_currentGroup].SubGroups[subGroupNumberToMakeVisible].Types.Any())
                 {
