@@ -37,7 +37,7 @@ namespace LormeNix.FabricatedItems
 			{
 				// The cast throws InvalidCastException when Material is not a business
 				// IMaterialProduct.
-				return DataModel.ToModel((MaterialManagement.BusinessInterfaces.IMaterialProduct)Material);
+				return DataModel.ToModel(Material);
 			}
 		}
 
@@ -45,7 +45,7 @@ namespace LormeNix.FabricatedItems
 		{
 			get
 			{
-				return DataModel.ToModel((MaterialManagement.BusinessInterfaces.IMaterialProduct)Material)?.Handle;
+				return DataModel.ToModel(Material)?.Handle;
 			}
 		}
 
