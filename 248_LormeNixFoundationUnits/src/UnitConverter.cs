@@ -282,7 +282,7 @@ namespace LormeNix.Foundation.Units
 			TMeasurementVariableType typedValue;
 			var result = ((IUnitConverter<TMeasurementVariableType>)this).TryParse(stringValue, out typedValue, ref measurementUnit);
 			// A failed parse gives a null object rather than a boxed default.
-			value = result ? (object)typedValue : null;
+			value = result ? typedValue : null;
 			return result;
 		}
 
@@ -290,7 +290,7 @@ namespace LormeNix.Foundation.Units
 		{
 			TMeasurementVariableType typedValue;
 			var result = ((IUnitConverter<TMeasurementVariableType>)this).ConvertToInternal(stringValue, measurementUnitHint, out typedValue);
-			value = result ? (object)typedValue : null;
+			value = result ? typedValue : null;
 			return result;
 		}
 
@@ -298,7 +298,7 @@ namespace LormeNix.Foundation.Units
 		{
 			TMeasurementVariableType typedValue;
 			var result = ((IUnitConverter<TMeasurementVariableType>)this).ConvertToInternal(stringValue, externalUnit, out typedValue);
-			value = result ? (object)typedValue : null;
+			value = result ? typedValue : null;
 			return result;
 		}
 
@@ -306,7 +306,7 @@ namespace LormeNix.Foundation.Units
 		{
 			TMeasurementVariableType typedValue;
 			var result = ((IUnitConverter<TMeasurementVariableType>)this).ConvertToInternal(stringValue, measurementUnitHint, unitFormats, out typedValue);
-			value = result ? (object)typedValue : null;
+			value = result ? typedValue : null;
 			return result;
 		}
 
