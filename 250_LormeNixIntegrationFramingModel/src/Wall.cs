@@ -315,7 +315,7 @@ namespace LormeNix.Integration.FramingModel
         public LormeNix.Geometry.Polygon2D AdjustRelativeToLeftEnd(Polygon2D poly)
         {
             // Builds a new polygon with the same point count. The input polygon is left as it was.
-            Polygon2D resultPoly = new Polygon2D((int)poly.Count);
+            Polygon2D resultPoly = new Polygon2D(poly.Count);
             for (int ii = 0; ii < poly.Count; ++ii)
             {
                 resultPoly[ii] = this.AdjustRelativeToLeftEnd(poly[ii]);

@@ -42,7 +42,7 @@ namespace LormeNix.Integration.FramingModel.Implementation
                 {
                     // Copies the points into a new polygon so the clone does not share the
                     // source's point list.
-                    _polygon = new Polygon2D((IEnumerable<Point2D>)source.Polygon);
+                    _polygon = new Polygon2D(source.Polygon);
                 }
                 _notchType = source.Type;
                 _startLocation = source.StartLocation;

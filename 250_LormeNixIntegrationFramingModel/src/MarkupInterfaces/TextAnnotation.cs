@@ -122,7 +122,7 @@ namespace LormeNix.Integration.FramingModel.MarkupInterfaces
         {
             // Degrees to radians, computed in double then narrowed. For example, 90 degrees gives
             // 90 / 180 * pi, about 1.5708.
-            get { return (float)((double)_textAngle / 180.0 * Math.PI); }
+            get { return (float)(_textAngle / 180.0 * Math.PI); }
         }
 
         /// <summary>
