@@ -193,17 +193,17 @@ namespace LormeNix.Geometry
 
 		public static implicit operator Point2D((int, int) source)
 		{
-			return new Point2D((float)source.Item1, (float)source.Item2);
+			return new Point2D(source.Item1, source.Item2);
 		}
 
 		public static implicit operator Point2D((float, int) source)
 		{
-			return new Point2D(source.Item1, (float)source.Item2);
+			return new Point2D(source.Item1, source.Item2);
 		}
 
 		public static implicit operator Point2D((int, float) source)
 		{
-			return new Point2D((float)source.Item1, source.Item2);
+			return new Point2D(source.Item1, source.Item2);
 		}
 
 		#endregion
