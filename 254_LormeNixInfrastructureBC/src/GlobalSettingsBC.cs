@@ -76,7 +76,7 @@ namespace LormeNix.Infrastructure.BC
             if (setting == null)
                 return null;
             
-            return (string)SerializationHelper.StringToObject<string>(setting.Xml);
+            return SerializationHelper.StringToObject<string>(setting.Xml);
         }
 
         private void SetStringSetting(Guid id, string settingName, string value)

@@ -46,7 +46,7 @@ namespace LormeNix.Infrastructure.BC
                 // Exactly two parameters are expected, in order: the container Guid and the
                 // AssociateChildrenAttribute.
                 Type[] paramTypes = new Type[] { typeof(Guid), typeof(AssociateChildrenAttribute) };
-                VerifyParameters((Enum)customFunction, parameters, paramTypes);
+                VerifyParameters(customFunction, parameters, paramTypes);
                 Guid containerId = (Guid)parameters[0];
                 AssociateChildrenAttribute childrenAssociation = (AssociateChildrenAttribute)parameters[1];
                 result = ((ManyToManyRelationDAC)base.DAC).GetManyToManyEntityIdsByContainerId(containerId, childrenAssociation);
