@@ -589,7 +589,7 @@ namespace LormeNix.Infrastructure.DAC
 
          string otList = builder.ToString();
 
-         DACHelper.AddCommandParameter(cmd, _settingsIdParm, DbType.Guid, settingsId.HasValue ? settingsId.Value : (object)DBNull.Value);
+         DACHelper.AddCommandParameter(cmd, _settingsIdParm, DbType.Guid, settingsId.HasValue ? settingsId.Value : DBNull.Value);
          DACHelper.AddCommandParameter(cmd, _ownerTypeListParam, DbType.String, otList);
       }
 
@@ -598,7 +598,7 @@ namespace LormeNix.Infrastructure.DAC
       /// </summary>
       private void FillParametersForGet(Database db, DbCommand cmd, Guid? settingsId, Guid? ownerId, Boolean useHierarchy = true)
       {
-         DACHelper.AddCommandParameter(cmd, _settingsIdParm, DbType.Guid, settingsId.HasValue ? settingsId.Value : (object)DBNull.Value);
+         DACHelper.AddCommandParameter(cmd, _settingsIdParm, DbType.Guid, settingsId.HasValue ? settingsId.Value : DBNull.Value);
          // Build OwnerId hierarchy list
          List<Guid> ownerIdList = new List<Guid>();
          // With the hierarchy on, the two built-in owner ids go first in the list and the caller's
@@ -636,8 +636,8 @@ namespace LormeNix.Infrastructure.DAC
       /// </summary>
       private void FillParameters(Database db, DbCommand cmd, Guid? settingsId, Guid? ownerId)
       {
-         DACHelper.AddCommandParameter(cmd, _settingsIdParm, DbType.Guid, settingsId.HasValue ? settingsId.Value : (object)DBNull.Value);
-         DACHelper.AddCommandParameter(cmd, _ownerIdParm, DbType.Guid, ownerId.HasValue ? ownerId.Value : (object)DBNull.Value);
+         DACHelper.AddCommandParameter(cmd, _settingsIdParm, DbType.Guid, settingsId.HasValue ? settingsId.Value : DBNull.Value);
+         DACHelper.AddCommandParameter(cmd, _ownerIdParm, DbType.Guid, ownerId.HasValue ? ownerId.Value : DBNull.Value);
       }
 
       /// <summary>

@@ -964,7 +964,7 @@ namespace LormeNix.Infrastructure.DAC
             object value = _dataReader[i];
             // The kind is stamped on the value without any conversion. The stored clock time is
             // kept exactly as it is.
-            return Convert.IsDBNull(value) ? null : (DateTime?)DateTime.SpecifyKind((DateTime)value, dateTimeKind);
+            return Convert.IsDBNull(value) ? null : DateTime.SpecifyKind((DateTime)value, dateTimeKind);
         }
 
         /// <summary>
