@@ -46,7 +46,7 @@ namespace LormeNix.Infrastructure.Entity
     }
 
     public UniqueRequiredField(BaseEntity entity, String propertyDisplayName, String propertyName, int maxLength)
-      : this(entity, propertyDisplayName, propertyName, (bool?)null, maxLength)
+      : this(entity, propertyDisplayName, propertyName, null, maxLength)
     {
     }
 

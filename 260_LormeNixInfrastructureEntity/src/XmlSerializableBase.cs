@@ -122,7 +122,7 @@ namespace LormeNix.Infrastructure.Entity
                 .Replace("\t", String.Empty)
                 .Replace(" ", String.Empty);
 
-            int checkSum = (int) HashCodeHelper.GetStableHashCode(currentXml);
+            int checkSum = HashCodeHelper.GetStableHashCode(currentXml);
             // (h << 5) + h is h * 33 in unchecked int arithmetic, mixed with the Id's hash; for
             // example h = 2 gives 66 ^ idHash.
             checkSum = ((checkSum << 5) + checkSum) ^ HashCodeHelper.GetStableHashCode(dataId);
