@@ -35,7 +35,7 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
                 // Any connection error is rewrapped as an incompatible-version exception, which
                 // CheckDBCompatibility reports as DBVersionCheckIncompatible.
                 throw new DatabaseExceptions.DatabaseVersionIncompatibleException(
-                    String.Format(Resource.Database_Unavailable, (Object)DbVersionSettingsManagerBC.GetResourceString(context.Mode)), ex);
+                    String.Format(Resource.Database_Unavailable, DbVersionSettingsManagerBC.GetResourceString(context.Mode)), ex);
             }
         }
 
@@ -119,7 +119,7 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
                 result = DBVersionCheckResult.DBVersionCheckIncomplete;
                 if (showErrorMessage)
                 {
-                    MessageBoxEx.ShowErrorMessage(string.Format(Resource.Database_Cannot_Read_Version_Number, (Object)DbVersionSettingsManagerBC.GetResourceString(context.Mode)), null);
+                    MessageBoxEx.ShowErrorMessage(string.Format(Resource.Database_Cannot_Read_Version_Number, DbVersionSettingsManagerBC.GetResourceString(context.Mode)), null);
                 }
             }
             catch (Exception ex)
