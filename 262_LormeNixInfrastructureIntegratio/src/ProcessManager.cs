@@ -98,7 +98,7 @@ namespace LormeNix.Infrastructure.Integration
             throw new ArgumentNullException("name");
          }
 
-         IEnumerable<Process> processes = Process.GetProcessesByName(name).Where((Func<Process, bool>) (process => BelongsToSuite(process, alternativeInstallPaths)));
+         IEnumerable<Process> processes = Process.GetProcessesByName(name).Where(process => BelongsToSuite(process, alternativeInstallPaths));
 
          var channelFactory = new NamedPipeChannelFactory();
          foreach (var process in processes)
