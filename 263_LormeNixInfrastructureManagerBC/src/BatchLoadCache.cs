@@ -333,7 +333,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             bool containsType;
             if (request.EntityParentType != null)
             {
-                var temp = GetBatchLoadedEntities<T>(request.EntityParentId, request.EntityParentType, request.EntityIds.ToList(), (Func<T, bool>)request.Filter, newIds, out containsType);
+                var temp = GetBatchLoadedEntities<T>(request.EntityParentId, request.EntityParentType, request.EntityIds.ToList(), request.Filter, newIds, out containsType);
                 if (temp == null)
                     return GetResponseForEntityNotFoundInCache(request);
                 allEntities.AddRange(temp);

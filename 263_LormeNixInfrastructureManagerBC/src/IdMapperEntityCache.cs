@@ -25,13 +25,13 @@ namespace LormeNix.Infrastructure.ManagerBC
         {
             get
             {
-                return ((IReadOnlyCollection<BaseEntity>)_idMapper).Count;
+                return _idMapper.Count;
             }
         }
 
         protected internal override int GetCompleteCount(HashSet<EntityCache> history)
         {
-            return ((IReadOnlyCollection<BaseEntity>)_idMapper).Count;
+            return _idMapper.Count;
         }
 
         public override void Clear()

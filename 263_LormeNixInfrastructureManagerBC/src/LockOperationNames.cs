@@ -15,7 +15,7 @@ namespace LormeNix.Infrastructure.ManagerBC
     public enum LockTypes
     {
         /// <summary>An edit lock: the exclusive write lock.</summary>
-        Edit = (int)EntityLockHelper.EntityLockOperations.ExclusiveWriteLock
+        Edit = EntityLockHelper.EntityLockOperations.ExclusiveWriteLock
     }
 
     /// <summary>

@@ -368,7 +368,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 
                 // The U position is found after the removal, because removing T entries may shift
                 // it. Reference equality is used, so an equal but distinct change does not match.
-                int index = changesList.FindIndex(ch => (object)ch == firstChangedEntityOfU);
+                int index = changesList.FindIndex(ch => ch == firstChangedEntityOfU);
 
                 changesList.InsertRange(index, changedEntitiesOfT);
             }
@@ -1528,7 +1528,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                 throw new ArgumentNullException("parent");
             }
 
-            return new EntityCollectionFieldInfo(parent.GetType(), parentId, parent.DatabaseId, typeof(TChild), (IList)entityCollection);
+            return new EntityCollectionFieldInfo(parent.GetType(), parentId, parent.DatabaseId, typeof(TChild), entityCollection);
         }
 
         public static EntityCollectionFieldInfo CreateEntityCollectionFillInfo<TParent, TChild>(TParent parent, EntityCollection<TChild> entityCollection)

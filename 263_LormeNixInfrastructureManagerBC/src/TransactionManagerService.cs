@@ -445,7 +445,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                     }
                     else
                     {
-                        brokenRules = ((IChildEntityBC)bc).Insert(changedEntity.Entity, changedEntity.ParentType, changedEntity.ParentId, (long?)changedEntity.Parent?.DatabaseId);
+                        brokenRules = ((IChildEntityBC)bc).Insert(changedEntity.Entity, changedEntity.ParentType, changedEntity.ParentId, changedEntity.Parent?.DatabaseId);
                     }
                     break;
                 case ChangedStatus.Modified:
@@ -515,7 +515,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                     var eprs = new List<EntityParentInfo>();
                     foreach (ChangedEntity change in savedChanges)
                     {
-                        eprs.Add(new EntityParentInfo(change.Entity.Id, change.ParentType, change.ParentId, (long?)change.Parent?.DatabaseId));
+                        eprs.Add(new EntityParentInfo(change.Entity.Id, change.ParentType, change.ParentId, change.Parent?.DatabaseId));
                     }
 
                     brokenRules.AddRange(saveBulkChangesBC.Insert(entities, eprs.ToArray()));

@@ -167,7 +167,7 @@ namespace LormeNix.Infrastructure.ManagerBC
         {
             // The non-generic interface has no original to pass, so the stored entity is loaded
             // and used as the original.
-            var original = (TEntity)Get(entity.Id);
+            var original = Get(entity.Id);
             return Update((TEntity)entity, original);
         }
 
