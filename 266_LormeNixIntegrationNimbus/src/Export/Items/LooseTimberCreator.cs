@@ -90,7 +90,7 @@ namespace LormeNix.Integration.Nimbus.Export.Items
                     LineItemAdapter = new LooseTimberLineItemAdapter()
                     {
                         Cost = materialAdapters.Sum(m => m.TotalCost),
-                        Description = ((IMaterialProduct)modelItem.EntityPiece.Material).Name,
+                        Description = modelItem.EntityPiece.Material.Name,
                         Label = modelItem.EntityItem.Name,
                         Price = 0.0M,
                         Quantity = (short)materialAdapters.Sum(m => m.Quantity),

@@ -81,7 +81,7 @@ namespace LormeNix.Integration.Nimbus.Export.Items
                 modelLineItemSyncAdapters.Add(new ModelLineItemSyncAdapter
                 {
                     Grouping = grouping,
-                    ItemProductType = ((IGeneralDefaults)truss.Defaults).TrussApplicationType == TrussApplicationType.Wall ? ProductType.Wall : ProductType.Truss,
+                    ItemProductType = truss.Defaults.TrussApplicationType == TrussApplicationType.Wall ? ProductType.Wall : ProductType.Truss,
                     LineItemAdapter = frameLineItemAdapter,
                     MaterialAdapters = materialAggregator.GetMaterialAdapters().ToList()
                 });
@@ -149,7 +149,7 @@ namespace LormeNix.Integration.Nimbus.Export.Items
 
         private string GetFamily(ITruss truss)
         {
-            switch (((IGeneralDefaults)truss.Defaults).TrussApplicationType)
+            switch (truss.Defaults.TrussApplicationType)
             {
                 case TrussApplicationType.Floor:
                 case TrussApplicationType.Roof:
