@@ -32,7 +32,7 @@ namespace LormeNix.Serialization.Truss
         // Middle East Corner Loads
         FRONT_TC_TRAP_CORNER_LOAD1, FRONT_BC_TRAP_CORNER_LOAD1, BACK_TC_TRAP_CORNER_LOAD1, BACK_BC_TRAP_CORNER_LOAD1, FRONT_TC_TRAP_CORNER_LOAD2, FRONT_BC_TRAP_CORNER_LOAD2, BACK_TC_TRAP_CORNER_LOAD2, BACK_BC_TRAP_CORNER_LOAD2,
         //(Atrium) End Loads
-        //		Bug #132246.1 MS SQL - selecting Mode "Load Applied as End Load" in CP causes SPTK to crash
+        //		MS SQL - selecting Mode "Load Applied as End Load" in CP causes SPTK to crash
         //		Problem - Fortran needs to be sent the new Load Mode
         //		Changes - Add a "End Load" type.  Due to Fortran's foresight, new entries have to be append to the end, so added to the end.
         //		Result - Loads mode updated properly and SPTK does not crash

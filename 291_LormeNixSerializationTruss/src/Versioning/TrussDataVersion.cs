@@ -29,9 +29,9 @@ namespace LormeNix.Serialization.Truss.Versioning
 
         /// <summary>Initial version specified for legacy file support (haywire "less is more" concept).</summary>
         // 26.2 started new version base for legacy files - NO PRIOR SUPPORT BEFORE THIS.
-        // written pre 5/22/2015 after TFS update 21.0-Dev-150
+        // written pre 5/22/2015 after update 21.0-Dev-150
         // regression testing shows that legacy files up were incompatible with most files -- this was our last update I was able to load.
-        // written post 5/22/2015 after TFS update 21.0-Dev-151
+        // written post 5/22/2015 after update 21.0-Dev-151
         // ditto for anything before -- no older one exists...
         V26_2_0 = Current,
     }
