@@ -411,7 +411,7 @@ namespace Daldaren.Materials
 
             ConsiderList result = null;
 
-			// BUG 51634/51633: subset considerlists won't deserialize without this...
+			// Subset considerlists won't deserialize without this...
 		    if (considerList.FacilityId.Equals(Guid.Empty))
 		    {
                 Guid result1 = DataMap.FindConsiderListFacilityId(considerList.ID);

@@ -843,7 +843,7 @@ namespace Daldaren.Shared
       return EqualWithinTolerance(f1, f2, Type.Distance);
     }
 
-    #region Constant Height Wall Dimension Methods per US-78669 and US-89437
+    #region Constant Height Wall Dimension Methods
     /// <summary>
     /// Needs to always display a input value as ft/inch
     /// </summary>
@@ -854,7 +854,7 @@ namespace Daldaren.Shared
       LengthConverter lc = (LengthConverter) GetConverter( Category.Length );
       return lc.FormatIFValue( val );
     }
-    #endregion //region Constant Height Wall Dimension Methods per US-78669
+    #endregion //region Constant Height Wall Dimension Methods
 
 
     #endregion
