@@ -37,14 +37,8 @@ namespace Daldaren.Shared.DisplayProperties
 		}
 		#region Fields
 
-		/// <summary>
-		/// 2018.1 Backlog Item #12030
-		/// </summary>
 		private bool _includeShortPanelLengthCornering;
 
-		/// <summary>
-		/// 2018.1 Backlog Item #12031
-		/// </summary>
 		private float _maximumShortPanelLength;
 
 		/// <summary>
@@ -197,9 +191,6 @@ namespace Daldaren.Shared.DisplayProperties
 			}
 		}
 
-		/// <summary>
-		/// 2018.1 Backlog Item #12030
-		/// </summary>
 		public bool IncludeShortPanelLengthCornering
 		{
 			get
@@ -212,9 +203,6 @@ namespace Daldaren.Shared.DisplayProperties
 			}
 		}
 
-		/// <summary>
-		/// 2018.1 Backlog Item #12031
-		/// </summary>
 		public float MaximumShortPanelLength
 		{
 			get
