@@ -112,18 +112,18 @@ namespace LormeNix.ModelPersistence.Structure
 		private static IJob LoadJob(Stream inputStream, PersistenceProgressCallback progressCallback)
 		{
 
-			byte[] array;
-			bool flag = true;
+			byte[] fileHeader;
+			bool isRecentFormat = true;
 			IJob result = null;
-			object obj = null;
-			string text = string.Empty;
+			object deserializedJob = null;
+			string fileName = string.Empty;
 			FileStream fileStream;
 			if ((fileStream = (inputStream as FileStream)) != null)
 			{
-				text = fileStream.Name;
+				fileName = fileStream.Name;
 			}
-			SerializeHelper.PersistType persistTypeForFile = CompatibilityChecker.ReadFileHeaders(inputStream, text, out array);
-			flag &= persistTypeForFile >= SerializeHelper.PersistType.CurrentFormat - 1;
+			SerializeHelper.PersistType persistTypeForFile = CompatibilityChecker.ReadFileHeaders(inputStream, fileName, out fileHeader);
+			isRecentFormat &= persistTypeForFile >= SerializeHelper.PersistType.CurrentFormat - 1;
 
 			using (ICompressedInputStream compressedInputStream = CompressedStreamFactory.CreateInputStream(inputStream))
 			{
@@ -131,16 +131,16 @@ namespace LormeNix.ModelPersistence.Structure
 				byte[] data;
 				if (compressedInputStream.SeekToZipEntry(JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.Job), out data))
 				{
-					if (flag)
+					if (isRecentFormat)
 					{
-						persistTypeForFile = CompatibilityChecker.ValidateFileHeader(data, text, true);
+						persistTypeForFile = CompatibilityChecker.ValidateFileHeader(data, fileName, true);
 					}
 					if (progressCallback != null)
 					{
 						string versionNameFromHeader = FileAccess.GetVersionNameFromHeader(data);
-						progressCallback(0, Strings.Text(Strings.ID.PROGRESS_READING) + Path.GetFileNameWithoutExtension(text) + (string.IsNullOrEmpty(versionNameFromHeader) ? "" : " (V: " + versionNameFromHeader + ")"));
+						progressCallback(0, Strings.Text(Strings.ID.PROGRESS_READING) + Path.GetFileNameWithoutExtension(fileName) + (string.IsNullOrEmpty(versionNameFromHeader) ? "" : " (V: " + versionNameFromHeader + ")"));
 					}
-					obj = SerializeHelper.JobSerializer.Deserialize(compressedInputStream.ZipStream, persistTypeForFile, progressCallback);
+					deserializedJob = SerializeHelper.JobSerializer.Deserialize(compressedInputStream.ZipStream, persistTypeForFile, progressCallback);
 					if (progressCallback != null)
 					{
 						progressCallback(-1, string.Empty);
@@ -149,23 +149,23 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 
 
-			if (obj is IJob)
+			if (deserializedJob is IJob)
 			{
-				result = (obj as IJob);
+				result = (deserializedJob as IJob);
 			}
-			string text2;
+			string sourceName;
 			if (result == null)
 			{
-				FileStream fileStream2 = inputStream as FileStream;
-				if (fileStream2 != null)
+				FileStream sourceFileStream = inputStream as FileStream;
+				if (sourceFileStream != null)
 				{
-					text2 = fileStream2.Name;
+					sourceName = sourceFileStream.Name;
 				}
 				else
 				{
-					text2 = "byte[]";
+					sourceName = "byte[]";
 				}
-				throw new InvalidDataException("Invalid format - invalid zip entry record of " + text2);
+				throw new InvalidDataException("Invalid format - invalid zip entry record of " + sourceName);
 			}
 			return result;
 		}
@@ -205,21 +205,21 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			catch (Exception ex)
 			{
-				string text = Strings.Text(Strings.ID.ERR_TITLE);
-				string text2 = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING_DESIGN_REASONING);
+				string title = Strings.Text(Strings.ID.ERR_TITLE);
+				string message = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING_DESIGN_REASONING);
 				FileStream fileStream = inputStream as FileStream;
-				string arg;
+				string sourceName;
 				if (fileStream != null)
 				{
-					arg = fileStream.Name;
+					sourceName = fileStream.Name;
 				}
 				else
 				{
-					arg = "byte[]";
+					sourceName = "byte[]";
 				}
-				text2 = string.Format(text2, arg, Strings.Text(Strings.ID.ERR_MSG_MMDL_REASONING_FILE));
-				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				message = string.Format(message, sourceName, Strings.Text(Strings.ID.ERR_MSG_MMDL_REASONING_FILE));
+				message = message + "\n\n" + ex.ToString();
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, title, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 			return BccMmdlData.CreateInstance();
 		}
@@ -254,21 +254,21 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			catch (Exception ex)
 			{
-				string text = Strings.Text(Strings.ID.ERR_TITLE);
-				string text2 = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
+				string title = Strings.Text(Strings.ID.ERR_TITLE);
+				string message = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
 				FileStream fileStream = inputStream as FileStream;
-				string arg;
+				string sourceName;
 				if (fileStream != null)
 				{
-					arg = fileStream.Name;
+					sourceName = fileStream.Name;
 				}
 				else
 				{
-					arg = string.Empty;
+					sourceName = string.Empty;
 				}
-				text2 = string.Format(text2, arg, Strings.Text(Strings.ID.ERR_MSG_DRAWINGS_FILE));
-				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				message = string.Format(message, sourceName, Strings.Text(Strings.ID.ERR_MSG_DRAWINGS_FILE));
+				message = message + "\n\n" + ex.ToString();
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, title, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 			return list;
 		}
@@ -427,27 +427,27 @@ namespace LormeNix.ModelPersistence.Structure
 
 		private static ITrussList LoadTrusses(Stream inputStream, PersistenceProgressCallback progressCallback)
 		{
-			string text = string.Empty;
+			string fileName = string.Empty;
 			FileStream fileStream;
 			if ((fileStream = (inputStream as FileStream)) != null)
 			{
-				text = fileStream.Name;
+				fileName = fileStream.Name;
 			}
 			ITrussList trussList = new TrussList();
 			try
 			{
 				byte[] zipEntryHeaderBytes;
-				SerializeHelper.PersistType persistTypeForFile = CompatibilityChecker.ReadFileHeaders(inputStream, text, out zipEntryHeaderBytes);
+				SerializeHelper.PersistType persistTypeForFile = CompatibilityChecker.ReadFileHeaders(inputStream, fileName, out zipEntryHeaderBytes);
 				string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.Trusses);
 				List<string> zipEntryNames = FileAccess.GetZipEntryNames(inputStream);
 				using (ICompressedInputStream compressedInputStream = CompressedStreamFactory.CreateInputStream(inputStream))
 				{
-					foreach (string text2 in zipEntryNames)
+					foreach (string zipEntryName in zipEntryNames)
 					{
-						if (FileAccess.IsZipEntry(text2, categoryIdentifier))
+						if (FileAccess.IsZipEntry(zipEntryName, categoryIdentifier))
 						{
 							byte[] header;
-							if (compressedInputStream.SeekToZipEntry(text2, out header))
+							if (compressedInputStream.SeekToZipEntry(zipEntryName, out header))
 							{
 								if (header.Length == 6)
 								{
@@ -479,11 +479,11 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			catch (Exception ex)
 			{
-				string text3 = Strings.Text(Strings.ID.ERR_TITLE);
-				string text4 = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
-				text4 = string.Format(text4, text, Strings.Text(Strings.ID.ERR_MSG_TRUSS_FILE));
-				text4 = text4 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text4, text3, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				string title = Strings.Text(Strings.ID.ERR_TITLE);
+				string message = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
+				message = string.Format(message, fileName, Strings.Text(Strings.ID.ERR_MSG_TRUSS_FILE));
+				message = message + "\n\n" + ex.ToString();
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, title, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 			return trussList;
 		}
@@ -538,10 +538,10 @@ namespace LormeNix.ModelPersistence.Structure
 			List<string> zipEntryNames = FileAccess.GetZipEntryNames(inputStream);
 			using (ICompressedInputStream compressedInputStream = CompressedStreamFactory.CreateInputStream(inputStream))
 			{
-				foreach (string text in zipEntryNames)
+				foreach (string zipEntryName in zipEntryNames)
 				{
 					byte[] result;
-					if (FileAccess.IsZipEntry(text, categoryIdentifier) && compressedInputStream.SeekToZipEntry(text, out result))
+					if (FileAccess.IsZipEntry(zipEntryName, categoryIdentifier) && compressedInputStream.SeekToZipEntry(zipEntryName, out result))
 					{
 						return result;
 					}
@@ -573,35 +573,35 @@ namespace LormeNix.ModelPersistence.Structure
 		private static IEnumerable<Tuple<string, object>> LoadData(Stream inputStream, JobStorageSettings.Category category, PersistenceProgressCallback progressCallback = null)
 		{
 			List<Tuple<string, object>> list = new List<Tuple<string, object>>();
-			string text = string.Empty;
+			string fileName = string.Empty;
 			FileStream fileStream;
 			if ((fileStream = (inputStream as FileStream)) != null)
 			{
-				text = fileStream.Name;
+				fileName = fileStream.Name;
 			}
-			byte[] array;
-			CompatibilityChecker.ReadFileHeaders(inputStream, text, out array);
+			byte[] fileHeader;
+			CompatibilityChecker.ReadFileHeaders(inputStream, fileName, out fileHeader);
 			string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(category);
 			List<string> zipEntryNames = FileAccess.GetZipEntryNames(inputStream);
 			using (ICompressedInputStream compressedInputStream = CompressedStreamFactory.CreateInputStream(inputStream))
 			{
-				foreach (string text2 in zipEntryNames)
+				foreach (string zipEntryName in zipEntryNames)
 				{
 					byte[] data;
-					if (FileAccess.IsZipEntry(text2, categoryIdentifier) && compressedInputStream.SeekToZipEntry(text2, out data))
+					if (FileAccess.IsZipEntry(zipEntryName, categoryIdentifier) && compressedInputStream.SeekToZipEntry(zipEntryName, out data))
 					{
-						object obj = null;
+						object entryObject = null;
 						if (category == JobStorageSettings.Category.Annotations || category == JobStorageSettings.Category.OptimizedBcc)
 						{
 							MemoryStream memoryStream = new MemoryStream((int)compressedInputStream.ZipStream.Length);
 							compressedInputStream.ZipStream.CopyTo(memoryStream);
-							if (array[6] * 100 + array[7] * 10 + array[8] >= 735)
+							if (fileHeader[6] * 100 + fileHeader[7] * 10 + fileHeader[8] >= 735)
 							{
-								obj = memoryStream;
+								entryObject = memoryStream;
 							}
 							else
 							{
-								obj = SerializeHelper.DataSerializer.Deserialize(memoryStream.GetBuffer(), typeof(object));
+								entryObject = SerializeHelper.DataSerializer.Deserialize(memoryStream.GetBuffer(), typeof(object));
 							}
 						}
 						else
@@ -611,10 +611,10 @@ namespace LormeNix.ModelPersistence.Structure
 							{
 								needValidFileHeader = false;
 							}
-							SerializeHelper.PersistType persistType = CompatibilityChecker.ValidateFileHeader(data, text, needValidFileHeader);
-							obj = SerializeHelper.JobSerializer.Deserialize(compressedInputStream.ZipStream, persistType, progressCallback);
+							SerializeHelper.PersistType persistType = CompatibilityChecker.ValidateFileHeader(data, fileName, needValidFileHeader);
+							entryObject = SerializeHelper.JobSerializer.Deserialize(compressedInputStream.ZipStream, persistType, progressCallback);
 						}
-						list.Add(new Tuple<string, object>(text2, obj));
+						list.Add(new Tuple<string, object>(zipEntryName, entryObject));
 					}
 				}
 			}
@@ -630,14 +630,14 @@ namespace LormeNix.ModelPersistence.Structure
 			List<string> zipEntryNames = FileAccess.GetZipEntryNames(inputStream);
 			using (ICompressedInputStream zipInputStream = CompressedStreamFactory.CreateInputStream(inputStream))
 			{
-				foreach (string text in zipEntryNames)
+				foreach (string zipEntryName in zipEntryNames)
 				{
 					byte[] header;
-					if (FileAccess.IsZipEntry(text, categoryName) && zipInputStream.SeekToZipEntry(text, out header))
+					if (FileAccess.IsZipEntry(zipEntryName, categoryName) && zipInputStream.SeekToZipEntry(zipEntryName, out header))
 					{
 						byte[] zipData = new byte[zipInputStream.ZipStream.Length];
 						zipInputStream.ZipStream.Read(zipData, 0, zipData.Length);
-						yield return new Tuple<string, byte[], byte[]>(text, zipData, header);
+						yield return new Tuple<string, byte[], byte[]>(zipEntryName, zipData, header);
 					}
 				}
 			}
@@ -659,29 +659,29 @@ namespace LormeNix.ModelPersistence.Structure
 		{
 			StatusListener.UpdateStatus("Saving Job");
 			bool result = false;
-			string text = null;
+			string existingFileName = null;
 			string tempFilename = null;
-			string text2 = null;
+			string backupFileName = null;
 			try
 			{
 				if (File.Exists(fileName))
 				{
-					text = fileName;
+					existingFileName = fileName;
 				}
 				else if (File.Exists(saveInfo.OriginalFileName))
 				{
-					text = saveInfo.OriginalFileName;
+					existingFileName = saveInfo.OriginalFileName;
 				}
 				tempFilename = FileAccess.CreateUniqueFilename("~", fileName + ".tmp");
-				if (File.Exists(text))
+				if (File.Exists(existingFileName))
 				{
-					text2 = FileAccess.CreateUniqueFilename(string.Empty, fileName + ".bak");
+					backupFileName = FileAccess.CreateUniqueFilename(string.Empty, fileName + ".bak");
 				}
 				using (FileStream fileStream = File.Create(tempFilename))
 				{
-					if (sections != ModelDataTypes.All && File.Exists(text))
+					if (sections != ModelDataTypes.All && File.Exists(existingFileName))
 					{
-						using (FileStream inputStream = File.Open(text, FileMode.Open, System.IO.FileAccess.Read, FileShare.Read))
+						using (FileStream inputStream = File.Open(existingFileName, FileMode.Open, System.IO.FileAccess.Read, FileShare.Read))
 						{
 							FileAccess.SaveJob_Partial(saveInfo, inputStream, fileStream, saveInfo.PersistType, sections, cm, saveInfo.AutoSaving);
 						}
@@ -696,7 +696,7 @@ namespace LormeNix.ModelPersistence.Structure
 					throw new ModelReadException("Invalid zip file structure.");
 				}
 				Exception ex;
-				if (FileAccess.SafeFileReplace(tempFilename, fileName, text2, out ex))
+				if (FileAccess.SafeFileReplace(tempFilename, fileName, backupFileName, out ex))
 				{
 					result = true;
 				}
@@ -707,7 +707,7 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			catch (Exception ex2)
 			{
-				FileAccess.HandleJobSaveException(ex2, fileName, text);
+				FileAccess.HandleJobSaveException(ex2, fileName, existingFileName);
 				try
 				{
 					if (File.Exists(tempFilename))
@@ -725,10 +725,10 @@ namespace LormeNix.ModelPersistence.Structure
 		internal static bool SaveObjectsToFile(IDictionary<Enum, object> objects, string fileName)
 		{
 			bool result;
-			string text = fileName + ".temp";
+			string tempFileName = fileName + ".temp";
 			try
 			{
-				using (FileStream fileStream = File.Create(text))
+				using (FileStream fileStream = File.Create(tempFileName))
 				{
 					byte[] currentFileStreamHeaderVersion = CompatibilityChecker.CurrentFileStreamHeaderVersion;
 					fileStream.Write(currentFileStreamHeaderVersion, 0, currentFileStreamHeaderVersion.Length);
@@ -746,7 +746,7 @@ namespace LormeNix.ModelPersistence.Structure
 				{
 					File.Delete(fileName);
 				}
-				File.Move(text, fileName);
+				File.Move(tempFileName, fileName);
 			}
 			catch (Exception ex)
 			{
@@ -755,9 +755,9 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			finally
 			{
-				if (File.Exists(text))
+				if (File.Exists(tempFileName))
 				{
-					File.Delete(text);
+					File.Delete(tempFileName);
 				}
 			}
 			return result;
@@ -788,13 +788,13 @@ namespace LormeNix.ModelPersistence.Structure
 					List<string> zipEntryNames = FileAccess.GetZipEntryNames(fileStream);
 					using (ICompressedInputStream compressedInputStream = CompressedStreamFactory.CreateInputStream(fileStream))
 					{
-						foreach (string text in zipEntryNames)
+						foreach (string zipEntryName in zipEntryNames)
 						{
-							progressMessageForException = text;
+							progressMessageForException = zipEntryName;
 							byte[] header;
-							if (compressedInputStream.SeekToZipEntry(text, out header))
+							if (compressedInputStream.SeekToZipEntry(zipEntryName, out header))
 							{
-								objects.Add(text, SerializeHelper.JobSerializer.Deserialize(compressedInputStream.ZipStream, persistType));
+								objects.Add(zipEntryName, SerializeHelper.JobSerializer.Deserialize(compressedInputStream.ZipStream, persistType));
 								break;
 							}
 						}
@@ -842,11 +842,11 @@ namespace LormeNix.ModelPersistence.Structure
 
 		private static void HandleObjectLoadExceptions(Exception e, string fileName, string categoryName)
 		{
-			string text = Strings.Text(Strings.ID.ERR_TITLE);
-			string text2 = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
-			text2 = string.Format(text2, fileName, categoryName);
-			text2 = text2 + "\n\n" + e.ToString();
-			DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+			string title = Strings.Text(Strings.ID.ERR_TITLE);
+			string message = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
+			message = string.Format(message, fileName, categoryName);
+			message = message + "\n\n" + e.ToString();
+			DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, title, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 		}
 
 		private static void HandleJobSaveException(Exception ex, string fileName, string originalFilename)
@@ -856,8 +856,8 @@ namespace LormeNix.ModelPersistence.Structure
 				return;
 			}
 			FileAccess.handlingUserPromptSaveError = true;
-			string text = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
-			string text2 = string.Format("{0} '{1}'", Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE), fileName);
+			string caption = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
+			string cantSaveMessage = string.Format("{0} '{1}'", Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE), fileName);
 			MessageSettings.MessageButtons buttons = MessageSettings.MessageButtons.Yes;
 			bool reportException = false;
 			string message = string.Empty;
@@ -869,25 +869,25 @@ namespace LormeNix.ModelPersistence.Structure
 			if (fileInfo != null && fileInfo.IsReadOnly)
 			{
 				string readOnlyMessage = Strings.Text(Strings.ID.ERR_MESSAGE_FILE_READ_ONLY);
-				message = string.Format("{0}\n\n\n\n{1}", text2, readOnlyMessage);
+				message = string.Format("{0}\n\n\n\n{1}", cantSaveMessage, readOnlyMessage);
 			}
 			else
 			{
-				string text3;
-				if (FileAccess.TryGetCommonWriteExceptionMessage(ex, out text3))
+				string writeErrorMessage;
+				if (FileAccess.TryGetCommonWriteExceptionMessage(ex, out writeErrorMessage))
 				{
-					message = string.Format("{0}\n\n\n\n{1}", text2, text3);
+					message = string.Format("{0}\n\n\n\n{1}", cantSaveMessage, writeErrorMessage);
 				}
 				else
 				{
-					string text4 = Strings.Text(Strings.ID.ERR_MESSAGE_FILE_MIGHT_BE_CORRUPT);
-					string text5 = Strings.Text(Strings.ID.FMT_ERRORDESCRIPTION);
-					message = string.Format("{0}\n\n{1}\n\n{2}", text2, text4, text5);
+					string corruptMessage = Strings.Text(Strings.ID.ERR_MESSAGE_FILE_MIGHT_BE_CORRUPT);
+					string errorDescription = Strings.Text(Strings.ID.FMT_ERRORDESCRIPTION);
+					message = string.Format("{0}\n\n{1}\n\n{2}", cantSaveMessage, corruptMessage, errorDescription);
 					buttons = MessageSettings.MessageButtons.YesNoCancel;
 					reportException = true;
 				}
 			}
-			MessageSettings.MessageButtons messageButtons = DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, text, buttons, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
+			MessageSettings.MessageButtons messageButtons = DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, caption, buttons, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
 			if (reportException && messageButtons == MessageSettings.MessageButtons.Yes)
 			{
 				FileInfo snapShot = ExceptionReportGenerator.CreateScreenshot();
@@ -967,19 +967,19 @@ namespace LormeNix.ModelPersistence.Structure
 			{
 				baseFilename = Path.GetFileName(baseFilename);
 			}
-			string str = DateTime.Now.ToString("yyyyMMdd_HH-mm-ss");
-			string text = Path.Combine(directoryName, prefix + str + baseFilename);
-			if (File.Exists(text))
+			string timeStamp = DateTime.Now.ToString("yyyyMMdd_HH-mm-ss");
+			string uniqueFilename = Path.Combine(directoryName, prefix + timeStamp + baseFilename);
+			if (File.Exists(uniqueFilename))
 			{
-				str = DateTime.Now.ToString("yyyyMMdd_HH-mm-ss-fff");
-				text = Path.Combine(directoryName, prefix + str + baseFilename);
-				if (File.Exists(text))
+				timeStamp = DateTime.Now.ToString("yyyyMMdd_HH-mm-ss-fff");
+				uniqueFilename = Path.Combine(directoryName, prefix + timeStamp + baseFilename);
+				if (File.Exists(uniqueFilename))
 				{
-					string str2 = Guid.NewGuid().ToString();
-					text = Path.Combine(directoryName, prefix + str2 + baseFilename);
+					string uniqueId = Guid.NewGuid().ToString();
+					uniqueFilename = Path.Combine(directoryName, prefix + uniqueId + baseFilename);
 				}
 			}
-			return text;
+			return uniqueFilename;
 		}
 
 		private static bool SafeFileReplace(string filenameSrc, string filenameDest, string filenameBackup, out Exception handledException)
@@ -1023,12 +1023,12 @@ namespace LormeNix.ModelPersistence.Structure
 		internal static bool CopyJob(IStructureJobSaveContent saveInfo, string fileName, ModelDataTypes sections, FileStream inputStream)
 		{
 			StatusListener.UpdateStatus("Copying Job");
-			string text = fileName + ".bak";
+			string backupFileName = fileName + ".bak";
 			try
 			{
 				if (File.Exists(fileName))
 				{
-					File.Move(fileName, text);
+					File.Move(fileName, backupFileName);
 				}
 				using (FileStream fileStream = File.Create(fileName))
 				{
@@ -1038,9 +1038,9 @@ namespace LormeNix.ModelPersistence.Structure
 				{
 					throw new ApplicationException();
 				}
-				if (File.Exists(text))
+				if (File.Exists(backupFileName))
 				{
-					File.Delete(text);
+					File.Delete(backupFileName);
 				}
 			}
 			catch (Exception ex)
@@ -1051,17 +1051,17 @@ namespace LormeNix.ModelPersistence.Structure
 					{
 						File.Delete(fileName);
 					}
-					if (File.Exists(text))
+					if (File.Exists(backupFileName))
 					{
-						File.Move(text, fileName);
+						File.Move(backupFileName, fileName);
 					}
 				}
 				catch
 				{
 				}
-				string text2 = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
-				string text3 = string.Format("{0} '{1}'\n\n{2}", Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE), fileName, ex.ToString());
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text3, text2, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
+				string caption = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
+				string message = string.Format("{0} '{1}'\n\n{2}", Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE), fileName, ex.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, caption, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
 				return false;
 			}
 			return true;
@@ -1181,11 +1181,11 @@ namespace LormeNix.ModelPersistence.Structure
 
 		private static void SaveJob_Partial(IStructureJobSaveContent saveInfo, FileStream inputStream, FileStream outputStream, SerializeHelper.PersistType persistType, ModelDataTypes sections, WriteContextMode cm, bool excludeTrussDesignResults)
 		{
-			string text = saveInfo.OriginalFileName;
+			string jobFileName = saveInfo.OriginalFileName;
 			JobApplicationStyle jobStyle;
 			if (saveInfo.Job != null)
 			{
-				text = saveInfo.Job.FullPath;
+				jobFileName = saveInfo.Job.FullPath;
 				jobStyle = saveInfo.Job.JobStyle;
 			}
 			else
@@ -1193,7 +1193,7 @@ namespace LormeNix.ModelPersistence.Structure
 				jobStyle = (saveInfo.Trusses.Any<ITrussList>() ? JobApplicationStyle.TrussOnly : JobApplicationStyle.FramedEngineering);
 			}
 			byte[] header;
-			CompatibilityChecker.ReadFileHeaders(inputStream, text, out header);
+			CompatibilityChecker.ReadFileHeaders(inputStream, jobFileName, out header);
 			if (sections.HasFlag(ModelDataTypes.Job))
 			{
 				header = CompatibilityChecker.CurrentFileStreamHeaderVersion;
@@ -1227,7 +1227,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				if (sections.HasFlag(ModelDataTypes.Trusses))
 				{
-					FileAccess.SaveTrusses(compressedOutputStream, saveInfo.Trusses, persistType, cm, text);
+					FileAccess.SaveTrusses(compressedOutputStream, saveInfo.Trusses, persistType, cm, jobFileName);
 					FileAccess.SaveExtraSapphireInfo(saveInfo.OriginalFileName, saveInfo.Trusses);
 				}
 				else
@@ -1236,8 +1236,8 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				if (sections.HasFlag(ModelDataTypes.Annotations))
 				{
-					bool flag = header[6] * 100 + header[7] * 10 + header[8] < 735;
-					FileAccess.SaveAnnotations(flag, compressedOutputStream, saveInfo.Annotations, persistType, text, jobStyle);
+					bool pre735Format = header[6] * 100 + header[7] * 10 + header[8] < 735;
+					FileAccess.SaveAnnotations(pre735Format, compressedOutputStream, saveInfo.Annotations, persistType, jobFileName, jobStyle);
 				}
 				else
 				{
@@ -1264,7 +1264,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				if (sections.HasFlag(ModelDataTypes.BccInformation))
 				{
-					FileAccess.SaveBCCData(compressedOutputStream, saveInfo.BCCSection, persistType, text, jobStyle);
+					FileAccess.SaveBCCData(compressedOutputStream, saveInfo.BCCSection, persistType, jobFileName, jobStyle);
 				}
 				else
 				{
@@ -1365,11 +1365,11 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			catch (Exception ex)
 			{
-				string text = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
-				string text2 = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DESIGN_REASONING);
-				text2 = string.Format(text2, jobName, Strings.Text(Strings.ID.ERR_MSG_MMDL_REASONING_FILE));
-				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				string caption = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
+				string message = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DESIGN_REASONING);
+				message = string.Format(message, jobName, Strings.Text(Strings.ID.ERR_MSG_MMDL_REASONING_FILE));
+				message = message + "\n\n" + ex.ToString();
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, caption, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 		}
 
@@ -1394,11 +1394,11 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			catch (Exception ex)
 			{
-				string text = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
-				string text2 = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS);
-				text2 = string.Format(text2, jobName, Strings.Text(Strings.ID.ERR_MSG_DRAWINGS_FILE));
-				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				string caption = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
+				string message = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS);
+				message = string.Format(message, jobName, Strings.Text(Strings.ID.ERR_MSG_DRAWINGS_FILE));
+				message = message + "\n\n" + ex.ToString();
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, caption, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 		}
 
@@ -1455,58 +1455,58 @@ namespace LormeNix.ModelPersistence.Structure
 
 		private static void SaveExtraSapphireInfo(string fileName, IEnumerable<ITrussList> trussData)
 		{
-			bool flag = false;
+			bool documentChanged = false;
 			if (ApplicationSettings.IsReviewingEngineer)
 			{
-				string text = Path.Combine(Path.GetDirectoryName(fileName), "ExtraInfoSapphire.xml");
-				if (File.Exists(text))
+				string extraInfoFileName = Path.Combine(Path.GetDirectoryName(fileName), "ExtraInfoSapphire.xml");
+				if (File.Exists(extraInfoFileName))
 				{
 					string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(fileName);
 					XmlDocument xmlDocument = new XmlDocument();
-					xmlDocument.Load(text);
-					foreach (object obj in xmlDocument.GetElementsByTagName("Job"))
+					xmlDocument.Load(extraInfoFileName);
+					foreach (object jobNode in xmlDocument.GetElementsByTagName("Job"))
 					{
-						XmlElement xmlElement = (XmlElement)obj;
+						XmlElement xmlElement = (XmlElement)jobNode;
 						if (xmlElement.HasAttribute("Name") && fileNameWithoutExtension.Equals(xmlElement.GetAttribute("Name"), StringComparison.OrdinalIgnoreCase))
 						{
-							foreach (object obj2 in xmlElement)
+							foreach (object childNode in xmlElement)
 							{
-								XmlElement xmlElement2 = (XmlElement)obj2;
-								if (xmlElement2.Name.Equals("Truss", StringComparison.OrdinalIgnoreCase) && xmlElement2.HasAttribute("Name") && !xmlElement2.HasAttribute("ReferenceNumber"))
+								XmlElement trussElement = (XmlElement)childNode;
+								if (trussElement.Name.Equals("Truss", StringComparison.OrdinalIgnoreCase) && trussElement.HasAttribute("Name") && !trussElement.HasAttribute("ReferenceNumber"))
 								{
-									xmlElement.RemoveChild(xmlElement2);
-									flag = true;
+									xmlElement.RemoveChild(trussElement);
+									documentChanged = true;
 								}
 							}
 							foreach (ITrussList trussList in trussData)
 							{
 								foreach (ITruss truss in trussList)
 								{
-									bool flag2 = false;
+									bool listed = false;
 									string name = truss.Name;
-									foreach (object obj3 in xmlElement)
+									foreach (object otherNode in xmlElement)
 									{
-										XmlElement xmlElement3 = (XmlElement)obj3;
-										if (xmlElement3.Name.Equals("Truss", StringComparison.OrdinalIgnoreCase) && xmlElement3.HasAttribute("Name") && name.Equals(xmlElement3.GetAttribute("Name"), StringComparison.OrdinalIgnoreCase))
+										XmlElement otherElement = (XmlElement)otherNode;
+										if (otherElement.Name.Equals("Truss", StringComparison.OrdinalIgnoreCase) && otherElement.HasAttribute("Name") && name.Equals(otherElement.GetAttribute("Name"), StringComparison.OrdinalIgnoreCase))
 										{
-											flag2 = true;
+											listed = true;
 											break;
 										}
 									}
-									if (!flag2)
+									if (!listed)
 									{
 										XmlNode xmlNode = xmlDocument.CreateNode(XmlNodeType.Element, "Truss", string.Empty);
 										XmlAttribute xmlAttribute = xmlDocument.CreateAttribute("Name");
 										xmlAttribute.Value = name;
 										xmlNode.Attributes.Append(xmlAttribute);
 										xmlElement.AppendChild(xmlNode);
-										flag = true;
+										documentChanged = true;
 									}
 								}
 							}
-							if (flag)
+							if (documentChanged)
 							{
-								xmlDocument.Save(text);
+								xmlDocument.Save(extraInfoFileName);
 							}
 						}
 					}
@@ -1555,19 +1555,19 @@ namespace LormeNix.ModelPersistence.Structure
 					}
 					else
 					{
-						int num = 0;
+						int entryNumber = 0;
 						foreach (ITrussList trussList2 in trussData)
 						{
-							num++;
+							entryNumber++;
 							using (MemoryStream memoryStream = new MemoryStream())
 							{
-								using (StreamWriter stream2 = new StreamWriter(memoryStream))
+								using (StreamWriter writer = new StreamWriter(memoryStream))
 								{
-									FileAccess.TrussReader.Write(trussList2, stream2);
-									stream2.Flush();
-									byte[] array = memoryStream.ToArray();
-									stream.SetNextZipEntry(categoryIdentifier + num.ToString(), fileHeader);
-									stream.ZipStream.Write(array, 0, array.Length);
+									FileAccess.TrussReader.Write(trussList2, writer);
+									writer.Flush();
+									byte[] trussBytes = memoryStream.ToArray();
+									stream.SetNextZipEntry(categoryIdentifier + entryNumber.ToString(), fileHeader);
+									stream.ZipStream.Write(trussBytes, 0, trussBytes.Length);
 								}
 							}
 						}
@@ -1576,11 +1576,11 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			catch (Exception ex)
 			{
-				string text = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
-				string text2 = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS);
-				text2 = string.Format(text2, jobName, Strings.Text(Strings.ID.ERR_MSG_TRUSS_FILE));
-				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				string caption = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
+				string message = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS);
+				message = string.Format(message, jobName, Strings.Text(Strings.ID.ERR_MSG_TRUSS_FILE));
+				message = message + "\n\n" + ex.ToString();
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, caption, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 		}
 
@@ -1652,21 +1652,21 @@ namespace LormeNix.ModelPersistence.Structure
 				job.GetDrawablePrimitiveData(buffer);
 				BinaryWriter writer = new BinaryWriter(stream.ZipStream);
 				StringCollection objectTypeNameCollection = new StringCollection();
-				int num = -1;
-				string[] array = new string[job.LevelContainer.InternalEntities.Count];
+				int first2DIndex = -1;
+				string[] levelNames = new string[job.LevelContainer.InternalEntities.Count];
 				for (int i = 0; i < buffer.Count; i++)
 				{
 					EntityInfoPrimitiveBase entityInfoPrimitiveBase = (EntityInfoPrimitiveBase)buffer[i];
-					int num2 = objectTypeNameCollection.IndexOf(entityInfoPrimitiveBase.EntityTypeName);
-					if (num2 == -1)
+					int typeNameID = objectTypeNameCollection.IndexOf(entityInfoPrimitiveBase.EntityTypeName);
+					if (typeNameID == -1)
 					{
-						num2 = objectTypeNameCollection.Add(entityInfoPrimitiveBase.EntityTypeName);
+						typeNameID = objectTypeNameCollection.Add(entityInfoPrimitiveBase.EntityTypeName);
 					}
-					entityInfoPrimitiveBase.EntityTypeNameID = (ushort)num2;
-					array[(int)entityInfoPrimitiveBase.ContainingLevelNameID] = entityInfoPrimitiveBase.ContainingLevelName;
-					if (num == -1 && entityInfoPrimitiveBase is EntityInfo2D)
+					entityInfoPrimitiveBase.EntityTypeNameID = (ushort)typeNameID;
+					levelNames[(int)entityInfoPrimitiveBase.ContainingLevelNameID] = entityInfoPrimitiveBase.ContainingLevelName;
+					if (first2DIndex == -1 && entityInfoPrimitiveBase is EntityInfo2D)
 					{
-						num = i;
+						first2DIndex = i;
 					}
 				}
 				writer.Write((byte)4);
@@ -1696,15 +1696,15 @@ namespace LormeNix.ModelPersistence.Structure
 					break;
 				}
 				writer.Write(value2);
-				writer.Write((byte)array.Length);
-				for (int m = 0; m < array.Length; m++)
+				writer.Write((byte)levelNames.Length);
+				for (int m = 0; m < levelNames.Length; m++)
 				{
-					string text = array[m];
-					if (text == null)
+					string levelName = levelNames[m];
+					if (levelName == null)
 					{
-						text = job.Levels[m].EntityName;
+						levelName = job.Levels[m].EntityName;
 					}
-					FileAccess.WriteStringAsChars(writer, text);
+					FileAccess.WriteStringAsChars(writer, levelName);
 					BribeLio level = job.Levels[m] as BribeLio;
 					writer.Write(level.EntityBottomElevation);
 				}
@@ -1713,8 +1713,8 @@ namespace LormeNix.ModelPersistence.Structure
 				{
 					FileAccess.WriteStringAsChars(writer, s);
 				}
-				writer.Write(num);
-				for (int num3 = 0; num3 < num; num3++)
+				writer.Write(first2DIndex);
+				for (int num3 = 0; num3 < first2DIndex; num3++)
 				{
 					EntityInfo3D entityInfo3D = (EntityInfo3D)buffer[num3];
 					FileAccess.WriteObjectHeader(writer, entityInfo3D);
@@ -1748,13 +1748,13 @@ namespace LormeNix.ModelPersistence.Structure
 							}
 							if (count > 4)
 							{
-								bool flag = false;
+								bool trianglesWritten = false;
 								if (polygon3D != null)
 								{
 									int[] triangles = polygon3D.GetTriangles();
 									if (triangles != null)
 									{
-										flag = true;
+										trianglesWritten = true;
 										writer.Write((byte)(triangles.Length / 3));
 										for (int k = 0; k < triangles.Length; k++)
 										{
@@ -1762,7 +1762,7 @@ namespace LormeNix.ModelPersistence.Structure
 										}
 									}
 								}
-								if (!flag)
+								if (!trianglesWritten)
 								{
 									writer.Write((byte)0);
 								}
@@ -1773,13 +1773,13 @@ namespace LormeNix.ModelPersistence.Structure
 					foreach (Polygon3D polygon3D2 in entityInfo3D.Polygons)
 					{
 						byte b = 0;
-						int num4 = polygon3D2.X.Length;
-						int[] array2 = (num4 > 4 && polygon3D2.EnableFill) ? polygon3D2.GetTriangles() : null;
-						bool flag2 = false;
-						if (num4 > 255 || (array2 != null && array2.Length / 3 > 255))
+						int polygonPointCount = polygon3D2.X.Length;
+						int[] fillTriangles = (polygonPointCount > 4 && polygon3D2.EnableFill) ? polygon3D2.GetTriangles() : null;
+						bool useShort = false;
+						if (polygonPointCount > 255 || (fillTriangles != null && fillTriangles.Length / 3 > 255))
 						{
 							b |= 1;
-							flag2 = true;
+							useShort = true;
 						}
 						if (polygon3D2.EnableFill)
 						{
@@ -1787,29 +1787,29 @@ namespace LormeNix.ModelPersistence.Structure
 						}
 						writer.Write(b);
 						writer.Write(polygon3D2.GetColorValue());
-						writer.WriteByteOrShort(num4, flag2);
-						for (int l = 0; l < num4; l++)
+						writer.WriteByteOrShort(polygonPointCount, useShort);
+						for (int l = 0; l < polygonPointCount; l++)
 						{
 							writer.Write(polygon3D2.X[l]);
 							writer.Write(polygon3D2.Y[l]);
 							writer.Write(polygon3D2.Z[l]);
 						}
-						if (num4 > 4 && polygon3D2.EnableFill)
+						if (polygonPointCount > 4 && polygon3D2.EnableFill)
 						{
-							if (array2 != null)
+							if (fillTriangles != null)
 							{
-								writer.WriteByteOrShort(array2.Length / 3, flag2);
+								writer.WriteByteOrShort(fillTriangles.Length / 3, useShort);
 								int num5 = 0;
-								int num6 = array2.Length;
+								int num6 = fillTriangles.Length;
 								while (num5 < num6)
 								{
-									writer.WriteByteOrShort(array2[num5], flag2);
+									writer.WriteByteOrShort(fillTriangles[num5], useShort);
 									num5++;
 								}
 							}
 							else
 							{
-								writer.WriteByteOrShort(0, flag2);
+								writer.WriteByteOrShort(0, useShort);
 							}
 						}
 					}
@@ -1833,7 +1833,7 @@ namespace LormeNix.ModelPersistence.Structure
 					writer.Write(viewBookmark.LookatY);
 					writer.Write(viewBookmark.LookatZ);
 				}
-				if (num == -1)
+				if (first2DIndex == -1)
 				{
 					writer.Write(0);
 					writer.Write(0);
@@ -1841,11 +1841,11 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				else
 				{
-					int value4 = buffer.Count - num;
+					int value4 = buffer.Count - first2DIndex;
 					writer.Write(value4);
 					FileAccess.ColorLineStyleIDGenerator colorLineStyleIDGenerator = new FileAccess.ColorLineStyleIDGenerator();
 					FileAccess.TextStringResourceIDGenerator textStringResourceIDGenerator = new FileAccess.TextStringResourceIDGenerator();
-					for (int num8 = num; num8 < buffer.Count; num8++)
+					for (int num8 = first2DIndex; num8 < buffer.Count; num8++)
 					{
 						EntityInfo2D entityInfo2D = (EntityInfo2D)buffer[num8];
 						FileAccess.WriteObjectHeader(writer, entityInfo2D);
@@ -1947,10 +1947,10 @@ namespace LormeNix.ModelPersistence.Structure
 						FileAccess.WriteStringAsChars(writer, s2);
 					}
 				}
-				string str = saveInfo.OriginalFileName ?? job.FullPath;
-				if (File.Exists(str))
+				string sourceFileName = saveInfo.OriginalFileName ?? job.FullPath;
+				if (File.Exists(sourceFileName))
 				{
-					FileAccess.CopySpecifiedZipSection(stream, str, "primitives3d_mechanical");
+					FileAccess.CopySpecifiedZipSection(stream, sourceFileName, "primitives3d_mechanical");
 				}
 			}
 			catch (Exception)
@@ -1960,15 +1960,15 @@ namespace LormeNix.ModelPersistence.Structure
 
 		private static int GetSupported2DPrimitiveCount(PrimitiveBuffer buffer)
 		{
-			int num = 0;
+			int count = 0;
 			foreach (Primitive primitive in buffer)
 			{
 				if (primitive is Line || primitive is PolyLine || primitive is Circle || primitive is TextString || primitive is Arc)
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 
 		[Conditional("DEBUG_OUTPUT_READTEST_STREAM")]
@@ -2049,9 +2049,9 @@ namespace LormeNix.ModelPersistence.Structure
 				writer.Write((ushort)0);
 				return;
 			}
-			char[] array = s.ToCharArray();
-			writer.Write((ushort)array.Length);
-			writer.Write(array);
+			char[] chars = s.ToCharArray();
+			writer.Write((ushort)chars.Length);
+			writer.Write(chars);
 		}
 
 		private static void SaveEntry(ICompressedOutputStream stream, string name, byte[] header, object data, SerializeHelper.PersistType persistType, WriteContextMode cm)
@@ -2091,12 +2091,12 @@ namespace LormeNix.ModelPersistence.Structure
 						fileStream.Seek((long)length, SeekOrigin.Begin);
 						using (ICompressedInputStream compressedInputStream = CompressedStreamFactory.CreateInputStream(fileStream))
 						{
-							byte[] array;
-							if (compressedInputStream.SeekToZipEntry(zipSectionName, out array))
+							byte[] header;
+							if (compressedInputStream.SeekToZipEntry(zipSectionName, out header))
 							{
-								byte[] array2 = new byte[compressedInputStream.ZipStream.Length];
-								compressedInputStream.ZipStream.Read(array2, 0, array2.Length);
-								FileAccess.WriteEntry(outputStream, zipSectionName, array2, array);
+								byte[] sectionData = new byte[compressedInputStream.ZipStream.Length];
+								compressedInputStream.ZipStream.Read(sectionData, 0, sectionData.Length);
+								FileAccess.WriteEntry(outputStream, zipSectionName, sectionData, header);
 								result = true;
 							}
 						}
@@ -2307,18 +2307,18 @@ namespace LormeNix.ModelPersistence.Structure
 
 		private static bool IsZipEntry(string zipEntryName, string zipCategory)
 		{
-			string text = zipEntryName.Replace(zipCategory, string.Empty);
-			return text.Length == 0 || !char.IsLetter(text.First<char>());
+			string suffix = zipEntryName.Replace(zipCategory, string.Empty);
+			return suffix.Length == 0 || !char.IsLetter(suffix.First<char>());
 		}
 
 		private static string GetVersionNameFromHeader(byte[] header)
 		{
-			string text = string.Empty;
+			string versionName = string.Empty;
 			if (header != null && header.Length >= 6)
 			{
-				text = header[3].ToString() + header[4].ToString() + header[5].ToString();
+				versionName = header[3].ToString() + header[4].ToString() + header[5].ToString();
 			}
-			return text;
+			return versionName;
 		}
 
 		private static ITrussReaderWriter trussReader;
