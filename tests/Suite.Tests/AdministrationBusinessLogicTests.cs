@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Issue 76: the administration business controllers (part 137), the e-mail list of a contact,
+    // The administration business controllers (part 137), the e-mail list of a contact,
     // employee or facility.
     public sealed class AdministrationBusinessLogicTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Issue 76: the administration DACs (part 083). No SQL Server here: a database job runs up to
+    // The administration DACs (part 083). No SQL Server here: a database job runs up to
     // DatabaseFactoryWrapper.CreateDatabase, whose connection to a closed loopback port fails.
     public sealed class AdministrationDataAccessTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Issue 76: the administration entities (part 136) and their data access (part 083).
+    // The administration entities (part 136) and their data access (part 083).
     public sealed class AdministrationDataTests
     {
         // Message ids ----------------------------------------------------------------------------

@@ -13,7 +13,7 @@ using AutoFrameHelper = autoFrame::Daldaren.EntityManager.AutoFrameHelper;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 088 (ManagerAutoFrame.dll; issue 68): the fill-gap command's spacing checks, a new truss
+    /// Part 088 (ManagerAutoFrame.dll): the fill-gap command's spacing checks, a new truss
     /// against the parallel trusses already placed, and the side a gable or first truss is set to.
     /// </summary>
     public class AutoFrameHelperTests

@@ -14,7 +14,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// The BTL writer (part 174, issue 44). Its CreateOutput stops at the licence check, whose
+    /// The BTL writer (part 174). Its CreateOutput stops at the licence check, whose
     /// stand-in refuses; the other tests start behind it, at the validator and the file writer that
     /// CreateOutput runs next.
     /// </summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// UI.exe's bill of materials view (issue 161): a tab's layout, as its split container saves it.
+    /// UI.exe's bill of materials view: a tab's layout, as its split container saves it.
     /// </summary>
     public class BillOfMaterialsViewTests
     {

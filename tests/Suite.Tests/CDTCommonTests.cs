@@ -12,7 +12,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 015 (the CDT writers shared by the output plug-ins; issue 72): a floor panel written to
+    /// Part 015 (the CDT writers shared by the output plug-ins): a floor panel written to
     /// its .CDT file and the job's .WPS list, the decking nailed to the joist under it by 204's
     /// FloorFastenerHelper when a decking fastener tool is set.
     /// </summary>

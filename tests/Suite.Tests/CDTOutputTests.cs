@@ -16,7 +16,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// The CDT writer (part 176, issue 44): its file values, the validator that reads its
+    /// The CDT writer (part 176): its file values, the validator that reads its
     /// configuration and the licence check at the head of CreateOutput, whose stand-in refuses.
     /// </summary>
     public class CDTOutputTests

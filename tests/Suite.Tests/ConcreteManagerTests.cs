@@ -13,7 +13,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Parts 195 and 210 (Daldaren.EntityManager.Concrete.dll, the concrete add-in; issue 68): found in
+    /// Parts 195 and 210 (Daldaren.EntityManager.Concrete.dll, the concrete add-in): found in
     /// Addins/ by its [Entity] manager, and the concrete pad's solid. The add-in is referenced under an
     /// alias: its manager's namespace EntityManagers would hide the ServiceInterfaces class of that name.
     /// </summary>

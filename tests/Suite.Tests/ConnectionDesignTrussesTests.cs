@@ -8,7 +8,7 @@ using ExternalConnectionType = LormeNix.Defaults.ExternalConnectionType;
 
 namespace Suite.Tests
 {
-    // Part 108: the truss side of the connection design (issue 71).
+    // Part 108: the truss side of the connection design.
     public class ConnectionDesignTrussesTests
     {
         public ConnectionDesignTrussesTests()

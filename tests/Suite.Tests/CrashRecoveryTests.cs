@@ -14,7 +14,7 @@ using LSId = Daldaren.LocalizedStrings.Strings.ID;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 324 (ServiceManager.dll; issue 63): the crash recovery of the service manager.
+    /// Part 324 (ServiceManager.dll): the crash recovery of the service manager.
     /// </summary>
     public class CrashRecoveryTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Daldaren entity kinds (issue 67): the web-bracing legend list (part 199, EntityMaterialList.dll),
+    // Daldaren entity kinds: the web-bracing legend list (part 199, EntityMaterialList.dll),
     // the CAD interface (part 192, EntityCADInterface.dll) and the CAD prism (part 193, EntityCADTool.dll).
     public sealed class DaldarenEntityKindsTests
     {

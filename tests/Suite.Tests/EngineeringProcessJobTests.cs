@@ -136,7 +136,7 @@ namespace Suite.Tests
             Assert.Equal(new[] { 106f, 4f }, new[] { inAxis.Location.X, inAxis.Location.Y }.Select(x => (float)Math.Round(x, 3)));
         }
 
-        // Issue 127: a member without its material (its heights can't be read) stops none of the
+        // A member without its material (its heights can't be read) stops none of the
         // job's other connections: the concrete beam still bears on its pier.
         [Fact]
         public void A_member_without_a_material_leaves_the_jobs_other_connections_to_be_found()

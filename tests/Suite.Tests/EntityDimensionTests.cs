@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // The dimension entities (part 196, EntityDimension.dll; issue 62).
+    // The dimension entities (part 196, EntityDimension.dll).
     public sealed class EntityDimensionTests
     {
         private static DimensionEntity Dimension(Point3D start, Point3D end, Point3D lineLocation)

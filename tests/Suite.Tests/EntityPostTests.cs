@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // The adjustable post's top plate (part 200, EntityPost.dll; issue 67).
+    // The adjustable post's top plate (part 200, EntityPost.dll).
     public sealed class EntityPostTests
     {
         // A label as a labeller attaches it: an entity with a name and a text.

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 323's fabrication view helper (issue 116): a connection's 3D geometry clipped to a
+    // Part 323's fabrication view helper: a connection's 3D geometry clipped to a
     // member's 3D bounds (Daldaren.Shared.Graphics' clipper) and projected on the member's front
     // view, as the helper's connection data measures a meeting.
     public class FabricationViewHelperTests

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 006 (in EntityFloorContainer.dll): issue 62 names no job of the floor truss's own; these
+    // Part 006 (in EntityFloorContainer.dll): the floor truss has no job of its own; these
     // test the rules its floor's jobs rest on: which truss of a key is extended, and the end details
     // of a truss (two top chord end details at one end become one covering both), and the short
     // end verticals a key's overlap gives both its halves.

@@ -36,7 +36,7 @@ namespace Suite.Tests
             Assert.True(record.AnyFixingPassedDesign);
         }
 
-        // Issue 127: a girder of no plies has no thickness, and the hanger's carrier refuses it.
+        // A girder of no plies has no thickness, and the hanger's carrier refuses it.
         [Fact]
         public void AGirderOfNoPliesIsRefusedByTheCarriersThicknessCheck()
         {

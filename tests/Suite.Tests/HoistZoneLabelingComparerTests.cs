@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 324's hoist zone labelling comparer (issue 116): trusses told apart for labelling by the
+    // Part 324's hoist zone labelling comparer: trusses told apart for labelling by the
     // hoist zones that break their trusses out into a labelling group of their own.
     public class HoistZoneLabelingComparerTests
     {

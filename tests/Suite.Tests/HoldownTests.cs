@@ -9,7 +9,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 197 (the wall holdown, built into EntityWoodWall.dll with part 204; issue 67): a copy, as
+    /// Part 197 (the wall holdown, built into EntityWoodWall.dll with part 204): a copy, as
     /// the modify commands make it, gets its own properties, and a source without labels gives none.
     /// A new holdown's settings read the material database, which is not here: the source holdown is
     /// put together from its parts.

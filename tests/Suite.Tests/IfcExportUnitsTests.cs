@@ -36,7 +36,7 @@ namespace Suite.Tests
             Assert.All(names, name => Assert.Contains(name, text));
         }
 
-        // Issue 127: square and cubic inches are converted from square and cubic millimetres, not
+        // Square and cubic inches are converted from square and cubic millimetres, not
         // from millimetres of length.
         [Fact]
         public void The_imperial_area_and_volume_units_are_measured_in_square_and_cubic_millimetres()

@@ -32,7 +32,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 324's job engine (issue 115): jobs made, saved, opened and closed through the services
+    /// Part 324's job engine: jobs made, saved, opened and closed through the services
     /// that UI.exe gets from ServiceManager.dll, their portals, managers and views.
     /// </summary>
     public class JobEngineTests : JobServicesTests
@@ -223,7 +223,7 @@ namespace Suite.Tests
             Assert.Empty(((JobBase)jobPortal.Job).JobPortals);
         }
 
-        // A seals run whose mapping file is cut short (issue 161): its trusses are sealed under no
+        // A seals run whose mapping file is cut short: its trusses are sealed under no
         // PNumber and its output takes the default scheme, so the run goes on and closes the job.
         [Fact]
         public void ASealsRunWhoseMappingFileIsCutShortSealsAndOutputsUnderTheDefaultScheme()

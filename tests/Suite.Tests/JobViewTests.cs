@@ -26,7 +26,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// A job's views in the main window as the start makes it (issue 134): the ribbon, the hover
+    /// A job's views in the main window as the start makes it: the ribbon, the hover
     /// info, a click's selection and the zoom to the selection of a new job's plan view, and a job
     /// file dropped on the window.
     /// </summary>
@@ -68,7 +68,7 @@ namespace Suite.Tests
             typeof(DrawingView).GetMethod("OnMouseUp", Hidden).Invoke(view, new object[] { click });
         }
 
-        // The window idles over a new job's plan view, which holds nothing (issue 143): the view paints
+        // The window idles over a new job's plan view, which holds nothing: the view paints
         // its origin point, a marker OriginPointSize about the origin, and takes the window's presses
         // and keys: a click reaches the concrete input started in it, and Escape pressed in it ends it.
         [Fact]
@@ -95,7 +95,7 @@ namespace Suite.Tests
         }
 
         // The concrete input in a new job's plan view, set to the rectangle input, takes two clicks
-        // in the view (issue 143): the pad's corners are the world points that the view's transforms
+        // in the view: the pad's corners are the world points that the view's transforms
         // draw at the pixels clicked (Mono's graphics map no point themselves).
         [Fact]
         public void ClicksInThePlanViewLandWhereTheViewDrawsThem()
@@ -170,7 +170,7 @@ namespace Suite.Tests
             });
         }
 
-        // The plan zoomed in, a right press in it through the view's own mouse events (issue 151):
+        // The plan zoomed in, a right press in it through the view's own mouse events:
         // the view's menu opens once, listing its View menu's zoom commands that can be used now, and
         // its Best Fit fits the plan to the pad again.
         [Fact]
@@ -201,7 +201,7 @@ namespace Suite.Tests
             });
         }
 
-        // Issue 148's job: a new job's pads (0,0)-(20,10) and (30,0)-(50,10), then the window idles 2 s.
+        // A new job's pads (0,0)-(20,10) and (30,0)-(50,10), then the window idles 2 s.
         // Its plan's pan/zoom picture draws the pads' 6 ft labels at 160 pixels a foot, a font Mono's
         // graphics had asked too large of FreeType, after which every paint failed. The plan draws
         // both labels, and the window's thread raises nothing.
@@ -271,7 +271,7 @@ namespace Suite.Tests
         }
 
         // With no command running, the user clicks one pad's edge in the plan, then the other's, then
-        // empty ground (issue 139, item 2): the pad clicked alone is selected, then none is.
+        // empty ground: the pad clicked alone is selected, then none is.
         [Fact]
         public void AClickInThePlanSelectsThePadItIsOnAlone()
         {
@@ -319,7 +319,7 @@ namespace Suite.Tests
             }
         }
 
-        // A job of two pads, the window idling (issue 149): the job tree lists the job's level and,
+        // A job of two pads, the window idling: the job tree lists the job's level and,
         // under it, the pads by their names; with no command running, a click on a pad's node
         // selects that pad alone, the tree highlights its node alone and the plan draws it (its
         // half of the plan) in the selection color; Zoom to Selection is enabled. A press on empty
@@ -362,7 +362,7 @@ namespace Suite.Tests
             });
         }
 
-        // An MXF file's wall imported into a new job behind the licence (issue 149), by the job's 3D
+        // An MXF file's wall imported into a new job behind the licence, by the job's 3D
         // trace manager as the program runs its import once the licence allows it, the file dialog
         // answered with the file: the job tree lists the trace by its name; a click on its node
         // selects it, and the trace tab shows Convert trace objects enabled.
@@ -443,7 +443,7 @@ namespace Suite.Tests
         }
 
         // With the job's plan view active, the Views tab's 3D View button (the View menu's command of
-        // the renderer beside the program, issue 144, item 1): its click opens a 3D view of the job in
+        // the renderer beside the program): its click opens a 3D view of the job in
         // a window of its own and ends; that window's View3D tab has the camera buttons enabled, and
         // Rotate Camera Up turns the view's camera.
         [Fact]
@@ -477,7 +477,7 @@ namespace Suite.Tests
             });
         }
 
-        // In the job's 3D view, opened by its button (issue 144, item 3), the Concrete tab's button
+        // In the job's 3D view, opened by its button, the Concrete tab's button
         // starts the concrete input; set to the rectangle input, it takes two presses through the
         // view's own mouse events: the pad's corners are the world points that the view's camera
         // shows at the pixels pressed, and the plan view draws the pad at its next idle.
@@ -522,7 +522,7 @@ namespace Suite.Tests
             });
         }
 
-        // Issue 148: in a new job's 3D view, opened beside its plan and brought to the front by its tab,
+        // In a new job's 3D view, opened beside its plan and brought to the front by its tab,
         // the Concrete tab's button starts the concrete input, set to the rectangle input. Two presses
         // through the view's own mouse events give a pad, and Escape through the view's own key event
         // (whose input has no point) ends the command. Escape again, with no command running, in the
@@ -570,7 +570,7 @@ namespace Suite.Tests
             return tab;
         }
 
-        // The window made its ribbon as it started, before any job (issue 144, item 2). In a new job's
+        // The window made its ribbon as it started, before any job. In a new job's
         // plan, the trace tab has its button, shown only while a 3D trace is selected, and the truss
         // tab is hidden; in a gable truss's elevation, the truss tab has its three buttons, of which
         // the dado cuts' is enabled (the strongback's shows under the HSM configuration, the gusset
@@ -623,7 +623,7 @@ namespace Suite.Tests
             });
         }
 
-        // A saved job with two pads opened in the window, its plan idled (issue 150): the plan's own
+        // A saved job with two pads opened in the window, its plan idled: the plan's own
         // wheel event, three steps forward with the mouse on a pad's corner, zooms in about it (the
         // corner stays under the mouse), and three steps back zoom out again.
         [Fact]

@@ -18,7 +18,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// The job's label manager (Daldaren.LabelingServices.dll, issue 115's first job): a concrete pad
+    /// The job's label manager (Daldaren.LabelingServices.dll): a concrete pad
     /// drawn with the concrete manager's input command in a new job is labelled through it, saved
     /// with the job and opened again; and the label rules the pad rests on.
     /// </summary>

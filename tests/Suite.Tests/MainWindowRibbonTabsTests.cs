@@ -142,7 +142,7 @@ namespace Suite.Tests
         }
 
         // Tools > Customize Ribbons, its dialog made as CommandInterface.OnCustomizeRibbon makes it, on
-        // a layout whose Window tab has a tip (issue 161): a button removed after the custom ribbon was
+        // a layout whose Window tab has a tip: a button removed after the custom ribbon was
         // searched and the search cleared is gone from the ribbon the dialog saves, and the tip stays.
         [Fact]
         public void TheCustomizedRibbonKeepsAnEditMadeAfterASearchAndATabsTip()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Issue 77: Management's common shell services and helpers (part 150).
+    // Management's common shell services and helpers (part 150).
     public sealed class ManagementCommonUITests
     {
         private static readonly Guid A = new Guid("00000000-0000-0000-0000-00000000000a");

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Issue 76: the management data upgrader (part 151). No SQL Server here: the upgrade runs up to
+    // The management data upgrader (part 151). No SQL Server here: the upgrade runs up to
     // its first server call, the data version read, whose connection to a closed loopback port fails.
     public sealed class ManagementDataUpdaterTests
     {

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Issue 77: the project models and their contexts (parts 155 and 017). No SQL Server here: a
+    // The project models and their contexts (parts 155 and 017). No SQL Server here: a
     // context stops when Entity Framework first opens its connection (for the server's version),
     // at a closed loopback port.
     public sealed class ManagementProjectsEntityTests : IDisposable

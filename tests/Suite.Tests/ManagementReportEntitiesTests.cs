@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Issue 78: the management report data items (part 119).
+    // The management report data items (part 119).
     public sealed class ManagementReportEntitiesTests
     {
         [Fact]
@@ -49,7 +49,7 @@ namespace Suite.Tests
         }
     }
 
-    // Issue 78: the report engine's Management data provider (part 044).
+    // The report engine's Management data provider (part 044).
     public sealed class ManagementOutputDataProviderTests
     {
         private const string ProviderFile = "LormeNix.Management.Reporting.ManagementOutputDataProvider.dll";

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // The material lists' web-bracing code order (part 211, ManagerMaterialList.dll; issue 68).
+    // The material lists' web-bracing code order (part 211, ManagerMaterialList.dll).
     public sealed class ManagerMaterialListTests
     {
         [Fact]

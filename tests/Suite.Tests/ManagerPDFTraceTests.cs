@@ -10,7 +10,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 212 (ManagerPDFTrace.dll; issue 68): the PDF trace manager's commands, registered and run
+    /// Part 212 (ManagerPDFTrace.dll): the PDF trace manager's commands, registered and run
     /// as the program runs them.
     /// </summary>
     public class ManagerPDFTraceTests

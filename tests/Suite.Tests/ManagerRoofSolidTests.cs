@@ -10,7 +10,7 @@ using ShippingLengthValidator = Daldaren.EntityManager.ShippingLengthValidator;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 024 (ManagerRoofSolid.dll; issue 63): the roof fascia helpers and the shipping length check.
+    /// Part 024 (ManagerRoofSolid.dll): the roof fascia helpers and the shipping length check.
     /// </summary>
     public class ManagerRoofSolidTests
     {

@@ -12,7 +12,7 @@ namespace Suite.Tests
 {
     /// <summary>
     /// The materials of part 328 as the design selections, the lumber settings and saved data
-    /// keep them (issue 175).
+    /// keep them.
     /// </summary>
     public sealed partial class MaterialCategoryMaskTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 047 (LormeNix.Integration.Nimbus.Manager.dll; issue 65): the cloud manager, found in its
+    /// Part 047 (LormeNix.Integration.Nimbus.Manager.dll): the cloud manager, found in its
     /// assembly as the program finds entity managers and started on a job. The licence stand-in
     /// refuses the cloud integration.
     /// </summary>

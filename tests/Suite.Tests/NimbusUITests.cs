@@ -14,7 +14,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 092 (LormeNix.Integration.Nimbus.UI.dll; issue 65): the cloud browser panel, a Windows Forms
+    /// Part 092 (LormeNix.Integration.Nimbus.UI.dll): the cloud browser panel, a Windows Forms
     /// control under the run's X display, and the portal messages it hands to its commands.
     /// </summary>
     public class NimbusUITests

@@ -172,7 +172,7 @@ namespace Suite.Tests
     }
 
     /// <summary>
-    /// Part 324's dado cuts command on a designed truss of a job (issue 116): a click on a chord's
+    /// Part 324's dado cuts command on a designed truss of a job: a click on a chord's
     /// outline adds a cut through the design engine's command, and the truss design manager adds
     /// its entity to the truss, drawn in the truss's elevation.
     /// </summary>

@@ -23,7 +23,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 324's option review grid command (issue 116), run from the commands the job's portal
+    /// Part 324's option review grid command, run from the commands the job's portal
     /// gives the main window: the options the user picks are each made active in turn and laid out
     /// in the job's review grid, each drawn as the job is with it; the active option stays active.
     /// </summary>

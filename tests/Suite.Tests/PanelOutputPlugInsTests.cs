@@ -14,7 +14,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Parts 103 (CDT), 058 (Virtek PNL) and 171 (Weinmann WUP), the panel output mirrors (issue 72),
+    /// Parts 103 (CDT), 058 (Virtek PNL) and 171 (Weinmann WUP), the panel output mirrors,
     /// as part 020's Output menu finds them beside the program; 021's board contact rules; the floor
     /// panels' WUP file as 171 writes it through the shared file assembler.
     /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 172, the panel reports launcher (issue 75): the reporting mirror as the program finds it
+    /// Part 172, the panel reports launcher: the reporting mirror as the program finds it
     /// beside itself, and what it answers before any run. It holds no licence check of its own (its
     /// OCMAccessComponentID is for the host's check around DoMirror), so these answers stand
     /// unlicensed; DoMirror opens the WPF viewer and is not run here.

@@ -13,7 +13,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// The production output plug-ins (issue 44): the shared geometry and records, and the XML
+    /// The production output plug-ins: the shared geometry and records, and the XML
     /// layout, CDT, WUP and BTL writers. Each writer's CreateOutput stops at the licence check, whose
     /// stand-in refuses; the tests start behind it, at the parts each writer runs next.
     /// </summary>

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Issue 76: the project management business controllers (part 180).
+    // The project management business controllers (part 180).
     public sealed class ProjectManagementBusinessLogicTests
     {
         // Option name ----------------------------------------------------------------------------

@@ -7,7 +7,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 323's RenreRioManager (issue 72): the mirrors (output plug-ins) that part 020's Output
+    /// Part 323's RenreRioManager: the mirrors (output plug-ins) that part 020's Output
     /// menu lists, found in the plug-in assemblies of the suite's folder.
     /// </summary>
     public class RenreRioManagerTests

@@ -69,7 +69,7 @@ namespace Suite.Tests
             }
         }
 
-        // Issue 181: a clashing block name keeps its key free of illegal characters, and the merged
+        // A clashing block name keeps its key free of illegal characters, and the merged
         // code follows blocks added after it was read and is not doubled by a second merge.
         [Fact]
         public void MergedBlockCodeIsKeyedCleanAndRebuiltOnce()
@@ -84,7 +84,7 @@ namespace Suite.Tests
             Assert.Equal(merged, merger.GetOutput());
         }
 
-        // Issue 181: a margin flag set through its property is in the setting names and the hash,
+        // A margin flag set through its property is in the setting names and the hash,
         // and an empty floating block in a saved report does not take its sibling's offsets.
         [Fact]
         public void MarginFlagsAndEmptyFloatingBlocksReadAsSaved()

@@ -19,7 +19,7 @@ namespace Suite.Tests
             }
         }
 
-        // Issue 127: the width of a generic fascia set twice, as its property grid sets it: each new
+        // The width of a generic fascia set twice, as its property grid sets it: each new
         // generic material keeps the depth and the weight of the one it replaces.
         [Fact]
         public void AGenericFasciasWidthSetTwiceKeepsItsDepthAndWeight()
@@ -37,7 +37,7 @@ namespace Suite.Tests
             Assert.Equal(new[] { 1f, 7.25f, 12f }, new[] { material.ActualWidth, material.ActualDepth, material.ProductWeight });
         }
 
-        // Issue 181: a fascia's copy keeps the orientation and alignment it was given.
+        // A fascia's copy keeps the orientation and alignment it was given.
         [Fact]
         public void ACopiedFasciaKeepsItsOrientationAndAlignment()
         {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 323's search-and-view rows of a connector assembly (ModelDataAssembly, issue 116): the
+    /// Part 323's search-and-view rows of a connector assembly (ModelDataAssembly): the
     /// grid's columns come from the row's attributes, as part 020's group control asks the presenter
     /// for them, and a row tells its grid of a changed value only.
     /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// UI.exe's search-and-view properties (issue 161): the dialog's custom groups and the dockable
+    /// UI.exe's search-and-view properties: the dialog's custom groups and the dockable
     /// views made from them.
     /// </summary>
     public class SearchAndViewPropertiesTests

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // The service manager (part 324, ServiceManager.dll; issue 63).
+    // The service manager (part 324, ServiceManager.dll).
     public sealed class ServiceManagerTests
     {
         // A change record of another kind than the service manager's own node.

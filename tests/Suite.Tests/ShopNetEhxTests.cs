@@ -6,7 +6,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 283 (the ShopNet EHX output mirror; issue 72): the licence stand-in refuses it, so it has
+    /// Part 283 (the ShopNet EHX output mirror): the licence stand-in refuses it, so it has
     /// no menu place and its run stops at the check; behind it, a board's element, where a
     /// placeholder part (888) leaves out its cutting values.
     /// </summary>

@@ -19,7 +19,7 @@ using LS = Daldaren.LocalizedStrings.Strings;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Issue 118: the texts of part 328's string table (Daldaren.StringID.resx) and of part 119's
+    /// The texts of part 328's string table (Daldaren.StringID.resx) and of part 119's
     /// Resources.resx that the code reads.
     /// </summary>
     public class StringTextsTests
@@ -79,7 +79,7 @@ namespace Suite.Tests
             Assert.Equal("ifc", new IFCExporter().SupportedFileExtension);
         }
 
-        // Issue 127: texts that were made from their ids' names.
+        // Texts that were made from their ids' names.
         [Fact]
         public void APostCategoryAndAnErrorTitleReadAsWords()
         {

@@ -12,7 +12,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 329 (OfsOutputDataProvider.dll; issue 64): a report's alphanumeric sort of its items by
+    /// Part 329 (OfsOutputDataProvider.dll): a report's alphanumeric sort of its items by
     /// entity name, shorter numbers first; and the report data sets of part 186, which the provider
     /// finds beside it by file name and answers a report's "select ... from" command with.
     /// </summary>

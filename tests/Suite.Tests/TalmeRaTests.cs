@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 029, the TalmeRa web API client (issue 65).
+    // Part 029, the TalmeRa web API client.
     public class TalmeRaTests
     {
         [Fact]

@@ -22,8 +22,7 @@ namespace Suite.Tests
 {
     /// <summary>
     /// Window > Visibility switches of the main window (020's WindowVisibilityManager and switch
-    /// panel) on a job's plan view: the switches of its pads' lines, which its job keeps as schemes
-    /// (issue 134, item 4; issue 138, item 2).
+    /// panel) on a job's plan view: the switches of its pads' lines, which its job keeps as schemes.
     /// </summary>
     public class VisibilitySwitchSchemeTests : JobServicesTests
     {
@@ -122,7 +121,7 @@ namespace Suite.Tests
             });
         }
 
-        // Issue 158: the pad's lines switched off by their boxes clear Lines; a click on Lines' box
+        // The pad's lines switched off by their boxes clear Lines; a click on Lines' box
         // checks them with it, in the tree and in the view's switch data, so a click on Concrete's box
         // (the label's line) then hides the labels alone (before, the lines under Lines stayed off,
         // and Concrete lines, off, took the label with it).
@@ -142,7 +141,7 @@ namespace Suite.Tests
             });
         }
 
-        // Issue 155: the window activated, a new job's pad drawn through the concrete input with the
+        // The window activated, a new job's pad drawn through the concrete input with the
         // plan's own presses, the window idling: the switch tree lists the pad's lines (the 3D view
         // beside the plan, updating at the same idle, took them out of the plan's tree).
         [Fact]

@@ -19,7 +19,7 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// The WUP writer (part 177, issue 44). CreateOutput stops at the licence check, whose stand-in
+    /// The WUP writer (part 177). CreateOutput stops at the licence check, whose stand-in
     /// refuses; the tests start behind it, with the validator and the job the writer runs next.
     /// </summary>
     public class WUPOutputTests
