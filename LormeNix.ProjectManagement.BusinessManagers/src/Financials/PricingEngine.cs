@@ -1135,7 +1135,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
             if (field == PricingFields.LaborCost || field == PricingFields.FreightCost || field == PricingFields.Markup)
             {
                 Func<Pricing, decimal> read = field == PricingFields.LaborCost ? (p => p.LaborCost)
-                    : field == PricingFields.FreightCost ? (Func<Pricing, decimal>)(p => p.DeliveryCost) : (p => p.Markup);
+                    : field == PricingFields.FreightCost ? (p => p.DeliveryCost) : (p => p.Markup);
                 decimal current = items.Sum(i => read(GetOrCreatePricing(i)) * Quantity(i));
                 decimal quantities = items.Sum(Quantity);
                 foreach (Item item in items)
@@ -1189,16 +1189,16 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
                 case PricingFields.PricePerArea:
                 case PricingFields.PricePerAreaMeasurement:
                 case PricingFields.PricePerTotalSquare:
-                    return measures == null ? (decimal?)null : value * (decimal)measures.EstimatedArea;
+                    return measures == null ? null : value * (decimal)measures.EstimatedArea;
                 case PricingFields.ContractPricePerLinealLength:
                 case PricingFields.PricePerLinealLength:
                 case PricingFields.PricePerLinealMeasurement:
-                    return measures == null ? (decimal?)null : value * (decimal)measures.EstimatedLinealLength;
+                    return measures == null ? null : value * (decimal)measures.EstimatedLinealLength;
                 case PricingFields.ContractPricePerNominalVolume:
                 case PricingFields.PricePerNominalVolume:
                 case PricingFields.PricePerNominalMeasurement:
                 case PricingFields.PricePerTotalVolume:
-                    return measures == null ? (decimal?)null : value * (decimal)measures.EstimatedNominalVolume;
+                    return measures == null ? null : value * (decimal)measures.EstimatedNominalVolume;
                 default:
                     return null;
             }

@@ -231,7 +231,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
             string fullReference = group.Reference;
             string value = sequenceNumber;
             BrokenRule brokenRule = numberingSystemManagerBC.GenerateReferenceNumberForGroup(numberingSystem, project.Facility, customer, salesPerson,
-                project.Id, isProjectGroup ? (Guid?)null : orderTransaction?.Id, isProjectGroup ? null : structure?.Id,
+                project.Id, isProjectGroup ? null : orderTransaction?.Id, isProjectGroup ? null : structure?.Id,
                 project.Reference, orderTransaction?.Reference, structure?.Reference, false, ref fullReference, ref value);
             group.Reference = fullReference;
             sequenceNumber = value;
@@ -374,7 +374,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
 
             var bandingPack = (BandingPack)GroupBC.CreateGroupByParent(structure, GroupType.BandingPack);
             bandingPack.Reference = name?.Trim();
-            AddGroupToParent(bandingPack, parentGroup is StructureDeliveryGroup ? (BaseEntity)parentGroup : structure);
+            AddGroupToParent(bandingPack, parentGroup is StructureDeliveryGroup ? parentGroup : structure);
             return bandingPack;
         }
 

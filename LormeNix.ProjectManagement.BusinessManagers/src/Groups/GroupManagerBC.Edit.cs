@@ -107,7 +107,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
                     }
                     break;
                 case StructureDeliveryGroup deliveryGroup:
-                    groups = (IList)deliveryGroup.GroupItems;
+                    groups = deliveryGroup.GroupItems;
                     break;
                 case Project project:
                     switch (group)

@@ -64,7 +64,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
                 var productionGroup = new StructureProductionGroup
                 {
                     Reference = sortedGroup.WorkstationName,
-                    WorkStationsId = sortedGroup.WorkstationId == Guid.Empty ? (Guid?)null : sortedGroup.WorkstationId,
+                    WorkStationsId = sortedGroup.WorkstationId == Guid.Empty ? null : sortedGroup.WorkstationId,
                     GroupContainerId = structure.Id,
                     GroupContainerDbId = structure.DatabaseId.GetValueOrDefault(),
                     ItemOrder = order++

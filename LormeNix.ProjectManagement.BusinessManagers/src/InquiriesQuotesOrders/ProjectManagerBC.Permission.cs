@@ -15,7 +15,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         /// </summary>
         public void GetPermission(Project project, out Guid? permissionFacilityId)
         {
-            permissionFacilityId = project == null || project.FacilityId == Guid.Empty ? (Guid?)null : project.FacilityId;
+            permissionFacilityId = project == null || project.FacilityId == Guid.Empty ? null : project.FacilityId;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
             }
 
             JobSiteInfo jobSiteInfo = ManagerBCMapper.Instance.GetManagerBC<JobSiteInfoManagerBC, JobSiteInfo>()
-                .Get(structure.JobSiteInfoId, structure.JobSiteInfoDbId == 0 ? (long?)null : structure.JobSiteInfoDbId);
+                .Get(structure.JobSiteInfoId, structure.JobSiteInfoDbId == 0 ? null : structure.JobSiteInfoDbId);
             if (jobSiteInfo != null)
             {
                 structure.JobSiteInfo = jobSiteInfo;

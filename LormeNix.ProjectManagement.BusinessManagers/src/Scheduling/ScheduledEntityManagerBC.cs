@@ -140,7 +140,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
             }
 
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<IEnumerable<(long DatabaseId, string OwnerReference)>, ScheduledEntity>(
-                ScheduledEntityBC.CustomFunction.GetOwnerReferencesByIds, ownerType, (IEnumerable<long>)ids)
+                ScheduledEntityBC.CustomFunction.GetOwnerReferencesByIds, ownerType, ids)
                 ?.Select(owner => (owner.DatabaseId, owner.OwnerReference)).ToList() ?? new List<(long, string)>();
         }
 

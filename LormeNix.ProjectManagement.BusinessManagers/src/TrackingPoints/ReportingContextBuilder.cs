@@ -51,7 +51,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
                 case BusinessObjectType.StructureProductionGroup:
                     return DataContextType.ProductionGroup;
                 default:
-                    return Enum.TryParse(businessObjectType.ToString(), out DataContextType contextType) ? contextType : (DataContextType?)null;
+                    return Enum.TryParse(businessObjectType.ToString(), out DataContextType contextType) ? contextType : null;
             }
         }
     }

@@ -156,7 +156,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
         private List<TrackingPoint> MoveStoredDependents(TrackingPoint independentTrackingPoint)
         {
             var moved = new List<TrackingPoint>();
-            long? structureDbId = independentTrackingPoint.OwnerType == BusinessObjectType.Structure ? (long?)independentTrackingPoint.OwnerDbId : null;
+            long? structureDbId = independentTrackingPoint.OwnerType == BusinessObjectType.Structure ? independentTrackingPoint.OwnerDbId : null;
             var visited = new HashSet<Guid> { independentTrackingPoint.Id };
             var pending = new Queue<TrackingPoint>();
             pending.Enqueue(independentTrackingPoint);

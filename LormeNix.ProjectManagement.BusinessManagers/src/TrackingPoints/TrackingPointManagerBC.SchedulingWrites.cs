@@ -165,7 +165,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
             }
 
             List<BrokenRule> brokenRules = TransactionManager.DefaultInstance.ExecuteCustomFunction<List<BrokenRule>, TrackingPoint>(
-                TrackingPointBC.CustomFunction.CreateAuditHistoryForTrackingPoints, (IEnumerable<TrackingPoint>)stored);
+                TrackingPointBC.CustomFunction.CreateAuditHistoryForTrackingPoints, stored);
             return brokenRules == null || !brokenRules.Any();
         }
 
@@ -177,8 +177,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
         private bool StoreWithScheduling(TrackingPoint trackingPoint, Guid? calendarIdToExclude, Guid? workStationId)
         {
             IList<BrokenRule> brokenRules = TransactionManager.DefaultInstance.ExecuteCustomFunction<IList<BrokenRule>, TrackingPoint>(
-                TrackingPointBC.CustomFunction.UpdateTrackingPoint, (IEnumerable<TrackingPoint>)new[] { trackingPoint }, calendarIdToExclude,
-                (IEnumerable<Guid?>)new[] { workStationId }, (IEnumerable<Guid>)new[] { Guid.Empty });
+                TrackingPointBC.CustomFunction.UpdateTrackingPoint, new[] { trackingPoint }, calendarIdToExclude,
+                new[] { workStationId }, new[] { Guid.Empty });
             return brokenRules == null || !brokenRules.Any();
         }
     }

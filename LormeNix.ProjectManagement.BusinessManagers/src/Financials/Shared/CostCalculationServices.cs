@@ -135,7 +135,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared
         {
             return transaction is OrderTransaction orderTransaction
                 ? new DeliveryCostCalculator(orderTransaction)
-                : (IDeliveryCostCalculator)new PriceableDeliveryCostCalculator(transaction);
+                : new PriceableDeliveryCostCalculator(transaction);
         }
     }
 }
