@@ -4,7 +4,7 @@ namespace Daldaren.Entity
     /// What lies along a wall between two x (wall components, and the entities that shift in the
     /// wall): one declaration that both contracts take, so a junction (both a component and shifted
     /// in its wall) gives its extents once. The callers name it IFindExtents (the drop-off and sill
-    /// dimensions of WoodWall.36).
+    /// dimensions of WoodWall_HeightDimensions).
     /// </summary>
     public interface IFindExtents
     {
