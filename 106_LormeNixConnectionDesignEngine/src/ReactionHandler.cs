@@ -77,10 +77,10 @@ namespace LormeNix.ConnectionDesign.Engine
 			//Project to both modes only when first check capacity mode is overall and
             //there is fixing reaction entry for both standard and overall mode 
 			CapacityCheckingMode capacityModes = DesignOptionsHandler.GetCapacityCheckingMode(options);
-            // PTS-21750 Check if standard design mode entry is present in Fixlist
+            // Check if standard design mode entry is present in Fixlist
 			bool checkStandard = capacityModes.HasFlag(CapacityCheckingMode.Single) && IsCapacityCheckingRequired(CapacityCheckingMode.Single, fixingAttributes.FixingId);
 
-            // PTS-21750 Check if overall mode entry is present in Fixlist
+            // Check if overall mode entry is present in Fixlist
             bool checkOverall = capacityModes.HasFlag(CapacityCheckingMode.Overall) && IsCapacityCheckingRequired(CapacityCheckingMode.Overall, fixingAttributes.FixingId);
 
             // When both modes apply to a single-construct connection, the options may allow the
@@ -211,7 +211,6 @@ namespace LormeNix.ConnectionDesign.Engine
                                 }                                
 							}
                             
-                            // PTS-21817          
                             if (!isReactionValid)
                             {
                                 // Reaction of MaxDownload Force, which has passed the checks might get pierced.
@@ -342,7 +341,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 {
                     foreach (EngineeredLoad load in connectionLoads)
                     {
-                        // PTS 37191 - Adjust the input forces, if the tolerance is in place before further processing
+                        // Adjust the input forces, if the tolerance is in place before further processing
                         if(_options.AllowValidateEngineeredLoadForceValues)
                             ConnectionDesignHelper.ValidateEngineeredLoadForceValues(load);
 
@@ -372,7 +371,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
 								// Design failure log will not be populated while creating reaction
 								// limits list. However, if failure valid check fails then all bets 
-								// are off and as a result failure log will be populated. -PTS 27480
+								// are off and as a result failure log will be populated.
 								if(failureLog != null)
 								{
 									if(reactionDesignData.FailureLog == null)
@@ -400,7 +399,6 @@ namespace LormeNix.ConnectionDesign.Engine
                                         }
                                     }
 
-                                    // PTS39669
                                     if (supporting == false && !CheckSideNailingRequirementsCA(hangerAttributes, fixingAttributes, reactionDesignData.Reaction))
                                     {
                                         DesignFailureLogUtilities.Add(reactionDesignData.FailureLog, HangerDesignStatus.FailSideNailingRequirements, capacityCheckingMode);
@@ -1251,7 +1249,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			// unchecked.
 			if (_options.UseGermanDesign && load.Duration <=1)
 			{
-				// Start PTS-21857: Consistency of Calculation method.
+				// Start: Consistency of Calculation method.
 				float girderWidth = _connectionAttributes.GirderDepth;
 				float hangerThickness = fixingAttributes.FixingDimensionData.OverallHeight;
 				float fixingOneDownLoad, fixingOneMaxDownLoad, width, maxWidth, topSlotReduction;
@@ -1313,7 +1311,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					if ((0.04f * topSlotReduction / 100) * loadFactorGermanCode < load.ForceDown)
 						return false;
 				}
-				// End PTS-21857
+				// End: Consistency of Calculation method.
 			}
 			return true;
 		}
@@ -2149,7 +2147,6 @@ namespace LormeNix.ConnectionDesign.Engine
 			lock (_penetrationCheckResultsLock)
 			{                
 				bool isSupporter = _connection.SupportingConstructs.Contains(connectionMember);
-				// PTS11095
                 originPoint = GetClosestActualOriginPoint(fixingAttributes, connectionMember.ConnectionLocation, isSupporter);
                 fastenerLocPoint = originPoint;
                 Tuple<EngineeredConstruct, Point2D, Guid, bool> key = new Tuple<EngineeredConstruct, Point2D, Guid, bool>(connectionMember, originPoint, connectorId, block);
@@ -2254,7 +2251,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				if (timberGroupList == null)
                     timberGroupList = new List<TimberGroupInfo>();
 
-                // PTS-24819: If no Element Member Material is not found then tockerGroup and MaterialType is taken directly from Construct.
+                // If no Element Member Material is not found then tockerGroup and MaterialType is taken directly from Construct.
                 // For Suite data, when EC is only passed Construct timber group will be used.
 				if (timberGroupList.Count == 0)
                     timberGroupList.Add(new TimberGroupInfo(construct.TimberGroup, construct.TimberGroupName, construct.MaterialType));
@@ -2336,11 +2333,11 @@ namespace LormeNix.ConnectionDesign.Engine
 			if(timberGroupInfoLst.Any() == false)
 			{
                 DataMaterialType constructMaterialType = construct.MaterialType;
-                // PTS34501 In Europe, the material type of Eurostud is reported as SP. 
+                // In Europe, the material type of Eurostud is reported as SP. 
 				if(designRegion==LormeNixRegion.EA)
 					constructMaterialType = ( (int)construct.MaterialType == 128 ? DataMaterialType.Regular : construct.MaterialType);
                 
-                // PTS-24819: Construct EC can be considered as member and material type is taken directly
+                // Construct EC can be considered as member and material type is taken directly
                 // For Suite data, when EC is only passed Construct timber group will be used.
                 TimberGroupInfo timberGroupInfo = new TimberGroupInfo(construct.TimberGroup, construct.TimberGroupName, constructMaterialType);
 				timberGroupInfoLst.Add(timberGroupInfo);
@@ -2464,7 +2461,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					// is allowed and UpliftBlock is larger. This sets IsBlockHeel on the fixing.
 					if (reactionAttributes.UpliftBlock > reactionAttributes.UpLift && allowBlocking)
 					{
-						// PTS 23577 - Take the limited uplift into account only if the BlockReducedHeel option is on.
+						// Take the limited uplift into account only if the BlockReducedHeel option is on.
 						failencurred = false;
 						fixingAttributes.IsBlockHeel = true;
 						if (load.ForceUp != null)
@@ -2631,7 +2628,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 // The angle between the two capacities is measured relative to the construct
                 // slope.
                 float angPriSec = (float)Math.Atan(loadDownUp / loadLat) - radianAngle;
-                //PTS 16039 - Formula corrected
+                //Formula corrected
                 double hanResLoadLB = (loadLat * loadDownUp) / (loadLat * Math.Sin(angPriSec) * Math.Sin(angPriSec) + (loadDownUp * Math.Cos(angPriSec) * Math.Cos(angPriSec)));
 
                 double? hankinsons = null;
@@ -2648,8 +2645,8 @@ namespace LormeNix.ConnectionDesign.Engine
                     // it is larger than the Hankinson capacity.
                     double resultant = Math.Sqrt((resL * resL) + (resM * resM));
 
-                    // PTS 26478 - Prevent divide by zero, which causes an exception
-                    // PTS 35571 - Considering Tolerance value to avoid NaNValue
+                    // Prevent divide by zero, which causes an exception
+                    // Considering Tolerance value to avoid NaNValue
                     float forceTolerance = DesignOptionsHandler.GetForceTolerance(_options);
                     // The interpolated capacity is floored at the force tolerance, so a zero
                     // capacity cannot produce NaN or infinity in the ratio.
@@ -2800,7 +2797,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     bool doesPenetrate = false;
                     Ring ring = keyValuePair.Key;
 
-                    //PTS 19027 : Decimal Coordinates cause problems with Nail Penetration Tests
+                    //Decimal Coordinates cause problems with Nail Penetration Tests
                     Polygon2D polygonLst = ToClockwisePolygon2D(ring);
 
                     // When blocking, every ring is treated as containing the point, so only the
@@ -2839,7 +2836,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         Point2D intersectPoint = new Point2D();
                                         bool intersects = Point2DUtils.IntersectLineLseg(out intersectPoint, colinearSegment.Start, colinearSegment.End, perpendicularLine);
 
-                                        // PTS-24805: Solution is for nail and not for bolt and anchors. Prevent unboxing with value null error.
+                                        // Solution is for nail and not for bolt and anchors. Prevent unboxing with value null error.
                                         if (intersects && LineSeg2DUtils.IsPointOnLseg(intersectPoint, colinearSegment, distTol))
                                         {
                                             isPierced = true;
@@ -2866,7 +2863,7 @@ namespace LormeNix.ConnectionDesign.Engine
             return result;
         }
 
-        //PTS 19027 : Decimal Coordinates cause problems with Nail Penetration Tests
+        //Decimal Coordinates cause problems with Nail Penetration Tests
         private Polygon2D ToClockwisePolygon2D(Ring ring)
         {
             Polygon2D polygon = null;
@@ -2908,7 +2905,6 @@ namespace LormeNix.ConnectionDesign.Engine
                         List<LineSeg2D> segementList2D = segmentMap[ring];
                         if (segementList2D != null && segementList2D.Count > 0)
                         {
-                            //PTS 17120 - 17296
                             List<LineSeg2D> eligibleSegementList2D = segementList2D.FindAll(x => LineSeg2DUtils.AreLsegsParallel(x, topSegment2D, distTol));
                             if (eligibleSegementList2D != null && eligibleSegementList2D.Count > 0)
                             {
@@ -2952,8 +2948,7 @@ namespace LormeNix.ConnectionDesign.Engine
             return polygonSegmentList;
         }
 
-        // PTS: 12895
-        // Equivalent origin point based on the config. JIRA 1658
+        // Equivalent origin point based on the config.
         // If origin point decided by config is same as before - No Issue.
         // If origin point for supporter is same as center but it is supported - No values for supported [closest valid option]
         // If origin point for supporter is not same as center / origin decided by config 
@@ -2973,7 +2968,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 float? nearLocDist = null;
                 foreach (Point2D centreLoc in possibleOriginList)
                 {
-                    // PTS 29112 : Valid only if distance is less than the plate width.
+                    // Valid only if distance is less than the plate width.
                     // Again just to ensure the closest nearby point.
                     float dist = Point2DUtils.GetDistPointPoint(connectionLocation, centreLoc);
                     // Only centre points closer than the overall fixing width are candidates, and
@@ -3147,13 +3142,11 @@ namespace LormeNix.ConnectionDesign.Engine
                                     {
                                         if (commonSegment.Start.Y > commonSegment.End.Y)
                                         {
-                                            // JIRA 1809
                                             sortedCommonSegment = new LineSeg2D(commonSegment.End, commonSegment.Start);
                                         }
                                     }
                                     else if (commonSegment.Start.X > commonSegment.End.X)
                                     {
-                                        // JIRA 1809
                                         sortedCommonSegment = new LineSeg2D(commonSegment.End, commonSegment.Start);
                                     }
                                     // PTS: 12896
