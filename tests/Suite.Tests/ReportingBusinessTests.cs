@@ -235,6 +235,23 @@ namespace Suite.Tests
             Assert.True(StagedFileDetails.ReadFromXml(doc.DocumentElement).IsPrintedPdfStream);
         }
 
+        // The seat ID comes back from a delivery job's XML; a seat element holding another object is refused.
+        [Fact]
+        public void AClientEnvironmentReadsBackItsSeatIdAndNoOtherObject()
+        {
+            var xml = new System.Text.StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(xml))
+            {
+                ClientEnvironment.WriteToXml(writer, new ClientEnvironment(Guid.NewGuid(), "seat 7", false));
+            }
+            var doc = new XmlDocument();
+            doc.LoadXml(xml.ToString());
+            Assert.Equal("seat 7", new ClientEnvironment(doc.DocumentElement).SeatId);
+
+            doc.DocumentElement["Me"].InnerText = Convert.ToBase64String(LormeNix.Foundation.Utilities.Serialization.SerializationHelper.ToBytes(new System.Collections.ArrayList { "seat 7" }));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => new ClientEnvironment(doc.DocumentElement));
+        }
+
         // Parameter values ------------------------------------------------------------------------
 
         [Fact]

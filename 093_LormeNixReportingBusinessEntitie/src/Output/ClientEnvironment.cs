@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 
 using LormeNix.Reporting.SystemHelper;
@@ -148,10 +150,22 @@ namespace LormeNix.Reporting.BusinessEntities.Output
 
         private static string ReadSeatIdFromXml(XmlNode node)
         {
-            // Convert binary content in the XML to bytes, then deserialise into the original objects.
-            var seatId = Foundation.Utilities.Serialization.SerializationHelper.ToObject(Convert.FromBase64String(node.InnerText)) as string;
+            // Convert binary content in the XML to bytes, then deserialise the seat ID string; the binder refuses any other type.
+            var formatter = new BinaryFormatter { Binder = new SeatIdSerializationBinder() };
+            var seatId = Foundation.Utilities.Serialization.SerializationHelper.ToObject(formatter, Convert.FromBase64String(node.InnerText)) as string;
 
             return seatId;
+        }
+
+        /// <summary>
+        /// Binds no type: the seat ID is written as a string, which the formatter reads without binding.
+        /// </summary>
+        private sealed class SeatIdSerializationBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                throw new SerializationException(string.Format(CultureInfo.InvariantCulture, "A seat ID holds no {0}.", typeName));
+            }
         }
         #endregion
     }
