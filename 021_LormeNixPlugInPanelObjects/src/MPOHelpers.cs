@@ -113,24 +113,24 @@ namespace LormeNix.PlugIn.PanelObjects
             // coordinates still counts as touching.
             if (JobUtils.AlmostEquals(r1.CoordXStart, r2.CoordXStop))
             {
-                // When r1's left edge meets r2's right edge their X ranges do not overlap, so in
-                // practice the shared Y range is what decides this case.
-                if (XOverlap(r1, r2) || YOverlap(r1, r2)) return true;
+                // When r1's left edge meets r2's right edge the shared Y range decides this case;
+                // X ranges that overlap by a rounding only say nothing of the Y positions.
+                if (YOverlap(r1, r2)) return true;
             }
             if (JobUtils.AlmostEquals(r2.CoordXStart, r1.CoordXStop))
             {
-                if (XOverlap(r1, r2) || YOverlap(r1, r2)) return true;
+                if (YOverlap(r1, r2)) return true;
             }
 
             // The top/bottom contact checks below rely on the X ranges overlapping for the same
             // reason.
             if (JobUtils.AlmostEquals(r2.CoordYStart, r1.CoordYStop))
             {
-                if (XOverlap(r1, r2) || YOverlap(r1, r2)) return true;
+                if (XOverlap(r1, r2)) return true;
             }
             if (JobUtils.AlmostEquals(r2.CoordYStop, r1.CoordYStart))
             {
-                if (XOverlap(r1, r2) || YOverlap(r1, r2)) return true;
+                if (XOverlap(r1, r2)) return true;
             }
             return false;
         }
@@ -218,20 +218,20 @@ namespace LormeNix.PlugIn.PanelObjects
 
                 if (JobUtils.AlmostEquals(bt.CoordXStart, b.CoordXStop))
                 {
-                    if (XOverlap(b, bt) || YOverlap(b, bt)) return true;
+                    if (YOverlap(b, bt)) return true;
                 }
 
                 if (JobUtils.AlmostEquals(bt.CoordXStop, b.CoordXStart))
                 {
-                    if (XOverlap(b, bt) || YOverlap(b, bt)) return true;
+                    if (YOverlap(b, bt)) return true;
                 }
                 if (JobUtils.AlmostEquals(bt.CoordYStart, b.CoordYStop))
                 {
-                    if (XOverlap(b, bt) || YOverlap(b, bt)) return true;
+                    if (XOverlap(b, bt)) return true;
                 }
                 if (JobUtils.AlmostEquals(bt.CoordYStop, b.CoordYStart))
                 {
-                    if (XOverlap(b, bt) || YOverlap(b, bt)) return true;
+                    if (XOverlap(b, bt)) return true;
                 }
             }
 

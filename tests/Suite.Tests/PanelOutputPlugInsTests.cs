@@ -54,6 +54,16 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void BoardsWhoseEdgesMeetWithinRoundingTouchOnlyWithASharedRange()
+        {
+            var stud = new BoardObj { CoordXStop = 1.5f, CoordYStop = 92 };
+            // Its left edge sits a rounding inside the stud's right edge, but it lies wholly above it.
+            var above = new BoardObj { CoordXStart = 1.499f, CoordXStop = 3, CoordYStart = 100, CoordYStop = 192 };
+
+            Assert.False(MPOHelpers.touch(stud, above));
+        }
+
+        [Fact]
         public void WupFileHoldsTheJoistTheDeckingAndItsNailLine()
         {
             var panel = new FloorPanelObj
