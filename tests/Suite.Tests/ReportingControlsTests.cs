@@ -57,6 +57,15 @@ namespace Suite.Tests
             }
         }
 
+        [Fact]
+        public void SelectValueConverter_DefaultEntryServesNullAndTakesNoIndex()
+        {
+            var converter = new SelectValueConverter();
+            Assert.Equal("None", converter.Convert(null, typeof(string), "None|Off;On", CultureInfo.InvariantCulture));
+            Assert.Equal("Off", converter.Convert(false, typeof(string), "None|Off;On", CultureInfo.InvariantCulture));
+            Assert.Equal("On", converter.Convert(true, typeof(string), "None|Off;On", CultureInfo.InvariantCulture));
+        }
+
         public class Attachment
         {
             public string Path { get; set; }

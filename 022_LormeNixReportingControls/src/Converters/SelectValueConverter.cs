@@ -132,9 +132,9 @@ namespace LormeNix.Reporting.Controls.Converters
 
         /// <summary>
         /// Entries are separated by ';'. An entry followed by '|' is a default for an index below 0
-        /// and shares its index with the entry after it. For example, with "Off;On" and index 1,
-        /// the result is "On". With "None|Off;On" and index -1, the result is "None". With index 0,
-        /// the result is "None" too, since the count is not advanced after '|'.
+        /// and takes no index of its own. For example, with "Off;On" and index 1, the result is
+        /// "On". With "None|Off;On" and index -1, the result is "None"; index 0 gives "Off" and
+        /// index 1 gives "On".
         /// </summary>
         private static bool TrySelectValueText(int selectedValue, string parameterText, out string valueText)
         {
@@ -148,7 +148,8 @@ namespace LormeNix.Reporting.Controls.Converters
                 char currentChar = (index < parameterText.Length) ? parameterText[index] : ';';
                 if (currentChar == ';' || currentChar == '|')
                 {
-                    if ((isNonEmpty && selectedValue < 0) || (count == selectedValue))
+                    isNonEmpty = (currentChar == '|');
+                    if ((isNonEmpty && selectedValue < 0) || (!isNonEmpty && count == selectedValue))
                     {
                         // Found the selected value.
                         valueText = parameterText.Substring(start, index - start).Trim();
@@ -156,7 +157,6 @@ namespace LormeNix.Reporting.Controls.Converters
                     }
                     start = index + 1;
                     if (!isNonEmpty) ++count;
-                    isNonEmpty = (currentChar == '|');
                 }
             }
             // An index past the last entry gives false and an empty string.
