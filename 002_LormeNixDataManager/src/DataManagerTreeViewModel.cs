@@ -52,9 +52,6 @@ namespace LormeNix.DataManager
                 throw new ArgumentNullException("eventAggregator");
             }
 
-            // The view gets this model before the fields below are set, so its selection logic
-            // sees them still empty.
-            view.ViewModel = this;
             this._view = view;
             this._treeNodes = new List<NavigationItem>();
 
@@ -65,6 +62,10 @@ namespace LormeNix.DataManager
             _eventAggregator = eventAggregator;
             // A null task list becomes an empty array, so the views below never get null.
             _customTasks = customTasks ?? Array.Empty<IDataManagerCustomTask>();
+
+            // The view gets this model once its fields are set, so its bindings and selection
+            // logic see the tree nodes and the command.
+            view.ViewModel = this;
         }
 
         #endregion constructor

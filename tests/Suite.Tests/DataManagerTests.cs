@@ -157,5 +157,30 @@ namespace Suite.Tests
             Assert.Equal(new[] { new DateTime(2025, 1, 6, 2, 0, 0), new DateTime(2025, 1, 6, 14, 0, 0) }, triggers.Select(t => t.StartBoundary));
             Assert.True(daily.IsEquivalentTo(triggers[1]));
         }
+
+        // The navigation tree as DataManagerTree binds it: its bindings read the model's nodes and
+        // selection command when the model becomes its DataContext (neither raises a change later).
+        private sealed class Tree : IDataManagerTree
+        {
+            public System.Collections.Generic.List<NavigationItem> Nodes;
+            public object Command;
+            private DataManagerTreeViewModel _viewModel;
+
+            public DataManagerTreeViewModel ViewModel
+            {
+                get { return _viewModel; }
+                set { _viewModel = value; Nodes = value.TreeNodes; Command = value.SelectedItemChangedCommand; }
+            }
+        }
+
+        [Fact]
+        public void TheTreeGetsItsModelWithTheNodesAndTheSelectionCommandInPlace()
+        {
+            var tree = new Tree();
+            var model = new DataManagerTreeViewModel(tree, new Prism.Events.EventAggregator(), null);
+            Assert.Same(model, tree.ViewModel);
+            Assert.Equal(NavigationItem.DatabaseMaintenance, Assert.Single(tree.Nodes));
+            Assert.Same(model.SelectedItemChangedCommand, tree.Command);
+        }
     }
 }
