@@ -211,12 +211,10 @@ namespace Daldaren.Entity
 		{
 			get
 			{
-				// The null check guards only the eave branch. With no OutlookerFraming parent, the
-				// fallback line dereferences ParentOutlookerSet, so callers need a parent before
-				// reading this property.
+				// A fascia with no OutlookerFraming parent has no fascia type.
 				if (ParentOutlookerSet != null && FasciaLocation  == RoofFasciaLocation.Eave)
 					return ParentOutlookerSet.Properties.EaveFasciaType;
-				return ParentOutlookerSet.Properties.RakeFasciaType;
+				return ParentOutlookerSet != null ? ParentOutlookerSet.Properties.RakeFasciaType : Shared.DisplayProperties.OutlookerFasciaType.None;
 			}
 		}
 
@@ -412,7 +410,8 @@ namespace Daldaren.Entity
             get
             {
                 // Under alternate settings, the choice between the structural and supporting
-                // dialog types depends on the fascia type, which needs an OutlookerFraming parent.
+                // dialog types depends on the fascia type; a fascia with no OutlookerFraming parent
+                // gets the supporting one.
                 if (OutlookerInfillBase.UseAlternateSettings)
                 {
                     //EGE dialog will use a Structural or Supporting label settings object depending on the type of eaves fascia in the model.

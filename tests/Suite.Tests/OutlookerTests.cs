@@ -83,5 +83,21 @@ namespace Suite.Tests
         {
             Assert.Null(Create(0.5f / 12));
         }
+
+        [Fact]
+        public void A_fascia_outside_an_outlooker_set_has_no_fascia_type_and_takes_the_supporting_label_line()
+        {
+            // The obsolete fascia (read from older jobs) can't be named in code; it is made as its own
+            // constructor makes it, with no parent set.
+            Type type = typeof(OutlookerFraming).Assembly.GetType("Daldaren.Entity.OutlookerFascia", true);
+            object fascia = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[]
+            {
+                new LineEq(new FPoint(0, 0), new FPoint(0, 1)), new LineEq(new FPoint(2, 0), new FPoint(2, 1)),
+                new LineSeg(new FPoint(0, 0), new FPoint(2, 0)), new Plane3D(0, 0, 1, -8), false,
+            }, null);
+
+            Assert.Equal(OutlookerFasciaType.None, type.GetProperty("FasciaType").GetValue(fascia));
+            Assert.Equal(Types.MaskDetail(FamilyType.OutlookerFascia, RoofFasciaLineID.OutlookerEdgeFasciaSupport), type.GetMethod("GetLabelMask").Invoke(fascia, null));
+        }
     }
 }
