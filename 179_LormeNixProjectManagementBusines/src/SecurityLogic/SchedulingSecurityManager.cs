@@ -135,7 +135,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.SecurityLogic
         // The note edits the dashboard's grid gadgets (part 144) check; no declared value means them. Appended.
         OrderTransactionDeliveryNote,
         OrderTransactionSummaryNote,
-        StructureSummaryNote
+        StructureSummaryNote,
+        StructureDeliveryNote
     }
     
     /// <summary>

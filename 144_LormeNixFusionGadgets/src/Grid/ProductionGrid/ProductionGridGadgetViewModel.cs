@@ -132,8 +132,7 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
 
             _hasOrderTransactionDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Create);
             _hasOrderTransactionSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionSummaryNote, null).HasFlag(Privilege.Create);
-            // This uses the OrderTransactionDeliveryNote permission, not a structure-specific one.
-            _hasStructureDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Create);
+            _hasStructureDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureDeliveryNote, null).HasFlag(Privilege.Create);
             _hasStructureSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureSummaryNote, null).HasFlag(Privilege.Create);
         }
 
