@@ -95,7 +95,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
         private static readonly Dictionary<GroupType, ProjectManagementPermission> _groupPermissionMapper = new Dictionary<GroupType, ProjectManagementPermission>()
         {
             { GroupType.BandingPack, ProjectManagementPermission.CreateBandingPack },
-            { GroupType.StructureDeliveryGroup, ProjectManagementPermission.CreateBandingPack },
+            { GroupType.StructureDeliveryGroup, ProjectManagementPermission.StructureDeliveryGroup },
             { GroupType.StructureProductionGroup, ProjectManagementPermission.StructureProductionGroup }, 
             { GroupType.ProjectDeliveryGroup, ProjectManagementPermission.ProjectDeliveryGroup }, 
             { GroupType.ProjectProductionGroup, ProjectManagementPermission.ProjectProductionGroup },
