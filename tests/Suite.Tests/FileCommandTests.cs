@@ -201,6 +201,29 @@ namespace Suite.Tests
             });
         }
 
+        // An import into a new job (File > Open of an importer's file, home page on): the next step
+        // shows the template selector, and the import waits for the user's choice there.
+        [Fact]
+        public void An_import_into_a_new_job_waits_for_the_template_choice()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobInWindow(frame, "House.mmdl");
+                const BindingFlags hidden = BindingFlags.Instance | BindingFlags.NonPublic;
+                FileCommandHandler handler = frame.FileCommandHandler;
+                FieldInfo importing = typeof(FileCommandHandler).GetField("importingJob", hidden);
+                FieldInfo state = typeof(FileCommandHandler).GetField("inputState", hidden);
+                // As the open dialog leaves the handler once the new job for the import is made.
+                importing.SetValue(handler, true);
+                state.SetValue(handler, Enum.Parse(state.FieldType, "DoTemplateSelector"));
+
+                CommandStep step = handler.GetNextCommandStep();
+                Assert.NotNull(step.ModalGridStyle);
+                Assert.True((bool)importing.GetValue(handler));
+                Assert.Equal("DoTemplateSelectorResults", state.GetValue(handler).ToString());
+            });
+        }
+
         // Window > Show All with a job open: the search and view window among them lists its groups.
         [Fact]
         public void ShowAllWithAJobOpenShowsEveryDockWindow()

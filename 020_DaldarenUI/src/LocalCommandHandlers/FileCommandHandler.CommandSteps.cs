@@ -77,13 +77,16 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 		case InputState.DoTemplateSelector:
 			if (!SecurityChecker.DisableHomePageFeature)
 			{
-				// A fresh step never has a modal grid yet, so with the home page enabled an import
-				// always opens the template selector and imports right away.
-				if (commandStep.ModalGridStyle == null && importingJob)
+				// With the home page enabled an import opens the template selector; it imports right
+				// away only when no selector grid is shown, else after the selector's result.
+				if (importingJob)
 				{
 					inputState = InputState.DoTemplateSelectorResults;
 					Program.Services.TemplateSelectorPropertyGrid(commandStep, displayOnly: false, _facilityID);
-					ImportFile();
+					if (commandStep.ModalGridStyle == null)
+					{
+						ImportFile();
+					}
 					break;
 				}
 				CreateNewJob(commandStep, mainFrame, modelID, structureId, _jobName);
