@@ -155,8 +155,8 @@ namespace Daldaren.UI.LocalCommandHandlers
 				string text = string.Format("{0}", Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.WARNING_CONVERT_NONTI_TO_TI_READY));
 				Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel level = Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.High;
 				string text2 = Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.CONVERT_NONTI_TO_TI_READY);
-				CommandStep.MessageSettings.MessageButtons? messageButtons2 = Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(level, text, text2, CommandStep.MessageSettings.MessageButtons.Yes | CommandStep.MessageSettings.MessageButtons.No, Daldaren.LocalizedStrings.Strings.ID.WARNING_CONVERT_NONTI_TO_TI_READY.ToString());
-				if (messageButtons2 == CommandStep.MessageSettings.MessageButtons.OK)
+				CommandStep.MessageSettings.MessageButtons? messageButtons2 = Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(level, text, text2, CommandStep.MessageSettings.MessageButtons.YesNo, Daldaren.LocalizedStrings.Strings.ID.WARNING_CONVERT_NONTI_TO_TI_READY.ToString());
+				if (messageButtons2 == CommandStep.MessageSettings.MessageButtons.Yes)
 				{
 					return true;
 				}
