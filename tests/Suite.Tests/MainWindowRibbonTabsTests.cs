@@ -141,6 +141,21 @@ namespace Suite.Tests
             });
         }
 
+        // Tools > All Settings, which is offered without a permission check, for a user who may not
+        // update the settings (here no user is logged on, so none is granted): every category is read-only.
+        [Fact]
+        public void ToolsAllSettingsIsReadOnlyForAUserWhoMayNotUpdateTheSettings()
+        {
+            WithMainWindow((frame, services, ribbon) =>
+            {
+                var handler = frame.Handlers.OfType<SchemeTemplateCommandHandler>().Single();
+                Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(new Guid("C175D539-88BD-4ABC-A279-0530CB79AE8C"), null, out Command allSettings));
+                handler.RouteCommand(allSettings, ViewType.All);
+                CommandStep step = handler.GetNextCommandStep();
+                Assert.All(step.ModalGridStyle.Properties.OfType<PropertyGridListContainer>(), category => Assert.True(category.ReadOnly, category.ContainerName));
+            });
+        }
+
         // Tools > Customize Ribbons, its dialog made as CommandInterface.OnCustomizeRibbon makes it, on
         // a layout whose Window tab has a tip: a button removed after the custom ribbon was
         // searched and the search cleared is gone from the ribbon the dialog saves, and the tip stays.

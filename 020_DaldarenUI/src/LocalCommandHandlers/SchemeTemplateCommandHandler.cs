@@ -283,13 +283,11 @@ namespace Daldaren.UI.LocalCommandHandlers
 
             if (namedMode != null)
             {
-              // Clicking a checked mode replaces the whole user mode with that one mode, so the
-              // other modes are dropped. Clicking an unchecked mode ORs it into the current set.
-              // For example, with Joist and Truss both set, clicking Truss leaves Truss alone and
-              // clears Joist.
+              // Clicking a checked mode clears it from the current set, leaving the other modes.
+              // Clicking an unchecked mode ORs it into the current set.
               if (curCheckState)
               {
-                this.currentUserMode = namedMode;
+                this.currentUserMode &= ~namedMode;
               }
               else
               {
@@ -443,8 +441,8 @@ namespace Daldaren.UI.LocalCommandHandlers
             Program.Services.ManageSettingsPropertyGrid(commandStep, false);
 
             DisplayPropertiesBase displayPropertiesCollection = commandStep.ModalGridStyle.Properties;
-            // CheckReadOnlyPermissions is true for Write without Administrator. Such users can
-            // open the grid but cannot edit it.
+            // CheckReadOnlyPermissions is true for users with neither Update nor Administrator.
+            // Such users can open the grid but cannot edit it.
             if (CheckReadOnlyPermissions(StructurePermission.ManageJobDefaults))
             {
               DisplayPropertiesBaseUtilities.SetPropertyReadOnly(displayPropertiesCollection, true, true);
@@ -616,9 +614,9 @@ namespace Daldaren.UI.LocalCommandHandlers
       }
 
       Privilege p = SecurityLogicAPI.GetCurrentUserPrivilege(perm);
-      // True only for users with Write who are not Administrators. The viewer application never
+      // True for users with neither Update nor Administrator. The viewer application never
       // gets read-only grids.
-      return p.HasFlag(Privilege.Update) && !p.HasFlag(Privilege.Administrator);
+      return !p.HasFlag(Privilege.Update) && !p.HasFlag(Privilege.Administrator);
     }
 
     #region sample Routines
