@@ -1040,6 +1040,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			CommandStep.MessageSettings.MessageButtons result;
 			bool fileStatus = false;
 			bool bccFileStatus = false;
+			bool savedInPlace = false;
 
 			// A job that is ready for optimisation or was cancelled closes without a prompt, as if
 			// the user answered No.
@@ -1070,7 +1071,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
 				if (!fileStatus)
 				{
-					fileStatus = mainFrame.SaveFile(view, jobPortal);
+					fileStatus = savedInPlace = mainFrame.SaveFile(view, jobPortal);
 
 					if (fileStatus && ProgramSettings.TalmeRaProperties.TalmeRaActive &&
 						ProgramSettings.TalmeRaProperties.TalmeRaAvailable &&
@@ -1109,8 +1110,9 @@ namespace Daldaren.UI.LocalCommandHandlers
 				fileStatus = true;
 			}
 
-			// Delete local file
-			if (fileStatus && !bccFileStatus && BCCServices is not null &&
+			// Delete local file: a job closed unsaved, or offered a local copy elsewhere. A job saved
+			// in place is not deleted here: once uploaded it was deleted above, else it is kept.
+			if (fileStatus && !savedInPlace && BCCServices is not null &&
 				BCCServices.UploadRoot is not null &&
 				((IJobInformationProvider)jobPortal).FullName.IndexOf(BCCServices.UploadRoot, StringComparison.OrdinalIgnoreCase) >= 0)
 			{
