@@ -1130,9 +1130,6 @@ namespace Daldaren.UI.LocalCommandHandlers
                 BaseView oldView = dockItem.Control as BaseView;
                 bool sameView = (view == oldView);
 
-                // The view's slot in DockControls also indexes commandList, which assumes both
-                // lists stay in the same order. Register's alphabetical sort of commandList does
-                // not preserve that order.
                 int index = DockControls.IndexOf(oldView);
                 // An unregistered drawing view has its container removed and the caller is told
                 // the container cannot be reused. Any other unregistered view falls through and
@@ -1157,7 +1154,9 @@ namespace Daldaren.UI.LocalCommandHandlers
                     bar.Items.Remove(dockItem);
                     bar.Items.Add(tempDockContainer);
 
-                    Command oldCommand = commandList[index];
+                    // The old view's toggle is found by its name, as everywhere else: Register sorts
+                    // commandList, so its order is not that of DockControls.
+                    Command oldCommand = FindCommandByName(oldView.Text);
                     // A new command is built only when the caption differs. It keeps the old ID,
                     // unique ID, order, modes and shortcuts, so menu position and key bindings
                     // survive the swap.
@@ -1181,7 +1180,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                             command.Shortcuts.Add(sc);
                         command.DisplayName = view.Text;
 
-                        commandList[index] = command;
+                        commandList[commandList.IndexOf(oldCommand)] = command;
 
                         // The old command is replaced in place by reference, which keeps the view
                         // menu order.
