@@ -155,6 +155,7 @@ namespace Daldaren.UI {
       Mask switchMask = (Mask)node.Tag;
       bool hasDifferingChildStates = false;
       bool allChildrenAreUnchecked = true;
+      bool allChildrenAreChecked = true;
       bool hasChildNodes = (node.Nodes.Count > 0);
       // Children are updated first, so this node's status comes from their new states.
       if(hasChildNodes) {
@@ -169,14 +170,18 @@ namespace Daldaren.UI {
             hasDifferingChildStates = true;
           }
           allChildrenAreUnchecked = (allChildrenAreUnchecked && childNode.Status == MultiStateTreeNode.CheckStatus.Unchecked);
+          allChildrenAreChecked = (allChildrenAreChecked && childNode.Status == MultiStateTreeNode.CheckStatus.Checked);
         }
       }
       Mask andMask = (switchMask & overallMask);
-      // A node with children is only ever set to unchecked or ambiguous here. If its children are
-      // mixed but none changed, it keeps its old status.
+      // A node with children takes its children's status when they all agree. If they are mixed
+      // but none changed, it keeps its old status.
       if(hasChildNodes) {
         if(allChildrenAreUnchecked) {
           node.Status = MultiStateTreeNode.CheckStatus.Unchecked;
+        }
+        else if(allChildrenAreChecked) {
+          node.Status = MultiStateTreeNode.CheckStatus.Checked;
         }
         else if(hasDifferingChildStates &&
           node.Status != MultiStateTreeNode.CheckStatus.Indeterminate) {

@@ -163,6 +163,27 @@ namespace Suite.Tests
             });
         }
 
+        // The pad's lines switched off by their boxes, then a scheme saved with them on picked: Lines,
+        // the box over them, is checked with them (before, it was left partly checked).
+        [Fact]
+        public void A_scheme_that_shows_the_pads_lines_picked_checks_Lines_with_them()
+        {
+            WithMainWindow(frame =>
+            {
+                PlanWithPad(frame, out _);
+                Assert.Empty(SaveSchemeAs(frame, "Lines shown"));
+                foreach (string name in new[] { "Concrete lines", "Concrete" })
+                    frame.SwitchTree.ToggleNode(Listed(frame, name), TreeViewAction.ByMouse);
+                var lines = (TriStateSwitchTreeNode)frame.SwitchTree.TopLevelMaskNodes[SwitchCategory.Lines];
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Unchecked, lines.Status);
+
+                frame.VisibilitySwitches.SchemeComboBox.SelectedItem = "Lines shown";
+                lines = (TriStateSwitchTreeNode)frame.SwitchTree.TopLevelMaskNodes[SwitchCategory.Lines];
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, Listed(frame, "Concrete lines").Status);
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, lines.Status);
+            });
+        }
+
         [Fact]
         public void Save_as_scheme_on_a_plan_view_offers_the_view_types_name_and_saves_the_scheme_under_it()
         {
