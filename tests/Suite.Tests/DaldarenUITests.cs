@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -9,7 +10,9 @@ using Daldaren.Interfaces;
 using Daldaren.Security;
 using Daldaren.Shared;
 using Daldaren.Shared.Remoting;
+using Daldaren.Shared.UI;
 using Daldaren.UI;
+using Daldaren.UI.Views.SearchAndView;
 using DevComponents.DotNetBar;
 using Xunit;
 
@@ -107,6 +110,42 @@ namespace Suite.Tests
             {
                 services.ShutDown();
                 typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetField("services", Hidden).SetValue(null, null);
+            }
+        }
+
+        // The search and view's group chooser tree filled again with the groups of now: it holds them
+        // alone, each checked as the map says (before, the first tree stayed first, and the groups'
+        // new places were read in it).
+        [Fact]
+        public void TheGroupChoosersTreeFilledAgainHoldsTheNewGroupsAlone()
+        {
+            var roof = new ModelDataGroupKey(ModelDataGroup.RoofTruss);
+            var floor = new ModelDataGroupKey(ModelDataGroup.FloorTruss);
+            using (var tree = new GroupChooserTreeView())
+            {
+                tree.PopulateTree(new Dictionary<ModelDataGroupKey, bool> { { roof, true } });
+                tree.PopulateTree(new Dictionary<ModelDataGroupKey, bool> { { roof, true }, { floor, false } });
+                Assert.Single(tree.Nodes);
+                Assert.True(tree.GetGroupVisibility(roof));
+                Assert.False(tree.GetGroupVisibility(floor));
+            }
+        }
+
+        // In the group chooser, a click on the box of the one group left unchecked under its kind checks
+        // the kind's box (before, it was left partly checked).
+        [Fact]
+        public void CheckingTheLastUncheckedGroupOfAKindInTheGroupChooserChecksTheKind()
+        {
+            var roof = new ModelDataGroupKey(ModelDataGroup.RoofTruss);
+            var floor = new ModelDataGroupKey(ModelDataGroup.FloorTruss);
+            using (var tree = new GroupChooserTreeView())
+            {
+                tree.PopulateTree(new Dictionary<ModelDataGroupKey, bool> { { roof, true }, { floor, false } });
+                var members = (MultiStateTreeNode)tree.Nodes[0].Nodes[ModelDataGroupCategory.Member.ToString()];
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Indeterminate, members.Status);
+                tree.ToggleNode(members.Nodes.Cast<MultiStateTreeNode>().Single(node => node.Tag == floor), TreeViewAction.ByMouse);
+                Assert.True(tree.GetGroupVisibility(floor));
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, members.Status);
             }
         }
 

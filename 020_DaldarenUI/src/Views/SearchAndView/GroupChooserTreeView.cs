@@ -43,6 +43,7 @@ namespace Daldaren.UI.Views.SearchAndView
             List<MultiStateTreeNode> componentChildNodes = new List<MultiStateTreeNode>();
             List<MultiStateTreeNode> memberChildNodes = new List<MultiStateTreeNode>();
             List<MultiStateTreeNode> otherChildNodes = new List<MultiStateTreeNode>();
+            _groupIndexes.Clear();
 
             // Keys are sorted by name before indexing, so each stored index matches the leaf order
             // inside its category node.
@@ -82,8 +83,7 @@ namespace Daldaren.UI.Views.SearchAndView
                     }
                 }
             }
-            // Nodes is not cleared first, so a second call adds a second root while every lookup
-            // still reads Nodes[0].
+            // A second call replaces the tree, so every lookup reads the latest root at Nodes[0].
             MultiStateTreeNode parentNode = new MultiStateTreeNode(Strings.Text(Strings.ID.GroupChooser_RootNodeText));
             MultiStateTreeNode presetNode = new MultiStateTreeNode(Strings.Text(Strings.ID.GroupChooser_CoreGroupNodeText), predefinedChildNodes.ToArray())
             {
@@ -125,6 +125,7 @@ namespace Daldaren.UI.Views.SearchAndView
                 };
                 parentNode.Nodes.Add(memberNode);
             }
+            Nodes.Clear();
             Nodes.Add(parentNode);
             // Builds parent states from the leaves' initial checks, for example 2 of 3 leaves
             // checked gives PartiallyChecked.
@@ -269,7 +270,7 @@ namespace Daldaren.UI.Views.SearchAndView
             }
             if (node.Parent != null)
             {
-                // Every ancestor is set to PartiallyChecked, even when all its siblings now match.
+                // Every ancestor takes its children's state, PartiallyChecked when they differ.
                 TriStateCheckAllParents(node);
             }
         }
@@ -327,7 +328,7 @@ namespace Daldaren.UI.Views.SearchAndView
             {
                 return;
             }
-            ((MultiStateTreeNode)childNode.Parent).Status = MultiStateTreeNode.CheckStatus.Indeterminate;
+            ((MultiStateTreeNode)childNode.Parent).Status = !HasAnyChecked(childNode.Parent.Nodes, out bool allChecked) ? MultiStateTreeNode.CheckStatus.Unchecked : allChecked ? MultiStateTreeNode.CheckStatus.Checked : MultiStateTreeNode.CheckStatus.Indeterminate;
             TriStateCheckAllParents(childNode.Parent as MultiStateTreeNode);
         }
     }
