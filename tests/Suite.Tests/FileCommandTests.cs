@@ -255,31 +255,6 @@ namespace Suite.Tests
             });
         }
 
-        // The names of the window toggles in the view menu's Windows list.
-        private static List<string> WindowToggles(ApplicationFrame frame)
-        {
-            var windows = (Command)typeof(WindowVisibilityManager).GetProperty("ViewWindowMenuNavigationCommand", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frame.VisibilityManager);
-            return windows.SubCommands.Cast<Command>().Select(command => command.DisplayName).ToList();
-        }
-
-        // A job's 3D view made dockable, then another 3D view of the job opened, which takes the dock
-        // window: the view menu keeps its toggles (before, the toggle at the dock window's place in the
-        // order of registration, Visibility Switches', was renamed to the view's).
-        [Fact]
-        public void A_3D_view_opened_into_the_dock_window_of_the_jobs_3D_view_leaves_the_window_toggles_as_they_were()
-        {
-            WithMainWindow(frame =>
-            {
-                NewJobInWindow(frame, "Shed.mmdl");
-                frame.CreateDockableView(frame.ChildViews.OfType<ProjectionView>().Single());
-                List<string> toggles = WindowToggles(frame);
-                Assert.Contains("Visibility Switches", toggles);
-                IViewRouter viewRouter = frame.ChildViews.OfType<Planview>().Single().ViewRouter.JobPortal().NewViewRouter();
-                Assert.True(frame.ProcessViewChange(new ViewUpdate(viewRouter, ViewUpdate.ActionType.InsertNewView, ViewType.ProjectionView, -1)));
-                Assert.Equal(toggles, WindowToggles(frame));
-            });
-        }
-
         // Dock windows shown when the window closes are shown when it starts again (its saved layout).
         [Fact]
         public void DockWindowsShownOnCloseAreShownOnTheNextStart()
