@@ -1503,11 +1503,19 @@ namespace LormeNix.Reporting.ComposerModel
                 // conditions on to the blocks that follow.
                 foreach (var filter in block.InclusionFilters)
                 {
+                    // Each condition is joined to any earlier one with AND, the opposite of the
+                    // OR chain that EncodeIsHiddenBlock builds for the same blocks.
+                    if (builder.Length > 0)
+                    {
+                        builder.Append(" AND ");
+                    }
+                    if (previousFilters.Length > 0)
+                    {
+                        previousFilters.Append(" AND ");
+                    }
                     if (filter.IsInclusive)
                     {
                         builder.Append(filter.IncludeCondition);
-                        // The inclusive and exclude conditions are appended without any joiner.
-                        // The resulting text is whatever those condition strings concatenate to.
                         previousFilters.Append(filter.ExcludeCondition);
                     }
                     else
