@@ -21,9 +21,8 @@ namespace Daldaren.Shared.DisplayProperties
 		public DisplayQuickCeilingJoistTakeOffProperties(QuickTakeOffProperties src)
 			: base ( src )
 		{
-			// This mutates the caller's src object. Whatever plane it held before is overwritten
-			// with Bottom.
-			src.PlaneInputType = Daldaren.ServiceInterfaces.PlaneType.Bottom ;
+			// The contained copy is set to Bottom; the caller's src keeps its plane.
+			ContainedProperties.PlaneInputType = Daldaren.ServiceInterfaces.PlaneType.Bottom ;
 		}
 
         #region Static Display Parts

@@ -20,8 +20,8 @@ namespace Daldaren.Shared.DisplayProperties
 		public DisplayQuickRoofJoistTakeOffProperties(QuickTakeOffProperties src)
 			: base ( src )
 		{
-			// This mutates the caller's src and forces it to the Top plane.
-			src.PlaneInputType = Daldaren.ServiceInterfaces.PlaneType.Top;
+			// The contained copy is set to the Top plane; the caller's src keeps its plane.
+			ContainedProperties.PlaneInputType = Daldaren.ServiceInterfaces.PlaneType.Top;
 		}
 
         #region Static Display Parts

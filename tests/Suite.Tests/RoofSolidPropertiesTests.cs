@@ -4,10 +4,21 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 065 (PropertiesRoofSolid.dll): the rule its material helper rests on, and a generic
-    // fascia sized in its display properties.
+    // Part 065 (PropertiesRoofSolid.dll): the rule its material helper rests on, a generic
+    // fascia sized in its display properties, and the quick takeoff panels' input planes.
     public class RoofSolidPropertiesTests
     {
+        // A quick takeoff panel for ceiling (roof) joists puts its own copy on the bottom (top)
+        // plane and leaves the properties it was made from as they were.
+        [Fact]
+        public void QuickTakeOffPanelsSetTheirOwnPlaneAndNotTheSources()
+        {
+            var source = new QuickTakeOffProperties { PlaneInputType = Daldaren.ServiceInterfaces.PlaneType.Surface };
+            Assert.Equal(Daldaren.ServiceInterfaces.PlaneType.Bottom, new DisplayQuickCeilingJoistTakeOffProperties(source).PlaneInputType);
+            Assert.Equal(Daldaren.ServiceInterfaces.PlaneType.Top, new DisplayQuickRoofJoistTakeOffProperties(source).PlaneInputType);
+            Assert.Equal(Daldaren.ServiceInterfaces.PlaneType.Surface, source.PlaneInputType);
+        }
+
         [Fact]
         public void RoofMembersInTheirOwnCategoriesCarryNoMemberAnalysis()
         {
