@@ -24,18 +24,19 @@ namespace FloorSystems.OAFFloorSystems
             float relativeHeight, IOAFRectangularObstruction rectangleData, IOAFCircularObstruction circleData)
             : base(name, type, orientation, startPoint, endPoint, relativeHeight)
         {
-            // Both parts are read on every access to Depth, Width or Radius.
+            // Both parts are read on every access to Depth, Width or Radius; they already give
+            // inches.
             this.RectangleData = rectangleData;
             this.CircleData = circleData;
         }
 
         [XmlElement]
-        public float Depth => UnitsFactory.DefaultInstance.InternalToDistance(RectangleData.Depth, LengthUnits.Inches);
+        public float Depth => RectangleData.Depth;
 
         [XmlElement]
-        public float Width => UnitsFactory.DefaultInstance.InternalToDistance(RectangleData.Width, LengthUnits.Inches);
+        public float Width => RectangleData.Width;
 
         [XmlElement]
-        public float Radius => UnitsFactory.DefaultInstance.InternalToDistance(CircleData.Radius, LengthUnits.Inches);
+        public float Radius => CircleData.Radius;
     }
 }
