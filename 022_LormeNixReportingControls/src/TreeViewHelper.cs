@@ -191,12 +191,13 @@ namespace LormeNix.Reporting.Controls
         }
 
         /// <summary>
-        /// Returns true once the item is found and handled. A branch whose containers are still
-        /// being generated is searched later, from the StatusChanged handler, so false can mean
-        /// "not found yet" rather than "absent".
+        /// Returns true once the item is found and handled, false when it is absent, and null when
+        /// a branch whose containers are still being generated is searched later, from the
+        /// StatusChanged handler; such a branch is left expanded so that its generation completes.
         /// </summary>
-        private static bool ExpandAndSelectItem(ItemsControl parentContainer, object itemToSelect, bool selectItem)
+        private static bool? ExpandAndSelectItem(ItemsControl parentContainer, object itemToSelect, bool selectItem)
         {
+            bool? result = false;
             // Look for the item among the direct children first.
             foreach (var item in parentContainer.Items)
             {
@@ -232,6 +233,7 @@ namespace LormeNix.Reporting.Controls
                     // Keep track of whether or not the container was expanded so we don't 
                     // unnecessarily expand or collapse the control during this process.
                     bool wasExpanded = currentContainer.IsExpanded;
+                    bool? found;
 
                     // The branch must be opened so that its child containers get generated and can
                     // be searched.
@@ -246,8 +248,9 @@ namespace LormeNix.Reporting.Controls
                                  {
                                      // If the deferred search fails, the branch goes back to its
                                      // earlier expansion state, so searching does not leave
-                                     // unrelated branches open.
-                                     if (!ExpandAndSelectItem(currentContainer, itemToSelect, selectItem))
+                                     // unrelated branches open; a search still pending below
+                                     // keeps it open.
+                                     if (ExpandAndSelectItem(currentContainer, itemToSelect, selectItem) == false)
                                      {
                                          currentContainer.IsExpanded = wasExpanded;
                                      }
@@ -256,10 +259,15 @@ namespace LormeNix.Reporting.Controls
                                  }
                              };
                         currentContainer.ItemContainerGenerator.StatusChanged += eh;
+                        result = null;
                     }
-                    else if (!ExpandAndSelectItem(currentContainer, itemToSelect, selectItem))
+                    else if ((found = ExpandAndSelectItem(currentContainer, itemToSelect, selectItem)) == false)
                     {
                         currentContainer.IsExpanded = wasExpanded;
+                    }
+                    else if (found == null)
+                    {
+                        result = null;
                     }
                     else
                     {
@@ -268,7 +276,7 @@ namespace LormeNix.Reporting.Controls
                 }
             }
 
-            return false;
+            return result;
         }
 
         /// <summary>
