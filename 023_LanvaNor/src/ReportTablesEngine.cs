@@ -96,8 +96,7 @@ namespace LanvaNor
             ReportTables tables = new ReportTables(this.engineeringStrategy.ReportGeneralInformation);
 
             var errorTable = engineeringStrategy.AddErrorTable();
-            // Unlike the standard report, an error here gives an empty table set; the error table
-            // itself is never added.
+            // As in the standard report, an error table replaces the whole report.
             if (errorTable == null)
             {
                 tables.AddTable(engineeringStrategy.AddGeneralDataTable());
@@ -105,6 +104,10 @@ namespace LanvaNor
                 tables.AddTable(engineeringStrategy.AddModificationFactorsTable());
                 tables.AddTable(engineeringStrategy.AddMaximumValuesTable());
                 tables.AddTable(engineeringStrategy.AddLoadCasesTable());
+            }
+            else
+            {
+                tables.AddTable(errorTable);
             }
 
             return tables;

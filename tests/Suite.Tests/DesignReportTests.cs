@@ -2,11 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Linq;
 using AlveRen;
 using BCGenericAPI;
+using LanvaNor;
 using LanvaNor.Report;
+using LanvaNor.Tables;
 using LanvaNor.Utils;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using PdfSharpCore.Pdf.IO;
+using RenteVio;
 using Xunit;
 
 namespace Suite.Tests
@@ -138,6 +144,66 @@ namespace Suite.Tests
             solutions.solutionColl[0].rawControlValuesColl.Clear();
 
             Assert.Equal("%PDF", Encoding.ASCII.GetString(ReportGenerator.GenerateReport(rdh, solutions), 0, 4));
+        }
+
+        private static string CellText(Table table, int row, int column)
+        {
+            var paragraph = (Paragraph)table.Rows[row].Cells[column].Elements[0];
+            return string.Concat(paragraph.Elements.OfType<Text>().Select(x => x.Content));
+        }
+
+        [Fact]
+        public void AnEngineeringReportOfAMemberWithErrorsShowsTheErrorTable()
+        {
+            var rdh = Beam(Guid.NewGuid().ToByteArray());
+            var solution = Solve(rdh).solutionColl[0];
+            solution.rawControlValuesColl.Clear();
+            solution.noteColl.Add(new Note { messageType = Note.DesignNoteMessageTypeEnum.ERROR_LEVEL, strText = SolutionUtils.GetBytes("Span too long") });
+            var data = new MemberReportData(rdh.payloadHeader.analysisProblem.folderColl[0].memberPayloadColl[0], solution, true);
+
+            var tables = ReportTablesHelper.GetEngineeringReportTablesEngine(ReportGenerator.GetReportGeneralInformation(rdh), data, true).GetEngineeringReportTables();
+
+            Assert.IsType<ValidationErrorsStrategy>(Assert.Single(tables).TableStrategy);
+        }
+
+        [Fact]
+        public void TheNotesTableListsOnlyTheNotesFlaggedForTheMemberReport()
+        {
+            var table = new Table();
+            new NotesStrategy
+            {
+                ReportGeneralInformation = GeneralInformation(),
+                Type = TableType.Notes,
+                Notes = new List<Note>
+                {
+                    new Note { messageType = Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL, strText = SolutionUtils.GetBytes("Shown") },
+                    new Note { messageType = Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL, strText = SolutionUtils.GetBytes("Left out"), includeInMemberReportDesignNotes = false },
+                },
+            }.DisplayTable(table);
+
+            Assert.Equal(new[] { "Shown" }, table.Rows[1].Cells[0].Elements.OfType<Paragraph>().Select(p => string.Concat(p.Elements.OfType<Text>().Select(x => x.Content))));
+        }
+
+        private static LanvaNor.Models.ReportGeneralInformation GeneralInformation()
+        {
+            return ReportGenerator.GetReportGeneralInformation(Beam(Guid.NewGuid().ToByteArray()));
+        }
+
+        [Fact]
+        public void TheSummaryPrintsTheHoleMomentAndHoleShearUnderTheirHeaders()
+        {
+            var rdh = Beam(Guid.NewGuid().ToByteArray());
+            var solutions = Solve(rdh);
+            var controls = solutions.solutionColl[0].rawControlValuesColl;
+            controls.RemoveAll(x => x.complianceType == ControlValueDO.ComplianceTypeEnum.KmyM || x.complianceType == ControlValueDO.ComplianceTypeEnum.VvHD);
+            controls.Add(new ControlValueDO { complianceType = ControlValueDO.ComplianceTypeEnum.KmyM, percentAllowable = 40 });
+            controls.Add(new ControlValueDO { complianceType = ControlValueDO.ComplianceTypeEnum.VvHD, percentAllowable = 70 });
+
+            var document = new SummaryReportStrategy(ReportGenerator.GetReportGeneralInformation(rdh), solutions).GetDocument();
+            var summary = document.LastSection.Elements.OfType<Table>().Single(t => t.Rows.Count > 0 && t.Columns.Count == 21);
+
+            Assert.Equal(new[] { "Hole Moment", "Hole Shear" }, new[] { CellText(summary, 0, 13), CellText(summary, 0, 14) });
+            Assert.Equal(new[] { "40.0%", "70.0%" }, new[] { CellText(summary, 2, 13), CellText(summary, 2, 14) });
         }
     }
 }

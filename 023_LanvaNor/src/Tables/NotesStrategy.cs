@@ -70,10 +70,11 @@ namespace LanvaNor.Tables
         {
             foreach (Note note in this.Notes)
             {
-                // The combined type lists every note whatever its message type.
+                // The combined type lists every note whatever its message type; notes and cautions
+                // list only those flagged for the member report, as DisplayTable tests.
                 if (this.Type == TableType.NotesAndCautions
-                    || (this.Type == TableType.Notes && note.messageType == Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL)
-                    || (this.Type == TableType.Cautions && note.messageType == Note.DesignNoteMessageTypeEnum.WARNING_LEVEL))
+                    || (this.Type == TableType.Notes && note.messageType == Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL && note.includeInMemberReportDesignNotes)
+                    || (this.Type == TableType.Cautions && note.messageType == Note.DesignNoteMessageTypeEnum.WARNING_LEVEL && note.includeInMemberReportDesignNotes))
                 {
                     row[0].AddParagraph(LanguageUtils.GetAPIEncodedString(note.strText));
                 }

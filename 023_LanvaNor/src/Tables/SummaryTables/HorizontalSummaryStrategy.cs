@@ -183,11 +183,11 @@ namespace LanvaNor.Tables.SummaryTables
             row[i++].AddParagraph(Percent(sol, ControlValueDO.ComplianceTypeEnum.SheartestrWithoutCz));
             row[i++].AddParagraph(GetWorstCase(sol, ControlValueDO.ComplianceTypeEnum.BearingFbperp));
             row[i++].AddParagraph(GetWorstCase(sol, ControlValueDO.ComplianceTypeEnum.UpliftPanel));
-            // VvHD fills "Hole Shear", and KmyM on the next line fills "Hole Moment". Columns are
+            // KmyM fills "Hole Moment", and VvHD on the next line fills "Hole Shear". Columns are
             // placed purely by order, so this pairing follows the position of each call.
-            row[i++].AddParagraph(Percent(sol, ControlValueDO.ComplianceTypeEnum.VvHD));
-
             row[i++].AddParagraph(Percent(sol, ControlValueDO.ComplianceTypeEnum.KmyM));
+
+            row[i++].AddParagraph(Percent(sol, ControlValueDO.ComplianceTypeEnum.VvHD));
 
             row[i++].AddParagraph(CheckIfHoleValidationPassed(sol, ControlValueDO.ComplianceTypeEnum.VvHDLimitExceeded));
 
