@@ -91,7 +91,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             // The column order below must stay in step with the value order in GetRecordData.
             DataProviderManagerBC.Instance.AddField(FieldNames, FieldTypes, FieldDescriptions, FieldDisplayNames, typeof(long), "StructureId", "ResultField_ParentStructureId");
             DataProviderManagerBC.Instance.AddField(FieldNames, FieldTypes, FieldDescriptions, FieldDisplayNames, typeof(long?), "StructureDeliveryGroupId", "ResultField_ParentStructureDeliveryGroupId");
-            DataProviderManagerBC.Instance.AddQueryParameterFields(command, QueryParameterObjectEnum.StructureDeliveryGroup, _trackingPointDefinedFields, _queryParameters, FieldNames, FieldTypes, FieldDescriptions, FieldDisplayNames, false);
+            DataProviderManagerBC.Instance.AddQueryParameterFields(command, QueryParameterObjectEnum.BandingPackTrackingPoints, _trackingPointDefinedFields, _queryParameters, FieldNames, FieldTypes, FieldDescriptions, FieldDisplayNames, false);
         }
 
 

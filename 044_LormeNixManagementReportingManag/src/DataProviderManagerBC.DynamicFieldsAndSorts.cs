@@ -173,7 +173,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                                                 IList<string> definedFields, IList<Tuple<QueryParameterObjectEnum, object>> queryParameters, List<string> fieldNames, List<Type> fieldTypes,
                                                 List<string> fieldDescriptions, List<string> fieldDisplayNames, bool isRequired = false)
         {
-            // Stays empty unless dynamic fields are actually added in the branch below.
+            // Stays empty unless dynamic fields are actually added below.
             IDictionary<string, Guid> filterKeyTp = new Dictionary<string, Guid>();
             if (isRequired == false)
             {
@@ -237,9 +237,8 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             {
                 // With isRequired the command parameters are ignored and the fields are always
                 // requested. The tuple records "True" as if the switch were on. The filter-key
-                // dictionary from AddDynamicFields is not kept, so this path returns an empty
-                // dictionary.
-                AddDynamicFields(fieldNames, fieldTypes, fieldDescriptions, fieldDisplayNames, queryParameterObjectEnum, definedFields);
+                // dictionary from AddDynamicFields is returned, as on the other path.
+                filterKeyTp = AddDynamicFields(fieldNames, fieldTypes, fieldDescriptions, fieldDisplayNames, queryParameterObjectEnum, definedFields);
                 queryParameters.Add(new Tuple<QueryParameterObjectEnum, Object>(queryParameterObjectEnum, "True"));
             }
             return filterKeyTp;

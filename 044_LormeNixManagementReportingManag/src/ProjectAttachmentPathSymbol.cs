@@ -44,7 +44,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             // Correct the selection before the lookup so the same parts are used as elsewhere.
             currentDataSelection = DataProviderManagerBC.Instance.CorrectDataSelection(currentDataSelection);
             value = string.Empty;
-            // The Property object type makes the token describe the project, so AttachmentPath is
+            // The Project object type makes the token describe the project, so AttachmentPath is
             // the project's attachment folder.
             EntityToken entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection,  LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
             if (entityToken != null)

@@ -42,7 +42,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             currentDataSelection = DataProviderManagerBC.Instance.CorrectDataSelection(currentDataSelection);
             value = string.Empty;
             EntityToken entityToken = null;
-            // Uses the Property object type, so Reference is the project's reference, not a job or
+            // Uses the Project object type, so Reference is the project's reference, not a job or
             // order reference.
             entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
             if (entityToken != null)

@@ -37,7 +37,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Sorts
             : base(
                 new Guid("31898675-8F86-4CD7-81CE-5EEB81E4AD2A"),
                 ResourceHelper.GetResourceString("SortName_DeliveryGroupId"),
-                DataContextType.Delivery,
+                DataContextType.DeliveryGroup,
                 false)
         {
         }

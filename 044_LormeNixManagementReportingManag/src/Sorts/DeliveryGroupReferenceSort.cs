@@ -38,7 +38,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Sorts
             : base(
                 new Guid("D99226D7-8203-4F29-B7DA-477F503381D8"),
                 ResourceHelper.GetResourceString("SortName_DeliveryGroupReference"),
-                DataContextType.Delivery,
+                DataContextType.DeliveryGroup,
                 false)
         {
         }
