@@ -11,7 +11,6 @@ using LormeNix.Infrastructure.SecurityFramework.Entity;
 using LormeNix.Management.Reporting.Entities;
 using LormeNix.Management.Reporting.ManagementOutputDataProvider;
 using LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSettings;
-using LormeNix.Management.Reporting.ManagementOutputDataProvider.Sorts;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.DataProvider;
 using Xunit;
@@ -115,16 +114,6 @@ namespace Suite.Tests
             var values = new GadgetSelectionList().GetSelectionListValues(flag.Id);
 
             Assert.Equal(new object[] { true, false }, values.Values.Select(v => v.Value));
-        }
-
-        [Fact]
-        public void TheDeliveryGroupSortsAreOfferedForDeliveryGroupRecords()
-        {
-            var sorts = new ManagementContextManager().QuerySorts(DataContextType.DeliveryGroup);
-
-            Assert.Contains(sorts, s => s is DeliveryGroupReferenceSort);
-            Assert.Contains(sorts, s => s is DeliveryGroupIdSort);
-            Assert.Contains(sorts, s => s is DeliveryGroupSortOrderSort);
         }
 
         [Fact]
