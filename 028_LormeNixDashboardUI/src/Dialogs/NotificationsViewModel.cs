@@ -247,7 +247,7 @@ namespace LormeNix.Dashboard.UI.Dialogs
                 }
             }
 
-            if (result == ResultValue.None && totalSelectedCount > 0)
+            if (result == ResultValue.Yes && totalSelectedCount > 0)
             {
                 // delete em
                 _embc.DeleteManyAuditNotifications(
