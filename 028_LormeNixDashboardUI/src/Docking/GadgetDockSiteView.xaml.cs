@@ -349,15 +349,15 @@ namespace LormeNix.Dashboard.UI.Docking
 
 								break;
 							case MessageBoxEx.ResultValue.No:
-								moveBack.Invoke();
+								editableGadget.DataSourceView.RejectChanges();
+								editableGadget.HasChanges = false;
+								move.Invoke();
 
 								break;
 							case MessageBoxEx.ResultValue.Cancel:
 							case MessageBoxEx.ResultValue.None:
 							default:
-								editableGadget.DataSourceView.RejectChanges();
-								editableGadget.HasChanges = false;
-								move.Invoke();
+								moveBack.Invoke();
 								break;
 						}
 				}
