@@ -59,6 +59,10 @@ namespace BCGenericAPI {
 
         protected virtual void Dispose(bool disposing) {
             Logger.Log("BCGenericAPI - free native resources if there are any", LoggingLevel.Information);
+            // The factory and channel are managed: the finalizer must not close them (a faulted one throws).
+            if (!disposing) {
+                return;
+            }
             if (_factory != null) {
                 ((IDisposable)_factory).Dispose();
                 _factory = null;
