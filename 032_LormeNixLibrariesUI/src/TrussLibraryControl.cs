@@ -565,11 +565,22 @@ namespace LormeNix.Libraries.UI
             process.Dispose();
             var queueManager = new TaskMessageQueueManager();
             System.Messaging.MessageQueue taskQueue = queueManager.getQueue(".\\private$\\TaskNotifications");
-            // Receive blocks until a message arrives on the TaskNotifications queue. This handler
-            // returns, and the list reloads, only after the external program posts to that queue.
-            System.Messaging.Message receivedCompletionMessage = taskQueue.Receive();
-            viewModel.UpdateTrussList();
-            viewModel.LoadTrussesForSelectedLibrary();
+            // The completion message is awaited off the UI thread, so a program that crashes or
+            // never posts does not hang the library. The list reloads, on the UI thread, only
+            // after the external program posts to the TaskNotifications queue.
+            taskQueue.ReceiveCompleted += (s, e) =>
+            {
+                System.Messaging.Message receivedCompletionMessage = taskQueue.EndReceive(e.AsyncResult);
+                if (!IsDisposed)
+                {
+                    BeginInvoke(new Action(() =>
+                    {
+                        viewModel.UpdateTrussList();
+                        viewModel.LoadTrussesForSelectedLibrary();
+                    }));
+                }
+            };
+            taskQueue.BeginReceive();
         }
 
         private void ToolTipController_BeforeShow(object sender, ToolTipControllerShowEventArgs e)
