@@ -48,10 +48,8 @@ namespace LormeNix.Infrastructure.ManagerBC
         /// <returns>The retrieved TrussLibraryField.</returns>
         public static TrussLibraryField Get(TransactionManager tm, Guid id)
         {
-            // This overload passes the GetAllTrussLibraryFields function with a single Guid and
-            // types the call on Guid rather than TrussLibraryFieldBC, unlike the other calls in
-            // this class; the result is a single TrussLibraryField.
-            return tm.ExecuteMethodInNonEntityBC<TrussLibraryField, Guid>(TrussLibraryFieldBC.CustomFunction.GetAllTrussLibraryFields, id);
+            // Runs the single-field function of TrussLibraryFieldBC with the id.
+            return tm.ExecuteMethodInNonEntityBC<TrussLibraryField, TrussLibraryFieldBC>(TrussLibraryFieldBC.CustomFunction.GetTrussLibraryField, id);
         }
 
         /// <summary>
