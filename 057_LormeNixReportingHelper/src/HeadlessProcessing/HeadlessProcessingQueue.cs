@@ -444,8 +444,8 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 			if (de != null)
 			{
 				// Headless work starts once the non-headless job reaches any terminal delivery
-				// status.
-				if (de.DeliveryStatus == DeliveryStatus.Completed || de.DeliveryStatus == DeliveryStatus.Failed || de.DeliveryStatus == DeliveryStatus.Cancelled)
+				// status, including the in-process service's NotStarted and Error.
+				if (de.DeliveryStatus == DeliveryStatus.Completed || de.DeliveryStatus == DeliveryStatus.NotStarted || de.DeliveryStatus == DeliveryStatus.Failed || de.DeliveryStatus == DeliveryStatus.Error || de.DeliveryStatus == DeliveryStatus.Cancelled)
 				{
 					// The handler unsubscribes before starting, so that later status events do not
 					// start a second run.
@@ -571,10 +571,13 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 					case DeliveryStatus.Processing:
 						HeadlessProcessingHelper.SetProcessingStarted();
 						return;
+					// The in-process service ends a job as NotStarted, or as Error when it fails.
 					case DeliveryStatus.Completed:
+					case DeliveryStatus.NotStarted:
 					case DeliveryStatus.Failed:
+					case DeliveryStatus.Error:
 						HeadlessProcessingHelper.DisableHeadlessProcessing();
-						if (de.DeliveryStatus == DeliveryStatus.Completed)
+						if (de.DeliveryStatus == DeliveryStatus.Completed || de.DeliveryStatus == DeliveryStatus.NotStarted)
 						{
 							HeadlessProcessingHelper.SetProcessingCompleted();
 						}

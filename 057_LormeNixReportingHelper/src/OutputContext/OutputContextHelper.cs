@@ -29,6 +29,7 @@ using LormeNix.Reporting.Services.DeliveryService.Helper;
 using LormeNix.Reporting.ReportEngine.Localization;
 using LormeNix.Reporting.ReportEngine.Helpers;
 using System.IO;
+using System.Linq;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.BusinessManagers.ReportDefinitions;
 
@@ -116,9 +117,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 				}
 				else
 				{
-					// If the first parse of this definition failed, there is no entry here and
-					// this line throws. The exception is not caught, because it is outside the try
-					// block.
+					// The definition was parsed for an earlier output report and is reused.
 					outputReportsParsed.Add(outputReport.Id, reportInformation[outputReport.ReportDefinitionId]);
 				}
 			}
@@ -135,10 +134,10 @@ namespace LormeNix.Reporting.Helper.OutputContext
 
 			// Get the output level input parameters (WaterMark, EmailSubject and EmailBody).
 			// For a wrapper scheme the email subject and body parameters are passed down to the reports.
-			if (usedOutputReports.Count > 0)
+			// Output level parameters are attached to the first report that parsed.
+			Report firstReport = usedOutputReports.Where(r => reportInformation.ContainsKey(r.ReportDefinitionId)).Select(r => reportInformation[r.ReportDefinitionId]).FirstOrDefault();
+			if (firstReport != null)
 			{
-				// Output level parameters are attached to the first report.
-				Report firstReport = reportInformation[usedOutputReports[0].ReportDefinitionId];
 
 				if (scheme.Watermarked)
 				{
