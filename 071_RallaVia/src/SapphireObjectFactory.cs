@@ -64,7 +64,7 @@ namespace RallaVia
             // Code page 1252 is fixed here, so every use of this encoding assumes Windows-1252
             // text.
             encoding = System.Text.Encoding.GetEncoding(1252);
-            INCH_TO_METER = LormeNix.Foundation.Units.UnitsAPI.Convert<LormeNix.Foundation.Units.LengthMeasurementUnit, double>(1, LormeNix.Foundation.Units.LengthMeasurementUnit.Meters, LormeNix.Foundation.Units.LengthMeasurementUnit.Inches);
+            INCH_TO_METER = LormeNix.Foundation.Units.UnitsAPI.Convert<LormeNix.Foundation.Units.LengthMeasurementUnit, double>(1, LormeNix.Foundation.Units.LengthMeasurementUnit.Inches, LormeNix.Foundation.Units.LengthMeasurementUnit.Meters);
             fromFramer = new QualaRio.FramerConverter.FromFramer();
         }
 
@@ -1538,10 +1538,10 @@ namespace RallaVia
         public IEnumerable<BDESupport> GetConsolidatedSupport(IEnumerable<LormeNix.Support.ISupport> unconsolidatedSupports, float memberLength)
         {
             float dTol = 0.001F;
-            // Butt joints are found within 3.5 and huge hangers start at 14. Both are scaled by
-            // INCH_TO_METER.
-            double dTol2 = 3.5 * INCH_TO_METER;
-            double dMinHangerSize = 14 * INCH_TO_METER;
+            // Butt joints are found within 3.5 and huge hangers start at 14, in inches like the
+            // supports.
+            double dTol2 = 3.5;
+            double dMinHangerSize = 14;
             List<BDESupport> FEMBDESupportCollection = new List<BDESupport>();
             foreach (LormeNix.Support.ISupport sup in unconsolidatedSupports)
             {                

@@ -477,8 +477,8 @@ namespace LormeNix.Reporting.ViewModel
                     switch (MessageBoxEx.ShowSaveConfirmationMessage(Resource.MessageBox_Save_Confirm))
                     {
                         case MessageBoxResult.Cancel:
-                            // A Cancel answer returns true, which lets the close go ahead.
-                            return true;
+                            // A Cancel answer returns false, which keeps the window open.
+                            return false;
 
                         case MessageBoxResult.Yes:
                             if (!Save())
@@ -491,9 +491,8 @@ namespace LormeNix.Reporting.ViewModel
                             return !HasErrors;
 
                         case MessageBoxResult.No:
-                            // Answering No returns false, and BaseViewModel.CloseResult then
-                            // resets to null, keeping the window open.
-                            return false;
+                            // Answering No discards the edits and lets the close go ahead.
+                            return true;
                     }
                 }
             }

@@ -601,13 +601,13 @@ namespace LormeNix.Reporting.ViewModel
                 if (HasChanges)
                 {
                     // Errors are cleared before prompting, so HasErrors afterwards reflects only
-                    // this Save. A true return cancels the close: Cancel keeps the window open,
+                    // this Save. A false return cancels the close: Cancel keeps the window open,
                     // Yes closes only if Save left no errors, and No closes.
                     Errors.Clear();
                     switch (MessageBoxEx.ShowSaveConfirmationMessage(Resource.MessageBox_Save_Confirm))
                     {
                         case MessageBoxEx.ResultValue.Cancel:
-                            return (true);
+                            return (false);
                         case MessageBoxEx.ResultValue.Yes:
                             // Don't close if errors occurred saving.
                             if (Save()) 
@@ -626,7 +626,7 @@ namespace LormeNix.Reporting.ViewModel
                                 // the discarded edits.
                                 Validate();
                             }
-                            return (false);
+                            return (true);
                     }
                 }
             }

@@ -1,9 +1,11 @@
 using System;
 using System.Data.SqlClient;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.Administration.BusinessEntities.ProductServices;
 using LormeNix.Administration.DataAccess;
 using LormeNix.Administration.DataAccess.ProductServices;
+using LormeNix.Administration.DataAccess.UserManagement;
 using LormeNix.Foundation.Core.Exceptions.DatabaseExceptions;
 using LormeNix.Foundation.Utilities.Factory;
 using LormeNix.Infrastructure.DAC;
@@ -38,6 +40,14 @@ namespace Suite.Tests
             var error = Assert.Throws<DatabaseNotFoundException>(() => dac.Insert(service, typeof(Facility), facilityId));
             Assert.IsAssignableFrom<SqlException>(error.InnerException);
             Assert.Equal(timeStamp, service.TimeStamp);
+        }
+
+        [Fact]
+        public void TheContactsAllItemsStatementIsBuiltWithAndWithoutItsCompanyFilter()
+        {
+            var dac = new ContactDAC();
+            Assert.DoesNotContain("WHERE", dac.GetAllItemsStatement(null));
+            Assert.EndsWith(" WHERE c.CompanyProfilesID = @ParentId", dac.GetAllItemsStatement(typeof(CompanyProfile)));
         }
     }
 }

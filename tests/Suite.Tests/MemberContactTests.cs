@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.Linq;
+using System.Reflection;
 using Daldaren.Geometry;
 using Daldaren.Member;
 using Xunit;
@@ -40,6 +42,35 @@ namespace Suite.Tests
         {
             // Both faces on the same edge lines, as the touching faces of two plies 0..40 and 10..50.
             Assert.Equal(new[] { "10,0 10,10 40,0 40,10" }, Contact(Box(0, 0, 40, 10), Box(10, 0, 50, 10)));
+        }
+
+        // A ply as the member's polyhedron is built: its side profile (x along the length, y up)
+        // with one face type per edge, given a depth of 5 along z.
+        private static object Ply(float endTopX)
+        {
+            var profile = new Point3DArray { new Point3D(0, 0, 0), new Point3D(100, 0, 0), new Point3D(endTopX, 10, 0), new Point3D(0, 10, 0) };
+            var faces = new ArrayList { FaceType.Bottom, FaceType.EndEnd, FaceType.Top, FaceType.EndStart };
+            return Activator.CreateInstance(typeof(IMember).Assembly.GetType("Daldaren.Member.CMember+Polyhedron"), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { profile, faces, new Point3D(0, 0, 5) }, null);
+        }
+
+        [Fact]
+        public void APlyHasSkewedEndsOnlyWhenAnEndIsCutAtAnAngle()
+        {
+            bool Skewed(object ply) => (bool)ply.GetType().GetProperty("HasSkewedEnds").GetValue(ply);
+            Assert.True(Skewed(Ply(110)));
+            Assert.False(Skewed(Ply(100)));
+        }
+
+        [Fact]
+        public void APlaneAcrossAPlyMeetsItOnlyWithinItsEdges()
+        {
+            var ply = Ply(100);
+            var args = new object[] { new Plane3D(1, 1, 0, -50), null };
+            Assert.True((bool)ply.GetType().GetMethod("IntersectsPlane", new[] { typeof(Plane3D), typeof(Point3DArray).MakeByRefType() }).Invoke(ply, args));
+            var hits = (Point3DArray)args[1];
+            Assert.NotEmpty(hits);
+            Assert.All(hits, hit => Assert.InRange(hit.Y, -0.01f, 10.01f));
         }
 
         [Fact]

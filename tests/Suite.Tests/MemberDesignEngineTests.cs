@@ -241,6 +241,24 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void SupportsAreConsolidatedByTheirInchTolerances()
+        {
+            BDESupport Bearing(float start, float end)
+            {
+                var support = new BDESupport();
+                support.SetStart(start, LengthMeasurementUnit.Inches);
+                support.SetEnd(end, LengthMeasurementUnit.Inches);
+                return support;
+            }
+
+            // Walls 46" apart are no butt joint, and a 20" hanger spans past the 14" of a huge one.
+            var factory = new SapphireObjectFactory();
+            Assert.Equal(2, factory.GetConsolidatedSupport(new ISupport[] { Bearing(0, 4), Bearing(50, 54) }, 100).Count());
+            var merged = factory.GetConsolidatedSupport(new ISupport[] { Bearing(40, 60), Bearing(58, 62) }, 100).Single();
+            Assert.Equal(62, merged.End(LengthMeasurementUnit.Inches));
+        }
+
+        [Fact]
         public void ABeamLoadedPastItsControlMomentFails()
         {
             var beam = FourteenFootBeam(3000f);

@@ -44,6 +44,10 @@ namespace LormeNix.Administration.DataAccess.UserManagement
 
       private const string _selectSql = "[LormeNix].[Get_ContactById]";
 
+      private const string _selectAllSql = @"
+         SELECT c.*
+         FROM [LormeNix].[VwPersonnelContacts] c";
+
       private const string _selectIdsByCompanyIdSql = @"
          SELECT
 	         [ContactsID]
@@ -72,9 +76,8 @@ namespace LormeNix.Administration.DataAccess.UserManagement
 
       public override string GetAllItemsStatement(Type parentType)
       {
-         // Keeps the text before "WHERE" and optionally appends a company filter bound to
-         // @ParentId.
-         var stmt = _selectSql.Substring(0, _selectSql.IndexOf("WHERE") - 1);
+         // Reads every contact and optionally appends a company filter bound to @ParentId.
+         var stmt = _selectAllSql;
          return parentType == typeof(CompanyProfile) ? String.Format("{0} {1}", stmt, "WHERE c.CompanyProfilesID = @ParentId") : stmt;
       }
 

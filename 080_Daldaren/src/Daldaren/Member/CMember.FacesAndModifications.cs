@@ -1222,10 +1222,9 @@ namespace Daldaren.Member
 							default:
 								break;
 						}
-						// Enumeration stops at the first facet that is neither end (EndStart, EndEnd), so
-						// only end faces ahead of it are checked.
+						// Facets that are neither end (EndStart, EndEnd) are passed over.
 						if( endFaceNormal == null )
-							break;
+							continue;
 
 						foreach( CFacet edgeFace in this.Facets )
 						{

@@ -62,10 +62,9 @@ namespace Daldaren.Member
                             case -1: signNeg++;
                                 break;
                         }
-                        // The edge is turned into an unbounded line, so a hit may lie outside the
-                        // segment, and an edge shared by two faces is tested once per face and can
-                        // add the same point twice.
-                        if (thePlane.Intersect(edge.ToLineEq3D(), out iPnt))
+                        // Only a hit within the edge counts. An edge shared by two faces is tested
+                        // once per face and can add the same point twice.
+                        if (thePlane.Intersect(edge, out iPnt))
                         {
                             returnValue = true;
                             intersections.Add(iPnt);

@@ -1068,10 +1068,10 @@ namespace LormeNix.Materials.TrussMaterial
         return;
 
       // Species
-      if (_code.HasFlag(MaterialCompatibilityCodes.GroupOverride) && _isFixCondition.HasValue)
+      if (_code.HasFlag(MaterialCompatibilityCodes.GroupOverride) && _isFixSpecies.HasValue)
       {
-        _canEditFixCondition = false;
-        _isFixCondition = true;
+        _canEditFixSpecies = false;
+        _isFixSpecies = true;
       }
 
       // Grade
@@ -1089,10 +1089,10 @@ namespace LormeNix.Materials.TrussMaterial
       }
 
       // Condition
-      if (_code.HasFlag(MaterialCompatibilityCodes.ConditionOverride) && _isFixSpecies.HasValue)
+      if (_code.HasFlag(MaterialCompatibilityCodes.ConditionOverride) && _isFixCondition.HasValue)
       {
-        _canEditFixSpecies = false;
-        _isFixSpecies = true;
+        _canEditFixCondition = false;
+        _isFixCondition = true;
       }
 
       // Orientation locks are applied last because they depend on _isFlat.
