@@ -127,9 +127,10 @@ namespace Daldaren.EntityManager
                     foreach (ITruss trussNotToBuildOver in entitiesNotToBuildOver)
                     {
                         // AutoCreateTruss no longer rejects a truss built over another, so any
-                        // parallel overlap with the listed trusses discards the result here.
+                        // parallel overlap with the listed trusses deletes the result here.
                         if (DoParallelTrussesOverlap(trussNotToBuildOver, truss))
                         {
+                            truss.Delete();
                             truss = null;
                             break;
                         }

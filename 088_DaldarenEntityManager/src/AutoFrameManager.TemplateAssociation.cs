@@ -94,7 +94,7 @@ namespace Daldaren.EntityManager
 				{
 					num = num2;
 					truss = truss2;
-					trussLineID = TrussLineID.TLineA;
+					trussLineID = TrussLineID.TLineB;
 				}
 			}
 			if (truss != null)

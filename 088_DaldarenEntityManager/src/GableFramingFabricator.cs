@@ -399,6 +399,7 @@ namespace Daldaren.EntityManager
                 if (topChordLeftDist.IsGreaterThan(useSegPoint.Distance(useSideProjectedBearingLocation), Units.ToleranceDistance) || topChordRightDist.IsGreaterThan(useSegPoint.Distance(useSideProjectedBearingLocation), Units.ToleranceDistance))
                 {
                     container.Justification = TrussEdge.MiddleOfLine;
+                    _gableFraming.Parent.InitiateEntityDelete(outerTruss);
                     outerTruss = trussMgr.AutoCreateTruss(container);
                     topChordLeftPoint = supportSegmentEq.Project(((ISelectable)outerTruss).LineSegment(new EntitySegment((ISelectable)outerTruss, TrussLineID.TopChordLeft)).StartPoint.Point2D());
                     topChordRightPoint = supportSegmentEq.Project(((ISelectable)outerTruss).LineSegment(new EntitySegment((ISelectable)outerTruss, TrussLineID.TopChordRight)).StartPoint.Point2D());

@@ -144,9 +144,9 @@ namespace Daldaren.EntityManager
                     case InputFlatRoofTrussesInputState.PlacePlanes:
                         {
                             PlacePlanes(_planeEntitySegment);
-                            // Reports completion of this step while the state moves on to picking
-                            // reference lines, so the command carries on with a new prompt.
-                            step.CommandCurrentStatus = CommandStep.CommandStatus.CommandComplete;
+                            // The command stays on while the state moves on to picking reference
+                            // lines, so it carries on with a new prompt.
+                            step.CommandCurrentStatus = CommandStep.CommandStatus.StayOnCurrentCommand;
                             _inputState = InputFlatRoofTrussesInputState.SelectPlaneReferenceLines;
                             step.ModelessGridStyle = null;
                             step.Prompt = Strings.Text(Strings.ID.ID_CLIPPINGPLANE_PROMPT1);

@@ -586,7 +586,7 @@ namespace Daldaren.EntityManager
                 CommandDefinition newCommandDefinition = new CommandDefinition((int)AutoFrameCommand.AutoFrame, AutoFrameCommand.AutoFrame.ToString(), new Guid("0E421DBC-5289-4A44-8561-9D89B84CFC12"), (Strings.ID)11238, "autoframe.autoFrame.ico");
                 Command autoframeCommand = new Command(newCommandDefinition, ViewType.eView2D, MenuCategories.Roofscape, BarCategories.TrussAssembly, 75, 5);
 
-                // Abort and recalculate-gap are hidden context commands of the autoframe command.
+                // Explode-template and recalculate-gap are hidden context commands of the autoframe command.
                 // They are reached through it, not through the menus.
                 Command abortFramingCommand = new Command(new CommandDefinition((int)AutoFrameCommand.ExplodeTemplate, AutoFrameCommand.ExplodeTemplate.ToString(), new Guid("5DF73D59-316B-43FB-8FB8-62B9BBFCFEC3"), (Strings.ID)11244, ""), ViewType.eView2D, MenuCategories.Roofscape | MenuCategories.QuickCommand, BarCategories.None);
                 abortFramingCommand.AllowCommandToBeDisplayed = false;

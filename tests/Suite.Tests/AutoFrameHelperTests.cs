@@ -3,12 +3,16 @@ extern alias autoFrame;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
 using Daldaren.Autoframe;
 using Daldaren.Entity;
 using Daldaren.Geometry;
 using Daldaren.Shared.DisplayProperties;
 using Xunit;
+using Daldaren.ServiceInterfaces;
 using AutoFrameHelper = autoFrame::Daldaren.EntityManager.AutoFrameHelper;
+using AutoFrameManager = autoFrame::Daldaren.EntityManager.AutoFrameManager;
 
 namespace Suite.Tests
 {
@@ -40,6 +44,21 @@ namespace Suite.Tests
             Assert.Equal(TrussEdge.Left, AutoFrameHelper.CalculateGableTrussJustification(-1, props, true));
             // The first truss reads its own offset line, the centre by default.
             Assert.Equal(TrussEdge.MiddleOfLine, AutoFrameHelper.CalculateGableTrussJustification(1, props, false));
+        }
+
+        [Fact]
+        public void TheNearestTrussCrossingOnAClickedStretchNamesTheLineItMeets()
+        {
+            // The truss's first line runs at y 0, its second at y 1: from above, the second is met first.
+            var trusses = new EntityCollection(new IEntity[] { new EntityTrussTests.PlacedRoofTruss(96) });
+            var manager = FormatterServices.GetUninitializedObject(typeof(AutoFrameManager));
+            MethodInfo nearest = typeof(AutoFrameManager).GetMethod("GetNearestIntersectedEntity", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            var fromAbove = (EntitySegment)nearest.Invoke(manager, new object[] { trusses, new FPoint(48f, 5f), new FPoint(48f, -5f) });
+            var fromBelow = (EntitySegment)nearest.Invoke(manager, new object[] { trusses, new FPoint(48f, -5f), new FPoint(48f, 5f) });
+
+            Assert.Equal(TrussLineID.TLineB, fromAbove.SelectedEntityDetail);
+            Assert.Equal(TrussLineID.TLineA, fromBelow.SelectedEntityDetail);
         }
 
         [Fact]

@@ -702,10 +702,24 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     var window = new ModulesAndClassesEditorWindow();
                     var viewModel = new ModulesAndClassesEditorViewModel(designReport);
                     window.DataContext = viewModel;
+                    var modulePaths = new Dictionary<DesignCodeModule, string>();
+                    foreach (DesignCodeModule module in designReport.ModulesClasses.CodeModules)
+                        modulePaths[module] = module.CodeModule;
+                    var classNames = new Dictionary<DesignReportClass, string>();
+                    foreach (DesignReportClass reportClass in designReport.ModulesClasses.ReportClasses)
+                        classNames[reportClass] = reportClass.ClassName;
 
                     if (window.ShowDialog() == true)
                     {
                         designReport.NotifyPropertyChanged("ModulesClasses");
+                    }
+                    else
+                    {
+                        // Browsing edits an existing row in place, so a cancel puts back its path or class.
+                        foreach (var pair in modulePaths)
+                            pair.Key.CodeModule = pair.Value;
+                        foreach (var pair in classNames)
+                            pair.Key.ClassName = pair.Value;
                     }
                 }
             }

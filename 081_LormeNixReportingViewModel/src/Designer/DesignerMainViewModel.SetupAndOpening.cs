@@ -299,10 +299,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     ReportComposerSettings settings = ReportComposerSettings.Instance;
 
                     // Compute the page width from the left and right margins and the width of the Body of the report block
-                    double leftMarginInPercent = RSize.Evaluate(settings.DefaultPageLeftMargin, RSizeUnit.Millimetres);
+                    double leftMarginInPercent = RSize.Evaluate(settings.DefaultPageLeftMargin, RSizeUnit.WpfUnits);
                     // Both margins are subtracted from the default page width below, so they must
                     // be in the same units as that width.
-                    double rightMarginInPercent = RSize.Evaluate(settings.DefaultPageRightMargin, RSizeUnit.Millimetres);
+                    double rightMarginInPercent = RSize.Evaluate(settings.DefaultPageRightMargin, RSizeUnit.WpfUnits);
 
                     // Get the page width from settings. If it's not available, force the page width to be 0 - no constraint for the left and right margins. 
                     bool isCentimeters = ReportDesignerSettings.Instance.MeasurementUnitOfRuler == "Centimeters";

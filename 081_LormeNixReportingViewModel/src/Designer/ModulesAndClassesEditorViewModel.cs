@@ -44,7 +44,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             _designReport = designReport;
             // The dialog edits copies of the module and class lists; the report's own collections
-            // stay untouched until CommitChanges runs on OK, so cancelling discards every edit.
+            // stay untouched until CommitChanges runs on OK. Rows browsed in place are put back
+            // by the caller on cancel.
             _modules = new ObservableCollection<DesignCodeModule>(designReport.ModulesClasses.CodeModules);
             _classes = new ObservableCollection<DesignReportClass>(designReport.ModulesClasses.ReportClasses);
         }

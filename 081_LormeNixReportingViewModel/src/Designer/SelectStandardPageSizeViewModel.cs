@@ -76,11 +76,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     if (useMetricUnit)
                         sizeUnit = RSizeUnit.Centimetres;
 
-                    // Width and height arrive in points and are converted to inches, or
+                    // Width and height arrive in 1/96-inch units and are converted to inches, or
                     // centimetres when metric units were requested.
-                    string width = RSize.Format(_pageSize.Width.Value, RSizeUnit.Points, sizeUnit,
+                    string width = RSize.Format(_pageSize.Width.Value, RSizeUnit.WpfUnits, sizeUnit,
                                                  CultureInfo.CurrentCulture);
-                    string height = RSize.Format(_pageSize.Height.Value, RSizeUnit.Points, sizeUnit,
+                    string height = RSize.Format(_pageSize.Height.Value, RSizeUnit.WpfUnits, sizeUnit,
                                                  CultureInfo.CurrentCulture);
                     _dimension = string.Format("{0} x {1}", width, height);
                 }

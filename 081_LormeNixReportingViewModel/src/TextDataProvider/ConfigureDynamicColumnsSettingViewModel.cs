@@ -157,9 +157,9 @@ namespace LormeNix.Reporting.ViewModel.TextDataProvider
                         }
                     }
 
-                    // Runs even when no set matched, so selectedColumnSet can be null at this
-                    // point.
-                    InitialiseValidUsedColumns(selectedColumnSet, configuredColumnSet);
+                    // Runs even when no set matched; it then checks the first set, the same
+                    // fallback as below, which carries no columns over.
+                    InitialiseValidUsedColumns(selectedColumnSet ?? _availableColumnSets[0], configuredColumnSet);
                     _columnLimit = configuredColumnSet.ColumnLimit;
                     // Types configured earlier take precedence over the defaults. The defaults
                     // below are used only when there is no configured set.

@@ -113,9 +113,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 				{
 					_hasError = value;
 					OnPropertyChanged("HasError");
-					// Any flip of HasError, including back to false, moves the state to
-					// InvalidValue.
-					this.TextState = ActivePreviewTextState.Error;
+					// Clearing the error puts back the changed or normal state.
+					this.TextState = value ? ActivePreviewTextState.Error
+						: (HasChanged ? ActivePreviewTextState.Changed : ActivePreviewTextState.Normal);
 				}
 			}
 		}

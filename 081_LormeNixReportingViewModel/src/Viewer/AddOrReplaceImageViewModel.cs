@@ -631,8 +631,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       /// <param name="parameter">Parameters for the command, as defined in the Xaml.</param>
       public override void Execute(Object parameter)
       {
-        // This cancel path only clears the flag and closes. The path captured in _originalPath is
-        // not written back here.
+        // The path captured when the dialog opened is written back to the entity.
+        ViewModel.Entity.ImagePath = ViewModel.OriginalPath;
         ViewModel.DataChanged = false;
         ViewModel.Close();
       }

@@ -243,6 +243,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 oldName = category.Name;
                 category.Name = updatedName;
             }
+            else if (_item is StyleInstance)
+            {
+                StyleInstance styleInstance = (StyleInstance)_item;
+                oldName = styleInstance.Name;
+                styleInstance.Name = updatedName;
+            }
 
             return oldName;
         }

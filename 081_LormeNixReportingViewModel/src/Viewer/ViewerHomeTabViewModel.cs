@@ -131,7 +131,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 return;
             }
 
-            if (deliveryDefinition.TargetType == TargetType.EmailAttach)
+            // Printer targets have no address; their display text names the printer.
+            if (deliveryDefinition.TargetType == TargetType.EmailAttach || deliveryDefinition.TargetType == TargetType.Printer)
             {
                 ShortDeliveryText = deliveryDefinition.DisplayText;
             }
@@ -144,8 +145,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
             else
             {
-                // Any other target type is formatted from the DeliverToFormat resource using
-                // EmailTo, not DisplayText.
+                // Any other target type (the e-mail ones) is formatted from the DeliverToFormat
+                // resource using EmailTo, not DisplayText.
                 ShortDeliveryText = string.Format(ReportingResourceHelper.GetResourceString("DeliverToFormat"), deliveryDefinition.EmailTo);
             }
         }
