@@ -47,8 +47,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
     }
 
     /// <summary>
-    /// Only the list is copied. The entries themselves are shared, so Transform on a clone also
-    /// moves the original's lines.
+    /// Each entry is copied, so Transform on a clone leaves the original's lines where they are.
     /// </summary>
     private Deflection(Deflection initialDeflection)
     {
@@ -57,7 +56,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
       // Copy the points
       foreach (var deflectionPoint in initialDeflection._deflectionEntries)
       {
-        _deflectionEntries.Add(deflectionPoint);
+        _deflectionEntries.Add(new DeflectionEntry { MemberLine = deflectionPoint.MemberLine, MemberLength = deflectionPoint.MemberLength });
       }
     }
 

@@ -34,10 +34,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
         case FramePoint.Left:
           AddExtremePoints(dimension, ExtremeDiagramPoint.LeftMost, dimensionInfo);
           break;
-        // Right uses the outside-wall extreme, the same as RightInside, while Left uses LeftMost
-        // rather than the outside-wall extreme used by LeftInside.
         case FramePoint.Right:
-          AddExtremePoints(dimension, ExtremeDiagramPoint.RightMostOutsideWall, dimensionInfo);
+          AddExtremePoints(dimension, ExtremeDiagramPoint.RightMost, dimensionInfo);
           break;
         case FramePoint.LeftExtreme:
           AddExtremeLeftEndPoint(dimension, dimensionInfo);

@@ -448,7 +448,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 point.MemberId = id;
 
                 // Each pass adds a copy of the previous point and then moves the shared point
-                // object on; the final pass adds the object itself. For three positions the
+                // object on; the object itself is added after the loop. For three positions the
                 // dimension gets the first and second as copies and the third by reference, so
                 // this object must not be changed after the loop.
                 for (int loop = Math.Min(positions.Count, ids.Count), index = 1; index < loop; ++index)
@@ -468,8 +468,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     {
                         point.ToggleMidText = ToggleMidText.Off;
                     }
-                    dimension.AddPoint(point);
                 }
+                dimension.AddPoint(point);
             }
         }
 

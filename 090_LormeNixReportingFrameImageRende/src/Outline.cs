@@ -181,9 +181,6 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                 point = Vector2.Origin;
 
                 foreach (var edge in _edges) {
-                    // Despite its name, GetHighestPoint returns the larger-Y end, while the
-                    // comparison keeps the smallest Y, so the chosen point can be an edge's lower
-                    // end.
                     var tempPoint = edge.GetHighestPoint();
 
                     if (isFirst) {
@@ -381,8 +378,7 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                 }
                 else if (GableWallPoint.BottomLeft == selectedPoint) {
                     // Y grows downward in these coordinates (Topmost picks the smallest Y), so
-                    // GetLowestPoint here returns the end with smaller Y, i.e. the higher one on
-                    // screen.
+                    // GetLowestPoint here returns the end with larger Y, the lower one on screen.
                     var point = edge.GetLowestPoint();
 
                     if (isFirst) {
@@ -505,12 +501,13 @@ namespace LormeNix.Reporting.FrameImageRenderer {
             public Vector2 Start;
             public Vector2 End;
 
+            // World Y grows downward: the highest end has the smaller Y.
             public Vector2 GetHighestPoint() {
-                return Start.Y > End.Y ? Start : End;
+                return Start.Y < End.Y ? Start : End;
             }
 
             public Vector2 GetLowestPoint() {
-                return Start.Y < End.Y ? Start : End;
+                return Start.Y > End.Y ? Start : End;
             }
 
             public Vector2 GetLeftmostPoint() {

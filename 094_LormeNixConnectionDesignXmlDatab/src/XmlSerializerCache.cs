@@ -34,7 +34,7 @@ namespace LormeNix.ConnectionDesign.XmlDatabase
         
             try
             {
-                if (!_xmlSerializerLookup.ContainsKey(type))
+                if (!_xmlSerializerLookup.TryGetValue(type, out xmlSerializer))
                 {
                     try
                     {

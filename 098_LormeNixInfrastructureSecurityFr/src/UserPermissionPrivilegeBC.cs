@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.BC;
 using LormeNix.Infrastructure.Entity;
@@ -41,19 +42,20 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
             IEnumerable<BrokenRule> brokenRules = null;
 
             // New entries are inserted under their own parent type and id. Deleted entries remove
-            // the permission for all users, not just one. Any other status is ignored. The method
-            // returns null when no entry is new or deleted.
+            // the permission for all users, not just one. Any other status is ignored. The rules of
+            // all entries are returned together; the method returns null when no entry is new or
+            // deleted.
             foreach (ChangedEntity changedEntity in userPermissionPrivilegeChanges)
             {
                 if (changedEntity.Status == ChangedStatus.Added)
                 {
-                    brokenRules = Insert(changedEntity.Entity, changedEntity.ParentType, changedEntity.ParentId);
+                    brokenRules = (brokenRules ?? new BrokenRule[0]).Concat(Insert(changedEntity.Entity, changedEntity.ParentType, changedEntity.ParentId)).ToList();
                 }
                 else if (changedEntity.Status == ChangedStatus.Removed)
                 {
                     var drpDAC = (UserPermissionPrivilegeDAC)DAC;
                     // A deleted entry must carry a UserPermissionPrivilege, or the cast throws.
-                    brokenRules = drpDAC.DeletePermissionForAllUsers((UserPermissionPrivilege)changedEntity.Entity);
+                    brokenRules = (brokenRules ?? new BrokenRule[0]).Concat(drpDAC.DeletePermissionForAllUsers((UserPermissionPrivilege)changedEntity.Entity)).ToList();
                 }
             }
 

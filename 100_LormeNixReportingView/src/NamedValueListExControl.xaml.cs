@@ -283,6 +283,13 @@ namespace LormeNix.Reporting.View
 			//	If there are any, remove the last item if the name and value are empty
 			if (namedValues.Count > 0)
 			{
+				int last = namedValues.Count - 1;
+				// Only the final row is dropped, and only when its Name is null or empty and its
+				// Value is null. A row with an empty-string Value is kept.
+				if (string.IsNullOrEmpty(namedValues[last].Name) && namedValues[last].Value == null)
+				{
+					namedValues.RemoveAt(last);
+				}
 				//	If the parameter value type is datetime we need to check the variables and replace null and empty 
 				// with the default DateTimeMin
 				if (ParameterValueType == TypeCode.DateTime || SettingValueType == SettingValueType.DateTime)
@@ -290,20 +297,13 @@ namespace LormeNix.Reporting.View
 					foreach (var _ in namedValues)
 					{
 						// For DateTime lists, both a null Value and a Value whose text is empty
-						// become DateTime.MinValue. This runs before the trailing-row check, so a
-						// blank last row no longer has a null Value at that check.
+						// become DateTime.MinValue. This runs after the trailing-row check, so a
+						// blank last row is dropped and left as it is in the grid.
 						if (_.Value == null || _.Value.ToString() == string.Empty)
 						{
 							_.Value = DateTime.MinValue;
 						}
 					}
-				}
-				int last = namedValues.Count - 1;
-				// Only the final row is dropped, and only when its Name is null or empty and its
-				// Value is null. A row with an empty-string Value is kept.
-				if (string.IsNullOrEmpty(namedValues[last].Name) && namedValues[last].Value == null)
-				{
-					namedValues.RemoveAt(last);
 				}
 			}
 

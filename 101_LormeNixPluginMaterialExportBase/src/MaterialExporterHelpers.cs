@@ -45,9 +45,9 @@ namespace LormeNix.Plugin.MaterialExportBase
                     }
                     if (m["Item"].GetType().Name == "RectPrismObject")
                     {
-                        // The last prism object in the group is kept and its Plies is overwritten
-                        // with the total, changing that object inside dtItemObject too. For
-                        // example, plies 2 and 3 give 5 on the last item.
+                        // The last prism object in the group is kept; the group's row gets a copy
+                        // of it with the total plies (2 and 3 give 5), and the items in
+                        // dtItemObject keep their own.
                         ipo = (RectPrismObject)m["Item"];
                         plies += ipo.Plies;
                     }
@@ -55,6 +55,10 @@ namespace LormeNix.Plugin.MaterialExportBase
                 // Groups with no plies (no prisms, or only zero-ply prisms) produce no row.
                 if (plies > 0)
                 {
+                    var source = ipo;
+                    ipo = new RectPrismObject();
+                    foreach (var property in typeof(RectPrismObject).GetProperties())
+                        property.SetValue(ipo, property.GetValue(source));
                     ipo.Plies = plies;
                     var combinedIpo = dataset.Tables["dtConsolidatedItemObject"].NewRow();
                     combinedIpo["Id"] = id;

@@ -250,6 +250,13 @@ namespace LormeNix.MaterialManagement.BusinessModel
 
                     _handle.Name = _entity.Name;
                     _handle.Note = _entity.Note;
+
+                    // The property caches follow the handle.
+                    _name = _handle.Name;
+                    _description = _handle.Description;
+                    _note = _handle.Note;
+                    _isObsolete = _handle.IsObsolete;
+                    _isStockLength = _handle.IsStockLength;
                 }
             }
         #endregion

@@ -66,6 +66,8 @@ namespace Suite.Tests
 
             MaterialExporterHelpers.GenerateConsolidatededItemObjectCollection(dataset);
 
+            // The source items keep their own plies.
+            Assert.Equal(new[] { first, second }, items.Rows.Cast<DataRow>().Select(r => ((RectPrismObject)r["Item"]).Plies));
             Assert.Equal(expected == 0 ? 0 : 1, consolidated.Rows.Count);
             if (expected > 0)
                 Assert.Equal(expected, ((RectPrismObject)consolidated.Rows[0]["Item"]).Plies);

@@ -112,6 +112,31 @@ namespace Suite.Tests
             Assert.Equal("ALMEDEX", database.Query<HangerSupplier>("Title='ALMEDEX'").Single().Title);
         }
 
+        public class SerializerCacheProbe
+        {
+            public int Width { get; set; }
+        }
+
+        // Two threads ask for one type's serializer at once: the one that waited on the cache's
+        // lock while the other cached it gets the cached serializer.
+        [Fact]
+        public void ASerializerAskedForWhileAnotherThreadCachesItIsGivenToBoth()
+        {
+            object cacheLock = typeof(XmlSerializerCache).GetField("_xmlSerializerLock", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            XmlSerializer waited = null;
+            var waiter = new System.Threading.Thread(() => waited = XmlSerializerCache.GetXmlSerializer(typeof(SerializerCacheProbe)));
+            lock (cacheLock)
+            {
+                waiter.Start();
+                while (waiter.ThreadState != System.Threading.ThreadState.WaitSleepJoin)
+                    System.Threading.Thread.Sleep(10);
+                Assert.NotNull(XmlSerializerCache.GetXmlSerializer(typeof(SerializerCacheProbe)));
+            }
+            waiter.Join();
+
+            Assert.NotNull(waited);
+        }
+
         [Fact]
         public void AConditionExpressionKeepsItsLastOneLetterConditionAndListsAnUnknownOne()
         {

@@ -1,8 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Xml;
 using LormeNix.Reporting.DesignerModel;
+using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using Xunit;
+using MC = LormeNix.Reporting.ReportEngine.Core;
 
 namespace Suite.Tests
 {
@@ -68,6 +75,63 @@ namespace Suite.Tests
 
             Assert.False(names.CanRename("Group1", "Group2"));
             Assert.True(names.CanRename("Group1", "Group3"));
+        }
+
+        // Undo of a deleted custom property (115) puts it back through InsertNamed; a later
+        // delete by name then removes the right property from the stored list.
+        [Fact]
+        public void CustomPropertyPutBackByUndoStaysAlignedWithTheStoredList()
+        {
+            var stored = new List<MC.CustomProperty> { Property("A"), Property("B") };
+            var properties = (DesignCustomProperties)Create(typeof(DesignCustomProperties), null, stored);
+            DesignCustomProperty a = properties.GetProperty("A");
+
+            properties.DeleteProperty("A");
+            properties.InsertNamed(null, a);
+            properties.DeleteProperty("B");
+
+            Assert.Equal(new[] { "A" }, stored.ConvertAll(p => p.Name.Source));
+        }
+
+        // Parameter values (115): a value read without Value or Label gets them typed as the
+        // report engine reads them, and a decimal constant typed under a comma culture is saved
+        // in invariant form.
+        [Fact]
+        public void ParameterValuesGetTheEnginesTypesAndDecimalsAreSavedInvariant()
+        {
+            var xml = new XmlDocument();
+            xml.LoadXml("<ParameterValue/>");
+            var rdl = new MC.ParameterValue(null, null, xml.DocumentElement);
+            Create(typeof(DesignParameterValue), null, rdl);
+            Assert.Equal(MC.ExpressionType.Variant, rdl.Value.Type);
+            Assert.Equal(MC.ExpressionType.String, rdl.Label.Type);
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                object value = Create(typeof(DesignValue), null, new MC.Expression(null, null, "1,5", MC.ExpressionType.Double));
+                var text = new StringBuilder();
+                using (XmlWriter writer = XmlWriter.Create(text, new XmlWriterSettings { ConformanceLevel = ConformanceLevel.Fragment }))
+                {
+                    typeof(DesignValue).GetMethod("ToXml", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(XmlWriter) }, null).Invoke(value, new object[] { writer });
+                }
+                Assert.Equal("<Value>1.5</Value>", text.ToString());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        private static MC.CustomProperty Property(string name)
+        {
+            return new MC.CustomProperty(new MC.Expression(null, null, name, MC.ExpressionType.String), new MC.Expression(null, null, "1", MC.ExpressionType.Variant));
+        }
+
+        private static object Create(Type type, params object[] args)
+        {
+            return Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.NonPublic, null, args, null);
         }
     }
 }

@@ -276,5 +276,98 @@ namespace Suite.Tests
             Assert.Equal(new[] { "B1", "B1" }, overhang.Select(point => point.Value));
             Assert.All(overhang, point => Assert.Equal(3000, point.Key.X));
         }
+
+        // Adds the points one dimension point option asks for to a horizontal dimension.
+        static List<Vector2> DimensionPoints(object diagram, LormeNix.Reporting.FrameImageHelper.Settings.FramePoint pointId)
+        {
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            object options = diagram.GetType().GetField("_options", flags).GetValue(diagram);
+            object definition = options.GetType().GetProperty("DefaultDimension").GetValue(options);
+            object pointOptions = ((Array)definition.GetType().GetProperty("Points").GetValue(definition)).Cast<object>()
+                .Single(candidate => Equals(candidate.GetType().GetProperty("PointId").GetValue(candidate), pointId));
+            object dimension = diagram.GetType().GetMethod("CreateDimension", flags)
+                .Invoke(diagram, new[] { definition, LormeNix.Reporting.FrameImageHelper.Enumerations.DimensionOrientation.Horizontal });
+            diagram.GetType().GetMethod("DimensionAddPoints", flags).Invoke(diagram, new[] { dimension, definition, pointOptions });
+            return ((System.Collections.IEnumerable)dimension.GetType().GetProperty("Points").GetValue(dimension)).Cast<object>()
+                .Select(point => (Vector2)point.GetType().GetMethod("RetrieveOriginalPosition").Invoke(point, new object[] { true })).ToList();
+        }
+
+        static void AddPointStyle(FrameOutputContext output, LormeNix.Reporting.FrameImageHelper.Settings.FramePoint pointId)
+        {
+            ((FrameSettings)output.ImageSettings).DefaultDimensionInstance.Definition.Points.Add(new DimensionPointStyle
+            {
+                PointId = pointId, PointOptions = new CascadingPropertySet(),
+            });
+        }
+
+        [Fact]
+        public void RightFramePointIsTheFramesRightmostPointBesideAWall()
+        {
+            // A flipped frame lies left of the origin: a bottom chord from -3000 to -200, with a wall.
+            var selection = TwoMemberFrame(out var output, out var styleId, OutputMode.Wpf);
+            selection.Frame = FrameData<IFrameDimensionInfo>.Of(new Dictionary<string, object>
+            {
+                ["Members"] = new List<IMember> { Member("B1", CutMemberType.BottomChord, 1, 2, -3000, 0, -200, 0, -200, 90, -3000, 90) },
+                ["TrussName"] = "T01", ["TrussPlies"] = 1, ["TrussQuantity"] = 1,
+            });
+            AddPointStyle(output, LormeNix.Reporting.FrameImageHelper.Settings.FramePoint.Right);
+            var assembly = typeof(FrameRenderer).Assembly;
+            object diagram = Activator.CreateInstance(assembly.GetType("LormeNix.Reporting.FrameImageRenderer.Diagram"), selection, output, null, styleId);
+            object wall = Activator.CreateInstance(assembly.GetType("LormeNix.Reporting.FrameImageRenderer.Annotation"));
+            wall.GetType().GetMethod("InitialiseData", new[] { typeof(AnnotationType), typeof(double), typeof(double), typeof(double), typeof(double),
+                typeof(string), typeof(Colour), typeof(double), typeof(WallMaterialType), typeof(double) })
+                .Invoke(wall, new object[] { AnnotationType.Wall, -100.0, 0.0, 0.0, 1000.0, string.Empty, Colour.Black, 1.0, default(WallMaterialType), 1.0 });
+            ((System.Collections.IList)diagram.GetType().GetProperty("Annotations").GetValue(diagram)).Add(wall);
+            object shape = diagram.GetType().GetField("_mainShape", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(diagram);
+            object rightmost = Enum.Parse(assembly.GetType("LormeNix.Reporting.FrameImageRenderer.ExtremityType"), "Rightmost");
+            var expected = (Vector2)shape.GetType().GetMethod("FindExtremity", new[] { rightmost.GetType() }).Invoke(shape, new[] { rightmost });
+
+            // Like Left, plain Right measures to the frame's extreme whatever the walls.
+            var points = DimensionPoints(diagram, LormeNix.Reporting.FrameImageHelper.Settings.FramePoint.Right);
+            Assert.Equal(expected.X, Assert.Single(points).X, 6);
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(3)]
+        public void PosiPlateDimensionHasAPointForEachPosiStrut(int struts)
+        {
+            var selection = TwoMemberFrame(out var output, out var styleId, OutputMode.Wpf, new Dictionary<string, object>
+            {
+                // Near side struts whose apex (point 0) sits in the bottom chord, 500 apart.
+                ["PosiMembers"] = Enumerable.Range(0, struts).Select(index =>
+                {
+                    var points = new Vector2Collection();
+                    for (int corner = 0; corner < 12; corner++) points.Add(new Vector2(500 + 500 * index + 10 * corner, 45 + 20 * corner));
+                    return FrameData<IPosiMember>.Of(new Dictionary<string, object>
+                    {
+                        ["InternalLabel"] = "P" + index, ["ExternalLabel"] = "P" + index, ["MemberType"] = CutMemberType.Diagonal,
+                        ["PartId"] = 1, ["Layer"] = 1, ["Points"] = points, ["End0Points"] = 6,
+                    });
+                }).ToList(),
+            }, "ShowNearSidePosiStruts");
+            AddPointStyle(output, LormeNix.Reporting.FrameImageHelper.Settings.FramePoint.PosiPlate);
+            object diagram = Activator.CreateInstance(typeof(FrameRenderer).Assembly.GetType("LormeNix.Reporting.FrameImageRenderer.Diagram"),
+                selection, output, null, styleId);
+
+            var points = DimensionPoints(diagram, LormeNix.Reporting.FrameImageHelper.Settings.FramePoint.PosiPlate);
+            Assert.Equal(struts, points.Count);
+            Assert.Equal(struts, points.Select(point => point.X).Distinct().Count());
+        }
+
+        [Fact]
+        public void OutlineExtremitiesAreTheEndsOfASlopingEdge()
+        {
+            // A gable edge falling from the apex at (1000, 0) to (0, 1000); world Y grows downwards.
+            Type outlineType = typeof(FrameRenderer).Assembly.GetType("LormeNix.Reporting.FrameImageRenderer.Outline");
+            object outline = Activator.CreateInstance(outlineType);
+            outlineType.GetMethod("AddLine").Invoke(outline, new object[] { CutMemberType.TopChord, new Vector2(0, 1000), new Vector2(1000, 0) });
+            MethodInfo findExtremity = outlineType.GetMethod("FindExtremity");
+            Vector2 Extremity(string name) => (Vector2)findExtremity.Invoke(outline, new[] { Enum.Parse(findExtremity.GetParameters()[0].ParameterType, name) });
+
+            Assert.Equal(new Vector2(1000, 0), Extremity("Topmost"));
+            Assert.Equal(new Vector2(0, 1000), Extremity("Bottommost"));
+            Assert.Equal(new Vector2(1000, 0), (Vector2)outlineType.GetMethod("FindApexPoint").Invoke(outline, null));
+        }
     }
 }

@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Data.SqlTypes;
 using LormeNix.EntityTypes;
 using LormeNix.Infrastructure.Entity;
+using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess;
 using Xunit;
+using CategoryEntity = LormeNix.MaterialManagement.BusinessEntities.MaterialCategory;
 using UnitCost = LormeNix.MaterialManagement.BusinessModel.Ex.MaterialCost;
 using UserDefinedInsulation = LormeNix.MaterialManagement.BusinessEntities.UserDefinedInsulation;
 
@@ -129,6 +132,17 @@ namespace Suite.Tests
             MaterialCache.UpdateUDMInsulation(insulation, handle);
 
             Assert.Equal(32f, handle.Coverage);
+        }
+
+        [Fact]
+        public void AnUpdatedUserDefinedCategoryGivesItsNewValues()
+        {
+            var entity = new CategoryEntity(Guid.NewGuid(), "Blocking", "Old", "Note", true, false, false, ShapeEnum.Unknown, false, SqlBinary.Null);
+            var model = new MaterialCategoryModel(entity, MaterialCategoryModel.CreateUserDefined(entity), null);
+
+            model.Update(new CategoryEntity(entity.Id, "Bridging", "New", "Note 2", true, true, true, ShapeEnum.Unknown, false, SqlBinary.Null));
+
+            Assert.Equal(new object[] { "Bridging", "New", "Note 2", true, true }, new object[] { model.Name, model.Description, model.Note, model.IsObsolete, model.IsStockLength });
         }
 
         [Fact]

@@ -45,5 +45,15 @@ namespace Suite.Tests
             // The button that the new choice unchecks writes nothing back.
             Assert.Same(Binding.DoNothing, converter.ConvertBack(false, typeof(DataLocation), "AbsolutePath", CultureInfo.InvariantCulture));
         }
+
+        [Fact]
+        public void ValueToBoolean_UncheckedOption_LeavesChosenValue()
+        {
+            var converter = new ValueToBooleanConverter();
+
+            Assert.Equal(DataLocation.RelativePath, converter.ConvertBack(true, typeof(DataLocation), "RelativePath", CultureInfo.InvariantCulture));
+            // The option that the new choice unchecks writes nothing back.
+            Assert.Same(Binding.DoNothing, converter.ConvertBack(false, typeof(DataLocation), "AbsolutePath", CultureInfo.InvariantCulture));
+        }
     }
 }

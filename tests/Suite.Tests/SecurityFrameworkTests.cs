@@ -118,6 +118,20 @@ namespace Suite.Tests
             Assert.Equal(Privilege.Read, first.Privilege);
         }
 
+        // Each new entry's insert stops at the server: the save gives the rule of every entry.
+        [Fact]
+        public void SavingPermissionChangesGivesTheRulesOfEveryEntry()
+        {
+            var privileges = (UserPermissionPrivilegeBC)BCMapper.Instance.GetBC(UnreachableContext, nameof(UserPermissionPrivilege));
+            var changes = new[]
+            {
+                new ChangedEntity(Entry(Guid.NewGuid(), FacilityOne, Privilege.Read), ChangedStatus.Added),
+                new ChangedEntity(Entry(Guid.NewGuid(), FacilityTwo, Privilege.Update), ChangedStatus.Added),
+            };
+
+            Assert.Equal(2, privileges.SaveUserPermissionPrivileges(changes).Count());
+        }
+
         // Groups --------------------------------------------------------------------------------------
 
         [Fact]

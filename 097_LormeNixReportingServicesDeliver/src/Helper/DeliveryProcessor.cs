@@ -1674,13 +1674,13 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 String rawFileName = null;
 
                 Report report = DeliveryHelper.PrepareReport(_reportContext, _job.Scheme, reportInstruction, deliveryDefinition);
-                // SchemeValues shares one dictionary across all reports in the job, so values set
-                // by one report are visible to later ones. ProcessInstructions clears it at the
-                // start of every run.
-                report.SchemeValues = _schemeNamedValues;
 
                 if (report != null)
                 {
+                    // SchemeValues shares one dictionary across all reports in the job, so values set
+                    // by one report are visible to later ones. ProcessInstructions clears it at the
+                    // start of every run.
+                    report.SchemeValues = _schemeNamedValues;
                     if (_isForPreview)
                         report.DisabledNavigation = true;
 

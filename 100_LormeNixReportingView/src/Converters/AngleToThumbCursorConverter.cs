@@ -79,11 +79,11 @@ namespace LormeNix.Reporting.View.Converters
             case 1:
               // The diagonals are swapped relative to Cartesian intuition because screen Y grows
               // downward.
-              return isNegative ? Cursors.SizeNWSE : Cursors.SizeNESW;
+              return isNegative ? Cursors.SizeNESW : Cursors.SizeNWSE;
             case 2:
               return Cursors.SizeNS;
             case 3:
-              return isNegative ? Cursors.SizeNESW : Cursors.SizeNWSE;
+              return isNegative ? Cursors.SizeNWSE : Cursors.SizeNESW;
             default:
               // Angles from 157.5 to 180 are close to horizontal again.
               return Cursors.SizeWE;

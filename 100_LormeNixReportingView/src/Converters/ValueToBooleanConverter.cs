@@ -69,12 +69,13 @@ namespace LormeNix.Reporting.View.Converters
         /// <summary>
         /// Converts a value.
         /// </summary>
-        /// <param name="value">NOT USED</param>
+        /// <param name="value">The control's state; false (true when inverted) writes nothing back.</param>
         /// <param name="targetType">Enum type to convert to object.</param>
         /// <param name="parameter">ToString value of enum</param>
         /// <param name="culture">NOT USED</param>
         /// <returns>
-        /// returns object of targetType, or null if one of the parameters is not valid.
+        /// returns object of targetType, <see cref="Binding.DoNothing"/> for a control that no longer
+        /// matches, or null if one of the parameters is not valid.
         /// </returns>
         public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -101,11 +102,16 @@ namespace LormeNix.Reporting.View.Converters
             
             if(enumType != null)
             {
+                // A control that no longer matches (an option unchecked by another's choice) leaves
+                // the source alone.
+                if (value is bool && (bool)value == InvertReturnValue)
+                {
+                    return Binding.DoNothing;
+                }
                 try
                 {
                     // The parameter text is parsed as a member name of the enum, so the converter
-                    // parameter decides which enum value a checked control writes back; the
-                    // incoming value itself is not read.
+                    // parameter decides which enum value a checked control writes back.
                     returnValue = Enum.Parse(enumType, parameter.ToString());
                 }
                 catch (ArgumentException)

@@ -533,18 +533,18 @@ namespace LormeNix.Reporting.DesignerModel.ComparisonEngine
 		protected abstract void WriteRichTextContent(ComparisonRichTextWriter writer, string indent);
 
 		/// <summary>
-		/// An empty side means the item exists only in the other report and is removed, an orphan
-		/// with no mapping is inserted, and anything matched on both sides is overwritten.
+		/// An empty side means the item exists only in the other report and is inserted, an orphan
+		/// with no mapping is removed, and anything matched on both sides is overwritten.
 		/// </summary>
 		internal void InitialiseMergeActions()
 		{
 			if (IsEmpty)
 			{
-				MergeAction = MergeAction.Delete;
+				MergeAction = MergeAction.Insert;
 			}
 			else if (IsOrphan)
 			{
-				MergeAction = MergeAction.Insert;
+				MergeAction = MergeAction.Delete;
 			}
 			else
 			{

@@ -313,12 +313,13 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         {
             DesignCustomProperty dcp = (DesignCustomProperty)nodeToInsert;
             int index;
-            // Only the design list receives the node; the stored list is not touched here. An
-            // unknown predecessor name puts the node at the front.
+            // The stored list receives the node's stored property at the same index, so the two
+            // lists stay aligned. An unknown predecessor name puts the node at the front.
             if (TryGetIndexOfProperty(idToInsertAfter, out index))
                 this._designCustomProperties.Insert(index + 1, dcp);
             else
                 this._designCustomProperties.Insert(0, dcp);
+            this._rdlCustomProperties.Insert(this._designCustomProperties.IndexOf(dcp), dcp.RdlCustomProperty);
         }
 
         #endregion

@@ -51,6 +51,12 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         }
 
         [Expandable(ExpansionMode.NotVisible)]
+        internal MC.CustomProperty RdlCustomProperty
+        {
+            get { return _rdlCustomProperty; }
+        }
+
+        [Expandable(ExpansionMode.NotVisible)]
         internal override bool IsPopulated
         {
             get

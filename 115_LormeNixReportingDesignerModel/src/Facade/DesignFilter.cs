@@ -53,12 +53,12 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			get { return _filterExpression; }
 			set
 			{
-				// Only replaces the design wrapper. _rdlFilter.FilterExpression is left unchanged,
-				// so ToXml writes the new wrapper while IsValidForExternal still reads the old RDL
-				// expression.
+				// Swaps the wrapper and points _rdlFilter.FilterExpression at the new wrapper's node,
+				// so ToXml and IsValidForExternal read the same expression.
 				if (_filterExpression != value)
 				{
 					_filterExpression = value;
+					_rdlFilter.FilterExpression = value == null ? null : value.Link as RDL.Expression;
 					OnPropertyChanged("FilterExpression");
 				}
 			}

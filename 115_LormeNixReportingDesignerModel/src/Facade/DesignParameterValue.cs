@@ -27,13 +27,13 @@ namespace LormeNix.Reporting.DesignerModel.Facade
       // wrapper changes the underlying definition and both fields are never null afterwards.
       if (_rdlParameterValue.Value == null)
       {
-        _rdlParameterValue.Value = CreateRDLExpression(ExpressionType.String);
+        _rdlParameterValue.Value = CreateRDLExpression(ExpressionType.Variant);
       }
       _value = new DesignExpression(this, _rdlParameterValue.Value);
 
       if (_rdlParameterValue.Label == null)
       {
-        _rdlParameterValue.Label = CreateRDLExpression(ExpressionType.Variant);
+        _rdlParameterValue.Label = CreateRDLExpression(ExpressionType.String);
       }
       _label = new DesignExpression(this, _rdlParameterValue.Label);
     }

@@ -83,9 +83,9 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			{
 				if (_Value != value)
 				{
-					// Only the wrapper is replaced; the underlying report parameter's Value is not
-					// reassigned here.
+					// The underlying query parameter's Value is pointed at the new wrapper's node.
 					_Value = value;
+					_rdlQueryParameter.Value = value == null ? null : value.Link as Expression;
 					OnPropertyChanged("Value");
 				}
 			}

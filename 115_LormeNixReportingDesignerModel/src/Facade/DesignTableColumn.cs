@@ -669,7 +669,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             else
             {
                 // With star-sized columns, only the fixed columns' width counts as used space.
-                double currentTableWidth = parentTable.HasStarSizedColumns ? parentTable.FixedColumnsWidth : parentTable.CanvasWidth;
+                double currentTableWidth = parentTable.HasStarSizedColumns ? RSize.ConvertDouble(parentTable.FixedColumnsWidth, RSizeUnit.Points, RSizeUnit.WpfUnits) : parentTable.CanvasWidth;
                 double parentCanvasSpace = parentCanvasBounds.Right - (parentTable.CanvasLeft + currentTableWidth);
 
                 // Validate against maximum amount.

@@ -31,12 +31,12 @@ namespace LormeNix.Reporting.DesignerModel.Facade
          // Everything is happy on load/save from InitialValue if we're in a constant expression 
          // and we already know what type we are, however we also want to make sure that numbers
          // in validvalues are always stored in invariant format.
-         if (IsConstantExpression() && ExpectedType == ReportEngine.Core.ExpressionType.Integer)
+         if (IsConstantExpression() && (ExpectedType == ReportEngine.Core.ExpressionType.Integer || ExpectedType == ReportEngine.Core.ExpressionType.Double))
          {
             double value;
             // The text is parsed with the current culture and rewritten in invariant form, so
-            // "1e3" is written as "1000". Text that fails to parse, or any non-constant or non-Int
-            // value, is written unchanged.
+            // "1e3" is written as "1000". Text that fails to parse, or any non-constant or
+            // non-numeric value, is written unchanged.
             if (double.TryParse(valueString, System.Globalization.NumberStyles.Float, CultureInfo.CurrentCulture, out value))
             {
                valueString = value.ToString(CultureInfo.InvariantCulture);

@@ -1173,11 +1173,11 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
           double first = seriesValues[0];
           seriesValues.RemoveAt(0);
           seriesValues.Add(first);
-
-          // This has no effect on pies because the separation is 0. The doughnut hole uses the
-          // last radius.
-          radius -= ringSeparation; // ring each "go around"
         }
+
+        // This has no effect on pies because the separation is 0. The doughnut hole uses the
+        // last radius.
+        radius -= ringSeparation; // ring each "go around"
       }
 
       if (isDoughnut)

@@ -1232,9 +1232,9 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
                 if (parent != null)
                 {
-                    // FixedColumnsWidth is converted from inches to points here before it is added
-                    // to CanvasLeft.
-                    double newCanvasLeftTeoretical = CanvasLeft + RSize.ConvertDouble(FixedColumnsWidth, RSizeUnit.Inches, RSizeUnit.Points);
+                    // FixedColumnsWidth is converted from points to canvas (WPF) units here before
+                    // it is added to CanvasLeft.
+                    double newCanvasLeftTeoretical = CanvasLeft + RSize.ConvertDouble(FixedColumnsWidth, RSizeUnit.Points, RSizeUnit.WpfUnits);
                     Rect legalBounds = parent.CalculateLegalCanvasBounds();
                     if (newCanvasLeftTeoretical + delta > legalBounds.Right)
                     {
